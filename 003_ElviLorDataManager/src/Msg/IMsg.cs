@@ -1,0 +1,13 @@
+namespace ElviLor.DataManager.Msg
+{
+  /// <summary>
+  /// 消息接口.
+  /// </summary>
+  public interface IMsg
+  {
+    /// <summary>
+    /// 消息类型.
+    /// </summary>
+    int MsgType { get; set; }
+  }
+}

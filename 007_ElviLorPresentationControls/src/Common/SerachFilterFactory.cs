@@ -1,0 +1,73 @@
+namespace ElviLor.Presentation.Controls.Common
+{
+    using ElviLor.DataManager.DataCache;
+    using ElviLor.Infrastructure.Enums;
+    using ElviLor.Infrastructure.Models.WebResposeModels;
+    using ElviLor.Infrastructure.Utilities;
+
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// 工厂
+    /// </summary>
+    public class SerachFilterFactory
+    {
+        /// <summary>
+        /// 创建实例
+        /// </summary>
+        /// <param name="searchType"></param>
+        /// <returns></returns>
+        public static ISearchContract Creator(SerachEnum searchType)
+        {
+            // Any other SerachEnum value returns null, so callers must check the result.
+            ISearchContract result = null;
+            switch (searchType)
+            {
+                case SerachEnum.TradeSearch://交易
+                    result = new SearchForTrade();
+                    break;
+                case SerachEnum.QuoteSearch://行情
+                    result = new SearchForQuote();
+                    break;
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// 交易
+    /// </summary>
+    public class SearchForTrade : ISearchContract
+    {
+        /// <summary>
+        /// Only CFFEX futures; throws KeyNotFoundException if the cache has no CFFEX entry.
+        /// </summary>
+        public IEnumerable<ContractInfo> Serach()
+        {
+            List<ContractInfo> list =
+                DataCache.ContractList[ElviLor.Infrastructure.Enums.BoardCategory.CFFEX]
+                    .FindAll(ci => ci.ContractType == ElviLor.Infrastructure.Enums.ContractTypeEnum.Futures);
+                return list;
+        }
+    }
+
+    /// <summary>
+    /// 行情
+    /// </summary>
+    public class SearchForQuote : ISearchContract
+    {
+        /// <summary>
+        /// Flattens every board's list into a new list, so adding to the result does not change the
+        /// cache.
+        /// </summary>
+        public IEnumerable<ContractInfo> Serach()
+        {
+            List<ContractInfo> result = new List<ContractInfo>();
+            foreach (List<ContractInfo> item in DataCache.ContractList.Values)
+            {
+                result.AddRange(item);
+            }
+            return result;
+        }
+    }
+}

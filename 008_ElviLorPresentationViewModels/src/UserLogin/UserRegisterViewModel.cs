@@ -1,0 +1,426 @@
+using System;
+using System.Windows.Threading;
+using ElviLor.Infrastructure.Commands;
+using ElviLor.Infrastructure.Models.WebResposeModels.Users;
+using ElviLor.DataManager;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Infrastructure.Utilities;
+using ElviLor.Infrastructure.Models;
+using ElviLor.Core;
+
+namespace ElviLor.Presentation.ViewModels.UserLogin
+{
+    /// <summary>
+    /// View model for the sign-up panel. It validates the phone number, SMS code and password
+    /// locally before any request is sent, and it drives the resend button through a one-second
+    /// countdown.
+    /// </summary>
+    public class UserRegisterViewModel : UserLoginBaseViewModel
+    {
+        public bool IsCyneVioFuture { get; set; }
+
+        public UserLoginViewModel UserLoginViewModel { get; set; }
+
+        public Command LoginCommand { get; set; }
+
+        public Command RegisterCommand { get; set; }
+
+        public Command ReSendVerifyCodeCommand { get; set; }
+
+        /// <summary>
+        /// The countdown state machine is: when the button is enabled, sending is allowed;
+        /// StartTimer disables it and sets 60; each tick subtracts 1; when CountDown reaches 0 the
+        /// button is enabled again.
+        /// </summary>
+        private int _countDown;
+        private readonly int DefaultCount = 60;
+        private readonly DispatcherTimer _couuntDownTimer;
+        private string _btnVerificationContent = "点击发送";
+        private string _invitationCode;
+        public string InvitationCode
+        {
+            get
+            {
+                return _invitationCode;
+            }
+            set
+            {
+                _invitationCode = value;
+                this.AutoRaisePropertyChanged("InvitationCode");
+            }
+        }
+
+        private bool _btnVerificationIsEnabled = true;
+
+        #region 注册协议
+        private string _userVerifityCode;
+
+        private string _agreementHead, _agreementBody, _agreementTail, _agreementHerf;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public UserRegisterViewModel(UserLoginViewModel parent)
+        {
+            UserLoginViewModel = parent;
+            LoginCommand = new Command("注册界面返回登录", OnLoginCommand);
+            ReSendVerifyCodeCommand = new Command("注册界面重新发送验证码", OnReSendVerifyCodeCommand);
+            RegisterCommand = new Command("注册用户", OnRegisterCommand);
+
+            // The DispatcherTimer ticks on the UI thread, so the countdown setter can update bound
+            // properties directly.
+            _couuntDownTimer = new DispatcherTimer();
+            _couuntDownTimer.Interval = TimeSpan.FromSeconds(1);
+            _couuntDownTimer.Tick += _couuntDownTimer_Tick;
+            // The timer is created stopped. It only runs after StartTimer.
+            _couuntDownTimer.Stop();
+
+            //获取注册协议
+            QryRegPage();
+        }
+
+        /// <summary>
+        /// Each tick lowers CountDown by one. The CountDown setter stops the timer once the value
+        /// is at or below zero, so with DefaultCount = 60 the button is re-enabled after about 60
+        /// ticks.
+        /// </summary>
+        void _couuntDownTimer_Tick(object sender, EventArgs e)
+        {
+            CountDown -= 1;
+        }
+
+        /// <summary>
+        /// 用户注册
+        /// </summary>
+        /// <param name="obj"></param>
+        private void OnRegisterCommand(object obj)
+        {
+            // The checks run in order and stop at the first failure, so the user sees only one
+            // message at a time. The request is sent only when all four checks pass.
+            ErrorInfo = "";
+            if (string.IsNullOrEmpty(UserName))
+            {
+                ErrorNo = -1;
+                ErrorInfo = "请输入手机号码";
+                return;
+            }
+            if (string.IsNullOrEmpty(UserVerifityCode))
+            {
+                ErrorNo = -1;
+                ErrorInfo = "请输入验证码";
+                return;
+            }
+            if (string.IsNullOrEmpty(Password))
+            {
+                ErrorNo = -1;
+                ErrorInfo = "请输入密码";
+                return;
+            }
+            if (!Utility.IsAlphanumeric(Password))
+            {
+                ErrorNo = -1;
+                ErrorInfo = "密码格式不正确";
+                return;
+            }
+            // InvitationCode is optional and is passed through as it is, including null or empty.
+            CommunicationFactory.UserRegister(UserName, UserVerifityCode, Password, OnUserRegisterBack, InvitationCode);
+        }
+
+        /// <summary>
+        /// 用户注册回调
+        /// </summary>
+        /// <param name="model"></param>
+        private void OnUserRegisterBack(WebResposeBaseModel model)
+        {
+            // A null response is logged, and the same text is shown as the error so the user still
+            // gets some feedback.
+            if (model == null)
+            {
+                string error = "OnUserRegisterBack(): model is null";
+                Logger.WriteLineError(error);
+                ErrorInfo = error;
+                return;
+            }
+
+            ErrorNo = model.ErrorNo;
+            if (model.ErrorNo != 0)
+            {
+                ErrorInfo = model.ErrorInfo;
+                return;
+            }
+
+            //注册成功后自动返回登录界面
+            UserLoginViewModel.IsRegisterVisibile = false;
+            UserLoginViewModel.IsLoginInputVisibile = true;
+        }
+
+        private void OnReSendVerifyCodeCommand(object obj)
+        {
+            ErrorInfo = "";
+            // This request uses VerifyCode_IsUnRegister, while GetVerifyCode uses
+            // VerifyCode_IsRegister. The countdown starts only after the server accepts the
+            // request.
+            CommunicationFactory.GetVerifyCode(VerifyCodeType.VerifyCode_IsUnRegister, UserName, OnReSendCodeCallBack);
+        }
+
+        private void OnReSendCodeCallBack(WebResposeBaseModel model)
+        {
+            if (model == null)
+            {
+                string error = "OnReSendCodeCallBack() model is null";
+                Logger.WriteLineError("UserRegisterViewModel->" + error);
+                ErrorInfo = error;
+                return;
+            }
+
+            ErrorNo = model.ErrorNo;
+            if (model.ErrorNo != 0)
+            {
+                ErrorInfo = model.ErrorInfo;
+                return;
+            }
+
+            StartTimer();
+        }
+
+        /// <summary>
+        /// 开始计时
+        /// </summary>
+        public void StartTimer()
+        {
+            // The button is disabled before the countdown is set. Setting CountDown to a value
+            // above zero does not re-enable it; only reaching zero does.
+            BtnVerificationIsEnabled = false;
+            CountDown = DefaultCount;
+            _couuntDownTimer.Start();
+        }
+
+        /// <summary>
+        /// This only replaces an empty string with null. An ErrorInfo that has text is left
+        /// unchanged.
+        /// </summary>
+        public void ResetErrorInfo()
+        {
+            if (string.IsNullOrEmpty(ErrorInfo))
+            {
+                ErrorInfo = null;
+            }
+        }
+
+        public void GetVerifyCode()
+        {
+            // This guard blocks repeat requests while a countdown is running.
+            if (!BtnVerificationIsEnabled)
+            {
+                return;
+            }
+            // Unlike the resend path, the timer starts before the request is sent. If the request
+            // fails, the countdown still runs out and re-enables the button.
+            StartTimer();
+            CommunicationFactory.GetVerifyCode(VerifyCodeType.VerifyCode_IsRegister, UserName, OnGetVerifyCodeBack);
+        }
+
+        /// <summary>
+        /// 查询手机验证码回调
+        /// </summary>
+        /// <param name="model"></param>
+        private void OnGetVerifyCodeBack(WebResposeBaseModel model)
+        {
+            if (model == null)
+            {
+                string error = "return OnGetVerifyCodeBack model is null";
+                Logger.WriteLineError(error);
+                ErrorInfo = error;
+                return;
+            }
+
+            ErrorNo = model.ErrorNo;
+            if (model.ErrorNo != 0)
+            {
+                ErrorInfo = model.ErrorInfo;
+            }
+        }
+
+        public string UserVerifityCode
+        {
+            get
+            {
+                return _userVerifityCode;
+            }
+            set
+            {
+                _userVerifityCode = value;
+                RaisePropertyChanged("UserVerifityCode");
+            }
+        }
+
+        public int CountDown
+        {
+            get
+            {
+                return _countDown;
+            }
+            set
+            {
+                // The field has to be assigned before it is tested below, because the branch reads
+                // _countDown and not value.
+                _countDown = value; //不要去掉
+                if (_countDown > 0)
+                {
+                    // For example, 42 shows as "42秒后重发".
+                    BtnVerificationContent = string.Format("{0}秒后重发", _countDown);
+                }
+                else
+                {
+                    // Values of zero or below all take this branch, so a negative count also ends
+                    // the countdown.
+                    _couuntDownTimer.Stop();
+                    BtnVerificationIsEnabled = true;
+                    BtnVerificationContent = "点击重新发送";
+                }
+                RaisePropertyChanged(() => CountDown);
+            }
+        }
+
+        public string BtnVerificationContent
+        {
+            get
+            {
+                return _btnVerificationContent;
+            }
+            set
+            {
+                _btnVerificationContent = value;
+                RaisePropertyChanged("BtnVerificationContent");
+            }
+        }
+
+        public bool BtnVerificationIsEnabled
+        {
+            get
+            {
+                return _btnVerificationIsEnabled;
+            }
+            set
+            {
+                _btnVerificationIsEnabled = value;
+                RaisePropertyChanged("BtnVerificationIsEnabled");
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Every panel flag is cleared except login input, so the login panel is shown no matter
+        /// which panel was open.
+        /// </summary>
+        private void OnLoginCommand(object obj)
+        {
+            UserLoginViewModel.IsLoginInputVisibile = true;
+            if (UserLoginViewModel.IsRegisterVisibile)
+            {
+                UserLoginViewModel.IsRegisterVisibile = false;
+            }
+            if (UserLoginViewModel.IsResetPwdVisibile)
+            {
+                UserLoginViewModel.IsResetPwdVisibile = false;
+            }
+        }
+
+        #region 注册协议
+
+        /// <summary>
+        /// 获取注册协议
+        /// </summary>
+        public void QryRegPage()
+        {
+            // The request is started from the constructor. The agreement text stays null until
+            // this callback fills it.
+            CommunicationFactory.GetUserRegisterPage(OnQryRegPage);
+        }
+
+        private void OnQryRegPage(UserRegisterPageModel model)
+        {
+            if (model == null)
+            {
+                string error = "UserRegisterPageModel() model is null";
+                Logger.WriteLineError("UserRegisterViewModel->" + error);
+                ErrorInfo = error;
+                return;
+            }
+
+            //首先检查错误信息
+            ErrorNo = model.ErrorNo;
+            if (model.ErrorNo != 0)
+            {
+                ErrorInfo = model.ErrorInfo;
+                return;
+            }
+             
+             
+            // The tip is split around the link text so the view can show the link as a separate
+            // piece between a head and a tail. For example, the tip "read TERMS now" with the link
+            // text "TERMS" gives head "read ", body "TERMS" and tail " now".
+            if (!string.IsNullOrEmpty(model.AgreementTip)
+                && !string.IsNullOrEmpty(model.AgreementHerfText))
+            {
+                string[] arrayText = model.AgreementTip.Split(new[] { model.AgreementHerfText }, StringSplitOptions.None);
+                // If the link text does not appear in the tip, the split returns a single element
+                // and the three parts are left unchanged. If the link text appears more than once,
+                // the middle pieces are dropped, because only the first and last elements are
+                // used.
+                if (arrayText.Length > 1)
+                {
+                    string strHead = arrayText[0];
+                    string strTail = arrayText[arrayText.Length - 1];
+                    AgreementHead = strHead;
+                    AgreementBody = model.AgreementHerfText;
+                    AgreementTail = strTail;
+                }
+            }
+            // The link target is assigned even when the text could not be split.
+            AgreementHerf = model.AgreementHerf;       
+        }
+
+        public string AgreementHead
+        {
+            get { return _agreementHead; }
+            set
+            {
+                _agreementHead = value;
+                RaisePropertyChanged("AgreementHead");
+            }
+        }
+
+        public string AgreementBody
+        {
+            get { return _agreementBody; }
+            set
+            {
+                _agreementBody = value;
+                RaisePropertyChanged("AgreementBody");
+            }
+        }
+
+        public string AgreementTail
+        {
+            get { return _agreementTail; }
+            set
+            {
+                _agreementTail = value;
+                RaisePropertyChanged("AgreementTail");
+            }
+        }
+
+        public string AgreementHerf
+        {
+            get { return _agreementHerf; }
+            set
+            {
+                _agreementHerf = value;
+                RaisePropertyChanged("AgreementHerf");
+            }
+        }
+        #endregion
+    }
+}
