@@ -1,0 +1,74 @@
+// Stand-in for the NIM chat SDK's talk calls (the SDK and its server are not available here):
+// there is no server, so every message sent is handed back at once through the receive event.
+using System;
+using System.IO;
+
+namespace NIM
+{
+    /// <summary>
+    /// Carries a received message.
+    /// </summary>
+    public class NIMReceiveMessageEventArgs : EventArgs
+    {
+        public NIMReceiveMessageEventArgs(NIMIMMessage message)
+        {
+            this.Message = message;
+        }
+
+        public NIMIMMessage Message { get; private set; }
+    }
+
+    /// <summary>
+    /// Sends messages and reports received ones.
+    /// </summary>
+    public static class TalkAPI
+    {
+        /// <summary>
+        /// Raised for every message received.
+        /// </summary>
+        public static event EventHandler<NIMReceiveMessageEventArgs> OnReceiveMessageHandler;
+
+        /// <summary>
+        /// Sends the message, stamping the time when it has none; with no server behind it the
+        /// message comes back through OnReceiveMessageHandler.
+        /// </summary>
+        public static void SendMessage(NIMIMMessage message)
+        {
+            if (message == null)
+            {
+                throw new ArgumentNullException(nameof(message));
+            }
+
+            if (message.TimeStamp == 0)
+            {
+                message.TimeStamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+            }
+
+            OnReceiveMessageHandler?.Invoke(null, new NIMReceiveMessageEventArgs(message));
+        }
+
+        /// <summary>
+        /// Where the attachment of an image message is kept once downloaded: a file named after
+        /// its remote URL in the attachment folder under the temp folder (created when missing);
+        /// null when the message has no remote URL.
+        /// </summary>
+        public static string GetAttachmentPathFromMsg(NIMImageMessage message)
+        {
+            string url = message?.ImageAttachment?.RemoteUrl;
+            if (string.IsNullOrEmpty(url))
+            {
+                return null;
+            }
+
+            // Named by a hash of the whole URL, so two attachments with the same file name do
+            // not share a file; the extension is kept.
+            Uri uri;
+            string extension = Uri.TryCreate(url, UriKind.Absolute, out uri) ? Path.GetExtension(uri.AbsolutePath) : string.Empty;
+            string name = ((uint)url.GetHashCode()).ToString("x8") + extension;
+
+            string folder = Path.Combine(Path.GetTempPath(), "NIM", "attachments");
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, name);
+        }
+    }
+}
