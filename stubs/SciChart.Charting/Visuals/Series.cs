@@ -1,0 +1,207 @@
+// Stand-in for SciChart's renderable series, point markers, palette providers and 2D render
+// context (SciChart is not served here): the series keep their data series, axes and colours;
+// nothing is drawn and hit-tests find no point.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using SciChart.Charting.Model.DataSeries;
+using SciChart.Charting.Visuals.Axes;
+using SciChart.Charting.Visuals.RenderableSeries;
+using SciChart.Drawing.Common;
+
+namespace SciChart.Charting.Visuals.RenderableSeries
+{
+    /// <summary>
+    /// How a line is drawn across NaN values.
+    /// </summary>
+    public enum LineDrawMode
+    {
+        Gaps,
+        ClosedLines
+    }
+
+    /// <summary>
+    /// The result of a hit-test on a series.
+    /// </summary>
+    public struct HitTestInfo
+    {
+        public IComparable XValue { get; set; }
+
+        /// <summary>
+        /// True when the point tested lies over the series' data.
+        /// </summary>
+        public bool IsWithinDataBounds { get; set; }
+    }
+
+    /// <summary>
+    /// A series as the chart draws it.
+    /// </summary>
+    public interface IRenderableSeries
+    {
+        IDataSeries DataSeries { get; set; }
+
+        IAxis XAxis { get; set; }
+
+        IAxis YAxis { get; set; }
+
+        Color Stroke { get; set; }
+
+        /// <summary>
+        /// The data point of the series in the vertical slice through the given pixel point.
+        /// </summary>
+        HitTestInfo VerticalSliceHitTest(Point rawPoint);
+    }
+
+    /// <summary>
+    /// The base of renderable series.
+    /// </summary>
+    public abstract class BaseRenderableSeries : Control, IRenderableSeries
+    {
+        public IDataSeries DataSeries { get; set; }
+
+        public IAxis XAxis { get; set; }
+
+        public IAxis YAxis { get; set; }
+
+        public Color Stroke { get; set; }
+
+        /// <summary>
+        /// Pixel hit-testing needs the drawn series, and nothing is drawn here: no point is hit.
+        /// </summary>
+        public virtual HitTestInfo VerticalSliceHitTest(Point rawPoint)
+        {
+            return new HitTestInfo();
+        }
+
+        /// <summary>
+        /// Asks the chart to redraw; there is no drawing here.
+        /// </summary>
+        public void OnInvalidateParentSurface()
+        {
+            this.InvalidateVisual();
+        }
+    }
+}
+
+namespace SciChart.Drawing.Common
+{
+    public interface IPen2D
+    {
+    }
+
+    public interface IBrush2D
+    {
+    }
+
+    /// <summary>
+    /// What a point marker draws with.
+    /// </summary>
+    public interface IRenderContext2D
+    {
+        IPen2D CreatePen(Color color, bool antiAliasing, float strokeThickness, double opacity, double[] strokeDashArray, PenLineCap strokeEndLineCap);
+
+        IBrush2D CreateBrush(Color color, double opacity);
+
+        void DrawEllipse(IPen2D strokePen, IBrush2D fillBrush, Point center, double width, double height);
+    }
+}
+
+namespace SciChart.Charting.Visuals.PointMarkers
+{
+    /// <summary>
+    /// A marker drawn at data points of a series.
+    /// </summary>
+    public abstract class BasePointMarker : ContentControl, IDisposable
+    {
+        public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
+            "Fill", typeof(Color), typeof(BasePointMarker), new PropertyMetadata(Colors.Transparent, OnMarkerPropertyChanged));
+
+        public static readonly DependencyProperty StrokeProperty = DependencyProperty.Register(
+            "Stroke", typeof(Color), typeof(BasePointMarker), new PropertyMetadata(Colors.Transparent, OnMarkerPropertyChanged));
+
+        public static readonly DependencyProperty StrokeThicknessProperty = DependencyProperty.Register(
+            "StrokeThickness", typeof(double), typeof(BasePointMarker), new PropertyMetadata(1d, OnMarkerPropertyChanged));
+
+        public Color Fill
+        {
+            get { return (Color)this.GetValue(FillProperty); }
+            set { this.SetValue(FillProperty, value); }
+        }
+
+        public Color Stroke
+        {
+            get { return (Color)this.GetValue(StrokeProperty); }
+            set { this.SetValue(StrokeProperty, value); }
+        }
+
+        public double StrokeThickness
+        {
+            get { return (double)this.GetValue(StrokeThicknessProperty); }
+            set { this.SetValue(StrokeThicknessProperty, value); }
+        }
+
+        /// <summary>
+        /// The series the marker draws for.
+        /// </summary>
+        public IRenderableSeries RenderableSeries { get; set; }
+
+        /// <summary>
+        /// Draws the marker at each center.
+        /// </summary>
+        public virtual void Draw(IRenderContext2D context, IEnumerable<Point> centers)
+        {
+        }
+
+        public virtual void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// Called when Fill, Stroke or StrokeThickness changes.
+        /// </summary>
+        protected virtual void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+        }
+
+        private static void OnMarkerPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((BasePointMarker)d).OnPropertyChanged(d, e);
+        }
+    }
+
+    /// <summary>
+    /// A point marker drawn from a cached bitmap.
+    /// </summary>
+    public abstract class BitmapSpriteBase : BasePointMarker
+    {
+    }
+}
+
+namespace SciChart.Charting.Visuals.PaletteProviders
+{
+    /// <summary>
+    /// Colours series points one by one.
+    /// </summary>
+    public interface IPaletteProvider
+    {
+        void OnBeginSeriesDraw(IRenderableSeries rSeries);
+    }
+
+    public interface IFillPaletteProvider : IPaletteProvider
+    {
+        /// <summary>
+        /// The fill of the point at index; null keeps the series' own.
+        /// </summary>
+        Brush OverrideFillBrush(IRenderableSeries rSeries, int index, IPointMetadata metadata);
+    }
+
+    public interface IStrokePaletteProvider : IPaletteProvider
+    {
+        /// <summary>
+        /// The stroke of the point at index; null keeps the series' own.
+        /// </summary>
+        Color? OverrideStrokeColor(IRenderableSeries rSeries, int index, IPointMetadata metadata);
+    }
+}

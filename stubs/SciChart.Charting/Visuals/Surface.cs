@@ -1,0 +1,339 @@
+// Stand-in for SciChart's chart surfaces (SciChart is not served here): a surface keeps its axes,
+// series, annotations and modifiers, hands its annotations and modifiers to each other and passes
+// WPF mouse and key events on to its modifiers as the real surface does; it draws nothing. The
+// runtime licence key is only kept: nothing is validated.
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using SciChart.Charting.ChartModifiers;
+using SciChart.Charting.Utility;
+using SciChart.Charting.Visuals.Annotations;
+using SciChart.Charting.Visuals.Axes;
+using SciChart.Charting.Visuals.RenderableSeries;
+using SciChart.Core.Utility.Mouse;
+
+namespace SciChart.Charting.Utility
+{
+    using SciChart.Charting.Visuals;
+
+    /// <summary>
+    /// Sent to a surface's modifiers after the surface has rendered.
+    /// </summary>
+    public class SciChartRenderedMessage
+    {
+        public SciChartRenderedMessage(ISciChartSurface surface)
+        {
+            this.Surface = surface;
+        }
+
+        public ISciChartSurface Surface { get; private set; }
+    }
+}
+
+namespace SciChart.Charting.Visuals
+{
+    /// <summary>
+    /// An element with a size that points can be made relative to.
+    /// </summary>
+    public interface IHitTestable
+    {
+        double ActualWidth { get; }
+
+        double ActualHeight { get; }
+    }
+
+    /// <summary>
+    /// The layer over a chart where modifiers put their elements (cursors, tooltips).
+    /// </summary>
+    public interface IChartModifierSurface : IHitTestable
+    {
+        UIElementCollection Children { get; }
+
+        /// <summary>
+        /// Removes every element.
+        /// </summary>
+        void Clear();
+    }
+
+    /// <summary>
+    /// A chart surface as modifiers and annotations see it.
+    /// </summary>
+    public interface ISciChartSurface
+    {
+        IAxis XAxis { get; set; }
+
+        IAxis YAxis { get; set; }
+
+        ObservableCollection<IRenderableSeries> RenderableSeries { get; }
+
+        AnnotationCollection Annotations { get; set; }
+
+        IChartModifierSurface ModifierSurface { get; }
+
+        IChartModifier ChartModifier { get; set; }
+    }
+
+    /// <summary>
+    /// A 2D chart: axes, series, annotations and a modifier.
+    /// </summary>
+    public class SciChartSurface : ContentControl, ISciChartSurface, IHitTestable
+    {
+        public static readonly DependencyProperty XAxisProperty = DependencyProperty.Register(
+            "XAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty YAxisProperty = DependencyProperty.Register(
+            "YAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty AnnotationsProperty = DependencyProperty.Register(
+            "Annotations", typeof(AnnotationCollection), typeof(SciChartSurface), new PropertyMetadata(null, OnAnnotationsChanged));
+
+        public static readonly DependencyProperty ChartModifierProperty = DependencyProperty.Register(
+            "ChartModifier", typeof(IChartModifier), typeof(SciChartSurface), new PropertyMetadata(null, OnChartModifierChanged));
+
+        private static string runtimeLicenseKey;
+
+        private readonly ModifierCanvas modifierSurface = new ModifierCanvas();
+
+        public SciChartSurface()
+        {
+            this.RenderableSeries = new ObservableCollection<IRenderableSeries>();
+            this.Annotations = new AnnotationCollection();
+            this.Content = this.modifierSurface;
+            this.Focusable = true;
+        }
+
+        /// <summary>
+        /// Raised each time the surface has rendered.
+        /// </summary>
+        public event EventHandler Rendered;
+
+        public IAxis XAxis
+        {
+            get { return (IAxis)this.GetValue(XAxisProperty); }
+            set { this.SetValue(XAxisProperty, value); }
+        }
+
+        public IAxis YAxis
+        {
+            get { return (IAxis)this.GetValue(YAxisProperty); }
+            set { this.SetValue(YAxisProperty, value); }
+        }
+
+        public ObservableCollection<IRenderableSeries> RenderableSeries { get; private set; }
+
+        public AnnotationCollection Annotations
+        {
+            get { return (AnnotationCollection)this.GetValue(AnnotationsProperty); }
+            set { this.SetValue(AnnotationsProperty, value); }
+        }
+
+        public IChartModifier ChartModifier
+        {
+            get { return (IChartModifier)this.GetValue(ChartModifierProperty); }
+            set { this.SetValue(ChartModifierProperty, value); }
+        }
+
+        public IChartModifierSurface ModifierSurface
+        {
+            get { return this.modifierSurface; }
+        }
+
+        /// <summary>
+        /// Keeps the runtime licence key. The stand-in validates no key and makes none valid.
+        /// </summary>
+        public static void SetRuntimeLicenseKey(string key)
+        {
+            runtimeLicenseKey = key;
+        }
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            this.ChartModifier?.OnParentSurfaceRendered(new SciChartRenderedMessage(this));
+            this.Rendered?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnMouseDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseDown(e);
+            this.Focus();
+            this.ChartModifier?.OnModifierMouseDown(this.ToModifierArgs(e, ToButtons(e.ChangedButton), 0));
+        }
+
+        protected override void OnMouseUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseUp(e);
+            this.ChartModifier?.OnModifierMouseUp(this.ToModifierArgs(e, ToButtons(e.ChangedButton), 0));
+        }
+
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            this.ChartModifier?.OnModifierDoubleClick(this.ToModifierArgs(e, ToButtons(e.ChangedButton), 0));
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            this.ChartModifier?.OnModifierMouseMove(this.ToModifierArgs(e, PressedButtons(e), 0));
+        }
+
+        protected override void OnMouseWheel(MouseWheelEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            this.ChartModifier?.OnModifierMouseWheel(this.ToModifierArgs(e, PressedButtons(e), e.Delta));
+        }
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            base.OnMouseLeave(e);
+            IChartModifier modifier = this.ChartModifier;
+            if (modifier == null)
+            {
+                return;
+            }
+
+            modifier.OnParentSurfaceMouseLeave();
+            modifier.OnMasterMouseLeave(this.ToModifierArgs(e, PressedButtons(e), 0));
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            this.ChartModifier?.OnModifierKeyDown(new ModifierKeyArgs { Key = e.Key, IsMaster = true });
+        }
+
+        private ModifierMouseArgs ToModifierArgs(MouseEventArgs e, MouseButtons buttons, int delta)
+        {
+            return new ModifierMouseArgs
+            {
+                MousePoint = e.GetPosition(this),
+                MouseButtons = buttons,
+                Delta = delta,
+                IsMaster = true,
+                Source = this
+            };
+        }
+
+        private static MouseButtons ToButtons(MouseButton button)
+        {
+            switch (button)
+            {
+                case MouseButton.Left:
+                    return MouseButtons.Left;
+                case MouseButton.Middle:
+                    return MouseButtons.Middle;
+                case MouseButton.Right:
+                    return MouseButtons.Right;
+                default:
+                    return MouseButtons.None;
+            }
+        }
+
+        private static MouseButtons PressedButtons(MouseEventArgs e)
+        {
+            MouseButtons buttons = MouseButtons.None;
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+                buttons |= MouseButtons.Left;
+            }
+
+            if (e.MiddleButton == MouseButtonState.Pressed)
+            {
+                buttons |= MouseButtons.Middle;
+            }
+
+            if (e.RightButton == MouseButtonState.Pressed)
+            {
+                buttons |= MouseButtons.Right;
+            }
+
+            return buttons;
+        }
+
+        private static void OnAnnotationsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var surface = (SciChartSurface)d;
+            var oldAnnotations = e.OldValue as AnnotationCollection;
+            if (oldAnnotations != null)
+            {
+                oldAnnotations.CollectionChanged -= surface.OnAnnotationCollectionChanged;
+                foreach (IAnnotation annotation in oldAnnotations)
+                {
+                    (annotation as AnnotationBase)?.Detach();
+                }
+            }
+
+            var newAnnotations = e.NewValue as AnnotationCollection;
+            if (newAnnotations != null)
+            {
+                newAnnotations.CollectionChanged += surface.OnAnnotationCollectionChanged;
+                foreach (IAnnotation annotation in newAnnotations)
+                {
+                    (annotation as AnnotationBase)?.Attach(surface);
+                }
+            }
+        }
+
+        private void OnAnnotationCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                return;
+            }
+
+            if (e.OldItems != null)
+            {
+                foreach (object annotation in e.OldItems)
+                {
+                    (annotation as AnnotationBase)?.Detach();
+                }
+            }
+
+            if (e.NewItems != null)
+            {
+                foreach (object annotation in e.NewItems)
+                {
+                    (annotation as AnnotationBase)?.Attach(this);
+                }
+            }
+        }
+
+        private static void OnChartModifierChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var surface = (SciChartSurface)d;
+            var oldModifier = e.OldValue as IChartModifier;
+            if (oldModifier != null)
+            {
+                oldModifier.OnDetached();
+                oldModifier.ParentSurface = null;
+            }
+
+            var newModifier = e.NewValue as IChartModifier;
+            if (newModifier != null)
+            {
+                newModifier.ParentSurface = surface;
+                newModifier.OnAttached();
+            }
+        }
+
+        private class ModifierCanvas : Canvas, IChartModifierSurface
+        {
+            public void Clear()
+            {
+                this.Children.Clear();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A donut chart; it draws nothing here.
+    /// </summary>
+    public class SciChartDonutSurface : Control
+    {
+    }
+}
