@@ -47,8 +47,6 @@ namespace SciChart.Core.Utility.Mouse
         /// Where the event came from.
         /// </summary>
         public object Source { get; set; }
-
-        public bool Handled { get; set; }
     }
 
     /// <summary>
@@ -59,8 +57,6 @@ namespace SciChart.Core.Utility.Mouse
         public Key Key { get; set; }
 
         public bool IsMaster { get; set; }
-
-        public bool Handled { get; set; }
     }
 }
 

@@ -92,11 +92,6 @@ namespace SciChart.Data.Model
         {
             return this.Min.GetHashCode() ^ (this.Max.GetHashCode() * 397);
         }
-
-        public override string ToString()
-        {
-            return "Min=" + this.Min + ", Max=" + this.Max;
-        }
     }
 
     /// <summary>

@@ -78,11 +78,6 @@ namespace SciChart.Charting.ChartModifiers
 
         public ISciChartSurface ParentSurface { get; set; }
 
-        public bool IsAttached
-        {
-            get { return this.ParentSurface != null; }
-        }
-
         public IChartModifierSurface ModifierSurface
         {
             get { return this.ParentSurface?.ModifierSurface; }
@@ -283,7 +278,7 @@ namespace SciChart.Charting.ChartModifiers
 
         private void OnChildModifiersChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.NewItems == null || !this.IsAttached)
+            if (e.NewItems == null || this.ParentSurface == null)
             {
                 return;
             }

@@ -29,13 +29,10 @@ namespace SciChart.Charting.Visuals.Events
     /// </summary>
     public class VisibleRangeChangedEventArgs : EventArgs
     {
-        public VisibleRangeChangedEventArgs(IRange oldRange, IRange newRange)
+        public VisibleRangeChangedEventArgs(IRange newRange)
         {
-            this.OldVisibleRange = oldRange;
             this.NewVisibleRange = newRange;
         }
-
-        public IRange OldVisibleRange { get; private set; }
 
         public IRange NewVisibleRange { get; private set; }
     }
@@ -154,7 +151,7 @@ namespace SciChart.Charting.Visuals.Axes
         private static void OnVisibleRangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var axis = (AxisCore)d;
-            axis.VisibleRangeChanged?.Invoke(axis, new VisibleRangeChangedEventArgs((IRange)e.OldValue, (IRange)e.NewValue));
+            axis.VisibleRangeChanged?.Invoke(axis, new VisibleRangeChangedEventArgs((IRange)e.NewValue));
         }
     }
 
@@ -221,33 +218,18 @@ namespace SciChart.Charting.Visuals.Axes.LabelProviders
     }
 
     /// <summary>
-    /// Formats numbers with the TextFormatting / CursorTextFormatting format strings.
+    /// Writes numbers in their general format.
     /// </summary>
     public class NumericLabelProvider : ILabelProvider
     {
-        public string TextFormatting { get; set; }
-
-        public string CursorTextFormatting { get; set; }
-
         public virtual string FormatLabel(IComparable dataValue)
         {
-            return Format(dataValue, this.TextFormatting);
+            return dataValue == null ? string.Empty : dataValue.ToString();
         }
 
         public virtual string FormatCursorLabel(IComparable dataValue)
         {
-            return Format(dataValue, this.CursorTextFormatting ?? this.TextFormatting);
-        }
-
-        private static string Format(IComparable dataValue, string format)
-        {
-            var formattable = dataValue as IFormattable;
-            if (formattable != null)
-            {
-                return formattable.ToString(format, null);
-            }
-
-            return dataValue == null ? string.Empty : dataValue.ToString();
+            return this.FormatLabel(dataValue);
         }
     }
 }

@@ -118,9 +118,6 @@ namespace SciChart.Charting.Visuals.PointMarkers
         public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
             "Fill", typeof(Color), typeof(BasePointMarker), new PropertyMetadata(Colors.Transparent, OnMarkerPropertyChanged));
 
-        public static readonly DependencyProperty StrokeProperty = DependencyProperty.Register(
-            "Stroke", typeof(Color), typeof(BasePointMarker), new PropertyMetadata(Colors.Transparent, OnMarkerPropertyChanged));
-
         public static readonly DependencyProperty StrokeThicknessProperty = DependencyProperty.Register(
             "StrokeThickness", typeof(double), typeof(BasePointMarker), new PropertyMetadata(1d, OnMarkerPropertyChanged));
 
@@ -128,12 +125,6 @@ namespace SciChart.Charting.Visuals.PointMarkers
         {
             get { return (Color)this.GetValue(FillProperty); }
             set { this.SetValue(FillProperty, value); }
-        }
-
-        public Color Stroke
-        {
-            get { return (Color)this.GetValue(StrokeProperty); }
-            set { this.SetValue(StrokeProperty, value); }
         }
 
         public double StrokeThickness
@@ -159,7 +150,7 @@ namespace SciChart.Charting.Visuals.PointMarkers
         }
 
         /// <summary>
-        /// Called when Fill, Stroke or StrokeThickness changes.
+        /// Called when Fill or StrokeThickness changes.
         /// </summary>
         protected virtual void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {

@@ -18,19 +18,11 @@ using SciChart.Core.Utility.Mouse;
 
 namespace SciChart.Charting.Utility
 {
-    using SciChart.Charting.Visuals;
-
     /// <summary>
     /// Sent to a surface's modifiers after the surface has rendered.
     /// </summary>
     public class SciChartRenderedMessage
     {
-        public SciChartRenderedMessage(ISciChartSurface surface)
-        {
-            this.Surface = surface;
-        }
-
-        public ISciChartSurface Surface { get; private set; }
     }
 }
 
@@ -153,7 +145,7 @@ namespace SciChart.Charting.Visuals
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
-            this.ChartModifier?.OnParentSurfaceRendered(new SciChartRenderedMessage(this));
+            this.ChartModifier?.OnParentSurfaceRendered(new SciChartRenderedMessage());
             this.Rendered?.Invoke(this, EventArgs.Empty);
         }
 

@@ -37,17 +37,14 @@ namespace SciChart.Charting.Visuals.TradeChart
     }
 
     /// <summary>
-    /// One pane of a chart group: the item's view model and the element showing it.
+    /// One pane of a chart group: the element showing an item.
     /// </summary>
     public class ItemPane
     {
-        public ItemPane(object item, FrameworkElement paneElement)
+        public ItemPane(FrameworkElement paneElement)
         {
-            this.Item = item;
             this.PaneElement = paneElement;
         }
-
-        public object Item { get; private set; }
 
         public FrameworkElement PaneElement { get; private set; }
     }
@@ -79,7 +76,7 @@ namespace SciChart.Charting.Visuals.TradeChart
         {
             base.PrepareContainerForItemOverride(element, item);
             int index = this.ItemContainerGenerator.IndexFromContainer(element);
-            var pane = new ItemPane(item, (FrameworkElement)element);
+            var pane = new ItemPane((FrameworkElement)element);
             if (index < 0 || index > this.Panes.Count)
             {
                 this.Panes.Add(pane);
