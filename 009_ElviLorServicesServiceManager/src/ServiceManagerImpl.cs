@@ -75,7 +75,8 @@ namespace ElviLor.Services.ServiceManager
         /// </summary>
         public object[] GetServices()
         {
-            return _services.Values.ToArray();
+            lock (_mutex)
+                return _serviceList.Select(p => p.Value).ToArray();
         }
     }
 }

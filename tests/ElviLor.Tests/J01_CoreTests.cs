@@ -1,14 +1,19 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using ElviLor.Core;
+using ElviLor.Core.Interfaces;
+using ElviLor.Services.ServiceManager;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J01, the part that runs here: the logger as the client's start sets it up.
+    /// J01, the part that runs here: the logger, the task managers and the service manager as the
+    /// client's start sets them up.
     /// </summary>
     [Collection("Logger")]
     public class J01_CoreTests
@@ -96,6 +101,112 @@ namespace ElviLor.Tests
             Assert.All(files, f => Assert.True(new FileInfo(f).Length <= 200));
             var all = string.Concat(files.OrderBy(f => f).Select(File.ReadAllText));
             Assert.Equal(6, Enumerable.Range(0, 6).Count(i => all.Contains("line " + i + " ")));
+        }
+
+        [Fact]
+        public void J01_TaskManagerRunsNamedWorkInOrderOnItsOwnThreadAndGoesOnAfterAFailure()
+        {
+            var folder = NewLogFolder();
+            var fileName = Path.Combine(folder, "tasks.log");
+            var manager = new TaskManager("J01Worker", ThreadPriority.BelowNormal);
+            var done = new ManualResetEventSlim();
+            var idle = new ManualResetEventSlim();
+            var order = new List<string>();
+            var threads = new List<string>();
+            manager.Idle += (s, e) => idle.Set();
+            Action<string> record = name =>
+            {
+                lock (order)
+                {
+                    order.Add(name);
+                    threads.Add(Thread.CurrentThread.Name);
+                }
+            };
+            Logger.LogLevel = TraceLevel.Error;
+            Logger.FileName = fileName;
+            Logger.AddTxtWriterListener();
+            TaskProxy failing;
+            try
+            {
+                manager.StartNewTaskProxy("first", () => record("first"));
+                failing = manager.StartNewTaskProxy("failing", proxy => { record("failing"); throw new InvalidOperationException("task broke {x}"); });
+                manager.StartNewTaskProxy("tagged", tag => record((string)tag), "tagged");
+                // Idle is looked for only after the last task.
+                manager.StartNewTaskProxy("last", () => record("last"), proxy => { idle.Reset(); done.Set(); });
+                Assert.True(done.Wait(10000));
+                Assert.True(idle.Wait(10000));
+            }
+            finally
+            {
+                Logger.RemoveTxtWriterListener();
+                manager.Close();
+            }
+
+            Assert.Equal(new[] { "first", "failing", "tagged", "last" }, order);
+            Assert.All(threads, name => Assert.Equal("J01Worker", name));
+            Assert.True(failing.IsCompleted);
+            Assert.IsType<InvalidOperationException>(failing.Exception);
+            var text = File.ReadAllText(fileName);
+            Assert.Contains("'failing' failed", text);
+            Assert.Contains("task broke {x}", text);
+        }
+
+        [Fact]
+        public void TaskManagerCancelAllTasksDropsWaitingWorkAndCloseStopsIt()
+        {
+            var manager = new TaskManager("J01Cancel", ThreadPriority.Normal);
+            var idle = new ManualResetEventSlim();
+            manager.Idle += (s, e) => idle.Set();
+            var started = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            var ran = new List<string>();
+            var blocker = manager.StartNewTaskProxy("blocker", () => { started.Set(); release.Wait(10000); });
+            Assert.True(started.Wait(10000));
+            var dropped = manager.StartNewTaskProxy("dropped", () => { lock (ran) ran.Add("dropped"); });
+            manager.CancelAllTasks();
+            Assert.Equal(1, manager.TaskCount);
+            release.Set();
+
+            // The manager goes on after CancelAllTasks.
+            var after = new ManualResetEventSlim();
+            manager.StartNewTaskProxy("after", () => { lock (ran) ran.Add("after"); after.Set(); });
+            Assert.True(after.Wait(10000));
+
+            started.Reset();
+            release.Reset();
+            manager.StartNewTaskProxy("blocker2", () => { started.Set(); release.Wait(10000); });
+            Assert.True(started.Wait(10000));
+            var pending = manager.StartNewTaskProxy("pending", () => { lock (ran) ran.Add("pending"); });
+            manager.Close();
+            idle.Reset();
+            release.Set();
+            var late = manager.StartNewTaskProxy("late", () => { lock (ran) ran.Add("late"); });
+            Assert.True(idle.Wait(10000));
+
+            Assert.True(blocker.IsCompleted);
+            Assert.True(dropped.IsCanceled);
+            Assert.True(pending.IsCanceled);
+            Assert.True(late.IsCanceled);
+            Assert.Equal(new[] { "after" }, ran);
+            Assert.Equal(0, manager.TaskCount);
+        }
+
+        [Fact]
+        public void J01_ServiceManagerImplRegistersAndReturnsServicesAsAtStart()
+        {
+            var services = new ServiceManagerImpl();
+            // As AppViewModel.InitializeServices: the factory, then its "Main" manager.
+            services.RegisterService(typeof(ITaskManagerFactory), TaskManagerFactory.Instance);
+            var taskManager = TaskManagerFactory.Instance.GetTaskManager("Main", ThreadPriority.Normal);
+            services.RegisterService(typeof(ITaskManager), taskManager);
+            // A second registration for a type is logged and ignored.
+            services.RegisterService(typeof(ITaskManager), new object());
+
+            Assert.Same(taskManager, services.GetService<ITaskManager>());
+            Assert.Same(taskManager, TaskManagerFactory.Instance.GetTaskManager("Main"));
+            Assert.Same(TaskManagerFactory.Instance, services.TryGetService(typeof(ITaskManagerFactory)));
+            Assert.Null(services.GetService<IDispatcherProvider>());
+            Assert.Equal(new object[] { TaskManagerFactory.Instance, taskManager }, services.GetServices());
         }
     }
 }
