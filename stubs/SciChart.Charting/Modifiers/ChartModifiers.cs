@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Markup;
 using SciChart.Charting.Utility;
 using SciChart.Charting.Visuals;
@@ -64,6 +65,8 @@ namespace SciChart.Charting.ChartModifiers
         public static readonly DependencyProperty ExecuteOnProperty = DependencyProperty.Register(
             "ExecuteOn", typeof(ExecuteOn), typeof(ChartModifierBase), new PropertyMetadata(ExecuteOn.MouseLeftButton));
 
+        private ISciChartSurface parentSurface;
+
         protected ChartModifierBase()
         {
             this.DataContextChanged += (sender, e) => this.OnDataContextChanged(sender, e);
@@ -76,7 +79,31 @@ namespace SciChart.Charting.ChartModifiers
             set { this.SetValue(ExecuteOnProperty, value); }
         }
 
-        public ISciChartSurface ParentSurface { get; set; }
+        /// <summary>
+        /// The surface the modifier is attached to; while attached, the modifier shares the
+        /// surface's DataContext.
+        /// </summary>
+        public ISciChartSurface ParentSurface
+        {
+            get
+            {
+                return this.parentSurface;
+            }
+
+            set
+            {
+                this.parentSurface = value;
+                var surface = value as FrameworkElement;
+                if (surface != null)
+                {
+                    this.SetBinding(DataContextProperty, new Binding("DataContext") { Source = surface });
+                }
+                else
+                {
+                    BindingOperations.ClearBinding(this, DataContextProperty);
+                }
+            }
+        }
 
         public IChartModifierSurface ModifierSurface
         {
