@@ -1,7 +1,10 @@
 // Stand-in for the NIM chat SDK's talk calls (the SDK and its server are not available here):
-// there is no server, so every message sent is handed back at once through the receive event.
+// there is no server, so every message sent is handed back at once through the receive event and
+// kept in a log that the history query reads.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace NIM
 {
@@ -23,6 +26,8 @@ namespace NIM
     /// </summary>
     public static class TalkAPI
     {
+        private static readonly List<NIMIMMessage> MessageLog = new List<NIMIMMessage>();
+
         /// <summary>
         /// Raised for every message received.
         /// </summary>
@@ -44,7 +49,37 @@ namespace NIM
                 message.TimeStamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
             }
 
+            lock (MessageLog)
+            {
+                MessageLog.Add(message);
+            }
+
             OnReceiveMessageHandler?.Invoke(null, new NIMReceiveMessageEventArgs(message));
+        }
+
+        /// <summary>
+        /// Gives the callback the messages exchanged with the account (as sender or receiver)
+        /// that are older than endTimeStamp (milliseconds; 0 means now), newest first, at most
+        /// count of them. The log holds what went through SendMessage in this process.
+        /// </summary>
+        public static void QueryMessageHistory(string accountId, long endTimeStamp, int count, Action<NIMIMMessage[]> callback)
+        {
+            NIMIMMessage[] result;
+            lock (MessageLog)
+            {
+                // Messages with the same time stamp come newest (last sent) first too.
+                result = MessageLog
+                    .Select((m, index) => new { Message = m, Index = index })
+                    .Where(x => x.Message.SenderID == accountId || x.Message.ReceiverID == accountId)
+                    .Where(x => endTimeStamp <= 0 || x.Message.TimeStamp < endTimeStamp)
+                    .OrderByDescending(x => x.Message.TimeStamp)
+                    .ThenByDescending(x => x.Index)
+                    .Take(Math.Max(count, 0))
+                    .Select(x => x.Message)
+                    .ToArray();
+            }
+
+            callback?.Invoke(result);
         }
 
         /// <summary>
