@@ -197,12 +197,20 @@ namespace SciChart.Charting.ChartModifiers
         {
             var from = this.ParentSurface as UIElement;
             var to = relativeTo as UIElement;
-            if (from == null || to == null || ReferenceEquals(from, to) || PresentationSource.FromVisual(from) == null)
+            if (from == null || to == null || ReferenceEquals(from, to))
             {
                 return point;
             }
 
-            return from.TranslatePoint(point, to);
+            try
+            {
+                return from.TranslatePoint(point, to);
+            }
+            catch (InvalidOperationException)
+            {
+                // The two are not in one visual tree (yet), so there is nothing to translate by.
+                return point;
+            }
         }
     }
 
