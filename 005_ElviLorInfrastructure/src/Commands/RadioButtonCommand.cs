@@ -1,7 +1,6 @@
 using System;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Utility;
 
 namespace ElviLor.Infrastructure.Commands
 {

@@ -44,6 +44,20 @@ namespace ElviLor.Infrastructure.Utilities
         /// </summary>
         public bool IsDynamicProperty { get; set; }
 
+        /// <summary>
+        ///     Can the cell be edited
+        /// </summary>
+        public bool EditAble { get; set; }
+
+        /// <summary>
+        ///     Is the column hidden by default (the opposite of IsVisible)
+        /// </summary>
+        public bool IsHidden
+        {
+            get { return !IsVisible; }
+            set { IsVisible = !value; }
+        }
+
         #endregion
 
         #region Constructors
@@ -65,6 +79,16 @@ namespace ElviLor.Infrastructure.Utilities
             CanSort = canSort;
             CanChangeColor = canChangeColor;
             IsDynamicProperty = isDynamicProperty;
+        }
+
+        /// <summary>
+        /// Header plus state: the cell is editable when enabled and not read-only; the other
+        /// settings keep the defaults of the first constructor.
+        /// </summary>
+        public ColumnGeneratorAttribute(string displayHeader, bool enabled, bool isReadOnly, bool visible)
+            : this(displayHeader, null, visible)
+        {
+            EditAble = enabled && !isReadOnly;
         }
 
         #endregion

@@ -193,7 +193,7 @@ namespace ElviLor.Infrastructure.Utilities
             return result;
         }
 
-        public T TryGetValue<T>(string key, T defaultValue)
+        public T TryGetValue<T>(string key, T defaultValue = default(T))
         {
             try
             {

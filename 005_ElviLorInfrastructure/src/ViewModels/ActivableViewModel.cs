@@ -3,7 +3,6 @@ using System;
 namespace ElviLor.Infrastructure.ViewModels
 {
     using System.Linq.Expressions;
-    using Microsoft.Practices.Composite.Presentation.Commands;
 
 
     /// <summary>

@@ -1,4 +1,3 @@
-using ElviLor.Infrastructure.Controls.Fundamental;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.Models.ContractModels;

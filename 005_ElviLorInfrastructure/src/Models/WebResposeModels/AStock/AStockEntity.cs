@@ -1,6 +1,5 @@
 using System;
 
-using ElviLor.Infrastructure.Controls.Fundamental;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.ContractModels;

@@ -1,7 +1,6 @@
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Interfaces;
-using ElviLor.Infrastructure.Utils;
 
 namespace ElviLor.Infrastructure.Models.WebResposeModels.AStock
 {

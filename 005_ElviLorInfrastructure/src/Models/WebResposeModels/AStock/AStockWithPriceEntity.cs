@@ -1,12 +1,7 @@
-using System.Web.Script.Serialization;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
-using ElviLor.Infrastructure.Types;
 using Newtonsoft.Json;
 using ElviLor.Infrastructure.JsonConverters;
-using ElviLor.Core.Manager;
-using ElviLor.Core.Http;
-using ElviLor.Core.Properties;
 namespace ElviLor.Infrastructure.Models.WebResposeModels.AStock
 {
     /// <summary>

@@ -1,7 +1,5 @@
-using ElviLor.Infrastructure.DataInput.DataModel.Models.Trend;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
-using ElviLor.Infrastructure.Utils;
 using ElviLor.Infrastructure.Models.SciData;
 
 namespace ElviLor.Infrastructure.Models.WebResposeModels.Trend

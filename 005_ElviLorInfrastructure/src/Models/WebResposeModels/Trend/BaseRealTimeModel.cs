@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElviLor.Infrastructure.DataInput.DataModel.Models.Trend;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
 

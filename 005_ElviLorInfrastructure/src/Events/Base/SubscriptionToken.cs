@@ -1,0 +1,27 @@
+using System;
+
+namespace ElviLor.Infrastructure.Events.Base
+{
+    /// <summary>
+    /// 订阅标识
+    /// </summary>
+    public class SubscriptionToken : IEquatable<SubscriptionToken>
+    {
+        private readonly Guid _token = Guid.NewGuid();
+
+        public bool Equals(SubscriptionToken other)
+        {
+            return other != null && _token == other._token;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SubscriptionToken);
+        }
+
+        public override int GetHashCode()
+        {
+            return _token.GetHashCode();
+        }
+    }
+}
