@@ -11,6 +11,8 @@ namespace ElviLor.Infrastructure
         //The Performance event is used to record some time difference
         Performance = 1,
         //The Memory event is used to track some memory's information
-        Memory = 2
+        Memory = 2,
+        //All of the above
+        All = Performance | Memory
     }
 }

@@ -49,7 +49,7 @@ namespace ElviLor.Infrastructure.Extensions
         /// <summary>
         /// 将字符串转为整数
         /// </summary>
-        public static int ToInt(this string s, int defaultValue)
+        public static int ToInt(this string s, int defaultValue = 0)
         {
             int value = 0;
             // Null or unparsable text returns defaultValue. Parsing uses the current culture.
