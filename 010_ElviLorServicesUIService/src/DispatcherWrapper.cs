@@ -67,24 +67,24 @@ namespace ElviLor.Services.UIService
 
         public void BeginInvoke(VDispatcherPriority priority, Action method)
         {
-            _impl.BeginInvoke(priority, method);
+            _impl.BeginInvoke((DispatcherPriority)priority, method);
         }
 
         public void BeginInvoke<T>(VDispatcherPriority priority, Action<T> method, T arg)
         {
-            _impl.BeginInvoke(priority, method, arg);
+            _impl.BeginInvoke((DispatcherPriority)priority, method, arg);
         }
 
         public void BeginInvoke<T1, T2>(VDispatcherPriority priority, Action<T1, T2> method, T1 arg1, T2 arg2)
         {
-            _impl.BeginInvoke(priority, method, arg1, arg2);
+            _impl.BeginInvoke((DispatcherPriority)priority, method, arg1, arg2);
         }
 
         public void BeginInvoke(VDispatcherPriority priority, Delegate method, params object[] args)
         {
             // Dispatcher's Delegate overload takes the method before the priority, unlike the
             // typed overloads.
-            _impl.BeginInvoke(method, priority, args);
+            _impl.BeginInvoke(method, (DispatcherPriority)priority, args);
         }
 
         public void Invoke(Action method)
@@ -109,32 +109,32 @@ namespace ElviLor.Services.UIService
 
         public void Invoke(VDispatcherPriority priority, Action method)
         {
-            _impl.Invoke(priority, method);
+            _impl.Invoke((DispatcherPriority)priority, method);
         }
 
         public void Invoke<T>(VDispatcherPriority priority, Action<T> method, T arg)
         {
-            _impl.Invoke(priority, method, arg);
+            _impl.Invoke((DispatcherPriority)priority, method, arg);
         }
 
         public void Invoke<T1, T2>(VDispatcherPriority priority, Action<T1, T2> method, T1 arg1, T2 arg2)
         {
-            _impl.Invoke(priority, method, arg1, arg2);
+            _impl.Invoke((DispatcherPriority)priority, method, arg1, arg2);
         }
 
         public TResult Invoke<TResult>(VDispatcherPriority priority, Func<TResult> method)
         {
-            return (TResult)_impl.Invoke(priority, method);
+            return (TResult)_impl.Invoke((DispatcherPriority)priority, method);
         }
 
         public void Invoke(VDispatcherPriority priority, Delegate method, params object[] args)
         {
-            _impl.Invoke(method, priority, args);
+            _impl.Invoke(method, (DispatcherPriority)priority, args);
         }
 
         public TResult Invoke<T, TResult>(VDispatcherPriority priority, Func<T, TResult> method, T arg)
         {
-            return (TResult)_impl.Invoke(priority, method, arg);
+            return (TResult)_impl.Invoke((DispatcherPriority)priority, method, arg);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace ElviLor.Services.UIService
         /// </summary>
         public object Invoke2(VDispatcherPriority priority, Delegate method, params object[] args)
         {
-            return _impl.Invoke(method, priority, args);
+            return _impl.Invoke(method, (DispatcherPriority)priority, args);
         }
 
         public void DoEvents(VDispatcherPriority priority)
@@ -153,11 +153,11 @@ namespace ElviLor.Services.UIService
             // Otherwise it runs inline on the current thread.
             if (!Equals(this, dispatcher))
             {
-                Invoke<DispatcherPriority>(IdleHelper.DoEvents, priority);
+                Invoke<DispatcherPriority>(IdleHelper.DoEvents, (DispatcherPriority)priority);
             }
             else
             {
-                IdleHelper.DoEvents(priority);
+                IdleHelper.DoEvents((DispatcherPriority)priority);
             }
         }
     }

@@ -44,5 +44,21 @@ namespace  ElviLor.Infrastructure.Enums
         StrategyListPage=9,
         StrategyDetailPage=10,
         News=11,
+        /// <summary>
+        /// 个股
+        /// </summary>
+        Individual = 12,
+        /// <summary>
+        /// 群组
+        /// </summary>
+        Group = 13,
+        /// <summary>
+        /// 群组激活
+        /// </summary>
+        IsGroupActive = 14,
+        /// <summary>
+        /// 用户资金
+        /// </summary>
+        UserCapitalView = 15,
     }
 }

@@ -21,6 +21,10 @@ namespace ElviLor.Infrastructure.Enums
 		/// 否
 		/// </summary>
 		No = 3,
+		/// <summary>
+		/// 是、否按钮
+		/// </summary>
+		YESNO = 4,
 	}
 
 	/// <summary>

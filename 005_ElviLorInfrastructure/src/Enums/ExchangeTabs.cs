@@ -96,5 +96,10 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         [Description("套利")]
         Arbitrage = 53,
+        /// <summary>
+        /// 全部
+        /// </summary>
+        [Description("全部")]
+        All = 100,
     }
 }

@@ -14,6 +14,18 @@ namespace ElviLor.Infrastructure.Enums
         /// 期货服务器
         /// </summary>
         Future = 2,
+        /// <summary>
+        /// 通用
+        /// </summary>
+        General = 3,
+        /// <summary>
+        /// Asmx 转发
+        /// </summary>
+        AsmxTransmit = 4,
+        /// <summary>
+        /// 资讯
+        /// </summary>
+        News = 5,
        
       
     }

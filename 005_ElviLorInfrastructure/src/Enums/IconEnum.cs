@@ -120,6 +120,21 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         [DifferIconAttr(true, ".png")]
         White_MultiMapIcon,
+        /// <summary>
+        /// 提问图标
+        /// </summary>
+        [DifferIconAttr(false, ".png")]
+        Question,
+        /// <summary>
+        /// 产品普通图标
+        /// </summary>
+        [DifferIconAttr(true, ".png")]
+        Normal,
+        /// <summary>
+        /// 公司头像
+        /// </summary>
+        [DifferIconAttr(true, ".png")]
+        ic_lendan,
     }
 
 

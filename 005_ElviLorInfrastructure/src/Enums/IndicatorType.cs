@@ -117,5 +117,25 @@ namespace ElviLor.Infrastructure.Enums
         /// 顶底拐点
         /// </summary>
         ZDJC = 0x0018,
+        /// <summary>
+        /// 指数移动平均
+        /// </summary>
+        EMA = 0x0019,
+        /// <summary>
+        /// 简单移动平均
+        /// </summary>
+        SMA = 0x001A,
+        /// <summary>
+        /// 自适应移动平均
+        /// </summary>
+        AMA = 0x001B,
+        /// <summary>
+        /// 价格
+        /// </summary>
+        Price = 0x001C,
+        /// <summary>
+        /// 通用
+        /// </summary>
+        Common = 0x001D,
     }
 }

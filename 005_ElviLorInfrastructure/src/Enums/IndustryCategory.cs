@@ -87,6 +87,11 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         [Description("金融期货")]
         FinacialFutures =15  ,
+        /// <summary>
+        /// 全部
+        /// </summary>
+        [Description("全部")]
+        All = 0,
 
     }
 }

@@ -64,5 +64,10 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         [Description("年K")]
         Year = 9,
+        /// <summary>
+        /// 无类型
+        /// </summary>
+        [Description("无类型")]
+        wuleixing = -1,
     }
 }

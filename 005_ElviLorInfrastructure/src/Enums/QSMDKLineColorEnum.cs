@@ -21,5 +21,17 @@ namespace ElviLor.Infrastructure.Enums
         /// 绿色空心
         /// </summary>
         GreenEmpty=4,
+        /// <summary>
+        /// 红色半透明
+        /// </summary>
+        RedWithTransparent = 5,
+        /// <summary>
+        /// 透明
+        /// </summary>
+        Transparent = 6,
+        /// <summary>
+        /// 红线透明
+        /// </summary>
+        RedLineWithTrans = 7,
     }
 }

@@ -14,5 +14,21 @@ namespace ElviLor.Infrastructure.Enums
         /// 搜索代码（交易）
         /// </summary>
         SerachTrade =2,
+        /// <summary>
+        /// 全局搜索
+        /// </summary>
+        All = 3,
+        /// <summary>
+        /// 分红
+        /// </summary>
+        Dividend = 4,
+        /// <summary>
+        /// 排行
+        /// </summary>
+        Rank = 5,
+        /// <summary>
+        /// 分时
+        /// </summary>
+        RealTime = 6,
     }
 }

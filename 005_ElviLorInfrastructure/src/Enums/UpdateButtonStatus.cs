@@ -12,6 +12,10 @@ namespace ElviLor.Infrastructure.Enums
         Checking = 1,
         Checked = 2,
         Updating = 3,
+        /// <summary>
+        /// 有新版本
+        /// </summary>
+        NewUpdate = 4,
     }
 
 }

@@ -34,6 +34,14 @@ namespace ElviLor.Infrastructure.Enums
         /// 完成
         /// </summary>
         Completed = 5,
+        /// <summary>
+        /// 错误
+        /// </summary>
+        Error = 6,
+        /// <summary>
+        /// 关闭
+        /// </summary>
+        Closse = 7,
 
     }
 }

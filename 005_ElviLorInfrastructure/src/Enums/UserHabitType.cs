@@ -26,6 +26,11 @@ namespace ElviLor.Infrastructure.Enums
         /// 默认代理host
         /// </summary>
         [Description("默认代理host")]
-        DefaultProxyHost
+        DefaultProxyHost,
+        /// <summary>
+        /// 最快代理
+        /// </summary>
+        [Description("最快代理")]
+        FastProxy,
     }
 }

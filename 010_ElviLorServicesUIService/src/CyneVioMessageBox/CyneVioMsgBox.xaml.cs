@@ -1,6 +1,3 @@
-using ElviLor.Core.Kernel;
-using ElviLor.Core.Providers;
-using ElviLor.Core.Services.UIService;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.ViewModels;
@@ -67,7 +64,7 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
         {
-            Result = new CyneVioMessageBoxResult(CyneVioMessageValue.Ok, this.TipChecked.IsChecked.Value);
+            Result = new CyneVioMessageBoxResult(CyneVioMessageValue.OK, this.TipChecked.IsChecked.Value);
             this.Close();
         }
 
@@ -99,7 +96,7 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
         /// This window is reused across calls. If it is already visible, nothing new is shown and
         /// the current Result is returned at once.
         /// </summary>
-        public CyneVioMessageBoxResult ShowDialogEx(string content, CyneVioMessageBoxButton button = CyneVioMessageBoxButton.Ok, Window owner = null, string msgTitle = "", string title = "", bool showNextTip = false)
+        public CyneVioMessageBoxResult ShowDialogEx(string content, CyneVioMessageBoxButton button = CyneVioMessageBoxButton.OK, Window owner = null, string msgTitle = "", string title = "", bool showNextTip = false)
         {
             // A null or empty title falls back to the default caption.
             this.LblTitle.Content = string.IsNullOrEmpty(title) ? "温馨提示" : title;
@@ -108,11 +105,11 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
             this.TipChecked.Visibility = showNextTip ? Visibility.Visible : Visibility.Collapsed;
             switch (button)
             {
-                case CyneVioMessageBoxButton.Ok:
+                case CyneVioMessageBoxButton.OK:
                     this.OneBtnPanel.Visibility = System.Windows.Visibility.Visible;
                     this.TwoBtnPanel.Visibility = System.Windows.Visibility.Collapsed;
                     break;
-                case CyneVioMessageBoxButton.OkCancel:
+                case CyneVioMessageBoxButton.OKCancel:
                     this.OneBtnPanel.Visibility = System.Windows.Visibility.Collapsed;
                     this.TwoBtnPanel.Visibility = System.Windows.Visibility.Visible;
                     break;

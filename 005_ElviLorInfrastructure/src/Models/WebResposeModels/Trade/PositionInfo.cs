@@ -279,9 +279,46 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Trade
             set { _stopLossNum = value; }
         }
 
+        /// <summary>
+        /// 开仓信息：持仓量与持仓均价
+        /// </summary>
+        public OpenPosition OpenPosition
+        {
+            get { return new OpenPosition(Volume, HoldAvgPx); }
+        }
+
+        /// <summary>
+        /// 盈亏（浮动盈亏）
+        /// </summary>
+        public double ProfitLoss
+        {
+            get { return DropIncomeFloat; }
+        }
+
 
 
         #endregion
     }
 
+    /// <summary>
+    /// 开仓信息
+    /// </summary>
+    public class OpenPosition
+    {
+        public OpenPosition(int openNums, double openPrice)
+        {
+            OpenNums = openNums;
+            OpenPrice = openPrice;
+        }
+
+        /// <summary>
+        /// 开仓手数
+        /// </summary>
+        public int OpenNums { get; private set; }
+
+        /// <summary>
+        /// 开仓均价
+        /// </summary>
+        public double OpenPrice { get; private set; }
+    }
 }

@@ -11,6 +11,11 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Users
         public bool IsNeedSetPassword { get; set; }
 
         /// <summary>
+        /// 用户 token
+        /// </summary>
+        public string UserToken { get; set; }
+
+        /// <summary>
         /// 直播 token
         /// </summary>
         public string LiveToken { get; set; }
