@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net.NetworkInformation;
+using ElviLor.Core;
 using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Utilities;
@@ -904,36 +905,40 @@ namespace ElviLor.DataManager
             // The second branch only runs if the first assignment yielded null.
             SystemInfo = _systemInfo ?? (_systemInfo = Utility.GetSystemInfo().Replace(" ", "_"));
 
-            AliDnsAddress = "http://203.107.1.33/YOUR_ACCOUNT_ID/d?host={0}";
+            // Every host below can be overridden in the appSettings (keys SiteScheme, HttpDnsAddress,
+            // HqSiteBody, PushHost, PushPort, UserSiteBody, TradeSiteBody, VirTradeSiteBody); a
+            // missing or empty key keeps the value written here.
+            var scheme = ServiceManager.AppSettings("SiteScheme", "https") + "://";
+            AliDnsAddress = ServiceManager.AppSettings("HttpDnsAddress", "http://203.107.1.33/YOUR_ACCOUNT_ID/d?host={0}");
             UserSiteBody = string.Empty;
             TradeSiteBody = string.Empty;
             VirTradeSiteBody = string.Empty;
-            HqSiteBody = "hq.futuresdesk.example";
+            HqSiteBody = ServiceManager.AppSettings("HqSiteBody", "hq.futuresdesk.example");
            
 
             // Assigned before GetHqItem and the market-data addresses below, which all read it.
-            BaseHqUrl = "https://" + HqSiteBody + "/";
+            BaseHqUrl = scheme + HqSiteBody + "/";
 
             //框架代码不要动
             #region 初始化地址变量
 
             #region 订阅配置项
-            Host = "subpush.futuresdesk.example";
-            Port = 8982;
+            Host = ServiceManager.AppSettings("PushHost", "subpush.futuresdesk.example");
+            Port = int.Parse(ServiceManager.AppSettings("PushPort", "8982"));
             #endregion
             #region 
             // Assigning the site bodies again here overrides the empty values set above. The base
             // addresses below read these later values.
-            UserSiteBody = "user.futuresdesk.example";//切换这里更改生产地址与正式地址
+            UserSiteBody = ServiceManager.AppSettings("UserSiteBody", "user.futuresdesk.example");//切换这里更改生产地址与正式地址
 
-            TradeSiteBody = "trade.futuresdesk.example";//切换这里更改生产地址与正式地址
-            VirTradeSiteBody = "vir.futuresdesk.example";//虚拟交易
+            TradeSiteBody = ServiceManager.AppSettings("TradeSiteBody", "trade.futuresdesk.example");//切换这里更改生产地址与正式地址
+            VirTradeSiteBody = ServiceManager.AppSettings("VirTradeSiteBody", "vir.futuresdesk.example");//虚拟交易
             #endregion
 
             #region 基地址
-            BaseUserUrl = "https://" + UserSiteBody + "/";
-            BaseTradeUrl = "https://" + TradeSiteBody + "/";
-            BaseVirTradeUrl = "https://" + VirTradeSiteBody + "/";
+            BaseUserUrl = scheme + UserSiteBody + "/";
+            BaseTradeUrl = scheme + TradeSiteBody + "/";
+            BaseVirTradeUrl = scheme + VirTradeSiteBody + "/";
             #region 期货交易
 
             #region 网关地址接口
@@ -1024,6 +1029,8 @@ namespace ElviLor.DataManager
 
             // Has no PostFix, so the caller's first parameter must start with "?" rather than "&".
             Url_UserInfo = BaseUserUrl + "userfut/client/persionalprofile.ashx";
+
+            Url_SetUserHead = BaseUserUrl + "userfut/client/setuserhead.ashx" + PostFix;
 
             Url_CheckVrifyCode = BaseUserUrl + "userfut/client/checkverifycode.ashx" + PostFix;
 
@@ -1120,6 +1127,27 @@ namespace ElviLor.DataManager
             Url_CheckIndictorsPermissons = BaseUserUrl + "indicator/checkindicatorstatus.ashx" + PostFix;
 
             Url_IsUserStock = BaseUserUrl + "userfut/userstock/isuserstock.ashx" + PostFix;
+
+            #region A股
+            GetAStocksByCategoryUrl = BaseHqUrl + "hqstock/MktData/categoryList.ashx" + PostFix;
+            GetAStocksKLineUrl = BaseHqUrl + "hqstock/MktData/kLine.ashx" + PostFix;
+            GetAStocksRealTimeUrl = BaseHqUrl + "hqstock/MktData/share.ashx" + PostFix;
+            GetAStocksTransactionUrl = BaseHqUrl + "hqstock/MktData/transactionDetail.ashx" + PostFix;
+            GetAStocksMarkComponentUrl = BaseHqUrl + "hqstock/MktData/markComponent.ashx" + PostFix;
+            GetAStockAllInfoUrl = BaseHqUrl + "hqstock/MktData/stockList.ashx" + PostFix;
+            GetAStockWithPriceModelUrl = BaseHqUrl + "hqstock/MktData/stockPrice.ashx" + PostFix;
+            GetAStockNoticeUrl = BaseHqUrl + "hqstock/news/noticeList.ashx" + PostFix;
+            GetAStockIndexRealTimeUrl = BaseHqUrl + "hqstock/MktData/indexShare.ashx" + PostFix;
+            GetAStockUserSelectionUrl = BaseUserUrl + "userstock/userstock/getuserstock.ashx" + PostFix;
+            AddAStockUserSelectionUrl = BaseUserUrl + "userstock/userstock/adduserstock.ashx" + PostFix;
+            DeleteAStockUserSelectionUrl = BaseUserUrl + "userstock/userstock/deluserstock.ashx" + PostFix;
+            #endregion
+
+            #region 研报讨论
+            BaseDiscuss = BaseHqUrl + "info/discuss/";
+            GetDisscussByContractId = BaseDiscuss + "getlistbycontract" + PostFix;
+            UpdateLieked = BaseDiscuss + "updateliked" + PostFix;
+            #endregion
             URL_SetUserStockSeq = BaseUserUrl + "userfut/userstock/setuserstockseq.ashx" + PostFix;
             URL_UserActionAdd = BaseUserUrl + "fullsearch/useraction/addaction" + PostFix;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Net.Sockets;
 using ElviLor.Core;
-using ElviLor.Core.Log;
 
 using ElviLor.Infrastructure.Models.WebResposeModels.Quotations;
 using ElviLor.DataManager.Apis;
@@ -20,7 +19,6 @@ using ElviLor.DataManager.Models;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Core.Interfaces;
 
-using ElviLor.Infrastructure.DataStructure;
 using ElviLor.Infrastructure.Models.Quant;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.Models.Parameter;
@@ -814,6 +812,13 @@ namespace ElviLor.DataManager
             // Synchronous counterpart of the callback overload: this blocks the caller until
             // prices return.
             return TrendApi.GetPriceofContract(exchange, industry, varietyID);
+        }
+        /// <summary>
+        /// 获取全部交易所、全部行业的合约对象
+        /// </summary>
+        public static ContractInfoList GetFuturesQuotationsWithPrice()
+        {
+            return GetFuturesQuotationsWithPrice(ExchangeTabs.All, IndustryCategory.All);
         }
         /// <summary>
         /// 获取所有股指合约

@@ -20,12 +20,6 @@ namespace ElviLor.DataManager
     {
         #region quote
         /// <summary>
-        /// Server timestamps are parsed with this exact layout, for example 20240115093000 (14
-        /// digits, 24-hour clock, no separators).
-        /// </summary>
-        private const string LongDateTimeFormate = "yyyyMMddHHmmss";
-
-        /// <summary>
         /// Builds the spot-price chart. On a nonzero code it returns at once with Data left null,
         /// so callers have to check ErrorNo before touching Data.
         /// </summary>

@@ -25,7 +25,6 @@ using ElviLor.Infrastructure.Models.WebResposeModels.UserSelection;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.Models.WebResposeModels.VirtualTrade;
 using Newtonsoft.Json;
-using System.Drawing.Imaging;
 using System.Security.Cryptography;
 
 namespace ElviLor.DataManager

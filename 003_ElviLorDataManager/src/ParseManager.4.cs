@@ -8,13 +8,10 @@ using ElviLor.DataManager.Common;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.Quant;
 using ElviLor.Infrastructure.Utilities;
-using ElviLor.Infrastructure.Utilities.Enums;
-using ElviLor.Infrastructure.Models.WebResposeModels.QuantPc;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.ConditionOrder;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.Position;
 
 #endregion
 
@@ -22,8 +19,6 @@ namespace ElviLor.DataManager
 {
 	public static partial class ParseManager<T, TResult>
 	{
-		private const string LongDateTimeFormate = "yyyyMMddHHmmss";
-
 		/// <summary>
 		/// Turns a fills reply into a DoneModel. The error fields are copied even when they report
 		/// failure, and the fills are parsed regardless.

@@ -3,51 +3,23 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models;
-using ElviLor.Infrastructure.Models.ChartModels;
 using ElviLor.Infrastructure.Models.ContractModels;
-using ElviLor.Infrastructure.Models.CustomModels;
-using ElviLor.Infrastructure.Models.FundsAccountsModels;
-using ElviLor.Infrastructure.Models.MarketModels;
-using ElviLor.Infrastructure.Models.MarktetModels;
-using ElviLor.Infrastructure.Models.NoticesModels;
-using ElviLor.Infrastructure.Models.ProgramBoardModels;
-using ElviLor.Infrastructure.Models.PublishModels;
 using ElviLor.Infrastructure.Models.SciData;
-using ElviLor.Infrastructure.Models.TradeModels;
-using ElviLor.Infrastructure.Models.TradeRecordsModels;
-using ElviLor.Infrastructure.Models.UserModels;
-using ElviLor.Infrastructure.Models.WebResposeModels.Alpha;
 using ElviLor.Infrastructure.Models.WebResposeModels.Transaction;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
 using ElviLor.Infrastructure.Utilities;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant.Strategy;
 using ElviLor.Core;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant.AccParame;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant.RiskControl;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.DataManager.Common;
-using ElviLor.Infrastructure.Models.WebResposeModels.User;
 using System.Web;
-using ElviLor.Infrastructure.Models.WesResposeModels.Dictionary;
-using ElviLor.Infrastructure.Models.WebResposeModels.Announcements;
-using ElviLor.Infrastructure.Models.WebResposeModels.ModelGadget;
-using ElviLor.Infrastructure.Models.WebResposeModels.RealTrade;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant.Subscribe;
 using System.Globalization;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant.FundFlow;
 
 namespace ElviLor.DataManager
 {
     public static partial class ParseManager<T,TResult>
     {
-        /// <summary>
-        /// This is the 14-digit timestamp layout used by minute bars, for example "20160512085216"
-        /// for 2016-05-12 08:52:16.
-        /// </summary>
-        private const string LongDateTimeFormate = "yyyyMMddHHmmss";
-
         #region 解析策略交易请求后台数据模块
         /// <summary>
         /// 行情解析请求后台数据

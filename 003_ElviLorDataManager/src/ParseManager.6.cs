@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ElviLor.Infrastructure.Models;
-using Nim.Utility.Utilities;
 using ElviLor.Core;
 using ElviLor.Infrastructure;
 using System.Web;
-using Nim.Utility.Enums;
 using System.Collections.ObjectModel;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.ContractModels;
@@ -13,14 +11,13 @@ using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.Models.WebResposeModels.UserSelection;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
-using ElviLor.Infrastructure.Infrastructure.UAC;
 using ElviLor.Infrastructure.Models.WebResposeModels.VirtualTrade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.StopOrder;
 using ElviLor.DataManager.Common;
 
 namespace ElviLor.DataManager
 {
-    public static class ParseManager<T, TResult>
+    public static partial class ParseManager<T, TResult>
     {
         #region 用户自选（期货版
 

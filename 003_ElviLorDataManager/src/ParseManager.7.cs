@@ -25,7 +25,7 @@ namespace ElviLor.DataManager
     /// <summary>
     /// 给定任一种http api，返回相应解析结果。
     /// </summary>
-    public static class ParseManager<T, TResult>
+    public static partial class ParseManager<T, TResult>
     {
         #region 市场策略
         /// <summary>

@@ -3,26 +3,15 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using ElviLor.DataManager.AStock;
 using ElviLor.DataManager.Common;
-using ElviLor.DataManager.HKStocks;
-using ElviLor.DataManager.WarrantDAL;
-using ElviLor.DataManager.WatchList;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models;
-using ElviLor.Infrastructure.Models.BaseInfoModels.WebBroker;
-using ElviLor.Infrastructure.Models.NotifModels;
 using ElviLor.Infrastructure.Models.SciData;
-using ElviLor.Infrastructure.Models.TradeStatisticsModels;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
-using ElviLor.Infrastructure.Models.WebResposeModels.CBBC;
-using ElviLor.Infrastructure.Models.WebResposeModels.HKStock;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Core;
-using ElviLor.Core.Helper;
-using ElviLor.Core.Utilities;
 using Newtonsoft.Json;
 
 namespace ElviLor.DataManager
@@ -34,8 +23,6 @@ namespace ElviLor.DataManager
     /// <typeparam name="TResult"></typeparam>
     public static partial class ParseManager<T, TResult>
     {
-        private const string LongDateTimeFormate = "yyyyMMddHHmmss";
-
         /// <summary>
         /// A股K线
         /// </summary>

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ElviLor.DataManager.Common;
-using ElviLor.DataManager.Exceptions;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Extends;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
@@ -18,11 +16,6 @@ namespace ElviLor.DataManager
 {
     public static partial class ParseManager<T, TResult>
     {
-        /// <summary>
-        /// This is the timestamp layout of chart points, for example 20240102093000 for 09:30:00.
-        /// </summary>
-        private const string LongDateTimeFormate = "yyyyMMddHHmmss";
-
         #region 解析沪深数据
 
         /// <summary>

@@ -1,20 +1,7 @@
 using System;
-using System.Linq;
 using ElviLor.Core;
+using ElviLor.DataManager.Common;
 using Newtonsoft.Json;
-using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure;
-using ElviLor.Core.ExtensionMethods;
-
-using EnumerableHelper = ElviLor.Core.ExtensionMethods.EnumerableHelper;
-using TaskHelper = ElviLor.Core.ExtensionMethods.TaskHelper;
-
-using ElviLor.Infrastructure.Utilities;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
-using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
-using ElviLor.Infrastructure.Models.WebResposeModels.PosRanking;
-
-using TrendInfoQueryResult = ElviLor.Infrastructure.Models.WebResposeModels.Trend.InfoQueryResult;
 
 namespace ElviLor.DataManager
 {
@@ -35,29 +22,30 @@ namespace ElviLor.DataManager
 
         #region 使用JSON.NET解析字符串数据
 
-        private static Func<ElviLor.Infrastructure.Models.WebResposeModels.Trend.FutureKLineBar, DateTime> futureKLineBarTimeSelector = item =>
+        /// <summary>
+        /// Default parser of a pair that has no registered parser: the reply text (the string itself,
+        /// or the JSON of an <see cref="IHttpResultInfo"/>) is deserialized into <typeparamref name="T"/>
+        /// with JSON.NET. A reply that is not valid JSON for T gives default(T).
+        /// </summary>
+        private static T ParseString(TResult result)
         {
-            // Time packs date and clock as yyyyMMddHHmm. For example 202401150930 / 10000 gives
-            // 20240115, formatted "2024-01-15", and % 10000 gives 930, formatted "09:30".
-            var dt = Convert.ToDateTime((item.Time / 10000).ToString("####-##-##") + " " + (item.Time % 10000).ToString("00:00"));
-            // Hours below 4 or above 12 are moved forward by 12 hours, so 01:30 becomes 13:30 and
-            // 13:00 becomes 01:00 the next day. Hours 4 to 12 stay as they are.
-            return dt.Hour < 4 || dt.Hour > 12 ? dt.AddHours(12) : dt;
-        };
-        private static Func<JsonString, AStockKLineBar> aStockKLineBarFactory = item => new AStockKLineBar(item);
-        private static Func<AStockKLineBar, DateTime> aStockKLineBarTimeSelector = item => item.DateTime;
-        /// <summary>
-        /// Time is added as seconds after an hour offset: 8 hours when below 80000, 7 when below
-        /// 140000, otherwise 6. For example, Time 3600 gives Date plus 09:00.
-        /// </summary>
-        private static Func<AStockRealTimeBar, DateTime> aStockRealTimeBarTimeSelector = item =>
-            item.Time < 80000L ? item.Date.AddHours(8).AddSeconds(item.Time) :
-            item.Time < 140000L ? item.Date.AddHours(7).AddSeconds(item.Time) : item.Date.AddHours(6).AddSeconds(item.Time);
-        /// <summary>
-        /// An empty SetSorting yields 0 here and in the last-value selector below.
-        /// </summary>
-        private static Func<PosRankData, long> firstSortingSelector = item => item.SetSorting.FirstOrDefault();
-        private static Func<PosRankData, long> lastSortingSelector = item => item.SetSorting.LastOrDefault();
+            if (result == null)
+                return default(T);
+            var text = result is IHttpResultInfo info ? info.JsonResponse?.ToString() : result.ToString();
+            if (string.IsNullOrEmpty(text))
+                return default(T);
+            if (typeof(T) == typeof(string))
+                return (T)(object)text;
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(text);
+            }
+            catch (JsonException ex)
+            {
+                Logger.WriteLineError("ParseString<{0}> failed: {1}", typeof(T).Name, ex.Message);
+                return default(T);
+            }
+        }
         #endregion
     }
 }

@@ -51,22 +51,22 @@ namespace ElviLor.DataManager
       // null-check.
       switch (dataEnum)
       {
-        case Infrastructure.Enums.LstTupleDataModelEnum.ArbitrateCommand:
+        case Infrastructure.Enums.LstTupleDataModelEnum.ArbitrageCommand:
           model = GetArbitrateCommandModel(result.JsonResponse);
           break;
-        case Infrastructure.Enums.LstTupleDataModelEnum.ArbitrateStatistics:
+        case Infrastructure.Enums.LstTupleDataModelEnum.ArbitrageStatistics:
           model = GetArbitrateStatisticsModel(result.JsonResponse);
           break;
-        case Infrastructure.Enums.LstTupleDataModelEnum.PosBillLeftData:
+        case Infrastructure.Enums.LstTupleDataModelEnum.PosBillLeftGridData:
           model = GetPosBillLeftDataModel(result.JsonResponse);
           break;
-        case Infrastructure.Enums.LstTupleDataModelEnum.PosBillRightData:
+        case Infrastructure.Enums.LstTupleDataModelEnum.PosBillRightGridData:
           model = GetPosBillRightDataModel(result.JsonResponse);
           break;
-        case Infrastructure.Enums.LstTupleDataModelEnum.TransactionFenJiaTable:
+        case Infrastructure.Enums.LstTupleDataModelEnum.TransactionFenJiaData:
           model = GetTransactionFenJiaDataModel(result.JsonResponse);
           break;
-        case Infrastructure.Enums.LstTupleDataModelEnum.TransactionCountTable:
+        case Infrastructure.Enums.LstTupleDataModelEnum.TransactionCountData:
           model = GetTransactionCountDataModel(result.JsonResponse);
           break;
       }
@@ -97,17 +97,17 @@ namespace ElviLor.DataManager
 
       switch (dataEnum)
       {
-        case Infrastructure.Enums.TupleDataModelEnum.GetSms:
+        case Infrastructure.Enums.TupleDataModelEnum.VerifyCode:
           string retCode = res.TryGetValue("message", "");
           string millisecond = res.TryGetValue("status", "");
           model.Data2 = Tuple.Create(retCode, millisecond);
           break;
-        case Infrastructure.Enums.TupleDataModelEnum.GetWarehouseReceiptUrl:
+        case Infrastructure.Enums.TupleDataModelEnum.MarginMonitor:
           string url = res.TryGetValue("url", "");
           string tel = res.TryGetValue("phone", "");
           model.Data2 = Tuple.Create(url, tel);
           break;
-        case Infrastructure.Enums.TupleDataModelEnum.GetWarehouseReceiptRiskTips:
+        case Infrastructure.Enums.TupleDataModelEnum.SettleMent:
           string riskTips = res.TryGetValue("text", "");
           model.Data1 = Tuple.Create(riskTips);
           break;
@@ -127,7 +127,7 @@ namespace ElviLor.DataManager
       TupleDataModel model = new TupleDataModel();
       switch (dataEnum)
       {
-        case Infrastructure.Enums.TupleDataModelEnum.GetUserHeadPortrait:
+        case Infrastructure.Enums.TupleDataModelEnum.SetHead:
           model.ErrorInfo = js.TryGetValue("error_info", "获取用户头像失败");
           model.ErrorNo = js.TryGetValue("error_no", -1);
           if (model.ErrorNo == 0)
@@ -137,7 +137,7 @@ namespace ElviLor.DataManager
           }
 
           break;
-        case Infrastructure.Enums.TupleDataModelEnum.GetTradeInfo:
+        case Infrastructure.Enums.TupleDataModelEnum.TradingDay:
           // This endpoint reports its status under "code" and "info" with a default of 0, so a
           // reply without "code" counts as success, unlike the other cases which default to -1.
           model.ErrorNo = js.TryGetValue("code", 0);
@@ -148,7 +148,7 @@ namespace ElviLor.DataManager
             model.Data1=new Tuple<string>(tradeDate);
           }
           break;
-        case Infrastructure.Enums.TupleDataModelEnum.GetTradeBankBalance:
+        case Infrastructure.Enums.TupleDataModelEnum.TradeBankBalance:
           model.ErrorInfo = js.TryGetValue("error_info", "获取银行卡余额信息失败");
           model.ErrorNo = js.TryGetValue("error_no", -1);
           if (model.ErrorNo == 0)

@@ -45,7 +45,7 @@ namespace ElviLor.DataManager.Apis
                 // DataEnum tells the shared tuple callback how to map the returned rows into
                 // LstTupleDataModel. It must be set before GetAsync runs, because the callback may
                 // fire on another thread once the request is out.
-                resultData.DataEnum = LstTupleDataModelEnum.ArbitrateData;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.ArbitrageCommand;//返回数据时设置好返回数据以什么方式解析
                 string siteBody;
                 // GetRequestIpUrl rewrites the URL against the market data site and returns,
                 // through siteBody, a value that must travel with the request to GetAsync.
@@ -136,7 +136,7 @@ namespace ElviLor.DataManager.Apis
                 var callback = new AsyncCallback(OnTupleDataBackWithEncryption<LstTupleDataModel>);
                 LstTupleAsyncResultData resultData = new LstTupleAsyncResultData();
                 resultData.Tag = action;
-                resultData.DataEnum = LstTupleDataModelEnum.ArbitrateStatistics;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.ArbitrageStatistics;//返回数据时设置好返回数据以什么方式解析
                 return Common.HttpUtility.GetAsync(callback, url, DefualtTimeOut, resultData,siteBody);
             }
             catch (Exception ex)
@@ -217,7 +217,7 @@ namespace ElviLor.DataManager.Apis
                 resultData.Tag = action;
                 // This shares ArbitrateStatistics with the futures-versus-spot and spot panels, so
                 // those three responses must keep the same shape.
-                resultData.DataEnum = LstTupleDataModelEnum.ArbitrateStatistics;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.ArbitrageStatistics;//返回数据时设置好返回数据以什么方式解析
                 return Common.HttpUtility.GetAsync(callback, url, DefualtTimeOut, resultData,siteBody);
             }
             catch (Exception ex)
@@ -271,7 +271,7 @@ namespace ElviLor.DataManager.Apis
                 var callback = new AsyncCallback(OnTupleDataBackWithEncryption<LstTupleDataModel>);
                 LstTupleAsyncResultData resultData = new LstTupleAsyncResultData();
                 resultData.Tag = action;
-                resultData.DataEnum = LstTupleDataModelEnum.ArbitrateStatistics;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.ArbitrageStatistics;//返回数据时设置好返回数据以什么方式解析
                 return Common.HttpUtility.GetAsync(callback, url, DefualtTimeOut, resultData, siteBody);
             }
             catch (Exception ex)
@@ -427,7 +427,7 @@ namespace ElviLor.DataManager.Apis
                 var callback = new AsyncCallback(OnTupleDataBack<TupleDataModel>);
                 TupleAsyncResultData resultData = new TupleAsyncResultData();
                 resultData.Tag = action;
-                resultData.DataEnum = TupleDataModelEnum.LatestTradingDay;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = TupleDataModelEnum.TradingDay;//返回数据时设置好返回数据以什么方式解析
                 string siteBody = "";
                 // siteBody is initialized here only for readability. The out parameter is always
                 // assigned by the call.
@@ -457,7 +457,7 @@ namespace ElviLor.DataManager.Apis
                 var callback = new AsyncCallback(OnTupleDataBack<LstTupleDataModel>);
                 LstTupleAsyncResultData resultData = new LstTupleAsyncResultData();
                 resultData.Tag = action;
-                resultData.DataEnum = LstTupleDataModelEnum.PosBillGridData;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.PosBillLeftGridData;//返回数据时设置好返回数据以什么方式解析
                 string siteBody;
                 url = GetRequestIpUrl(url, ApiUrls.HqSiteBody, out siteBody);
                 return Common.HttpUtility.GetAsync(callback, url, DefualtTimeOut, resultData,siteBody);
@@ -514,7 +514,7 @@ namespace ElviLor.DataManager.Apis
                 var callback = new AsyncCallback(OnTupleDataBack<LstTupleDataModel>);
                 LstTupleAsyncResultData resultData = new LstTupleAsyncResultData();
                 resultData.Tag = action;
-                resultData.DataEnum = LstTupleDataModelEnum.PosBillDetailData;//返回数据时设置好返回数据以什么方式解析
+                resultData.DataEnum = LstTupleDataModelEnum.PosBillRightGridData;//返回数据时设置好返回数据以什么方式解析
                 string siteBody;
                 url = GetRequestIpUrl(url, ApiUrls.HqSiteBody, out siteBody);
                 return Common.HttpUtility.GetAsync(callback, url, DefualtTimeOut, resultData,siteBody);

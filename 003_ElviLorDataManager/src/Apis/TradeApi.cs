@@ -799,7 +799,7 @@ namespace ElviLor.DataManager.Apis
                 {
                     return
                         TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser(
-                            TupleDataModelEnum.MarginMonitorInfo, result2);
+                            TupleDataModelEnum.MarginMonitor, result2);
                 }
             }
             catch(Exception ex)
@@ -837,7 +837,7 @@ namespace ElviLor.DataManager.Apis
                 {
                     return
                         TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser(
-                            TupleDataModelEnum.SettleMentInfo, result2);
+                            TupleDataModelEnum.SettleMent, result2);
                 }
             }
             catch (Exception ex)
@@ -1241,7 +1241,7 @@ namespace ElviLor.DataManager.Apis
                 string result = HttpUtility.PostData(url, parma.ToString(),null, ip,true);
                 string result2 = HttpUtility.DecodeParam(result, dkey);
                
-                var dataEnum = TupleDataModelEnum.FutureToBank;
+                var dataEnum = TupleDataModelEnum.TradeFutureToBank;
 
                 if (TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser != null)
                 {
@@ -1284,7 +1284,7 @@ namespace ElviLor.DataManager.Apis
                 asyncResult.Tag = action;
                 // DataEnum tells the tuple callback which reply shape to parse; it must match the
                 // endpoint.
-                asyncResult.DataEnum = TupleDataModelEnum.BankBalance;
+                asyncResult.DataEnum = TupleDataModelEnum.TradeBankBalance;
                 string url = string.Format("{0}{1}", TradeAccount.CounterAddr, ApiUrls.BankBalanceUrl);
 
                 string ip;

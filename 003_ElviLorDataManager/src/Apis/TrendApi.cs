@@ -335,7 +335,7 @@ namespace ElviLor.DataManager.Apis
             LstTupleAsyncResultData dataInfo = new LstTupleAsyncResultData
             {
                 Tag = action,
-                DataEnum = LstTupleDataModelEnum.FenJia
+                DataEnum = LstTupleDataModelEnum.TransactionFenJiaData
             };
             string descMachineName;
             getUrl = GetRequestIpUrl(getUrl, ApiUrls.HqSiteBody, out descMachineName);
@@ -375,7 +375,7 @@ namespace ElviLor.DataManager.Apis
             LstTupleAsyncResultData dataInfo = new LstTupleAsyncResultData
             {
                 Tag = action,
-                DataEnum = LstTupleDataModelEnum.TransactionCount
+                DataEnum = LstTupleDataModelEnum.TransactionCountData
             };
             string descMachineName;
             getUrl = GetRequestIpUrl(getUrl, ApiUrls.HqSiteBody, out descMachineName);
@@ -398,7 +398,7 @@ namespace ElviLor.DataManager.Apis
             LstTupleAsyncResultData dataInfo = new LstTupleAsyncResultData
             {
                 Tag = action,
-                DataEnum = LstTupleDataModelEnum.TransactionCount
+                DataEnum = LstTupleDataModelEnum.TransactionCountData
             };
             string descMachineName;
             getUrl = GetRequestIpUrl(getUrl, ApiUrls.HqSiteBody, out descMachineName);

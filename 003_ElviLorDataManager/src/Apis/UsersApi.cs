@@ -186,7 +186,7 @@ namespace ElviLor.DataManager.Apis
                 reasult.Tag = action;
                 // The tuple result type tells OnTupleDataBackWithEncryption how to interpret the
                 // response.
-                reasult.DataEnum = TupleDataModelEnum.WebResposeBaseModelMsg;
+                reasult.DataEnum = TupleDataModelEnum.SetHead;
 
                 var asyncFun = new AsyncCallback(OnTupleDataBackWithEncryption<TupleDataModel>);
 

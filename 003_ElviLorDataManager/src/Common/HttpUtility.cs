@@ -169,21 +169,21 @@ namespace ElviLor.DataManager.Common
             }
         }
 
-        public static bool GetAsync(AsyncCallback callback, string url, int? timeout,
-            IAsyncResultData asyncResultData = null, string host = "")
+        public static bool GetAsync(AsyncCallback callback, string url, int? timeout = null,
+            IAsyncResultData dataInfo = null, string descMachineName = "")
         {
             var timeoutFinal = DefaultTimeout;
             if (timeout != null)
             {
                 timeoutFinal = timeout.Value;
             }
-            var request = HttpGetRequest(url, host, timeoutFinal);
+            var request = HttpGetRequest(url, descMachineName, timeoutFinal);
             try
             {
-                if (asyncResultData != null)
+                if (dataInfo != null)
                 {
-                    asyncResultData.WebRequest = request;
-                    request.BeginGetResponse(callback, asyncResultData);
+                    dataInfo.WebRequest = request;
+                    request.BeginGetResponse(callback, dataInfo);
                 }
                 else
                 {
@@ -218,17 +218,17 @@ namespace ElviLor.DataManager.Common
         /// <param name="parameters"></param>
         /// <param name="asyncResultData"></param>
         /// <param name="timeout"></param>
-        /// <param name="host"></param>
+        /// <param name="site"></param>
         /// <returns></returns>
         public static bool PostAsync(AsyncCallback callback, string url, IDictionary<string, string> parameters,
-            IAsyncResultData asyncResultData = null, int? timeout = DefaultTimeout, string host = "")
+            IAsyncResultData asyncResultData = null, int? timeout = DefaultTimeout, string site = "")
         {
             var timeoutFinal = DefaultTimeout;
             if (timeout != null)
             {
                 timeoutFinal = timeout.Value;
             }
-            var request = HttpPostRequest(url, host, timeoutFinal);
+            var request = HttpPostRequest(url, site, timeoutFinal);
             if (parameters != null && parameters.Count > 0)
             {
                 var strBuilder = new StringBuilder();
@@ -293,7 +293,7 @@ namespace ElviLor.DataManager.Common
 
         public static bool PostAsyncOther(AsyncCallback callback, string url, string dataParam,
             IAsyncResultData asyncResultData = null,
-            int? timeout = DefaultTimeout, string host = "", bool isJsonParam = true)
+            int? timeout = DefaultTimeout, string site = "", bool isJsonParam = true, bool isEncodBase64 = false)
         {
             var timeoutFinal = DefaultTimeout;
             if (timeout != null)
@@ -302,11 +302,15 @@ namespace ElviLor.DataManager.Common
             }
 
             var request =
-                HttpPostRequest(url, host, timeoutFinal,
+                HttpPostRequest(url, site, timeoutFinal,
                     isJsonParam ? (HttpContentType.ApplicationJson) : (HttpContentType.WwwFormUrlencoded));
             if (!string.IsNullOrEmpty(dataParam))
             {
                 byte[] data = Encoding.UTF8.GetBytes(dataParam);
+                if (isEncodBase64)
+                {
+                    data = Encoding.ASCII.GetBytes(Convert.ToBase64String(data));
+                }
                 request.ContentLength = data.Length;
                 using (Stream stream = request.GetRequestStream())
                 {
@@ -350,21 +354,23 @@ namespace ElviLor.DataManager.Common
         /// <param name="url">URL</param>
         /// <param name="jsonParms">JSON参数</param>
         /// <param name="timeout">请求超时的时间默认100秒</param>
+        /// <param name="site1">请求头Host（HttpDns）</param>
         /// <param name="encrypt">是否需要加密请求参数</param>
+        /// <param name="isSyncPost">日志类同步提交：参数按原样发送，不加密</param>
         /// <returns></returns>
-        public static string PostData(string url, string jsonParms, int? timeout = 100000, string host = "",
-            bool encrypt = true)
+        public static string PostData(string url, string jsonParms, int? timeout = 100000, string site1 = "",
+            bool encrypt = true, bool isSyncPost = false)
         {
             var timeoutFinal = DefaultTimeout;
             if (timeout != null)
             {
                 timeoutFinal = timeout.Value;
             }
-            var request = HttpPostRequest(url, host, timeoutFinal);
+            var request = HttpPostRequest(url, site1, timeoutFinal);
             if (!string.IsNullOrEmpty(jsonParms))
             {
                 var strPostData = jsonParms;
-                if (encrypt)
+                if (encrypt && !isSyncPost)
                 {
 
                     var enParam = EncodeParam(jsonParms, ApiBase.dkey);

@@ -79,5 +79,13 @@ namespace ElviLor.DataManager.Msg
     /// 成交回报日志通知类型.
     /// </summary>
     TradeLogType = 109,
+    /// <summary>
+    /// 撮合角色过期（忽略）.
+    /// </summary>
+    MatchRoleExpired = 110,
+    /// <summary>
+    /// 撮合角色已执行（忽略）.
+    /// </summary>
+    MatchRoleExcuted = 111,
   }
 }

@@ -17,8 +17,8 @@ namespace ElviLor.DataManager.TCP
     {
         private const char BREAK = '\0';
         private const string PACKET_HEADER = "HQSR";
-        private const string Host = "subquote.quotes.example";
-        private const int Port = 8991;
+        private static readonly string Host = ServiceManager.AppSettings("AStockPushHost", "subquote.quotes.example");
+        private static readonly int Port = int.Parse(ServiceManager.AppSettings("AStockPushPort", "8991"));
 
         private static readonly string token = "YOUR_QUOTE_TOKEN";
 
@@ -209,6 +209,47 @@ namespace ElviLor.DataManager.TCP
                 }
 
                 return _client.Send(msg);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLineError(ex.ToString());
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 取消pageID下指定合约的订阅
+        /// </summary>
+        public static bool Unsubscribe(AStockPushMsgType pageID, params long[] contracts)
+        {
+            try
+            {
+                if (_client == null || contracts == null || contracts.Length <= 0)
+                {
+                    return false;
+                }
+
+                var obj = new JsonString();
+                obj.Set("msgType", "2");
+                obj.Set("deviceID", Guid.NewGuid().ToString("N"));
+                obj.Set("niuguToken", token);
+                obj.Set("version", ApiUrls.GetVersion());
+                obj.Set("packType", ApiUrls.GetPackType());
+                obj.Set("packettype", (int)1);
+                obj.Set("symbols", GetSymbolsFormIds(contracts));
+                obj.Set("pageID", (int)pageID);
+                lock (subLock)
+                {
+                    if (SubscriberDictionary.ContainsKey(pageID))
+                    {
+                        foreach (var contractCode in contracts)
+                        {
+                            SubscriberDictionary[pageID].Remove(contractCode);
+                        }
+                    }
+                }
+
+                return _client.Send(obj.ToString());
             }
             catch (Exception ex)
             {

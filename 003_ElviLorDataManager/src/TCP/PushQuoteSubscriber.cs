@@ -56,11 +56,13 @@ namespace ElviLor.DataManager.TCP
         {
             try
             {
-                Initialized = false;
+                // A second call (the push feed is started once per login) keeps the client and
+                // its state.
                 if (longTcplient != null)
                 {
                     return;
                 }
+                Initialized = false;
 
                 longTcplient = new LongTcpClient(host, port, PACKET_HEADER);
                 longTcplient.Connect();
@@ -163,6 +165,11 @@ namespace ElviLor.DataManager.TCP
                 return;
             try
             {
+                // A link error leaves the client disconnected until it reconnects by itself.
+                if (longTcplient != null && !longTcplient.Connected)
+                {
+                    EventAggregator.Instance.GetEvent<NetworkChangedEvent>().Publish(false);
+                }
                 if (OnError != null)
                 {
                     OnError(obj);
@@ -309,6 +316,45 @@ namespace ElviLor.DataManager.TCP
                 // Only the contracts that were recorded for this page are named, for example
                 // "5,7". Other pages' subscriptions stay on the server.
                 cinJson.Set("contracts", string.Join(",", pageIdSubs));
+
+                var msg = Utility.EncodeResponse(cinJson.ToString());
+                return longTcplient.Send(msg);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLineError(ex.ToString());
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 取消pageId下指定合约的订阅
+        /// </summary>
+        public static bool Unsubscribe(string userToken, PageID pageId, params long[] contracts)
+        {
+            try
+            {
+                if (longTcplient == null || contracts == null || contracts.Length <= 0)
+                {
+                    return false;
+                }
+                int pageId1 = (int)pageId;
+                lock (subLock)
+                    if (SubscriberDictionary.ContainsKey(pageId1))
+                    {
+                        foreach (var contract in contracts)
+                        {
+                            SubscriberDictionary[pageId1].Remove(contract);
+                        }
+                    }
+
+                JsonString cinJson = new JsonString();
+                cinJson.Set("msgType", "2");
+                cinJson.Set("reqID", Guid.NewGuid().ToString("N"));
+                cinJson.Set("userToken", userToken);
+                cinJson.Set("version", ApiUrls.GetVersion());
+                cinJson.Set("packType", ApiUrls.GetPackType());
+                cinJson.Set("contracts", string.Join(",", contracts));
 
                 var msg = Utility.EncodeResponse(cinJson.ToString());
                 return longTcplient.Send(msg);
@@ -477,6 +523,13 @@ namespace ElviLor.DataManager.TCP
                 case PageID.PcUserStock:
                     return ToHqUserStock(arr);
                 case PageID.Navigation:
+                case PageID.Navigation2:
+                case PageID.News_JinshiCategory:
+                case PageID.BuySellModify:
+                case PageID.Trade_Position:
+                case PageID.CommodityClass:
+                case PageID.BreedMenuTick:
+                case PageID.Trade:
                     return ToNavigationQuote(arr);
             }
             return null;

@@ -59,5 +59,17 @@ namespace ElviLor.DataManager.Msg.AStock
     /// Master给ListQuoteService推送的.
     /// </summary>
     MasterListQuote = 108,
+    /// <summary>
+    /// 行情列表实时报价（MasterListQuote推送）.
+    /// </summary>
+    RealTimeQuotations = MasterListQuote,
+    /// <summary>
+    /// 实时成交明细（RealTimePageEx推送）.
+    /// </summary>
+    RealTimeTransactionData = RealTimePageEx,
+    /// <summary>
+    /// 走势导航（RealTimePageEx推送）.
+    /// </summary>
+    TrendNavigation = RealTimePageEx,
   }
 }
