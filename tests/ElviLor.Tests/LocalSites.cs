@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Configuration.Internal;
+using System.Linq;
+using System.Reflection;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Lets the compiler emit a module initializer for net48.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// The service sites of the DataManager pointed at this machine. When the test assembly loads
+    /// (before any test can touch ApiUrls, whose static constructor reads the hosts once), the
+    /// appSettings the DataManager reads get 127.0.0.1 with free ports: SiteScheme=http, every
+    /// *SiteBody = 127.0.0.1:HttpPort, PushHost/PushPort and AStockPushHost/AStockPushPort =
+    /// 127.0.0.1 and their own ports, HttpDnsAddress on the HTTP port. Tests answer HTTP paths
+    /// through Reply and run push servers on PushPort/AStockPushPort.
+    /// </summary>
+    internal static class LocalSites
+    {
+        public static int HttpPort;
+        public static int PushPort;
+        public static int AStockPushPort;
+
+        private static readonly ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>> Replies =
+            new ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>>(StringComparer.OrdinalIgnoreCase);
+        private static HttpListener listener;
+        private static readonly object StartLock = new object();
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void PointSitesHere()
+        {
+            HttpPort = FreePort();
+            PushPort = FreePort();
+            AStockPushPort = FreePort();
+            var site = "127.0.0.1:" + HttpPort;
+            var settings = new NameValueCollection
+            {
+                { "SiteScheme", "http" },
+                { "HqSiteBody", site },
+                { "UserSiteBody", site },
+                { "TradeSiteBody", site },
+                { "VirTradeSiteBody", site },
+                { "HttpDnsAddress", "http://" + site + "/d?host={0}" },
+                { "PushHost", "127.0.0.1" },
+                { "PushPort", PushPort.ToString() },
+                { "AStockPushHost", "127.0.0.1" },
+                { "AStockPushPort", AStockPushPort.ToString() },
+            };
+            // The settings are laid over the configuration system in memory; the config file
+            // stays as it is.
+            var unused = ConfigurationManager.AppSettings;
+            var field = typeof(ConfigurationManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
+                .First(f => f.FieldType == typeof(IInternalConfigSystem));
+            field.SetValue(null, new AppSettingsOverlay((IInternalConfigSystem)field.GetValue(null), settings));
+        }
+
+        private sealed class AppSettingsOverlay : IInternalConfigSystem
+        {
+            private readonly IInternalConfigSystem inner;
+            private readonly NameValueCollection overlay;
+
+            public AppSettingsOverlay(IInternalConfigSystem inner, NameValueCollection overlay)
+            {
+                this.inner = inner;
+                this.overlay = overlay;
+            }
+
+            public object GetSection(string configKey)
+            {
+                var section = inner.GetSection(configKey);
+                if (configKey != "appSettings")
+                    return section;
+                var merged = new NameValueCollection();
+                if (section is NameValueCollection settings)
+                    merged.Add(settings);
+                foreach (string key in overlay)
+                    merged[key] = overlay[key];
+                return merged;
+            }
+
+            public void RefreshConfig(string sectionName)
+            {
+                inner.RefreshConfig(sectionName);
+            }
+
+            public bool SupportsUserConfig
+            {
+                get { return inner.SupportsUserConfig; }
+            }
+        }
+
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Answers requests whose path (without query) is <paramref name="path"/> with the text the
+        /// function returns for the request and its body.
+        /// </summary>
+        public static void Reply(string path, Func<HttpListenerRequest, string, string> reply)
+        {
+            Replies["/" + path.TrimStart('/')] = reply;
+            lock (StartLock)
+            {
+                if (listener != null)
+                    return;
+                listener = new HttpListener();
+                listener.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
+                listener.Start();
+                new Thread(Serve) { IsBackground = true }.Start();
+            }
+        }
+
+        /// <summary>Answers the path with a fixed text.</summary>
+        public static void Reply(string path, string body)
+        {
+            Reply(path, (r, b) => body);
+        }
+
+        private static void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try
+                {
+                    ctx = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                string body;
+                using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                    body = reader.ReadToEnd();
+                Func<HttpListenerRequest, string, string> reply;
+                var bytes = Encoding.UTF8.GetBytes(Replies.TryGetValue(ctx.Request.Url.AbsolutePath, out reply) ? reply(ctx.Request, body) : "");
+                ctx.Response.StatusCode = reply == null ? 404 : 200;
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A push server on 127.0.0.1 speaking LongTcpClient's framing (4-character header, 32-bit
+    /// big-endian length, UTF-8 payload), one client at a time.
+    /// </summary>
+    internal sealed class FramedServer : IDisposable
+    {
+        private readonly TcpListener listener;
+        private readonly string header;
+        private TcpClient client;
+
+        public FramedServer(int port, string header)
+        {
+            this.header = header;
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+        }
+
+        public int Port
+        {
+            get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+        }
+
+        public void Accept(int timeoutMs = 10000)
+        {
+            var task = listener.AcceptTcpClientAsync();
+            if (!task.Wait(timeoutMs))
+                throw new TimeoutException("no client connected");
+            client = task.Result;
+            client.ReceiveTimeout = timeoutMs;
+        }
+
+        /// <summary>Next frame from the client, skipping those <paramref name="skip"/> matches.</summary>
+        public string Read(Func<string, bool> skip = null)
+        {
+            while (true)
+            {
+                var stream = client.GetStream();
+                var head = ReadExactly(stream, header.Length + 4);
+                Xunit.Assert.Equal(header, Encoding.ASCII.GetString(head, 0, header.Length));
+                var length = (head[header.Length] << 24) | (head[header.Length + 1] << 16) | (head[header.Length + 2] << 8) | head[header.Length + 3];
+                var text = Encoding.UTF8.GetString(ReadExactly(stream, length));
+                if (skip == null || !skip(text))
+                    return text;
+            }
+        }
+
+        public void Write(string payload)
+        {
+            var bytes = Encoding.UTF8.GetBytes(payload);
+            var frame = new byte[header.Length + 4 + bytes.Length];
+            Encoding.ASCII.GetBytes(header).CopyTo(frame, 0);
+            frame[header.Length] = (byte)(bytes.Length >> 24);
+            frame[header.Length + 1] = (byte)(bytes.Length >> 16);
+            frame[header.Length + 2] = (byte)(bytes.Length >> 8);
+            frame[header.Length + 3] = (byte)bytes.Length;
+            bytes.CopyTo(frame, header.Length + 4);
+            client.GetStream().Write(frame, 0, frame.Length);
+        }
+
+        /// <summary>Drops the current client, as a server restart would.</summary>
+        public void DropClient()
+        {
+            client.Close();
+            client = null;
+        }
+
+        private static byte[] ReadExactly(Stream s, int count)
+        {
+            var buffer = new byte[count];
+            var read = 0;
+            while (read < count)
+            {
+                var n = s.Read(buffer, read, count - read);
+                if (n <= 0)
+                    throw new EndOfStreamException();
+                read += n;
+            }
+            return buffer;
+        }
+
+        public void Dispose()
+        {
+            if (client != null)
+                client.Close();
+            listener.Stop();
+        }
+    }
+}
