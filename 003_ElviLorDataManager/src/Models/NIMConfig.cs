@@ -1,5 +1,4 @@
 using ElviLor.Infrastructure.Models;
-using ElviLor.Infrastructure.Settings;
 
 namespace ElviLor.DataManager.Models
 {
