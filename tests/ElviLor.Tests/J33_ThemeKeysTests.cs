@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// J33: the theme files ResourcesHelper loads, read as XML, define every key the code and the views
+    /// look up, and the Black and White skins define the same keys.
+    /// </summary>
+    public class J33_ThemeKeysTests
+    {
+        static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+
+        static string Root()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "ElviLor.sln")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return dir;
+        }
+
+        static string Themes => Path.Combine(Root(), "007_ElviLorPresentationControls", "src", "Resources", "Themes");
+
+        static string Helper => File.ReadAllText(Path.Combine(Themes, "ResourcesHelper.cs"));
+
+        /// <summary>The brand folder ResourcesHelper falls back to, and the files it loads from it.</summary>
+        static Dictionary<string, HashSet<string>> LoadedKeys()
+        {
+            var brand = Regex.Match(Helper, @"default:\s*return Prefix \+ ""(\w+)/""").Groups[1].Value;
+            return Regex.Matches(Helper, @"""((?:Default|Black|White)/\w+\.xaml)""").Cast<Match>()
+                .Select(m => m.Groups[1].Value)
+                .ToDictionary(p => p, p => Keys(Path.Combine(Themes, brand, p)));
+        }
+
+        static HashSet<string> Keys(string xaml)
+        {
+            return new HashSet<string>(XDocument.Load(xaml).Root.Descendants()
+                .Select(e => (string)e.Attribute(X + "Key")).Where(k => k != null));
+        }
+
+        static IEnumerable<string> Sources(string pattern)
+        {
+            return Directory.GetDirectories(Root(), "0*")
+                .SelectMany(d => Directory.GetFiles(Path.Combine(d, "src"), pattern, SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void J33_EveryLookedUpKeyIsDefinedInTheLoadedThemes()
+        {
+            var loaded = LoadedKeys();
+            Assert.Equal(15, loaded.Count);
+            var theme = new HashSet<string>(loaded.Values.SelectMany(k => k));
+            var missing = new List<string>();
+
+            foreach (var cs in Sources("*.cs"))
+            {
+                var text = File.ReadAllText(cs);
+                var keys = Regex.Matches(text, @"FindResource\(\s*""(\w+)""\s*\)").Cast<Match>().Select(m => m.Groups[1].Value)
+                    .Concat(Regex.Matches(text, @"SetResourceReference\(([^;]*)\)\s*;").Cast<Match>()
+                        .SelectMany(m => Regex.Matches(m.Groups[1].Value, @"""(\w+)""").Cast<Match>().Select(n => n.Groups[1].Value)));
+                var xaml = Regex.Replace(cs, @"(\.xaml|\.xml)?\.cs$", ".xaml");
+                var local = File.Exists(xaml) ? Keys(xaml) : new HashSet<string>();
+                missing.AddRange(keys.Where(k => !theme.Contains(k) && !local.Contains(k)).Select(k => Path.GetFileName(cs) + ": " + k));
+            }
+
+            foreach (var xaml in Sources("*.xaml"))
+            {
+                var local = Keys(xaml);
+                missing.AddRange(Regex.Matches(File.ReadAllText(xaml), @"\{(?:Static|Dynamic)Resource (\w+)\}").Cast<Match>()
+                    .Select(m => m.Groups[1].Value)
+                    .Where(k => !theme.Contains(k) && !local.Contains(k)).Select(k => Path.GetFileName(xaml) + ": " + k));
+            }
+
+            Assert.Empty(missing);
+        }
+
+        [Fact]
+        public void J33_BlackAndWhiteSkinsDefineTheSameKeysAndTheirStoryboards()
+        {
+            var loaded = LoadedKeys();
+            // Storyboards are looked up as "<theme header>-<name>" with the names StoryBoardHelperBase is built with.
+            var boards = Regex.Matches(File.ReadAllText(Path.Combine(Root(), "007_ElviLorPresentationControls", "src", "Common", "StoryBoard", "NavigationNowPriceHelper.cs")),
+                @"new StoryBoardHelperBase\(""(\w+)"", ""(\w+)""\)").Cast<Match>()
+                .SelectMany(m => new[] { m.Groups[1].Value, m.Groups[2].Value }).ToList();
+            Assert.Equal(4, boards.Count);
+
+            Func<string, IEnumerable<string>> skin = name => loaded[name + "/Color.xaml"].Select(k => k.StartsWith(name + "-") ? "*" + k.Substring(name.Length) : k);
+            var black = skin("Black").OrderBy(k => k).ToList();
+            Assert.Equal(black, skin("White").OrderBy(k => k));
+            Assert.All(boards, b => Assert.Contains("*-" + b, black));
+        }
+    }
+}
