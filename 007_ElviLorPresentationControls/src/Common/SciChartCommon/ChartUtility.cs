@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using WeiXin.Presentation.Controls;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel;

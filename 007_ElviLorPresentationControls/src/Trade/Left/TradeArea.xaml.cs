@@ -12,7 +12,6 @@ using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 
 using ElviLor.Presentation.Controls.Common;
-using ElviLor.Presentation.Controls.Interface;
 using ElviLor.Presentation.Controls.Primitives;
 using ElviLor.Presentation.ViewModels.Trade;
 using ElviLor.DataManager;
