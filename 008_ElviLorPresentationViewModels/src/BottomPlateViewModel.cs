@@ -409,7 +409,7 @@ namespace ElviLor.Presentation.ViewModels
                 }));
 
                 // 合约ID集合
-                var lst = model.IndusData.Select(x => x.ContractId).ToList();
+                var lst = model.IndusData.Select(x => (long)x.ContractId).ToList();
                 // Kept so that SubScribePlate can subscribe the same contracts again later.
                 UserCommon.LstPlateContractId = lst;
                 // ws订阅

@@ -70,7 +70,6 @@ using ElviLor.Infrastructure.Utilities;
 
 using ElviLor.Presentation.ViewModels.CenterContentViews;
 
-using ElviLor.Presentation.ViewModels.CenterContentViews.EditorTabs;
 
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
 
@@ -80,7 +79,6 @@ using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel
 
 using ElviLor.Presentation.ViewModels.Functions;
 
-using ElviLor.Presentation.ViewModels.Innovation.Views;
 
 using ElviLor.Presentation.ViewModels.Interfaces;
 

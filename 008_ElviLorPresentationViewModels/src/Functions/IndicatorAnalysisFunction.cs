@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviLor.Presentation.ViewModels.ViewModels;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Data.Model;
 using ElviLor.Core.Converter;
-using ElviLor.Presentation.ViewModels.ViewModels.KLine;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;

@@ -2,7 +2,6 @@ using ElviLor.Core;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel;
-using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.DataSeries;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.PaletteProviders;

@@ -20,8 +20,6 @@ using ElviLor.Infrastructure.Models.WebResposeModels.Synthesis;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common;
-using ElviLor.Presentation.ViewModels.FuturesQuotations;
-using ElviLor.Presentation.ViewModels.UserQuotations;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
 {
@@ -405,7 +403,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
             // quote page.
             if (ObsPlate != null && ObsPlate.Count > 0)
             {
-                long[] contractIds = ObsPlate.Select(x => x.ContractId).ToArray();
+                long[] contractIds = ObsPlate.Select(x => (long)x.ContractId).ToArray();
                 PushQuoteSubscriber.Subscribe(
                     uiService.LoginToken,
                     PageID.BreedMenuTick,
@@ -486,7 +484,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
                 {
                     // Stores the reply in the shared cache so later loads skip the request.
                     UserCommon.LstPlateData = model.IndusData;
-                    UserCommon.LstPlateContractId = model.IndusData.Select(x => x.ContractId).ToList();
+                    UserCommon.LstPlateContractId = model.IndusData.Select(x => (long)x.ContractId).ToList();
                     ObsPlate.Clear();
                     ObsPlate.AddRange(model.IndusData);
                     if (SelectPlate == null)

@@ -6,7 +6,7 @@ using System.Timers;
 using System.Windows;
 using ElviLor.Core;
 using ElviLor.DataManager.Apis;
-using ElviLor.DataManager.CommunicationFactory;
+using ElviLor.DataManager;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Commands;

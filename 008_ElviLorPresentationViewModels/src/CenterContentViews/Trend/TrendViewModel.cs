@@ -24,7 +24,6 @@ using ElviLor.Presentation.ViewModels.Common;
 using ElviLor.Presentation.ViewModels.Functions;
 using ElviLor.Presentation.ViewModels.Trade;
 using ElviLor.Presentation.ViewModels.Trade.Position;
-using ElviLor.Presentation.ViewModels.UIService;
 using Newtonsoft.Json;
 using ElviLor.Presentation.ViewModels.Interfaces;
 using ElviLor.Core;

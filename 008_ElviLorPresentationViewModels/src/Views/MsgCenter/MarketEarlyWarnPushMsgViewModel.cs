@@ -4,7 +4,6 @@ using ElviLor.Infrastructure.Models.CustomEvents;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Presentation.ViewModels.Common;
 using ElviLor.Presentation.ViewModels;
-using ElviLor.Presentation.ViewModels.Views.Modules.QuotationList;
 namespace ElviLor.Presentation.ViewModels.Views.MsgCenter
 {
     /// <summary>

@@ -10,8 +10,6 @@ using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Messages;
 using ElviLor.Infrastructure.Models.Backtest.Log;
-using ElviLor.Presentation.ViewModels.BackTestReportViewModel;
-using ElviLor.Presentation.ViewModels.CenterContentViews.ChartDataViewModel;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.TopOfChartTool;
 using SciChart.Charting.Model.DataSeries;
@@ -22,10 +20,6 @@ using System.Windows;
 using SciChart.Core.Extensions;
 using ElviLor.Infrastructure.Charting;
 using ElviLor.Infrastructure.Enums.Trend;
-using TradingTimeManager;
-using ElviLor.Infrastructure.Extensions.Extension;
-using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.DataSeries;
-using ElviLor.Presentation.ViewModels.CenterContentViews.EN_Trend;
 using SciChart.Charting.Visuals.Axes;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop
