@@ -1,7 +1,5 @@
 using System;
 using ElviLor.Core;
-using ElviLor.DataManager.SQLiteMap;
-using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
@@ -75,28 +73,17 @@ namespace ElviLor.Presentation.ViewModels
         }
 
         /// <summary>
-        /// The command parameter is the skin's number (SkinEnum).
+        /// The command parameter is the skin's number (SkinEnum). ClientConfig applies the skin,
+        /// saves it as the user's choice (read again at the next start) and tells the views that
+        /// colour themselves by code.
         /// </summary>
         private void OnChangeSkinCommand(object obj)
         {
-            ChangeSkin((SkinEnum)Convert.ToInt32(obj));
-        }
-
-        /// <summary>
-        /// Applies the skin, saves it as the user's choice (read again at the next start) and tells
-        /// the views that colour themselves by code.
-        /// </summary>
-        public void ChangeSkin(SkinEnum skin)
-        {
-            if ((int)skin == ClientConfig.CurrThemeSkin)
+            var skin = (SkinEnum)Convert.ToInt32(obj);
+            if ((int)skin != ClientConfig.CurrThemeSkin)
             {
-                return;
+                ClientConfig.ChangeThemeSkin(skin);
             }
-            ClientConfig.ChangeThemeSkin(skin);
-            var json = new JsonString();
-            json.Set("skin", (int)skin);
-            UserHabitMap.AddOrUpdate(UserHabitType.ThemeSkin, json.ToString());
-            EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Publish((int)skin);
         }
     }
 }

@@ -59,11 +59,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         public string UserSelectionText { get; set; }
 
-        /// <summary>
-        /// 自选分组名称
-        /// </summary>
-        public string Name { get; set; }
-
         public Command MouseDoubleClickCommand { get; private set; }
 
         public Command LoadedRowCommand { get; set; }

@@ -12,6 +12,7 @@ namespace ElviLor.Presentation.ViewModels.Common
     {
         private string _winTitle;
         private string _errorInfo;
+        private string _description;
         private bool? _dialogResult;
 
         /// <summary>
@@ -42,6 +43,19 @@ namespace ElviLor.Presentation.ViewModels.Common
             {
                 _errorInfo = value;
                 RaisePropertyChanged(() => ErrorInfo);
+            }
+        }
+
+        /// <summary>
+        /// 说明文字
+        /// </summary>
+        public string Description
+        {
+            get { return _description; }
+            set
+            {
+                _description = value;
+                RaisePropertyChanged(() => Description);
             }
         }
 

@@ -520,7 +520,7 @@ namespace ElviLor.Presentation.ViewModels.Common
 
             instance.UserToken = userToken;
             instance.Mobile = userName;
-            UserCountPointMonitor.AddUserCountPoint((int)UserCountPointEnum.Login, null, tag);
+            UserCountPointMonitor.AddUserCountPoint((int)UserActionEventEnum.UserLoin, null, tag);
         }
 
         /// <summary>
@@ -1439,7 +1439,7 @@ namespace ElviLor.Presentation.ViewModels.Common
                 Logger.ForceWriteLine("SetDefaultGolbalProxy():list is null or Count <=0");
                 return;
             }
-            var userHabit = UserHabitMap.GetHabitByType(UserHabitType.FastProxy);
+            var userHabit = UserHabitMap.GetHabitByType(UserHabitType.DefaultProxyHost);
             // With no saved proxy choice, only Windows XP gets a proxy, picked from the list after
             // it is shuffled by GetRandomList.
             if (userHabit == null)

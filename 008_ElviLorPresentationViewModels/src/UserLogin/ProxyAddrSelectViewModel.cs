@@ -154,7 +154,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
 
                         // The saved choice is matched by host. If that host is not in the list,
                         // the current selection stays as it is.
-                        var userHabit = UserHabitMap.GetHabitByType(UserHabitType.ProxySetting);
+                        var userHabit = UserHabitMap.GetHabitByType(UserHabitType.DefaultProxyHost);
                         if (userHabit != null)
                         {
                             var currentData = AddrList.FirstOrDefault(x => x.Host == userHabit.HabitInfo);
@@ -288,7 +288,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
                 // The chosen proxy becomes the global default. Its host is stored as the habit
                 // that CheckPing uses to restore the selection.
                 HttpUtility.SetDefaultGolbalProxy(CurrentAddr);
-                UserHabitMap.AddOrUpdate(UserHabitType.ProxySetting, CurrentAddr.Host);
+                UserHabitMap.AddOrUpdate(UserHabitType.DefaultProxyHost, CurrentAddr.Host);
             }
             catch (Exception ex)
             {

@@ -215,7 +215,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.Position
                     {
                         // Click statistics are recorded only for real trading, and only when the
                         // order succeeds.
-                        UserCountPointMonitor.AddUserCountPoint((int)EventTypeCountPoint.TradeClick, TradeApi.TradeAccount, "[反手下单]返回结果:" + model.ErrorInfo);
+                        UserCountPointMonitor.AddUserCountPoint((int)UserActionEventEnum.TradeSendOrder, TradeApi.TradeAccount, "[反手下单]返回结果:" + model.ErrorInfo);
                     }
                     CloseAction();
                 }
