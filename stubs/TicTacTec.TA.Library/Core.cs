@@ -95,40 +95,28 @@ namespace TicTacTec.TA.Library
         public static RetCode Rsi(int startIdx, int endIdx, double[] inReal, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 2, inReal, outReal);
-            if (retCode != RetCode.Success)
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 2, optInTimePeriod, out var retCode, inReal, outReal))
                 return retCode;
-            if (startIdx < optInTimePeriod)
-                startIdx = optInTimePeriod;
-            if (startIdx > endIdx)
-                return RetCode.Success;
-            // The first averages are the plain means of the first period changes.
-            int today = startIdx - optInTimePeriod;
+            // The first averages are the plain means of the first period changes; after that, Wilder's smoothing:
+            // avg = (avg · (period - 1) + change) / period.
+            int today = startIdx - optInTimePeriod, outIdx = 0;
             double prevValue = inReal[today++];
             double prevGain = 0, prevLoss = 0;
-            for (int i = 0; i < optInTimePeriod; i++)
+            for (int i = 0; today <= endIdx; i++)
             {
                 double diff = inReal[today] - prevValue;
                 prevValue = inReal[today++];
+                if (i >= optInTimePeriod)
+                {
+                    prevLoss *= optInTimePeriod - 1;
+                    prevGain *= optInTimePeriod - 1;
+                }
                 if (diff < 0)
                     prevLoss -= diff;
                 else
                     prevGain += diff;
-            }
-            prevLoss /= optInTimePeriod;
-            prevGain /= optInTimePeriod;
-            int outIdx = 0;
-            outReal[outIdx++] = Ratio(prevGain, prevLoss);
-            while (today <= endIdx)
-            {
-                double diff = inReal[today] - prevValue;
-                prevValue = inReal[today++];
-                prevLoss *= optInTimePeriod - 1;
-                prevGain *= optInTimePeriod - 1;
-                if (diff < 0)
-                    prevLoss -= diff;
-                else
-                    prevGain += diff;
+                if (i < optInTimePeriod - 1)
+                    continue;
                 prevLoss /= optInTimePeriod;
                 prevGain /= optInTimePeriod;
                 outReal[outIdx++] = Ratio(prevGain, prevLoss);
@@ -144,13 +132,8 @@ namespace TicTacTec.TA.Library
         public static RetCode WillR(int startIdx, int endIdx, double[] inHigh, double[] inLow, double[] inClose, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 2, inHigh, inLow, inClose, outReal);
-            if (retCode != RetCode.Success)
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 2, optInTimePeriod - 1, out var retCode, inHigh, inLow, inClose, outReal))
                 return retCode;
-            if (startIdx < optInTimePeriod - 1)
-                startIdx = optInTimePeriod - 1;
-            if (startIdx > endIdx)
-                return RetCode.Success;
             int outIdx = 0;
             for (int today = startIdx; today <= endIdx; today++)
             {
@@ -190,14 +173,9 @@ namespace TicTacTec.TA.Library
         public static RetCode Adx(int startIdx, int endIdx, double[] inHigh, double[] inLow, double[] inClose, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 2, inHigh, inLow, inClose, outReal);
-            if (retCode != RetCode.Success)
-                return retCode;
             int lookback = 2 * optInTimePeriod - 1;
-            if (startIdx < lookback)
-                startIdx = lookback;
-            if (startIdx > endIdx)
-                return RetCode.Success;
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 2, lookback, out var retCode, inHigh, inLow, inClose, outReal))
+                return retCode;
             int today = startIdx - lookback;
             double plusDM = 0, minusDM = 0, trueRange = 0, dx;
             for (int i = 0; i < optInTimePeriod - 1; i++)
@@ -235,14 +213,8 @@ namespace TicTacTec.TA.Library
         public static RetCode Adxr(int startIdx, int endIdx, double[] inHigh, double[] inLow, double[] inClose, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 2, inHigh, inLow, inClose, outReal);
-            if (retCode != RetCode.Success)
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 2, 3 * optInTimePeriod - 2, out var retCode, inHigh, inLow, inClose, outReal))
                 return retCode;
-            int lookback = 3 * optInTimePeriod - 2;
-            if (startIdx < lookback)
-                startIdx = lookback;
-            if (startIdx > endIdx)
-                return RetCode.Success;
             var adx = new double[endIdx - startIdx + optInTimePeriod];
             Adx(startIdx - (optInTimePeriod - 1), endIdx, inHigh, inLow, inClose, optInTimePeriod, out int adxBegIdx, out int adxNBElement, adx);
             for (int i = 0; i <= endIdx - startIdx; i++)
@@ -258,13 +230,8 @@ namespace TicTacTec.TA.Library
         public static RetCode Cci(int startIdx, int endIdx, double[] inHigh, double[] inLow, double[] inClose, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 2, inHigh, inLow, inClose, outReal);
-            if (retCode != RetCode.Success)
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 2, optInTimePeriod - 1, out var retCode, inHigh, inLow, inClose, outReal))
                 return retCode;
-            if (startIdx < optInTimePeriod - 1)
-                startIdx = optInTimePeriod - 1;
-            if (startIdx > endIdx)
-                return RetCode.Success;
             // A circular buffer of the last period typical prices, summed in buffer order.
             var circBuffer = new double[optInTimePeriod];
             int circIdx = 0, outIdx = 0;
@@ -360,15 +327,10 @@ namespace TicTacTec.TA.Library
         public static RetCode Trix(int startIdx, int endIdx, double[] inReal, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 1, inReal, outReal);
-            if (retCode != RetCode.Success)
-                return retCode;
             int emaLookback = optInTimePeriod - 1;
             int lookback = 3 * emaLookback + 1;
-            if (startIdx < lookback)
-                startIdx = lookback;
-            if (startIdx > endIdx)
-                return RetCode.Success;
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 1, lookback, out var retCode, inReal, outReal))
+                return retCode;
             // Each EMA pass works in place and leaves emaLookback fewer values.
             int last = endIdx - startIdx + lookback;
             var ema = new double[last + 1];
@@ -400,6 +362,18 @@ namespace TicTacTec.TA.Library
                     return RetCode.BadParam;
             }
             return period < minPeriod || period > MaxPeriod ? RetCode.BadParam : RetCode.Success;
+        }
+
+        /// <summary>
+        /// Check, then moves startIdx up to the first bar with a full lookback. False when the call ends there: on an
+        /// error, or with too few bars (Success and no output).
+        /// </summary>
+        private static bool Begin(ref int startIdx, int endIdx, int period, int minPeriod, int lookback, out RetCode retCode, params double[][] arrays)
+        {
+            retCode = Check(startIdx, endIdx, period, minPeriod, arrays);
+            if (startIdx < lookback)
+                startIdx = lookback;
+            return retCode == RetCode.Success && startIdx <= endIdx;
         }
 
         /// <summary>
@@ -520,13 +494,8 @@ namespace TicTacTec.TA.Library
         private static RetCode DirectionalIndicator(bool plus, int startIdx, int endIdx, double[] inHigh, double[] inLow, double[] inClose, int optInTimePeriod, out int outBegIdx, out int outNBElement, double[] outReal)
         {
             outBegIdx = outNBElement = 0;
-            var retCode = Check(startIdx, endIdx, optInTimePeriod, 1, inHigh, inLow, inClose, outReal);
-            if (retCode != RetCode.Success)
+            if (!Begin(ref startIdx, endIdx, optInTimePeriod, 1, optInTimePeriod, out var retCode, inHigh, inLow, inClose, outReal))
                 return retCode;
-            if (startIdx < optInTimePeriod)
-                startIdx = optInTimePeriod;
-            if (startIdx > endIdx)
-                return RetCode.Success;
             int today = startIdx - optInTimePeriod, outIdx = 0;
             double plusDM, minusDM, trueRange;
             if (optInTimePeriod == 1)
