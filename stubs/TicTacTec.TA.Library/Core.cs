@@ -70,7 +70,7 @@ namespace TicTacTec.TA.Library
         }
 
         /// <summary>
-        /// Moving average; a period of 1 copies the input.
+        /// Moving average (simple); a period of 1 gives the input itself.
         /// </summary>
         public static RetCode MovingAverage(int startIdx, int endIdx, double[] inReal, int optInTimePeriod, MAType optInMAType, out int outBegIdx, out int outNBElement, double[] outReal)
         {
@@ -78,13 +78,6 @@ namespace TicTacTec.TA.Library
             var retCode = Check(startIdx, endIdx, optInTimePeriod, 1, inReal, outReal);
             if (retCode != RetCode.Success)
                 return retCode;
-            if (optInTimePeriod == 1)
-            {
-                outBegIdx = startIdx;
-                outNBElement = endIdx - startIdx + 1;
-                Array.Copy(inReal, startIdx, outReal, 0, outNBElement);
-                return RetCode.Success;
-            }
             Sma(startIdx, endIdx, inReal, optInTimePeriod, out outBegIdx, out outNBElement, outReal);
             return RetCode.Success;
         }
