@@ -171,7 +171,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
                 // leaves the previous caption in place.
                 switch (value)
                 {
-                    case UpdateButtonStatus.CheckUpdate:
+                    case UpdateButtonStatus.None:
                         ButtonText = "检查版本";
                         break;
                     case UpdateButtonStatus.Checking:

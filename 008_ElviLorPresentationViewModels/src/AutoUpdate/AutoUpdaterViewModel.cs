@@ -286,14 +286,14 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             {
                 if (HaveDownloadFile(WholeDirectory))
                 {
-                    Status = UpdaterStatus.Install;
+                    Status = UpdaterStatus.Installing;
                     WholeInstall();
                     return;
                 }
 
                 if (HaveDownloadFile(IncrementDirectory))
                 {
-                    Status = UpdaterStatus.Install;
+                    Status = UpdaterStatus.Installing;
                     IncrementInstall();
                     return;
                 }
@@ -340,9 +340,9 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             #region 请求更新包
 
             var info = UpdateInfo;
-            Status = UpdaterStatus.BeginDownLoad;
+            Status = UpdaterStatus.StartUpdate;
             DownLoader.DownloadDataAsync(new Uri(info.UpdateUrl));
-            Status = UpdaterStatus.DownloadProgress;
+            Status = UpdaterStatus.Downloading;
 
             #endregion
         }
@@ -362,7 +362,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             try
             {
                 _starTime = DateTime.Now;
-                Status = UpdaterStatus.CheckUpdate; //更新状态
+                Status = UpdaterStatus.Checking; //更新状态
                 UpdateInfo updateInfo = AutoUpdateApi.GetUpdateInfo(); //获取更新信息
                 if (updateInfo == null)
                 {
@@ -395,7 +395,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
                     {
                         Directory.Delete(DownloadDirectory, true);
                     }
-                    Status = UpdaterStatus.UpdateCompleted; //不需要更新, 更新结束
+                    Status = UpdaterStatus.Completed; //不需要更新, 更新结束
                     return;
                 }
 
@@ -409,7 +409,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
                 }
 
                 HaveUpdate = true; //有新的更新.
-                ButtonStatus = UpdateButtonStatus.Updater; //需要更新.
+                ButtonStatus = UpdateButtonStatus.NewUpdate; //需要更新.
 
                 if (IsSkipUpdate(updateInfo.LastestVer))
                 {
@@ -493,7 +493,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
         /// <param name="info">下载信息.</param>
         private void InstallUpdate(byte[] data, UpdateInfo info)
         {
-            Status = UpdaterStatus.Install;
+            Status = UpdaterStatus.Installing;
             Info = data == null ? "download:null" : string.Format("download:length={0}", data.Length);
 
             if (data == null)
@@ -532,7 +532,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             AutoUpdateApi.SaveUpdateConfig(config);
 
             DisposeWebClient();
-            Status = UpdaterStatus.UpdateCompleted;
+            Status = UpdaterStatus.Completed;
 
             if (MainWindow == null || MainWindow.Dispatcher == null || MainWindow.Dispatcher.HasShutdownFinished || MainWindow.Dispatcher.HasShutdownStarted)
             {
@@ -657,33 +657,33 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             {
                 case UpdaterStatus.None:
                     Info = string.Empty;
-                    ButtonStatus = UpdateButtonStatus.Ok;
+                    ButtonStatus = UpdateButtonStatus.Checked;
                     break;
-                case UpdaterStatus.CheckUpdate:
+                case UpdaterStatus.Checking:
                     Info = "检查更新中...";
                     DisPlayText = "检查中...";
-                    ButtonStatus = UpdateButtonStatus.Update;
+                    ButtonStatus = UpdateButtonStatus.Checking;
                     break;
-                case UpdaterStatus.BeginDownLoad:
+                case UpdaterStatus.StartUpdate:
                     Info = "开始更新";
                     DisPlayText = "更新中...";
-                    ButtonStatus = UpdateButtonStatus.Downloading;
+                    ButtonStatus = UpdateButtonStatus.Updating;
                     break;
-                case UpdaterStatus.DownloadProgress:
+                case UpdaterStatus.Downloading:
                     Info = "下载更新中...";
                     DisPlayText = "下载中...";
-                    ButtonStatus = UpdateButtonStatus.Downloading;
+                    ButtonStatus = UpdateButtonStatus.Updating;
                     break;
-                case UpdaterStatus.Install:
+                case UpdaterStatus.Installing:
                     Info = "安装更新中...";
                     DisPlayText = "安装中...";
-                    ButtonStatus = UpdateButtonStatus.Downloading;
+                    ButtonStatus = UpdateButtonStatus.Updating;
                     break;
                 //结束
-                case UpdaterStatus.UpdateCompleted:
+                case UpdaterStatus.Completed:
                     Info = "更新结束";
                     DisPlayText = "更新完毕";
-                    ButtonStatus = HaveUpdate ? UpdateButtonStatus.Updater : UpdateButtonStatus.Ok;
+                    ButtonStatus = HaveUpdate ? UpdateButtonStatus.NewUpdate : UpdateButtonStatus.Checked;
 
                     if (string.IsNullOrEmpty(Error) && NeedUpdate) //如果没有出当前版本的升级提示, 记录此信息.
                     {
@@ -747,7 +747,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
                 Info = string.Format("需要更新, 但当前版本已经提示过一次, 当前版本{0}, 服务器版本:{1}", LocalVersion, lastVersion);
 
                 NeedUpdate = false;
-                Status = UpdaterStatus.UpdateCompleted;
+                Status = UpdaterStatus.Completed;
                 return true;
             }
             return false;

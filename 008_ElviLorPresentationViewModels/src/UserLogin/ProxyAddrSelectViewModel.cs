@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
 using ElviLor.Core;
-using ElviLor.Core.Socks5;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Common;
 using ElviLor.Infrastructure.Enums;

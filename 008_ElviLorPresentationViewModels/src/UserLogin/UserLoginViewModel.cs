@@ -63,9 +63,9 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         #region 介绍部分界面
         private void InitImage()
         {
-            MainImageSouce = IconRepository.GetIconImage(IconEnum.ImageLoginBackground);
-            LogoImageSouce = IconRepository.GetIconImage(IconEnum.ImageLogo);
-            WelcomeImagesouce = IconRepository.GetIconImage(IconEnum.ImageWelComeInfo);
+            MainImageSouce = IconRepository.GetIconImage(IconEnum.LoginBackground);
+            LogoImageSouce = IconRepository.GetIconImage(IconEnum.Logo);
+            WelcomeImagesouce = IconRepository.GetIconImage(IconEnum.Welcome);
         }
 
         /// <summary>

@@ -158,10 +158,9 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         private void OnReSendVerifyCodeCommand(object obj)
         {
             ErrorInfo = "";
-            // This request uses VerifyCode_IsUnRegister, while GetVerifyCode uses
-            // VerifyCode_IsRegister. The countdown starts only after the server accepts the
-            // request.
-            CommunicationFactory.GetVerifyCode(VerifyCodeType.VerifyCode_IsUnRegister, UserName, OnReSendCodeCallBack);
+            // Like GetVerifyCode this asks for a sign-up code. The countdown starts only after
+            // the server accepts the request.
+            CommunicationFactory.GetVerifyCode(VerifyCodeType.RegisterCode, UserName, OnReSendCodeCallBack);
         }
 
         private void OnReSendCodeCallBack(WebResposeBaseModel model)
@@ -218,7 +217,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             // Unlike the resend path, the timer starts before the request is sent. If the request
             // fails, the countdown still runs out and re-enables the button.
             StartTimer();
-            CommunicationFactory.GetVerifyCode(VerifyCodeType.VerifyCode_IsRegister, UserName, OnGetVerifyCodeBack);
+            CommunicationFactory.GetVerifyCode(VerifyCodeType.RegisterCode, UserName, OnGetVerifyCodeBack);
         }
 
         /// <summary>
