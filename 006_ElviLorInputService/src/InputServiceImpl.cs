@@ -78,11 +78,16 @@ namespace ElviLor.InputService
 
         private void OnWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            foreach (var window in _windows)
+            // Detaches the handlers AddKeyboardHandleWindow attached, from the closing window only.
+            var window = sender as Window;
+            if (window == null)
             {
-                window.KeyUp -= HandlePreviewKeyUp;
-                window.KeyDown -= HandleKeyUpDown;
+                return;
             }
+            window.PreviewKeyUp -= HandlePreviewKeyUp;
+            window.PreviewKeyDown -= HandlePreviewKeyDown;
+            window.Closing -= OnWindowClosing;
+            _windows.Remove(window);
         }
 
         private void HandleKeyUpDown(object sender, KeyEventArgs e)

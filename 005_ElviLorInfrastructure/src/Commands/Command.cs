@@ -53,7 +53,7 @@ namespace ElviLor.Infrastructure.Commands
             RaiseCanExecuteChanged();
             try
             {
-                base.Execute(parameter);
+                Run(parameter);
             }
             finally
             {

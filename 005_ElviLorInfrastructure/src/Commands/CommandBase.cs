@@ -71,7 +71,18 @@ namespace ElviLor.Infrastructure.Commands
         /// </summary>
         public virtual void Execute(object parameter)
         {
-            if (_executeMethod != null && CanExecute(parameter))
+            if (CanExecute(parameter))
+            {
+                Run(parameter);
+            }
+        }
+
+        /// <summary>
+        /// 直接执行方法，不再检查能否执行
+        /// </summary>
+        protected void Run(object parameter)
+        {
+            if (_executeMethod != null)
             {
                 _executeMethod(parameter);
             }

@@ -1,0 +1,87 @@
+using System.IO;
+using ElviLor.Core;
+using ElviLor.Infrastructure.Models;
+using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Infrastructure.Utilities;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// Local settings and the JSON layer every server reply is read through.
+    /// </summary>
+    public class Infrastructure_ConfigJsonTests
+    {
+        [Fact]
+        public void ConfigManagerSavesAndLoadsSettingsAndBackupCenters()
+        {
+            var settingFile = ServiceManager.AppConfigUserFilePath;
+            var centersFile = ServiceManager.AppBackupCenterFilePath;
+            var oldSetting = File.Exists(settingFile) ? File.ReadAllText(settingFile) : null;
+            var oldCenters = File.Exists(centersFile) ? File.ReadAllText(centersFile) : null;
+            try
+            {
+                ConfigManager.UserDefinConfig = new AppConfig { IsKLineGuideShow = true };
+                ConfigManager.SaveSetting();
+                ConfigManager.UserDefinConfig = null;
+                ConfigManager.LoadSetting();
+                Assert.True(ConfigManager.UserDefinConfig.IsKLineGuideShow);
+
+                var centers = new BackupCentersModel();
+                centers.Data.Add(new BackupUrls { Name = "备用1", BackupUrl = "http://127.0.0.1:8080/", IsCheck = true });
+                ConfigManager.SaveBackupCenters(centers);
+                var loaded = ConfigManager.LoadBackupCenters();
+                Assert.Single(loaded.Data);
+                Assert.Equal("http://127.0.0.1:8080/", loaded.Data[0].BackupUrl);
+                Assert.True(loaded.Data[0].IsCheck);
+            }
+            finally
+            {
+                Restore(settingFile, oldSetting);
+                Restore(centersFile, oldCenters);
+            }
+        }
+
+        private static void Restore(string path, string content)
+        {
+            if (content == null)
+            {
+                File.Delete(path);
+            }
+            else
+            {
+                File.WriteAllText(path, content);
+            }
+        }
+
+        [Fact]
+        public void JsonStringReadsNestedRepliesAndWritesThemBack()
+        {
+            var json = new JsonString("{\"error_no\":0,\"info\":\"ok\",\"data\":{\"place\":2,\"preSettlementP\":12.5,\"tradeDate\":\"20240105\",\"timeData\":[{\"o\":123},{\"o\":456}]}}");
+
+            Assert.Equal(0, json.TryGetValue("error_no", -1));
+            var data = json.GetJson("data");
+            Assert.Equal(2, data.GetValue<int>("place"));
+            Assert.Equal(12.5, data.TryGetValue<double?>("preSettlementP"));
+            // A date-like string stays the server's text.
+            Assert.Equal("20240105", data.Get("tradeDate"));
+            Assert.Equal(new[] { 123, 456 }, System.Array.ConvertAll(data.GetArray("timeData"), x => x.GetValue<int>("o")));
+            Assert.Equal(-1, json.TryGetValue("missing", -1));
+            Assert.Equal(0, json.TryGetValue<int>("info"));
+
+            var again = new JsonString(json.ToString());
+            Assert.Equal(456, again.GetJson("data").GetArray("timeData")[1].GetValue<int>("o"));
+        }
+
+        [Fact]
+        public void StringConverterReadsNumbersAsText()
+        {
+            var urls = JsonHelper.Deserialize<BackupUrls>("{\"Name\":12,\"BackupUrl\":null,\"IsCheck\":true}");
+
+            Assert.Equal("12", urls.Name);
+            Assert.Null(urls.BackupUrl);
+            Assert.Equal(urls.Name, JsonHelper.Deserialize<BackupUrls>(JsonHelper.SerializeJSON(urls)).Name);
+        }
+    }
+}
