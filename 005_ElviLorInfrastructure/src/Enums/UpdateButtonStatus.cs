@@ -16,6 +16,18 @@ namespace ElviLor.Infrastructure.Enums
         /// 有新版本
         /// </summary>
         NewUpdate = 4,
+        /// <summary>
+        /// 强制更新
+        /// </summary>
+        ForceUpdate = 5,
+        /// <summary>
+        /// 忽略本次更新
+        /// </summary>
+        Ignore = 6,
+        /// <summary>
+        /// 安装
+        /// </summary>
+        Install = 7,
     }
 
 }
