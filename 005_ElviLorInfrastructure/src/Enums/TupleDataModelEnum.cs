@@ -47,15 +47,5 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         [Description("获取结算单")]
         SettleMent = 7,
-        /// <summary>
-        /// 仓单地址
-        /// </summary>
-        [Description("仓单地址")]
-        GetWarehouseReceiptUrl = 8,
-        /// <summary>
-        /// 仓单风险提示
-        /// </summary>
-        [Description("仓单风险提示")]
-        GetWarehouseReceiptRiskTips = 9,
     }
 }

@@ -26,11 +26,6 @@ namespace ElviLor.Infrastructure.Enums
         /// 默认代理host
         /// </summary>
         [Description("默认代理host")]
-        DefaultProxyHost,
-        /// <summary>
-        /// 最快代理
-        /// </summary>
-        [Description("最快代理")]
-        FastProxy,
+        DefaultProxyHost
     }
 }
