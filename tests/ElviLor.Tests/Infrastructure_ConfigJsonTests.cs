@@ -1,5 +1,10 @@
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using ElviLor.Core;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Utilities;
@@ -40,6 +45,35 @@ namespace ElviLor.Tests
             {
                 Restore(settingFile, oldSetting);
                 Restore(centersFile, oldCenters);
+            }
+        }
+
+        [Fact]
+        public void ChangedSkinIsPublishedAndSavedAsTheThemeLoaderReadsIt()
+        {
+            var habitFile = Path.Combine(ServiceManager.UserDataRootPath, "UserHabit.json");
+            var oldHabits = File.Exists(habitFile) ? File.ReadAllText(habitFile) : null;
+            var published = new List<int>();
+            System.Action<int> onSkin = published.Add;
+            EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Subscribe(onSkin);
+            try
+            {
+                ClientConfig.ChangeThemeSkin(SkinEnum.WhiteSkin);
+
+                Assert.Equal(new[] { (int)SkinEnum.WhiteSkin }, published);
+                Assert.Equal((int)SkinEnum.WhiteSkin, ClientConfig.CurrThemeSkin);
+                Assert.Equal("White", ClientConfig.GetThemeHeader(ClientConfig.CurrThemeSkin));
+                // ResourcesHelper.LoadThemes reads the saved skin back this way at the next start.
+                var habit = UserHabitMap.GetHabitByType(UserHabitType.SkinInfo);
+                Assert.Equal((int)SkinEnum.WhiteSkin, new JsonString(habit.HabitInfo).TryGetValue<int>("skin"));
+                var saved = JsonHelper.Deserialize<List<UserHabit>>(File.ReadAllText(habitFile)).Single(h => h.HabitType == UserHabitType.SkinInfo);
+                Assert.Equal(habit.HabitInfo, saved.HabitInfo);
+            }
+            finally
+            {
+                EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Unsubscribe(onSkin);
+                ClientConfig.ChangeThemeSkin(SkinEnum.BlackSkin);
+                Restore(habitFile, oldHabits);
             }
         }
 

@@ -32,14 +32,9 @@ namespace ElviLor.Infrastructure.Utilities
         private static readonly object Locker = new object();
         private static Dictionary<UserHabitType, UserHabit> _habits;
 
-        /// <summary>
-        /// 保存文件；为空时用用户数据目录下的 UserHabit.json
-        /// </summary>
-        public static string FilePath { get; set; }
-
         private static string CurrentFilePath
         {
-            get { return FilePath ?? Path.Combine(ServiceManager.UserDataRootPath, "UserHabit.json"); }
+            get { return Path.Combine(ServiceManager.UserDataRootPath, "UserHabit.json"); }
         }
 
         private static Dictionary<UserHabitType, UserHabit> Habits
