@@ -115,7 +115,7 @@ namespace ElviLor.DataManager
 				moneyInfo.Status = c.TryGetValue("status", "");
 				// Only a transType of "1" counts as money in; any other value, missing included,
 				// is treated as money out.
-				moneyInfo.TransType = c.TryGetValue("transType", "") == "1"? MoneyInOut.MONEY_IN : MoneyInOut.MONEY_OUT;
+				moneyInfo.TransType = c.TryGetValue("transType", "") == "1"? MoneyInOut.In : MoneyInOut.Out;
 				moneyInfo.BankID = c.TryGetValue("bankID", "");
 				moneyInfo.Note = c.TryGetValue("note", "");
 				moneyModel.MoneyRecordInfos.Add(moneyInfo);

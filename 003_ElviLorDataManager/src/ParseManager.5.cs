@@ -247,7 +247,7 @@ namespace ElviLor.DataManager
                 for (int i = 0; i < jsonDatas.Length; i++)
                 {
                     var jsonInfo = jsonDatas[i];
-                    ContractInfoModel item = new ContractInfoModel(BoardCategory.ShangQiFutures);
+                    ContractInfoModel item = new ContractInfoModel(BoardCategory.Future);
                     item.ExchangeTab = result.ExchangeType;
                     // Index is the 1-based position in the server's array order, not a contract
                     // identifier.
@@ -320,7 +320,7 @@ namespace ElviLor.DataManager
                     for (int i = 0; i < jsonDatas.Length; i++)
                     {
                         var jsonInfo = jsonDatas[i];
-                        var item = new ContractInfoModel(BoardCategory.ShangQiFutures);
+                        var item = new ContractInfoModel(BoardCategory.Future);
                         item.Index = i + 1;
                         item.ContractId = jsonInfo.TryGetValue<int>("contractID", -1);
                         item.Symbol = jsonInfo.TryGetValue<string>("symbol", string.Empty);

@@ -49,7 +49,7 @@ namespace ElviLor.DataManager
                     for (int i = 0; i < jsonList.Length; i++)
                     {
                         JsonString jsonContract = jsonList[i];
-                        var contract = new UserSelectionContract(BoardCategory.Futures);
+                        var contract = new UserSelectionContract(BoardCategory.Future);
                         contract.ContractId = jsonContract.TryGetValue("contractID", 0);
                         contract.GroupId = jsonContract.TryGetValue("groupID", 0);
                         // Index is 1-based and follows the order of the data array, so the first
@@ -465,7 +465,7 @@ namespace ElviLor.DataManager
                 JsonString[] contractInfo = respModel.GetArray("data");
                 foreach (var jsonItem in contractInfo)
                 {
-                    ContractInfo itemInfo = new ContractInfo(BoardCategory.Futures);
+                    ContractInfo itemInfo = new ContractInfo(BoardCategory.Future);
                     itemInfo.ContractName = jsonItem.TryGetValue<string>("contractName", "");
                     itemInfo.Symbol = jsonItem.TryGetValue<string>("symbol", "");
                     // Every contract from this endpoint is labeled as futures.

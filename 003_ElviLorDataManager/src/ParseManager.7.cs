@@ -87,8 +87,8 @@ namespace ElviLor.DataManager
             NewsListModel model = new NewsListModel();
             // News and announcements come back in different formats. News uses message and result,
             // and treats 1 as success. Announcements use info and code, and treat 0 as success.
-            // Any ApiType other than GetNewsList is read as announcements.
-            if (result.ApiType == HttpApiType.GetNewsList)//综合财经新闻
+            // Any ApiType other than News is read as announcements.
+            if (result.ApiType == HttpApiType.News)//综合财经新闻
             {
                 model.ErrorInfo = json.TryGetValue<string>("message", "查询新闻列表失败");
                 model.ErrorNo = json.TryGetValue<int>("result", -1);

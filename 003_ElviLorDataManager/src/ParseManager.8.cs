@@ -83,11 +83,11 @@ namespace ElviLor.DataManager
                         // Colour follows the mainland convention: red when the bar closes above
                         // its open, green when below, white when equal.
                         if (newDt.Open > newDt.Close)
-                            newDt.IsUpOrDown = QuotaColorEnum.Green;
+                            newDt.IsUpOrDown = QuotaColorEnum.Down;
                         else if (newDt.Open < newDt.Close)
-                            newDt.IsUpOrDown = QuotaColorEnum.Red;
+                            newDt.IsUpOrDown = QuotaColorEnum.Up;
                         else
-                            newDt.IsUpOrDown = QuotaColorEnum.White;
+                            newDt.IsUpOrDown = QuotaColorEnum.Flat;
                         
                         newDt.Volume = item.TryGetValue("curvol", 0L);
                         newDt.Value = item.TryGetValue("curvalue", 0.0);
@@ -325,7 +325,7 @@ namespace ElviLor.DataManager
                 {
                     var entity = AStockComponentEntity.Parse(jsonRecord);
                     // Every entry in all three rankings is tagged as belonging to the index board.
-                    entity.BoardCategory = BoardCategory.ExponentBoard;
+                    entity.BoardCategory = BoardCategory.Index;
                     // Value holds the ranking's own metric: the change rate for the rise and fall
                     // lists and the turnover rate for the turnover list.
                     entity.Value = jsonRecord.TryGetValue("updownrate", "");
@@ -337,7 +337,7 @@ namespace ElviLor.DataManager
                 foreach (var jsonRecord in updowndownlist)
                 {
                     var entity = AStockComponentEntity.Parse(jsonRecord);
-                    entity.BoardCategory = BoardCategory.ExponentBoard;
+                    entity.BoardCategory = BoardCategory.Index;
                     entity.Value = jsonRecord.TryGetValue("updownrate", "");
                     componentModel.DownRaiseList.Add(entity);
                 }
@@ -347,7 +347,7 @@ namespace ElviLor.DataManager
                 foreach (var jsonRecord in turnoverratelist)
                 {
                     var entity = AStockComponentEntity.Parse(jsonRecord);
-                    entity.BoardCategory = BoardCategory.ExponentBoard;
+                    entity.BoardCategory = BoardCategory.Index;
                     entity.Value = jsonRecord.TryGetValue("turnoverrate", "");
                     componentModel.TurnoverRateList.Add(entity);
                 }

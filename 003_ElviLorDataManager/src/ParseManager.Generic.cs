@@ -356,7 +356,7 @@ namespace ElviLor.DataManager
                     var temp = new TransactionIndexDetail();
                     // Every component parsed here is tagged as an index entry, whatever the server
                     // sends.
-                    temp.BoardCategory = BoardCategory.index;
+                    temp.BoardCategory = BoardCategory.Index;
                     temp.ContractId = arrayData.TryGetValue("contractID", 0);
                     temp.Symbol = arrayData.TryGetValue("symbol", "");
                     temp.ContractName = arrayData.TryGetValue("contractName", "");

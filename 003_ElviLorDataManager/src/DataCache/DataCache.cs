@@ -52,23 +52,23 @@ namespace ElviLor.DataManager.DataCache
             {
                 if (value.Count > 0)
                 {
-                    if(ContractList.ContainsKey(BoardCategory.Futures)) 
+                    if(ContractList.ContainsKey(BoardCategory.Future)) 
                     {
-                        ContractList[BoardCategory.Futures].Clear();
+                        ContractList[BoardCategory.Future].Clear();
                     }
                    else
                     {
-                        ContractList.Add(BoardCategory.Futures, new List<ContractInfo>());
+                        ContractList.Add(BoardCategory.Future, new List<ContractInfo>());
                     }
 
                     _tradeContractInfos = new ConcurrentBag<ContractInfo>();
                     foreach (var item in value)
                     {
-                        if (item.ContractType == ContractTypeEnum.Future)
+                        if (item.ContractType == ContractTypeEnum.General)
                         {
                             _tradeContractInfos.Add(item);
                         }
-                        ContractList[BoardCategory.Futures].Add(item);
+                        ContractList[BoardCategory.Future].Add(item);
                     }
                 }
             }
@@ -87,19 +87,19 @@ namespace ElviLor.DataManager.DataCache
             {
                 if (value.Count > 0)
                 {
-                    if (ContractList.ContainsKey(BoardCategory.AStocks))
+                    if (ContractList.ContainsKey(BoardCategory.AStock))
                     {
-                        ContractList[BoardCategory.AStocks].Clear();
+                        ContractList[BoardCategory.AStock].Clear();
                     }
                     else
                     {
-                        ContractList.Add(BoardCategory.AStocks, new List<ContractInfo>());
+                        ContractList.Add(BoardCategory.AStock, new List<ContractInfo>());
                     }
                     _aStockContractInfos = new ConcurrentBag<ContractInfo>();
                     foreach (var item in value)
                     {
                         _aStockContractInfos.Add(item);
-                        ContractList[BoardCategory.AStocks].Add(item);
+                        ContractList[BoardCategory.AStock].Add(item);
                     }
                 }
             }
