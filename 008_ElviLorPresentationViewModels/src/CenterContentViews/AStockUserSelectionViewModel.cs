@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Threading;
+using ElviLor.Core;
+using ElviLor.DataManager.Apis;
+using ElviLor.DataManager.Msg.AStock;
+using ElviLor.DataManager.TCP;
+using ElviLor.Infrastructure.Commands;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEvents;
+using ElviLor.Infrastructure.Models.ContractModels;
+using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
+using ElviLor.Infrastructure.Utilities;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.Common;
+
+namespace ElviLor.Presentation.ViewModels.CenterContentViews
+{
+    /// <summary>
+    /// 沪深股票自选视图模型。
+    /// The stock watch list of the user: loaded from the server, kept current by pushed quotes
+    /// while it is shown, and edited with the add / delete commands.
+    /// </summary>
+    public class AStockUserSelectionViewModel : DataGridContainerViewModel<AStockEntity>
+    {
+        /// <summary>
+        /// Columns asked for; they are the fields the stock rows show.
+        /// </summary>
+        private const string UserSelectionColumns =
+            "innercode,stockcode,stockname,market,nowv,updown,updownrate,ask1p,bid1p,litotalvolumetrade,litotalvaluetrade,highp,lowp,openp,preclose,turnoverrate,qratio,innervol,outervol";
+
+        private static readonly AStockPushMsgType ResponseType = AStockPushMsgType.RealTimeQuotations;
+
+        private ObservableCollection<AStockEntity> _obsAStock = new ObservableCollection<AStockEntity>();
+
+        /// <summary>
+        /// Contracts subscribed for pushed quotes by this list.
+        /// </summary>
+        private long[] _subscribedIds = new long[0];
+
+        private bool _isSubscribed;
+
+        public ActivableViewModel Parent { get; private set; }
+
+        public ObservableCollection<AStockEntity> ObsAStock
+        {
+            get { return _obsAStock; }
+            set
+            {
+                _obsAStock = value;
+                RaisePropertyChanged(() => ObsAStock);
+            }
+        }
+
+        public override AStockEntity CurrentSelectItem
+        {
+            get { return _currentSelectItem; }
+            set
+            {
+                if (value == null)
+                    return;
+                _currentSelectItem = value;
+                RaisePropertyChanged(() => CurrentSelectItem);
+                EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Publish(value);
+            }
+        }
+
+        public Command MouseDoubleClickCommand { get; private set; }
+
+        /// <summary>
+        /// 删除自选
+        /// </summary>
+        public Command UseSelectionCommand { get; private set; }
+
+        public string UserSelectionText { get; private set; }
+
+        public AStockUserSelectionViewModel(ActivableViewModel parent)
+        {
+            Parent = parent;
+            UserSelectionText = "删除自选";
+            LoadDisplayMemberList();
+            MouseDoubleClickCommand = new Command("MouseDoubleClick", OnMouseDoubleClick);
+            UseSelectionCommand = new Command(UserSelectionText, OnDeleteExcute);
+        }
+
+        /// <summary>
+        /// 重新获取自选列表并订阅行情
+        /// </summary>
+        public void RefreshData()
+        {
+            AStockApi.GetUserSelection(UserSelectionColumns, OnGetUserSelectionBack);
+        }
+
+        private void OnGetUserSelectionBack(AStockUserSelectionModel model)
+        {
+            if (model == null || model.ErrorNo != 0)
+            {
+                // The rows on screen stay as they were.
+                Logger.WriteLineError("AStockUserSelectionViewModel.OnGetUserSelectionBack():" + (model == null ? "<null>" : model.ErrorInfo));
+                return;
+            }
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            {
+                var selectedId = CurrentSelectItem == null ? (int?)null : CurrentSelectItem.ContractId;
+                ObsAStock = new ObservableCollection<AStockEntity>(model.Data);
+                var selected = selectedId.HasValue ? ObsAStock.FirstOrDefault(x => x.ContractId == selectedId.Value) : null;
+                _currentSelectItem = selected ?? ObsAStock.FirstOrDefault();
+                RaisePropertyChanged(() => CurrentSelectItem);
+                if (_isSubscribed)
+                {
+                    SubAstockQuote();
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 订阅自选股行情；列表为空时先获取列表，回调中订阅
+        /// </summary>
+        public void SubAstockQuote()
+        {
+            _isSubscribed = true;
+            AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
+            AStockPushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
+            if (ObsAStock.Count == 0)
+            {
+                RefreshData();
+                return;
+            }
+            var ids = ObsAStock.Select(x => (long)x.ContractId).ToArray();
+            // Contracts dropped from the list since the last subscription are released.
+            var released = _subscribedIds.Except(ids).ToArray();
+            if (released.Length > 0)
+            {
+                AStockPushQuoteSubscriber.Unsubscribe(ResponseType, released);
+            }
+            AStockPushQuoteSubscriber.Subscribe(ResponseType, ids);
+            _subscribedIds = ids;
+        }
+
+        /// <summary>
+        /// 取消订阅自选股行情
+        /// </summary>
+        public void UnSubAStockQuote()
+        {
+            _isSubscribed = false;
+            AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
+            if (_subscribedIds.Length > 0)
+            {
+                AStockPushQuoteSubscriber.Unsubscribe(ResponseType, _subscribedIds);
+                _subscribedIds = new long[0];
+            }
+        }
+
+        protected override void OnIsActiveChanged()
+        {
+            base.OnIsActiveChanged();
+            if (IsActive)
+            {
+                RefreshData();
+                SubAstockQuote();
+            }
+            else
+            {
+                UnSubAStockQuote();
+            }
+        }
+
+        private void OnQuoteSubscribed(IAStockMsg obj)
+        {
+            if (obj == null || obj.ResponseType != ResponseType)
+                return;
+            var hq = obj as AStockHqUserTQuoteMsg;
+            if (hq == null)
+                return;
+            var data = ObsAStock.FirstOrDefault(x => x.Symbol == hq.Symbol && hq.Market == Utility.GetMarket(x.Market));
+            if (data == null)
+                return;
+            data.NowV = hq.LastPx;
+            data.UpDown = hq.Updown;
+            data.UpDownRate = hq.UpdownRate;
+            data.Ask1P = hq.Ask1P;
+            data.Bid1P = hq.Bid1P;
+            data.LiTotalVolume = hq.LiTotalVolume;
+            data.LiTotalValue = hq.LiTotalValue;
+            data.HighP = hq.HighP;
+            data.LowP = hq.LowP;
+            data.OpenP = hq.OpenP;
+            data.PreClose = hq.PreClose;
+            data.TurnOverRate = hq.TurnOverRate;
+            data.Qratio = hq.Qratio;
+            data.InnerVol = hq.InnerVol;
+            data.OuterVol = hq.OuterVol;
+        }
+
+        /// <summary>
+        /// 删除选中的自选股，成功后刷新列表
+        /// </summary>
+        private void OnDeleteExcute(object obj)
+        {
+            var item = CurrentSelectItem;
+            if (item == null)
+                return;
+            var contractInfo = UserCommon.GetContractInfo(item.ContractId, item.BoardCategory);
+            if (contractInfo != null)
+            {
+                AStockApi.DeleteUserSelection(contractInfo.ContractId, (int)contractInfo.Exchange, OnDeleteBack);
+            }
+        }
+
+        private void OnDeleteBack(WebResposeBaseModel model)
+        {
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            {
+                if (model.ErrorNo != 0)
+                {
+                    TradeApi.uiService.ShowEx("删除A股自选失败,失败原因：" + model.ErrorInfo, CyneVioMessageBoxButton.OK);
+                    return;
+                }
+                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Publish(true);
+                RefreshData();
+            }));
+        }
+
+        private void OnMouseDoubleClick(object obj)
+        {
+            var currentItem = obj as IContent;
+            if (currentItem == null)
+                return;
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Background,
+                new Action(() => UserCommon.OpenRealTimePage(currentItem)));
+        }
+
+        /// <summary>
+        /// AStockEntity carries no generated columns; the stock grid defines its own.
+        /// </summary>
+        public sealed override void LoadDisplayMemberList()
+        {
+            DisplayMemberList = new List<string>();
+        }
+    }
+}

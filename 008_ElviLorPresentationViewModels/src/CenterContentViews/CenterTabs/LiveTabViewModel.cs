@@ -1,0 +1,116 @@
+using System;
+using ElviLor.Core;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEventAgrs;
+using ElviLor.Infrastructure.Events.CustomEvents;
+using ElviLor.Infrastructure.Interfaces.Services;
+using ElviLor.Infrastructure.Utilities;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.Quant;
+
+namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
+{
+    /// <summary>
+    /// 直播页签：直播网页和量化策略列表
+    /// </summary>
+    public class LiveTabViewModel : ActivableViewModel
+    {
+        /// <summary>
+        /// Placeholders: live token, live type, agent id, skin and a per-load random value.
+        /// </summary>
+        private const string UrlFormat = @"http://h5.example/gaoshou/home/index?liveToken={0}&liveType={1}&agentId={2}&skin={3}&useless={4}";
+
+        private string _liveUrl;
+        private bool _itemQuantIsSelected;
+
+        public ActivableViewModel Parent { get; private set; }
+
+        /// <summary>
+        /// 直播页面地址
+        /// </summary>
+        public string LiveUrl
+        {
+            get { return _liveUrl; }
+            set
+            {
+                _liveUrl = value;
+                RaisePropertyChanged(() => LiveUrl);
+            }
+        }
+
+        /// <summary>
+        /// 是否选中量化策略项
+        /// </summary>
+        public bool ItemQuantIsSelected
+        {
+            get { return _itemQuantIsSelected; }
+            set
+            {
+                _itemQuantIsSelected = value;
+                RaisePropertyChanged(() => ItemQuantIsSelected);
+            }
+        }
+
+        /// <summary>
+        /// 量化策略列表
+        /// </summary>
+        public QuantStrategyListViewModel QuantStrategyListViewModel { get; private set; }
+
+        /// <summary>
+        /// 播放（true）、暂停（false）或停止（null）消息提示音
+        /// </summary>
+        public event Action<bool?> PlayImMessageSound;
+
+        public LiveTabViewModel(ActivableViewModel parent)
+        {
+            Parent = parent;
+            QuantStrategyListViewModel = new QuantStrategyListViewModel();
+            EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Subscribe(OnSetSkinChangeEvent);
+        }
+
+        /// <summary>
+        /// Builds the live address from the live login kept on the UI service.
+        /// </summary>
+        public void UpdateUrl()
+        {
+            var uiService = ServiceManager.Instance.GetService<IUiService>();
+            if (uiService == null)
+                return;
+            LiveUrl = string.Format(UrlFormat, uiService.LiveToken, uiService.LiveType, uiService.AgentID,
+                ClientConfig.CurrThemeSkin, Guid.NewGuid());
+        }
+
+        /// <summary>
+        /// 通知界面播放消息提示音
+        /// </summary>
+        public void RaisePlayImMessageSound(bool? play)
+        {
+            var handler = PlayImMessageSound;
+            if (handler != null)
+            {
+                handler(play);
+            }
+        }
+
+        private void OnSetSkinChangeEvent(int skin)
+        {
+            if (IsActive)
+            {
+                UpdateUrl();
+            }
+        }
+
+        protected override void OnIsActiveChanged()
+        {
+            base.OnIsActiveChanged();
+            if (IsActive)
+            {
+                EventAggregator.Instance.GetEvent<CurrentViewActiveChangedEvent>().Publish(new CurrentActiveViewChangedArgs
+                {
+                    ViewType = ActiveViewType.LivePage
+                });
+            }
+        }
+    }
+}
