@@ -88,10 +88,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         }
 
         /// <summary>
-        /// 重新获取自选列表并订阅行情
+        /// 重新获取自选列表；列表到达后订阅其行情
         /// </summary>
         public void RefreshData()
         {
+            _isSubscribed = true;
             AStockApi.GetUserSelection(UserSelectionColumns, OnGetUserSelectionBack);
         }
 
@@ -110,7 +111,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 var selected = selectedId.HasValue ? ObsAStock.FirstOrDefault(x => x.ContractId == selectedId.Value) : null;
                 _currentSelectItem = selected ?? ObsAStock.FirstOrDefault();
                 RaisePropertyChanged(() => CurrentSelectItem);
-                if (_isSubscribed)
+                if (_isSubscribed && ObsAStock.Count > 0)
                 {
                     SubAstockQuote();
                 }
@@ -122,14 +123,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// </summary>
         public void SubAstockQuote()
         {
-            _isSubscribed = true;
-            AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
-            AStockPushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
             if (ObsAStock.Count == 0)
             {
                 RefreshData();
                 return;
             }
+            _isSubscribed = true;
+            AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
+            AStockPushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
             var ids = ObsAStock.Select(x => (long)x.ContractId).ToArray();
             // Contracts dropped from the list since the last subscription are released.
             var released = _subscribedIds.Except(ids).ToArray();
@@ -152,20 +153,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 AStockPushQuoteSubscriber.Unsubscribe(ResponseType, _subscribedIds);
                 _subscribedIds = new long[0];
-            }
-        }
-
-        protected override void OnIsActiveChanged()
-        {
-            base.OnIsActiveChanged();
-            if (IsActive)
-            {
-                RefreshData();
-                SubAstockQuote();
-            }
-            else
-            {
-                UnSubAStockQuote();
             }
         }
 
