@@ -7,16 +7,11 @@ using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
-using ElviLor.Infrastructure.Commands;
-using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
-using ElviLor.Infrastructure.Models.ContractModels;
-using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
-using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews
 {
@@ -69,22 +64,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
         }
 
-        public Command MouseDoubleClickCommand { get; private set; }
-
-        /// <summary>
-        /// 删除自选
-        /// </summary>
-        public Command UseSelectionCommand { get; private set; }
-
-        public string UserSelectionText { get; private set; }
-
         public AStockUserSelectionViewModel(ActivableViewModel parent)
         {
             Parent = parent;
-            UserSelectionText = "删除自选";
             LoadDisplayMemberList();
-            MouseDoubleClickCommand = new Command("MouseDoubleClick", OnMouseDoubleClick);
-            UseSelectionCommand = new Command(UserSelectionText, OnDeleteExcute);
         }
 
         /// <summary>
@@ -181,44 +164,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             data.Qratio = hq.Qratio;
             data.InnerVol = hq.InnerVol;
             data.OuterVol = hq.OuterVol;
-        }
-
-        /// <summary>
-        /// 删除选中的自选股，成功后刷新列表
-        /// </summary>
-        private void OnDeleteExcute(object obj)
-        {
-            var item = CurrentSelectItem;
-            if (item == null)
-                return;
-            var contractInfo = UserCommon.GetContractInfo(item.ContractId, item.BoardCategory);
-            if (contractInfo != null)
-            {
-                AStockApi.DeleteUserSelection(contractInfo.ContractId, (int)contractInfo.Exchange, OnDeleteBack);
-            }
-        }
-
-        private void OnDeleteBack(WebResposeBaseModel model)
-        {
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
-            {
-                if (model.ErrorNo != 0)
-                {
-                    TradeApi.uiService.ShowEx("删除A股自选失败,失败原因：" + model.ErrorInfo, CyneVioMessageBoxButton.OK);
-                    return;
-                }
-                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Publish(true);
-                RefreshData();
-            }));
-        }
-
-        private void OnMouseDoubleClick(object obj)
-        {
-            var currentItem = obj as IContent;
-            if (currentItem == null)
-                return;
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Background,
-                new Action(() => UserCommon.OpenRealTimePage(currentItem)));
         }
 
         /// <summary>

@@ -3,12 +3,9 @@ using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
-using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.News;
-using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
-using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews
 {
@@ -54,16 +51,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 _total = value;
                 RaisePropertyChanged(() => Total);
             }
-        }
-
-        /// <summary>
-        /// 单击新闻，在弹出窗口中打开
-        /// </summary>
-        public Command SelectNewsItemCommand { get; private set; }
-
-        public NewsPageViewModel()
-        {
-            SelectNewsItemCommand = new Command("新闻单击", OnSelectNewsItemCommand);
         }
 
         /// <summary>
@@ -126,16 +113,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                     }
                 }
             }));
-        }
-
-        private void OnSelectNewsItemCommand(object obj)
-        {
-            var val = obj as Tuple<string, string, string>;
-            if (val != null)
-            {
-                var webUrl = string.Format("{0}&skin={1}", val.Item3, ClientConfig.CurrThemeSkin);
-                UserCommon.CreatePopWebPageWindow(val.Item2, webUrl);
-            }
         }
     }
 }

@@ -84,13 +84,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
         /// </summary>
         public List<SortCommand> SortCommandList { get; private set; }
 
-        public Command MouseDoubleClickCommand { get; private set; }
-
         public SynthesisMainViewModel(SynthesisViewModel parent)
         {
             Parent = parent;
             _uiService = ServiceManager.Instance.GetService<IUiService>();
-            MouseDoubleClickCommand = new Command("MouseDoubleClick", OnMouseDoubleClick);
 
             // The sort id is the orderType the server expects; each measure comes in a rising and
             // a falling order.
@@ -215,20 +212,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
         private string LoginToken
         {
             get { return _uiService == null ? string.Empty : _uiService.LoginToken ?? string.Empty; }
-        }
-
-        private void OnMouseDoubleClick(object obj)
-        {
-            var currentItem = obj as IContent;
-            if (currentItem == null)
-                return;
-            var quotations = Parent.Parent.Parent as QuotationsViewModel;
-            if (quotations != null)
-            {
-                QuotationsViewModel.LastTimeCommmand = quotations.FuturesTabCommand;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Background,
-                new Action(() => Common.UserCommon.OpenRealTimePage(currentItem)));
         }
     }
 
