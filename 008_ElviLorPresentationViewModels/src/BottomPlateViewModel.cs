@@ -17,7 +17,6 @@ using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels;
-using ElviLor.Infrastructure.Models.WebResposeModels.Custom;
 using ElviLor.Infrastructure.Models.WebResposeModels.Synthesis;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;

@@ -13,7 +13,6 @@ using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.Utilities;
-using ElviLor.Presentation.ViewModels.Commands;
 using System.Windows;
 using ElviLor.Core;
 using ElviLor.Infrastructure.Events;

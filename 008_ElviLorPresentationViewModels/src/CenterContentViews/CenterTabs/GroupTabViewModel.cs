@@ -4,7 +4,6 @@ using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEventAgrs;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Interfaces.Services;
-using ElviLor.Infrastructure.TradingProvider;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
 using System;
