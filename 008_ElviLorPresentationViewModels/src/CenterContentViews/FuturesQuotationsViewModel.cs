@@ -43,17 +43,18 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         /// <summary>
         /// Inner key of the command that shows a whole exchange rather than one variety or
-        /// industry of it.
+        /// industry of it (the request then carries no variety filter).
         /// </summary>
-        public const int AllCategory = -1;
+        public const int AllCategory = (int)IndustryCategory.All;
 
         /// <summary>
-        /// The exchange tabs, in the order they are shown. Tab 0 is the industry board, whose
-        /// sub-tabs are the industry categories; the real exchanges get their varieties as sub-tabs.
+        /// The exchange tabs, in the order they are shown. "All" is the list the login fetches;
+        /// tab 0 is the industry board, whose sub-tabs are the industry categories; the real
+        /// exchanges get their varieties as sub-tabs.
         /// </summary>
         private static readonly ExchangeTabs[] ExchangeTabOrder =
         {
-            ExchangeTabs.Dominant, ExchangeTabs.Industy, ExchangeTabs.CFFEX, ExchangeTabs.SHFE, ExchangeTabs.DCE,
+            ExchangeTabs.All, ExchangeTabs.Dominant, ExchangeTabs.Industy, ExchangeTabs.CFFEX, ExchangeTabs.SHFE, ExchangeTabs.DCE,
             ExchangeTabs.CZCE, ExchangeTabs.INE, ExchangeTabs.Index, ExchangeTabs.NightPlate, ExchangeTabs.Synthesis,
             ExchangeTabs.PosRanking
         };
@@ -96,7 +97,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         public static int CurrentExchangeTab = -1;
 
         /// <summary>
-        /// 当前行业（或品种）页签，-1 表示整个交易所
+        /// 当前行业（或品种）页签，0 表示整个交易所
         /// </summary>
         public static int CurrentIndustryCategory = AllCategory;
 
@@ -263,7 +264,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             var industryTab = FuturesTabItemsContainer[(int)ExchangeTabs.Industy];
             foreach (IndustryCategory category in Enum.GetValues(typeof(IndustryCategory)))
             {
-                if (category == IndustryCategory.None)
+                if (category == IndustryCategory.None || category == IndustryCategory.All)
                     continue;
                 industryTab.Add((int)category, CreateTabCommand((int)ExchangeTabs.Industy, (int)category, category.Description()));
             }
@@ -381,17 +382,17 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         }
 
         /// <summary>
-        /// 激活默认页签：上次的页签，或者主力合约
+        /// 激活默认页签：上次的页签，或者登录时缓存的全部合约
         /// </summary>
         public void SetActiveDefaultCommand()
         {
-            var exchange = CurrentExchangeTab == -1 ? (int)ExchangeTabs.Dominant : CurrentExchangeTab;
+            var exchange = CurrentExchangeTab == -1 ? (int)ExchangeTabs.All : CurrentExchangeTab;
             var category = CurrentExchangeTab == -1 ? AllCategory : CurrentIndustryCategory;
             Dictionary<int, RadioButtonCommand> tabs;
             RadioButtonCommand command;
             if (!FuturesTabItemsContainer.TryGetValue(exchange, out tabs) || !tabs.TryGetValue(category, out command))
             {
-                command = FuturesTabItemsContainer[(int)ExchangeTabs.Dominant][AllCategory];
+                command = FuturesTabItemsContainer[(int)ExchangeTabs.All][AllCategory];
             }
             // Forces the list to be shown again even when the tab is the current one.
             CurrentExchangeTab = -1;
@@ -429,14 +430,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 CommunicationFactory.GetIndexFutures(callback);
             }
-            else if (exchange == (int)ExchangeTabs.Industy || category == AllCategory)
-            {
-                CommunicationFactory.GetFuturesQuotationsWithPrice(exchange, category, callback);
-            }
             else
             {
-                // A variety sub-tab of an exchange.
-                CommunicationFactory.GetFuturesQuotationsWithPrice(exchange, AllCategory, callback, category);
+                // An industry or variety sub-tab goes out as the variety filter of its exchange.
+                CommunicationFactory.GetFuturesQuotationsWithPrice(exchange, category, callback);
             }
         }
 
