@@ -701,21 +701,14 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
                     //关闭升级程序.
                     if (!string.IsNullOrEmpty(Error) || !NeedUpdate) //自动关闭
                     {
-                        //通知应用程序关闭.
-                        if (MainWindow != null && MainWindow.Dispatcher != null && !MainWindow.Dispatcher.HasShutdownFinished && !MainWindow.Dispatcher.HasShutdownStarted)
-                        {
-                            Dispatcher dispatcher = MainWindow.Dispatcher;
-                            dispatcher.Invoke(new Action(() =>
-                            {
-                                if (!Equals(MainWindow.DataContext, WinViewModel)) { return; }
-                                if (!MainWindow.IsVisible) { return; }
-                                Info = "Close Window:" + MainWindow;
-                                MainWindow.Close();
-                            }));
-                        }
-
-                        AutoResetEvent.Set();
+                        CloseUpdater();
                     }
+                    break;
+                // A failed update, or one the user puts off, ends the updater too: without this
+                // the waiting start-up would never go on.
+                case UpdaterStatus.Error:
+                case UpdaterStatus.Closse:
+                    CloseUpdater();
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("status", status, null);
@@ -728,6 +721,27 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
         }
 
 
+
+        /// <summary>
+        /// 关闭升级窗口并通知应用程序继续启动.
+        /// </summary>
+        private void CloseUpdater()
+        {
+            //通知应用程序关闭.
+            if (MainWindow != null && MainWindow.Dispatcher != null && !MainWindow.Dispatcher.HasShutdownFinished && !MainWindow.Dispatcher.HasShutdownStarted)
+            {
+                Dispatcher dispatcher = MainWindow.Dispatcher;
+                dispatcher.Invoke(new Action(() =>
+                {
+                    if (!Equals(MainWindow.DataContext, WinViewModel)) { return; }
+                    if (!MainWindow.IsVisible) { return; }
+                    Info = "Close Window:" + MainWindow;
+                    MainWindow.Close();
+                }));
+            }
+
+            AutoResetEvent.Set();
+        }
 
         #endregion
 
