@@ -378,7 +378,7 @@ namespace ElviLor.Presentation.ViewModels
                 var quot = Parent.QuotationsViewModel;
                 // Only contracts in the index board are matched; a sector with no such contract
                 // opens nothing.
-                var contract = DataCache.ContractList[BoardCategory.INDEX_BOARD].FirstOrDefault(x => x.ContractId == plate.ContractId);
+                var contract = DataCache.ContractList[BoardCategory.Index].FirstOrDefault(x => x.ContractId == plate.ContractId);
                 if (contract != null)
                 {
                     // Records the quotation tab command before opening the chart page.

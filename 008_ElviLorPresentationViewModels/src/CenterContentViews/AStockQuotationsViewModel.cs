@@ -163,19 +163,19 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         private void OnIFIndexCommand(object obj)
         {
-            CurrentCategory = AStockCategory.FundAndBond;
+            CurrentCategory = AStockCategory.IFIndexBoard;
             UpdateCategoryData();
         }
 
         private void OnGEOCommand(object obj)
         {
-            CurrentCategory = AStockCategory.GEMBoard;
+            CurrentCategory = AStockCategory.GEMBorad;
             UpdateCategoryData();
         }
 
         private void OnIPOCommand(object obj)
         {
-            CurrentCategory = AStockCategory.ShanghaiDomestic;
+            CurrentCategory = AStockCategory.IPOBoard;
             UpdateCategoryData();
         }
 

@@ -77,14 +77,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         public QuotationsViewModel(MainWindowLayoutRootViewModel parent)
         {
             Parent = parent;
-            FuturesTabCommand = new UnDoRadioCommand(ActiveViewType.CyneVioFuture.ToString(), OnFuturesTabExcute, true);
+            FuturesTabCommand = new UnDoRadioCommand(ActiveViewType.FuturesQuotations.ToString(), OnFuturesTabExcute, true);
             UserSelectionTabCommand = new UnDoRadioCommand(ActiveViewType.UserSelection.ToString(), OnUserSelectionTab, true);
             IndividualTabCommand = new UnDoRadioCommand(ActiveViewType.Individual.ToString(), OnIndividualTabCommand, true);
-            LiveTabCommand = new UnDoRadioCommand(ActiveViewType.Live.ToString(), OnLiveTabExcute, true);
+            LiveTabCommand = new UnDoRadioCommand(ActiveViewType.LivePage.ToString(), OnLiveTabExcute, true);
             // This command is created with false where the other tabs pass true, and it is hidden
             // further down.
             StocksTabCommand = new UnDoRadioCommand("沪深股票", OnStocksTabExcute, false);
-            StrategyTabCommand = new UnDoRadioCommand(ActiveViewType.CyneVioStrategy.ToString(), OnStrategyTabCommand,
+            StrategyTabCommand = new UnDoRadioCommand(ActiveViewType.StrategyListPage.ToString(), OnStrategyTabCommand,
                 true);
             NewsTabCommand = new UnDoRadioCommand(ActiveViewType.News.ToString(), OnNewTabExcute, true);
             GroupCommand = new UnDoRadioCommand(ActiveViewType.Group.ToString(), OnGroupExcute, true);
@@ -169,7 +169,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         {
             if (UserCommon.IsLoginRealTrade())
             {
-                var vm = new AlterPwdViewModel(PwdType.FundWater);
+                var vm = new AlterPwdViewModel(PwdType.Fund);
                 UserCommon.CreatePopWindow(vm);
             }
             CloseTradeMenuPop();
@@ -178,7 +178,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         {
             if (UserCommon.IsLoginRealTrade())
             {
-                var vm = new AlterPwdViewModel(PwdType.Trader);
+                var vm = new AlterPwdViewModel(PwdType.Trade);
                 UserCommon.CreatePopWindow(vm);
             }
             CloseTradeMenuPop();
@@ -671,7 +671,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             if (IsActive)
             {
                 //此处是为了策略中创建合约跳转使用
-                EventAggregator.Instance.GetEvent<CurrentViewActiveChangedEvent>().Publish(new CurrentActiveViewChangedArgs() { ViewType = ActiveViewType.CyneVioGeneral });
+                EventAggregator.Instance.GetEvent<CurrentViewActiveChangedEvent>().Publish(new CurrentActiveViewChangedArgs() { ViewType = ActiveViewType.QuotationsView });
                 if (!FuturesQuotationViewModel.IsActive && !UserSelectionTabViewModel.IsActive)
                 {
                     FuturesQuotationViewModel.IsActive = true;
