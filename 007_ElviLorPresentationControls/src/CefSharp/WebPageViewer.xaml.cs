@@ -300,7 +300,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
             // JS objects are all set inside this callback, so _cefSharpWebBrowser is still the old
             // value until it runs.
             ServiceManager.MainDispatcher.BeginInvoke(
-                System.Windows.Threading.DispatcherPriority.Render,
+                System.Windows.Threading.VDispatcherPriority.Render,
                 new Action(
                     () =>
                     {
@@ -329,7 +329,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         private static void _cefSharpWebBrowser_FrameLoadStart(object sender, FrameLoadStartEventArgs e)
         {
             ServiceManager.MainDispatcher.BeginInvoke(
-                System.Windows.Threading.DispatcherPriority.Normal,
+                System.Windows.Threading.VDispatcherPriority.Normal,
                 new Action(
                     () =>
                     {
@@ -345,7 +345,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         private static void _cefSharpWebBrowser_FrameLoadEnd(object sender, FrameLoadEndEventArgs e)
         {
             ServiceManager.MainDispatcher.BeginInvoke(
-                System.Windows.Threading.DispatcherPriority.Normal,
+                System.Windows.Threading.VDispatcherPriority.Normal,
                 new Action(
                     () =>
                     {
@@ -380,7 +380,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         private static void _cefSharpWebBrowser_FrameLoadEnd2(object sender, FrameLoadEndEventArgs e)
         {
             ServiceManager.MainDispatcher.BeginInvoke(
-                System.Windows.Threading.DispatcherPriority.Normal,
+                System.Windows.Threading.VDispatcherPriority.Normal,
                 new Action(
                     () =>
                     {
