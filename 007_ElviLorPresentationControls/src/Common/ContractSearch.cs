@@ -59,7 +59,7 @@ namespace ElviLor.Presentation.Controls.Common
             // Init runs even when ErrorNo is non-zero, as long as a response came back.
             if (reslut!=null)
             {
-                Init(reslut.ContractInfo, null);
+                Init(new ConcurrentBag<ContractInfo>(reslut.ContractInfo), null);
             }
             return status;
         }
@@ -87,8 +87,8 @@ namespace ElviLor.Presentation.Controls.Common
             // Fills the cache for both search types right after the contract lists are replaced.
             // An entry that is still live is not rebuilt here, so it can keep the older lists
             // until it expires.
-            GetSearchDataSource(SerachEnum.Dividend);
-            GetSearchDataSource(SerachEnum.Rank);
+            GetSearchDataSource(SerachEnum.SerachTrade);
+            GetSearchDataSource(SerachEnum.SerarchQuote);
         }
 
         public ContractSearch(IEnumerable<ContractInfo> source)
@@ -260,7 +260,7 @@ namespace ElviLor.Presentation.Controls.Common
                 return 100;
             }
 
-            if (data.BoardCategory == BoardCategory.Trade)
+            if (data.BoardCategory == BoardCategory.Future)
             {
                 int codeMatchDegree = CalcCodeMatchDegree(userInput, iPinyin, iFirstPinyin, model);
                 double timeMatchDegree = CalcTimeMatchDegree(userInput, model);
@@ -273,16 +273,16 @@ namespace ElviLor.Presentation.Controls.Common
             if (data.BoardCategory == BoardCategory.AStock)
             {
                 var fullPinyin = model.NameFullPinyin; // 完整拼音
-                var pinyinDegree = fullPinyin.CalcSpeedy(iPinyin, true) * 0.8;
+                var pinyinDegree = StringUtil.CalcMatchDegree(fullPinyin, iPinyin, true) * 100 * 0.8;
 
                 var firstpinyin = model.NameFirstPinyin; // 首字母拼音
-                var firstPinyinDegree = firstpinyin.CalcSpeedy(iFirstPinyin, true) * 0.8;
+                var firstPinyinDegree = StringUtil.CalcMatchDegree(firstpinyin, iFirstPinyin, true) * 100 * 0.8;
 
                 // The name part is clamped to the range 0 to 80, and the symbol part adds up to
                 // 20, so a stock's total stays near the same 100 scale as futures.
                 var nameDegree = Math.Max(Math.Min(pinyinDegree + firstPinyinDegree, 80), 0);
 
-                var symbolDegree = data.Symbol.CalcSpeedy(userInput, true) * 0.2;
+                var symbolDegree = StringUtil.CalcMatchDegree(data.Symbol, userInput, true) * 100 * 0.2;
 
                 return nameDegree + symbolDegree;
             }

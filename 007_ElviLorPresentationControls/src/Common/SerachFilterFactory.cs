@@ -23,10 +23,12 @@ namespace ElviLor.Presentation.Controls.Common
             ISearchContract result = null;
             switch (searchType)
             {
-                case SerachEnum.TradeSearch://交易
+                case SerachEnum.SerachTrade://交易
                     result = new SearchForTrade();
                     break;
-                case SerachEnum.QuoteSearch://行情
+                case SerachEnum.SerarchQuote://行情
+                case SerachEnum.All://全局
+                case SerachEnum.RealTime://分时
                     result = new SearchForQuote();
                     break;
             }
@@ -40,13 +42,14 @@ namespace ElviLor.Presentation.Controls.Common
     public class SearchForTrade : ISearchContract
     {
         /// <summary>
-        /// Only CFFEX futures; throws KeyNotFoundException if the cache has no CFFEX entry.
+        /// Only the futures board's ordinary contracts; throws KeyNotFoundException if the cache
+        /// has no futures entry.
         /// </summary>
         public IEnumerable<ContractInfo> Serach()
         {
             List<ContractInfo> list =
-                DataCache.ContractList[ElviLor.Infrastructure.Enums.BoardCategory.CFFEX]
-                    .FindAll(ci => ci.ContractType == ElviLor.Infrastructure.Enums.ContractTypeEnum.Futures);
+                DataCache.ContractList[ElviLor.Infrastructure.Enums.BoardCategory.Future]
+                    .FindAll(ci => ci.ContractType == ElviLor.Infrastructure.Enums.ContractTypeEnum.General);
                 return list;
         }
     }

@@ -314,7 +314,7 @@ namespace ElviLor.Presentation.Controls.LayoutControls
         private void SearchTextBox_OnSearch(object sender, RoutedEventArgs e)
         {
             // At most 20 results; a null or empty result keeps the previous list shown.
-            var data = ContractSearch.Search(searchTextBox.Text, SerachEnum.全局搜素, 20);
+            var data = ContractSearch.Search(searchTextBox.Text, SerachEnum.All, 20);
 
             var showSectionsList = data;
             if (data != null && data.Count > 0)

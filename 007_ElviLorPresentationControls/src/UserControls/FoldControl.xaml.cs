@@ -1,5 +1,4 @@
 using ElviLor.Core;
-using ElviLor.Infrastructure.Command;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Interfaces.Services;

@@ -9,7 +9,6 @@ using ElviLor.Core;
 using ElviLor.DataManager.DataCache;
 using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Helpers;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.ViewModels;
@@ -122,7 +121,7 @@ namespace ElviLor.Presentation.Controls.Trade.ConditionOrder
         {
             // Results are capped at 20; an empty or null result keeps the previous suggestion list
             // rather than clearing it.
-            var symbols = ContractSearch.Search(cboSymbol.Text, SerachEnum.All, 20);
+            var symbols = ContractSearch.Search(cboSymbol.Text, SerachEnum.SerachTrade, 20);
             if (symbols != null && symbols.Count > 0)
             {
                 cboSymbol.SectionsList = symbols;

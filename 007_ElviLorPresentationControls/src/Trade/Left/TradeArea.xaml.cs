@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
 using ElviLor.Core;
-using ElviLor.Infrastructure.Common;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
@@ -281,7 +280,7 @@ namespace ElviLor.Presentation.Controls.Trade.Left
         void SearchTextBox_OnSearch(object sender, RoutedEventArgs e)
         {
             // Returns at most 20 matches. A null or empty result keeps the previous list and text.
-            var result = ContractSearch.Search(CboSymbol.Text, SerachEnum.All, 20);
+            var result = ContractSearch.Search(CboSymbol.Text, SerachEnum.SerachTrade, 20);
             if (result != null && result.Count > 0)
             {
                 CboSymbol.SectionsList = result;
