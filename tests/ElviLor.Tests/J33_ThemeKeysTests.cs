@@ -4,13 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Utilities;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
     /// J33: the theme files ResourcesHelper loads, read as XML, define every key the code and the views
-    /// look up, and the Black and White skins define the same keys.
+    /// look up, and the Black and White skins define the same keys; the images behind IconEnum are
+    /// where IconRepository looks for them.
     /// </summary>
     public class J33_ThemeKeysTests
     {
@@ -93,6 +96,15 @@ namespace ElviLor.Tests
             var black = skin("Black").OrderBy(k => k).ToList();
             Assert.Equal(black, skin("White").OrderBy(k => k));
             Assert.All(boards, b => Assert.Contains("*-" + b, black));
+        }
+
+        [Fact]
+        public void J33_EveryIconIsInTheProgramFolder()
+        {
+            IconRepository.Initialize(null);
+            var missing = Enum.GetValues(typeof(IconEnum)).Cast<IconEnum>().Where(i => i != IconEnum.None)
+                .Select(IconRepository.GetIconImage).Where(p => !File.Exists(p)).ToList();
+            Assert.Empty(missing);
         }
     }
 }
