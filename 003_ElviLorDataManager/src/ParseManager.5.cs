@@ -405,6 +405,9 @@ namespace ElviLor.DataManager
                     var barList = jsonList.Select(mm => new FutureKLineBar
                     {
                         TimeStamp = mm.TryGetValue<string>("sqs", ""),
+                        // The bar's time is its time stamp, yyyyMMddHHmmss like the minute bars;
+                        // the series and the ordering below read Time.
+                        Time = DateTime.TryParseExact(mm.TryGetValue<string>("sqs", ""), LongDateTimeFormate, CultureInfo.InvariantCulture, DateTimeStyles.None, out var time) ? time : default(DateTime),
                         TradeDate = mm.TryGetValue<string>("tradingDate", ""),
                         Open = mm.TryGetValue<double>("o", 0) / place, //开盘价
                         Close = mm.TryGetValue<double>("c", 0) / place, //当前价格

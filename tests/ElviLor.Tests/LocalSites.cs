@@ -12,6 +12,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
+[assembly: Xunit.TestFramework("ElviLor.Tests.LocalSitesTestFramework", "ElviLor.Tests")]
+
 namespace System.Runtime.CompilerServices
 {
     /// <summary>Lets the compiler emit a module initializer for net48.</summary>
@@ -24,8 +26,22 @@ namespace System.Runtime.CompilerServices
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// The service sites of the DataManager pointed at this machine. When the test assembly loads
-    /// (before any test can touch ApiUrls, whose static constructor reads the hosts once), the
+    /// xunit's test framework with one addition: before any test runs, the test assembly's module
+    /// initializers run (Mono runs them only lazily), so the DataManager's sites are pointed at
+    /// this machine (LocalSites) before anything reads them.
+    /// </summary>
+    public sealed class LocalSitesTestFramework : Xunit.Sdk.XunitTestFramework
+    {
+        public LocalSitesTestFramework(Xunit.Abstractions.IMessageSink messageSink) : base(messageSink)
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(LocalSites).Module.ModuleHandle);
+            LocalSites.PointSitesHere();
+        }
+    }
+
+    /// <summary>
+    /// The service sites of the DataManager pointed at this machine. Before any test runs (before
+    /// any test can touch ApiUrls, whose static constructor reads the hosts once), the
     /// appSettings the DataManager reads get 127.0.0.1 with free ports: SiteScheme=http, every
     /// *SiteBody = 127.0.0.1:HttpPort, PushHost/PushPort and AStockPushHost/AStockPushPort =
     /// 127.0.0.1 and their own ports, HttpDnsAddress on the HTTP port. Tests answer HTTP paths
@@ -45,6 +61,8 @@ namespace ElviLor.Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PointSitesHere()
         {
+            if (HttpPort != 0)
+                return;
             HttpPort = FreePort();
             PushPort = FreePort();
             AStockPushPort = FreePort();
@@ -130,6 +148,19 @@ namespace ElviLor.Tests
                 listener.Start();
                 new Thread(Serve) { IsBackground = true }.Start();
             }
+        }
+
+        /// <summary>
+        /// Starts an asynchronous API call and returns the model its callback gets (at most ten
+        /// seconds later).
+        /// </summary>
+        public static T Call<T>(Func<Action<T>, bool> start)
+        {
+            var done = new BlockingCollection<T>();
+            Xunit.Assert.True(start(m => done.Add(m)), "the request was not sent");
+            T model;
+            Xunit.Assert.True(done.TryTake(out model, 10000), "no callback within 10 s");
+            return model;
         }
 
         /// <summary>Answers the path with a fixed text.</summary>
