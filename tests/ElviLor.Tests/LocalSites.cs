@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -42,8 +43,17 @@ namespace ElviLor.Tests
         private static HttpListener listener;
         private static readonly object StartLock = new object();
 
+        /// <summary>
+        /// Runs the static constructor at load; a test class that touches LocalSites first waits
+        /// for it there, as type constructors are guarded (Mono's module initializer is not).
+        /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PointSitesHere()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(LocalSites).TypeHandle);
+        }
+
+        static LocalSites()
         {
             HttpPort = FreePort();
             PushPort = FreePort();
