@@ -55,14 +55,14 @@ namespace ElviLor.Presentation.ViewModels.Trade
             if (TradeApi.IsRealTrade)
             {
                 //查询默认信息
-                CommunicationFactory.QryOrderConfigByType(OrderConfigTypeEnum.CloseType, OnQryOrderConfigByTypeBack);
+                CommunicationFactory.QryOrderConfigByType(OrderConfigTypeEnum.QuickCloseOrder, OnQryOrderConfigByTypeBack);
             }
             else
             {
                 var orderTypes = new List<OrderTypeEntity>
                 {
-                    new OrderTypeEntity{ OrderType=(int)OrderType.LimitPrice,OrderTypeStr=OrderType.LimitPrice.Description()},
-                    new OrderTypeEntity{ OrderType=(int)OrderType.OppPrice,OrderTypeStr=OrderType.OppPrice.Description()}
+                    new OrderTypeEntity{ OrderType=(int)OrderType.LMT,OrderTypeStr=OrderType.LMT.Description()},
+                    new OrderTypeEntity{ OrderType=(int)OrderType.DST,OrderTypeStr=OrderType.DST.Description()}
                 };
                 ObsOrderType.AddRange(orderTypes);
                 DefaultOrderType = ObsOrderType.First().OrderType;
@@ -195,10 +195,10 @@ namespace ElviLor.Presentation.ViewModels.Trade
             switch ((OrderType)DefaultOrderType)
             {
                 //涨跌停价
-                case OrderType.LimitPrice:
+                case OrderType.LMT:
                     // Closing a long position is a sell, so it takes the lower limit price.
                     // Closing a short is a buy, so it takes the upper limit price.
-                    if (PosInfo.PosSide == PosSide.Buy)
+                    if (PosInfo.PosSide == PosSide.Long)
                     {
                         price = contractWithPriceModel.DownBoardPrice;//买卖取反  先平前多  再开后空 且 平开同价 
                     }
@@ -208,10 +208,10 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     }
                     break;
                 //对手价
-                case OrderType.OppPrice:
+                case OrderType.DST:
                     // The opposing price for closing a long (selling) is the best bid, and for
                     // closing a short (buying) it is the best ask.
-                    if (PosInfo.PosSide == PosSide.Buy)
+                    if (PosInfo.PosSide == PosSide.Long)
                     {
                         price = contractWithPriceModel.BidPrice1;
                     }
@@ -224,7 +224,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 case OrderType.BoardPrice:
                     // The board price is the reverse of the opposing price. A long close takes the
                     // best ask and a short close takes the best bid.
-                    if (PosInfo.PosSide == PosSide.Buy)
+                    if (PosInfo.PosSide == PosSide.Long)
                     {
                         price = contractWithPriceModel.AskPrice1;
                     }

@@ -328,7 +328,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 // themselves. ShowPriceByOrderType reads PageInfo, so PageInfo must exist before
                 // this setter runs.
                 OrderType type = (OrderType)value;
-                if (type == OrderType.Limit)
+                if (type == OrderType.LMT)
                 {
                     IsLMTPrice = true;
                 }
@@ -596,13 +596,13 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 // This must match the mapping in ShowPriceByOrderType. Math.Abs turns a signed
                 // quote into its magnitude, and an empty Data makes First() throw into the catch
                 // below.
-                if (OrderTypeValue == (int)OrderType.Paired)
+                if (OrderTypeValue == (int)OrderType.DST)
                 {
                     ContractWithPrice contractWithPrice = model.Data.First();
                     BuyPrice = Math.Abs(Convert.ToDouble(contractWithPrice.BidPrice1));
                     SellPrice = Math.Abs(Convert.ToDouble(contractWithPrice.AskPrice1));
                 }
-                else if (OrderTypeValue == (int)OrderType.Querying)
+                else if (OrderTypeValue == (int)OrderType.PDT)
                 {
                     ContractWithPrice contractWithPrice = model.Data.First();
                     BuyPrice = Math.Abs(Convert.ToDouble(contractWithPrice.AskPrice1));
@@ -861,18 +861,18 @@ namespace ElviLor.Presentation.ViewModels.Trade
             // Any other value leaves prices and timer untouched.
             switch ((OrderType)OrderTypeValue)
             {
-                case OrderType.Limit:
+                case OrderType.LMT:
                     StopRefresh();
                     LastPrice = PageInfo.LastPx;
                     BuyPrice = LastPrice;
                     SellPrice = LastPrice;
                     break;
-                case OrderType.Querying:
+                case OrderType.PDT:
                     StartRefresh();
                     BuyPrice = Math.Abs(PageInfo.AskPx);
                     SellPrice = Math.Abs(PageInfo.BidPx);
                     break;
-                case OrderType.Paired:
+                case OrderType.DST:
                     StartRefresh();
                     BuyPrice = Math.Abs(PageInfo.BidPx);
                     SellPrice = Math.Abs(PageInfo.AskPx);
@@ -923,17 +923,17 @@ namespace ElviLor.Presentation.ViewModels.Trade
 
                 switch (type)
                 {
-                    // Every buy button opens a position. The close buttons keep the side carried
-                    // by the button, except SellCloseEmpty, which always sends a sell. A type not
+                    // Every open button opens a position. The close buttons keep the side carried
+                    // by the button, except CloseTodayMorePos, which always sends a sell. A type not
                     // listed keeps secondSide at the zero value of OffSet.
-                    case TradeBtnType.BuyAndMore:
-                    case TradeBtnType.BuyAndEmpty:
-                    case TradeBtnType.BuyAndKaiHand:
-                    case TradeBtnType.BuyQueryPrice:
-                    case TradeBtnType.BuyPairPrice:
+                    case TradeBtnType.BuyMore:
+                    case TradeBtnType.SellEmpty:
+                    case TradeBtnType.AddMore:
+                    case TradeBtnType.AddEmpty:
+                    case TradeBtnType.LockPos:
                         secondSide = OffSet.Open;
                         break;
-                    case TradeBtnType.SellAndMore:
+                    case TradeBtnType.CloseEmptyPos:
                         // A close may not exceed the position carried on the button (BtnPosition);
                         // the check is against that figure only.
                         if (OrderHand > model.BtnPosition)
@@ -943,7 +943,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                         }
                         secondSide = OffSet.Close;
                         break;
-                    case TradeBtnType.SellAndEmpty:
+                    case TradeBtnType.CloseMorePos:
                         if (OrderHand > model.BtnPosition)
                         {
                             TradeApi.uiService.ShowEx(string.Format("您输入的平多仓手数{0}大于所持仓手数{1}", OrderHand, model.BtnPosition), CyneVioMessageBoxButton.OK, mainWindow, "平仓提示");
@@ -951,7 +951,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                         }
                         secondSide = OffSet.Close;
                         break;
-                    case TradeBtnType.SellCloseMore:
+                    case TradeBtnType.CloseToayEmptyPos:
                         if (OrderHand > model.BtnPosition)
                         {
                             TradeApi.uiService.ShowEx(string.Format("您输入的平今空仓手数{0}大于所持仓手数{1}", OrderHand, model.BtnPosition), CyneVioMessageBoxButton.OK, mainWindow, "平仓提示");
@@ -959,7 +959,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                         }
                         secondSide = OffSet.CloseToday;
                         break;
-                    case TradeBtnType.SellCloseEmpty:
+                    case TradeBtnType.CloseTodayMorePos:
                         if (OrderHand > model.BtnPosition)
                         {
                             TradeApi.uiService.ShowEx(string.Format("您输入的平今多仓手数{0}大于所持仓手数{1}", OrderHand, model.BtnPosition), CyneVioMessageBoxButton.OK, mainWindow, "平仓提示");
@@ -991,20 +991,20 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 OrderType orderPriceType = (OrderType)OrderTypeValue;
                 switch (orderPriceType)
                 {
-                    case OrderType.Limit:
+                    case OrderType.LMT:
                         price = LastPrice;
                         break;
                     case OrderType.UpLimit:
                         price = side == OrderSide.Buy ? UpBoardPrice : DownBoardPrice;
                         break;
                     //询价
-                    case OrderType.Querying:
-                        orderPriceType = OrderType.Limit;
+                    case OrderType.PDT:
+                        orderPriceType = OrderType.LMT;
                         price = side == OrderSide.Buy ? BuyPrice : SellPrice;
                         break;
                     //比价
-                    case OrderType.Paired:
-                        orderPriceType = OrderType.Limit;
+                    case OrderType.DST:
+                        orderPriceType = OrderType.LMT;
                         price = side == OrderSide.Buy ? BuyPrice : SellPrice;
                         break;
                 }
@@ -1161,7 +1161,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         public void StartRefresh()
         {
             OrderType type = (OrderType)OrderTypeValue;
-            if (type == OrderType.Querying || type == OrderType.Paired)
+            if (type == OrderType.PDT || type == OrderType.DST)
             {
                 if (timerContractDetail != null)
                 {

@@ -256,7 +256,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
         /// <summary>
         /// 时间有效Enum
         /// </summary>
-        ConOrderTimeValidTypeEnum _expireTypeValue = ConOrderTimeValidTypeEnum.今日有效;
+        ConOrderTimeValidTypeEnum _expireTypeValue = ConOrderTimeValidTypeEnum.CurrentTradingDayValid;
         public ConOrderTimeValidTypeEnum ExpireTypeValue
         {
             get { return _expireTypeValue; }
@@ -442,12 +442,12 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
                     {
                         // These are exclusion lists. Open and CloseToday are never offered. Close
                         // stays selectable only when HasCloseToday is true.
-                        List<Enum> list = new List<Enum>() { OffSet.Invalid, OffSet.CloseToday, OffSet.Open };
+                        List<Enum> list = new List<Enum>() { OffSet.UnKnown, OffSet.CloseToday, OffSet.Open };
                         this.OffSetList = Infrastructure.Utilities.Utility.GetEnumTypeListExcept<OffSet>(list);
                     }
                     else
                     {
-                        List<Enum> list = new List<Enum>() { OffSet.Invalid, OffSet.CloseToday, OffSet.Close, OffSet.Open };
+                        List<Enum> list = new List<Enum>() { OffSet.UnKnown, OffSet.CloseToday, OffSet.Close, OffSet.Open };
                         this.OffSetList = Infrastructure.Utilities.Utility.GetEnumTypeListExcept<OffSet>(list);
                     }
                     // In create mode the OffSetList setter has already moved OffSetValue to the
@@ -483,8 +483,8 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
             SearchSectionsList = DataCache.TradeContractList.ToList();
             OrderTypeList = Utility.GetEnumTypeListExcept<OrderType>(new List<Enum>() { OrderType.Invalid, OrderType.Stop });
             OrderSideList = Utility.GetEnumTypeListExcept<OrderSide>(null);
-            PriceMoreList = new List<EnumCombox>() { new EnumCombox() { Text = ">", Value = (int)ConOrderKeyEnum.大于 }, new EnumCombox() { Text="≥",Value=(int)ConOrderKeyEnum.大于等于 } };
-            PriceLessList = new List<EnumCombox>() { new EnumCombox() { Text = "<", Value = (int)ConOrderKeyEnum.小于 }, new EnumCombox() { Text = "≤", Value = (int)ConOrderKeyEnum.小于等于} };
+            PriceMoreList = new List<EnumCombox>() { new EnumCombox() { Text = ">", Value = (int)ConOrderKeyEnum.PriceMoreThan }, new EnumCombox() { Text="≥",Value=(int)ConOrderKeyEnum.PriceMoreThanOrEqual } };
+            PriceLessList = new List<EnumCombox>() { new EnumCombox() { Text = "<", Value = (int)ConOrderKeyEnum.PriceLessThan }, new EnumCombox() { Text = "≤", Value = (int)ConOrderKeyEnum.PriceLessThanOrEqual} };
             OkCommand = new Command("确定", OnOkCommand);
             #endregion
             #region 初始化交易数据
@@ -563,20 +563,20 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
             {
                 switch ((ConOrderKeyEnum)con.k)
                 {
-                    case ConOrderKeyEnum.触发时间:
+                    case ConOrderKeyEnum.Time:
                         TriggerTimeIsChecked = true;
                         TimeValue = Convert.ToDateTime(con.v);
                         break;
-                    case ConOrderKeyEnum.大于:
-                    case ConOrderKeyEnum.大于等于:
+                    case ConOrderKeyEnum.PriceMoreThan:
+                    case ConOrderKeyEnum.PriceMoreThanOrEqual:
                         PriceMoreConValue = con.k;
                         // In modify mode, checking the box resets PriceMoreValue to 0. The stored
                         // level must therefore be assigned after the check, not before.
                         PriceMoreIsChecked = true;
                         PriceMoreValue = Convert.ToDouble(con.v);
                         break;
-                    case ConOrderKeyEnum.小于:
-                    case ConOrderKeyEnum.小于等于:
+                    case ConOrderKeyEnum.PriceLessThan:
+                    case ConOrderKeyEnum.PriceLessThanOrEqual:
                         PriceLessConValue = con.k;
                         // Same rule as the greater-than branch: set the check first, then the
                         // stored level, or the level ends up as 0.
@@ -629,31 +629,31 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
             {
                 // This gives 14 digits, date then a 24-hour time, with no separators.
                 string strData = Convert.ToDateTime(TimeValue).ToString("yyyyMMddHHmmss");
-                Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.触发时间, v = strData });
+                Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.Time, v = strData });
             }
             if (PriceMoreIsChecked)
             {
                 // If the operator matches neither value, no price condition is added even though
                 // the box is checked.
-                if (PriceMoreConValue == (int)ConOrderKeyEnum.大于)
+                if (PriceMoreConValue == (int)ConOrderKeyEnum.PriceMoreThan)
                 {
                     // The level is written with the current culture's number format.
-                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.大于, v = PriceMoreValue.ToString() });
+                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.PriceMoreThan, v = PriceMoreValue.ToString() });
                 }
-                else if (PriceMoreConValue == (int)ConOrderKeyEnum.大于等于)
+                else if (PriceMoreConValue == (int)ConOrderKeyEnum.PriceMoreThanOrEqual)
                 {
-                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.大于等于, v = PriceMoreValue.ToString() });
+                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.PriceMoreThanOrEqual, v = PriceMoreValue.ToString() });
                 }
             }
             if (PriceLessIsChecked)
             {
-                if (PriceLessConValue == (int)ConOrderKeyEnum.小于)
+                if (PriceLessConValue == (int)ConOrderKeyEnum.PriceLessThan)
                 {
-                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.小于, v = PriceLessValue.ToString() });
+                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.PriceLessThan, v = PriceLessValue.ToString() });
                 }
-                else if (PriceLessConValue == (int)ConOrderKeyEnum.小于等于)
+                else if (PriceLessConValue == (int)ConOrderKeyEnum.PriceLessThanOrEqual)
                 {
-                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.小于等于, v = PriceLessValue.ToString() });
+                    Order.ConditionValues.Add(new ConOrderKv() { k = (int)ConOrderKeyEnum.PriceLessThanOrEqual, v = PriceLessValue.ToString() });
                 }
             }
             if (IsCreate)
@@ -682,8 +682,8 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
                 {
                     var win = UserCommon.GetCurrentPopWindow();
                     string err = model.ErrorInfo;
-                    var uiClickResult = TradeApi.uiService.ShowEx(err, Infrastructure.Enums.CyneVioMessageBoxButton.OkCancel, owner: win, tag: "", forewarning: "", closeLoadingWaiting: false);
-                    if(uiClickResult.Result== Infrastructure.Enums.CyneVioMessageValue.Ok)
+                    var uiClickResult = TradeApi.uiService.ShowEx(err, Infrastructure.Enums.CyneVioMessageBoxButton.OKCancel, owner: win);
+                    if(uiClickResult.Result== Infrastructure.Enums.CyneVioMessageValue.OK)
                     {
                         Order.SkipWarn = 1;
                         if (IsCreate)

@@ -63,9 +63,9 @@ namespace ElviLor.Presentation.ViewModels.Trade.TradeMenu
 
         public AlterPwdViewModel(PwdType pwdType)
         {
-            // Any value other than InvestorPW gets the fund password wording.
+            // Any value other than Trade gets the fund password wording.
             this.pwdType = pwdType;
-            if (pwdType == PwdType.InvestorPW)
+            if (pwdType == PwdType.Trade)
             {
                 WinTitle = "修改交易密码";
                 this.DescHead = "交易密码:";
