@@ -24,7 +24,6 @@ using ElviLor.Infrastructure.ViewModels;
 using System.Timers;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.ContractModels;
-using ElviLor.Infrastructure.Models.TradeModels;
 using System.Xml.XPath;
 using ElviLor.Infrastructure.Enums;
 using System.Collections.ObjectModel;

@@ -1,12 +1,7 @@
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
-using ElviLor.DataManager.EventModels;
-using ElviLor.Infrastructure.CustomEx;
-using ElviLor.Infrastructure.Models.WebResposeModels.Common;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.Entrust;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trade.Position;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Trade.ManualAccount;
 using ElviLor.Presentation.ViewModels.Trade.StrategyAccount;
