@@ -10,6 +10,7 @@ namespace ElviLor.Tests
     /// <summary>
     /// J02's API part: the update check and the package download against the sites on 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J02_UpdateApiTests
     {
         [Fact]

@@ -7,6 +7,7 @@ namespace ElviLor.Tests
     /// <summary>
     /// J04's data path: the login request to the user site on 127.0.0.1 and its reply.
     /// </summary>
+    [Collection("LocalSites")]
     public class J04_LoginReplyTests
     {
         [Fact]

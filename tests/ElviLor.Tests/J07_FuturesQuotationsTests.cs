@@ -14,6 +14,7 @@ namespace ElviLor.Tests
     /// J07: the futures board's lists come from the market site and its prices from the push feed
     /// (PushQuoteSubscriber over LongTcpClient), both served on 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J07_FuturesQuotationsTests
     {
         [Fact]

@@ -10,6 +10,7 @@ namespace ElviLor.Tests
     /// <summary>
     /// J11: the K-line bars of a futures contract, requested from the market site on 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J11_KLineBarsTests
     {
         [Fact]

@@ -9,6 +9,7 @@ namespace ElviLor.Tests
     /// <summary>
     /// J12: the time-share (one-minute) bars of a contract, from the market site on 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J12_RealTimeBarsTests
     {
         [Fact]

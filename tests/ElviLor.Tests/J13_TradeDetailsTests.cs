@@ -8,6 +8,7 @@ namespace ElviLor.Tests
     /// J13: the trade details beside the chart (detail list and order book) from the market site
     /// on 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J13_TradeDetailsTests
     {
         [Fact]

@@ -8,7 +8,7 @@ namespace ElviLor.Tests
     /// J22's data: funds, settlement and the margin-monitor page of a real account whose broker
     /// counter (Account.CounterAddr, sent by the server) is the site on 127.0.0.1.
     /// </summary>
-    [Collection("TradeAccount")]
+    [Collection("LocalSites")]
     public class J22_TradeFundsTests
     {
         internal static Account LocalAccount()

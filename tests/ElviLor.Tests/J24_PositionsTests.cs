@@ -10,7 +10,7 @@ namespace ElviLor.Tests
     /// J24's lists: positions (with their stop-order counts) and entrusts of a real account whose
     /// broker counter is the site on 127.0.0.1.
     /// </summary>
-    [Collection("TradeAccount")]
+    [Collection("LocalSites")]
     public class J24_PositionsTests
     {
         [Fact]

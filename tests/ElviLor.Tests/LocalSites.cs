@@ -46,7 +46,8 @@ namespace ElviLor.Tests
     /// appSettings the DataManager reads get 127.0.0.1 with free ports: SiteScheme=http, every
     /// *SiteBody = 127.0.0.1:HttpPort, PushHost/PushPort and AStockPushHost/AStockPushPort =
     /// 127.0.0.1 and their own ports, HttpDnsAddress on the HTTP port. Tests answer HTTP paths
-    /// through Reply and run push servers on PushPort/AStockPushPort.
+    /// through Reply and run push servers on PushPort/AStockPushPort; test classes that answer
+    /// the same paths share the collection "LocalSites", so they do not run side by side.
     /// </summary>
     internal static class LocalSites
     {
