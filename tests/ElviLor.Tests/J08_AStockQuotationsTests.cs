@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using ElviLor.DataManager.Apis;
+using ElviLor.DataManager.DataCache;
+using ElviLor.DataManager.Msg.AStock;
+using ElviLor.DataManager.TCP;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// J08: the A-share list from the market site and its pushed prices from the A-share feed,
+    /// both on 127.0.0.1.
+    /// </summary>
+    [Collection("LocalSites")]
+    public class J08_AStockQuotationsTests
+    {
+        [Fact]
+        public void J08_CategoryListIsParsedAndPushedPricesArriveForTheSubscribedSymbols()
+        {
+            LocalSites.Reply("hqstock/MktData/categoryList.ashx",
+                "{\"code\":0,\"info\":\"\",\"data\":[{\"innercode\":600000,\"stockcode\":\"600000\",\"stockname\":\"浦发银行\",\"nowv\":\"7.21\",\"updownrate\":\"0.84%\",\"market\":1}]}");
+            var list = LocalSites.Call<AStockEntityModel>(done => AStockApi.GetStocksByCategory(1, done));
+            var entity = list.Data.Single();
+            Assert.Equal(600000, entity.ContractId);
+            Assert.Equal("浦发银行", entity.ContractName);
+            Assert.Equal("7.21", entity.NowV);
+
+            DataCache.AStockContractInfos = new ConcurrentBag<ContractInfo>
+            {
+                new ContractInfo(BoardCategory.AStock) { ContractId = 600000, Symbol = "600000", DetailCategory = AStockDetailCategory.ShanghaiStock }
+            };
+            var quotes = new BlockingCollection<IAStockMsg>();
+            Action<IAStockMsg> onQuote = quotes.Add;
+            using (var server = new FramedServer(LocalSites.AStockPushPort, "HQSR"))
+            {
+                AStockPushQuoteSubscriber.OnReceiveQuoteMsg += onQuote;
+                try
+                {
+                    // The subscriber connects in its type constructor and reconnects by itself.
+                    AStockPushQuoteSubscriber.Init();
+                    server.Accept();
+                    Func<string, bool> heartbeat = f => f.Contains("\"msgType\":\"0\"");
+
+                    Assert.True(AStockPushQuoteSubscriber.Subscribe(AStockPushMsgType.RealTimeQuotations, 600000));
+                    var subscribe = server.Read(heartbeat);
+                    Assert.Contains("\"symbols\":\"600000.SH\"", subscribe);
+                    Assert.Contains("\"pageID\":108", subscribe);
+
+                    server.Write(string.Join("\0", "108", "600000", "SH", "-", "7.21", "1200000", "8652000", "7.15", "7.25", "7.12", "7.15", "0.06", "0.84%", "7.20", "7.21", "0.4%", "1.1", "600000", "600000") + "\n");
+                    IAStockMsg msg;
+                    Assert.True(quotes.TryTake(out msg, 10000));
+                    var quote = Assert.IsType<AStockHqUserTQuoteMsg>(msg);
+                    Assert.Equal(AStockPushMsgType.RealTimeQuotations, quote.ResponseType);
+                    Assert.Equal("600000", quote.Symbol);
+                    Assert.Equal("7.21", quote.LastPx);
+
+                    Assert.True(AStockPushQuoteSubscriber.Unsubscribe(AStockPushMsgType.RealTimeQuotations, 600000));
+                    var unsubscribe = server.Read(heartbeat);
+                    Assert.Contains("\"msgType\":\"2\"", unsubscribe);
+                    Assert.Contains("\"symbols\":\"600000.SH\"", unsubscribe);
+                }
+                finally
+                {
+                    AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= onQuote;
+                    AStockPushQuoteSubscriber.Close();
+                }
+            }
+        }
+    }
+}
