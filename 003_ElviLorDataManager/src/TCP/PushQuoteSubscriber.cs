@@ -307,24 +307,29 @@ namespace ElviLor.DataManager.TCP
                     return false;
                 }
 
-                JsonString cinJson = new JsonString();
-                cinJson.Set("msgType", "2");
-                cinJson.Set("reqID", Guid.NewGuid().ToString("N"));
-                cinJson.Set("userToken", userToken);
-                cinJson.Set("version", ApiUrls.GetVersion());
-                cinJson.Set("packType", ApiUrls.GetPackType());
                 // Only the contracts that were recorded for this page are named, for example
                 // "5,7". Other pages' subscriptions stay on the server.
-                cinJson.Set("contracts", string.Join(",", pageIdSubs));
-
-                var msg = Utility.EncodeResponse(cinJson.ToString());
-                return longTcplient.Send(msg);
+                return SendUnsubscribe(userToken, pageIdSubs);
             }
             catch (Exception ex)
             {
                 Logger.WriteLineError(ex.ToString());
                 return false;
             }
+        }
+
+        private static bool SendUnsubscribe(string userToken, IEnumerable<long> contracts)
+        {
+            JsonString cinJson = new JsonString();
+            cinJson.Set("msgType", "2");
+            cinJson.Set("reqID", Guid.NewGuid().ToString("N"));
+            cinJson.Set("userToken", userToken);
+            cinJson.Set("version", ApiUrls.GetVersion());
+            cinJson.Set("packType", ApiUrls.GetPackType());
+            cinJson.Set("contracts", string.Join(",", contracts));
+
+            var msg = Utility.EncodeResponse(cinJson.ToString());
+            return longTcplient.Send(msg);
         }
 
         /// <summary>
@@ -348,16 +353,7 @@ namespace ElviLor.DataManager.TCP
                         }
                     }
 
-                JsonString cinJson = new JsonString();
-                cinJson.Set("msgType", "2");
-                cinJson.Set("reqID", Guid.NewGuid().ToString("N"));
-                cinJson.Set("userToken", userToken);
-                cinJson.Set("version", ApiUrls.GetVersion());
-                cinJson.Set("packType", ApiUrls.GetPackType());
-                cinJson.Set("contracts", string.Join(",", contracts));
-
-                var msg = Utility.EncodeResponse(cinJson.ToString());
-                return longTcplient.Send(msg);
+                return SendUnsubscribe(userToken, contracts);
             }
             catch (Exception ex)
             {
