@@ -359,8 +359,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 SetData(cached ?? new List<ContractInfoModel>(), true);
             }
             RequestCurrentTab();
-            if (IsActive && !_timer.Enabled)
+            if (IsActive)
             {
+                // Coming back from the synthesis or ranking page, which stopped the grid's pushes.
+                PushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
+                PushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
                 _timer.Start();
             }
         }
@@ -404,8 +407,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         #region 数据
 
         /// <summary>
-        /// Caches a contract list under its tab; the list is shown at once when it belongs to the
-        /// current tab.
+        /// Caches a contract list under its tab, which shows it at once when it is opened.
         /// </summary>
         public void AddContractInfoToCached(int exchange, int industry, List<ContractInfoModel> contracts)
         {
@@ -545,6 +547,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             if (!IsActive)
                 return;
             var ids = CurrentDisplayQuotationList.Select(x => (long)x.ContractId).ToArray();
+            // A poll or a sort that brings the same contracts sends nothing.
+            if (ids.Length == _subscribedIds.Length && !ids.Except(_subscribedIds).Any())
+                return;
             PushQuoteSubscriber.Subscribe(LoginToken, PageID.PcHq, ids);
             _subscribedIds = ids;
         }
