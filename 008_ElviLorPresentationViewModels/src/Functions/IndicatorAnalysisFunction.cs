@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Data.Model;
-using ElviLor.Core.Converter;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
 using ElviLor.Core;
-using ElviLor.Core.Security;
 using System.Data;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.DataManager;
-using ElviLor.Core.Utils;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.SciData;
 
@@ -1245,22 +1242,22 @@ namespace ElviLor.Presentation.ViewModels.Functions
                     {
                         if (closeData[i] >= openData[i])
                         {
-                            colorValue[i] = QSMDKLineColorEnum.MultipleUp;
+                            colorValue[i] = QSMDKLineColorEnum.RedFill;
                         }
                         else
                         {
-                            colorValue[i] = QSMDKLineColorEnum.MultipleDown;
+                            colorValue[i] = QSMDKLineColorEnum.RedLineWithTrans;
                         }
                     }
                     else
                     {
                         if (closeData[i] >= openData[i])
                         {
-                            colorValue[i] = QSMDKLineColorEnum.EmptyUp;
+                            colorValue[i] = QSMDKLineColorEnum.RedWithTransparent;
                         }
                         else
                         {
-                            colorValue[i] = QSMDKLineColorEnum.EmptyDown;
+                            colorValue[i] = QSMDKLineColorEnum.Transparent;
                         }
                     }
                 }

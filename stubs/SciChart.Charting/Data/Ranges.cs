@@ -27,6 +27,11 @@ namespace SciChart.Data.Model
         /// The range with both ends as doubles.
         /// </summary>
         DoubleRange AsDoubleRange();
+
+        /// <summary>
+        /// Whether the value lies between Min and Max, both ends included.
+        /// </summary>
+        bool IsValueWithinRange(IComparable value);
     }
 
     /// <summary>
@@ -82,6 +87,12 @@ namespace SciChart.Data.Model
             return this;
         }
 
+        public bool IsValueWithinRange(IComparable value)
+        {
+            var x = Convert.ToDouble(value);
+            return x >= this.Min && x <= this.Max;
+        }
+
         public override bool Equals(object obj)
         {
             var other = obj as DoubleRange;
@@ -124,6 +135,11 @@ namespace SciChart.Data.Model
         public DoubleRange AsDoubleRange()
         {
             return new DoubleRange(((DateTime)this.Min).ToOADate(), ((DateTime)this.Max).ToOADate());
+        }
+
+        public bool IsValueWithinRange(IComparable value)
+        {
+            return value.CompareTo(this.Min) >= 0 && value.CompareTo(this.Max) <= 0;
         }
     }
 

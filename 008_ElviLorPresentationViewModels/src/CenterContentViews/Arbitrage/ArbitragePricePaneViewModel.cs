@@ -1,7 +1,5 @@
 using ElviLor.Core;
-using ElviLor.Datastructure;
 using ElviLor.Infrastructure;
-using ElviLor.Infrastructure.Constraints;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.Arbitrate;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop;
@@ -61,7 +59,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
             Parent = parent;
 
             //现货和合约的MACD图形不显示时间轴
-            if (Parent.FutureType != ArbitrageFutureTypeEnum.RateDifferenceToSpot)
+            if (Parent.FutureType != ArbitrageFutureTypeEnum.Xianhuo)
             {
                 IsShowXAxis = false;
             }
@@ -138,16 +136,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
                 // cannot be converted throws here and ends in the catch.
                 var dateDataList = dataSeries.FutureSpotData.Select(x => Convert.ToDateTime(x.TimeStamp)).ToList();
 
-                if (Parent.FutureType != ArbitrageFutureTypeEnum.RateDifferenceToSpot)
+                if (Parent.FutureType != ArbitrageFutureTypeEnum.Xianhuo)
                 {
                     //合约图表显示两条线
-                    if (Parent.FutureType == ArbitrageFutureTypeEnum.FutureContracts)
+                    if (Parent.FutureType == ArbitrageFutureTypeEnum.Kuapinzhong)
                     {
                         FutureLineSeries = new XyDataSeries<DateTime, double> { SeriesName = "期货" };
                         SpotLineSeries = new XyDataSeries<DateTime, double> { SeriesName = "现货" };
                     }
                     //现货图表显示两条线
-                    else if (Parent.FutureType == ArbitrageFutureTypeEnum.FutureSpot)
+                    else if (Parent.FutureType == ArbitrageFutureTypeEnum.Qixian)
                     {
                         FutureLineSeries = new XyDataSeries<DateTime, double>();
                         SpotLineSeries = new XyDataSeries<DateTime, double>();
@@ -236,7 +234,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
         /// </summary>
         public override bool ExistYValueInXValue(object xValue)
         {
-            if (Parent.FutureType != ArbitrageFutureTypeEnum.RateDifferenceToSpot)
+            if (Parent.FutureType != ArbitrageFutureTypeEnum.Xianhuo)
             {
                 if (FutureLineSeries != null && FutureLineSeries.Count >= 0 && xValue != null)
                 {

@@ -124,7 +124,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
                     if (contractInfo != null)
                     {
-                        return contractInfo.ContractType == ContractTypeEnum.IndexContract;
+                        return contractInfo.ContractType == ContractTypeEnum.Index;
                     }
                 }
                 return false;

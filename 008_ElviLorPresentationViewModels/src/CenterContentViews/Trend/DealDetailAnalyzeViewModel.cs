@@ -177,7 +177,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 if (model.ErrorNo != 0)
                 {
                     TradeApi.uiService.ShowEx(model.ErrorInfo,
-                        CyneVioMessageBoxButton.Ok);
+                        CyneVioMessageBoxButton.OK);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 if (model.ErrorNo != 0)
                 {
                     TradeApi.uiService.ShowEx(model.ErrorInfo,
-                        CyneVioMessageBoxButton.Ok);
+                        CyneVioMessageBoxButton.OK);
                 }
                 else
                 {
@@ -227,7 +227,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 if (model.ErrorNo != 0)
                 {
                     TradeApi.uiService.ShowEx(model.ErrorInfo,
-                        CyneVioMessageBoxButton.Ok);
+                        CyneVioMessageBoxButton.OK);
                 }
                 else
                 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Xml;
 using System.Xml.Serialization;
 using ElviLor.Core;
-using ElviLor.DataManager.LibDataManager;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.ViewModels;

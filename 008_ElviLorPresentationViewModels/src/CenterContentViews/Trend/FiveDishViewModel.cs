@@ -1,4 +1,3 @@
-using ElviLor.DataManager.LibDataManager;
 using ElviLor.Infrastructure.ViewModels;
 using System.Windows;
 

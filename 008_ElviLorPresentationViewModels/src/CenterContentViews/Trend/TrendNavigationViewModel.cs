@@ -150,7 +150,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     if (vm != null)
                     {
                         // CurrentContract is not null-checked here, unlike in the category path.
-                        if (vm.CurrentContract.BoardCategory == BoardCategory.Futures)
+                        if (vm.CurrentContract.BoardCategory == BoardCategory.Future)
                         {
                             NavigationUserSelectionFutrue = true;
                         }
@@ -242,7 +242,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 if (ReferenceEquals(vm.FuturesTabCommand, QuotationsViewModel.LastTimeCommmand))
                 {
                     //在交易所列表里
-                    if (trend != null && trend.CurrentContract != null && trend.CurrentContract.BoardCategory != BoardCategory.Futures)
+                    if (trend != null && trend.CurrentContract != null && trend.CurrentContract.BoardCategory != BoardCategory.Future)
                     {
                         AStockCategorySelected(vm, trend.CurrentContract); //解决期货tab下A股行情场景下，导航出现期货行情错误场景
                     }
@@ -356,7 +356,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     {
                         ContractName = entity.ContractName,
                         Symbol = entity.Symbol,
-                        ContractType = entity.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Symbol,
+                        ContractType = entity.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Stock,
                         LastPrice = entity.NowV,
                         OldLastPrice = double.TryParse(entity.NowV.TrimStart('+', '-'), out var last) ? last : 0,
                         UpDownRate = entity.UpDownRate
@@ -377,7 +377,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     {
                         ContractName = entity.ContractName,
                         Symbol = entity.Symbol,
-                        ContractType = entity.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Symbol,
+                        ContractType = entity.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Stock,
                         LastPrice = entity.NowV,
                         OldLastPrice = double.TryParse(entity.NowV.TrimStart('+', '-'), out var last) ? last : 0,
                         UpDownRate = entity.UpDownRate
@@ -398,7 +398,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         public void SubscribeManager(BoardCategory category, bool subscribe, params long[] ids)
         {
             //unscribe every single contract
-            if (category == BoardCategory.Futures)
+            if (category == BoardCategory.Future)
             {
                 //期货
                 PushQuoteSubscriber.Unsubscribe(uiService.LoginToken, PageID.News_JinshiCategory, ids);
@@ -492,7 +492,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 if (ObsUserSelectionContract != null && ObsUserSelectionContract.Count > 0)
                 {
                     TrendViewModel trend = Parent as TrendViewModel;
-                    if (trend != null && trend.CurrentContract.BoardCategory == BoardCategory.Futures)
+                    if (trend != null && trend.CurrentContract.BoardCategory == BoardCategory.Future)
                     {
                         int contractId = trend.GetCurrentContractId();
                         UserSelectionSelectedItem = ObsUserSelectionContract.FirstOrDefault(x => x.ContractId == contractId);
@@ -581,7 +581,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
             if (obj is NavitagionQuoteMsg hq)
             {
-                Func<INavigationContract, bool> func = x => x.ContractId == hq.ContractId && x.BoardCategory == BoardCategory.Futures;
+                Func<INavigationContract, bool> func = x => x.ContractId == hq.ContractId && x.BoardCategory == BoardCategory.Future;
                 INavigationContract contract;
                 if (IsCategorySelected)
                 {
@@ -841,7 +841,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                         {
                             ContractName = x.ContractName,
                             Symbol = x.Symbol,
-                            ContractType = x.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Symbol,
+                            ContractType = x.IsIndex ? ContractTypeEnum.Index : ContractTypeEnum.Stock,
                             LastPrice = x.NowV,
                             OldLastPrice = (double.TryParse(x.NowV.TrimStart('+', '-'), out last)) ? last : 0,
                             UpDownRate = x.UpDownRate

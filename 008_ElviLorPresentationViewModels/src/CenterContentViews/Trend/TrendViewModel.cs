@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using ElviLor.DataManager.Apis;
-using ElviLor.Infrastructure.Controls;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
@@ -19,7 +18,6 @@ using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.RealTime;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.StockChart;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction;
-using ElviLor.Presentation.ViewModels.Commands;
 using ElviLor.Presentation.ViewModels.Common;
 using ElviLor.Presentation.ViewModels.Functions;
 using ElviLor.Presentation.ViewModels.Trade;
@@ -89,7 +87,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
            if (MultiMapValue.Count>0) _currentMap = MultiMapValue.FirstOrDefault();
            LstMapTypeEnum = Utility.GetEnumTypeListExcept<MapTypeEnum>();
 
-           MultiMapEmptyIcon = IconRepository.GetIconImage(IconEnum.Multimap);
+           MultiMapEmptyIcon = IconRepository.GetIconImage(IconEnum.Default_MultiMapIcon);
            #endregion
 
            EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Subscribe(OnContractSelectedChanged);
@@ -217,7 +215,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 // OnIsActiveChanged repeats the same checks when the screen becomes active.
                 if (IsActive)
                 {
-                    if (value.BoardCategory == BoardCategory.StockIndex)
+                    if (value.BoardCategory == BoardCategory.AStock)
                     {
                         TopFunctionBarViewModel.CanldeStickPerYearCommand.IsVisible = false;
                         IsPosContract = false;
@@ -230,7 +228,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     // The position-line state is evaluated before _currentContract is replaced.
                     // GetPosLineEnum therefore inspects charts that still show the previous
                     // contract.
-                    PositionLineEnum = IsPosContract ? GetPosLineEnum() : IsShowPositionLineEnum.Close;
+                    PositionLineEnum = IsPosContract ? GetPosLineEnum() : IsShowPositionLineEnum.Hide;
                 }
                 _currentContract = value;
                 RaisePropertyChanged(() => CurrentContract);
@@ -239,8 +237,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         private IsShowPositionLineEnum GetPosLineEnum()
         {
-            // Without a chosen layout, position lines default to Open.
-            if (CurrentMap == null) return IsShowPositionLineEnum.Open;
+            // Without a chosen layout, position lines default to Show.
+            if (CurrentMap == null) return IsShowPositionLineEnum.Show;
             // In single-chart mode the state is read from whichever chart tab is checked. In the
             // grid it is read from the focused cell's real-time chart if it has one, otherwise
             // from its candlestick chart.
@@ -250,19 +248,19 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 var realChartsVm = RealTimeViewModel.MultiPaneChartsViewModel;
                 var stockChartsVm = StockChartViewModel.MultiPaneChartsViewModel;
                 var multiChartVm = isRealChart ? (IMultiPaneChartViewModel) realChartsVm : stockChartsVm;
-                return HavePosLine(multiChartVm) ? IsShowPositionLineEnum.Open : IsShowPositionLineEnum.Close;
+                return HavePosLine(multiChartVm) ? IsShowPositionLineEnum.Show : IsShowPositionLineEnum.Hide;
             }
             if (CurrentMapViewModel != null)
             {
                 var vm = CurrentMapViewModel;
                 if (vm.RealTimeChartViewModel!= null)
                 {
-                    return HavePosLine(vm.RealTimeChartViewModel.MultiPaneChartsViewModel) ? IsShowPositionLineEnum.Open : IsShowPositionLineEnum.Close;
+                    return HavePosLine(vm.RealTimeChartViewModel.MultiPaneChartsViewModel) ? IsShowPositionLineEnum.Show : IsShowPositionLineEnum.Hide;
                 }
-                return HavePosLine(vm.StockChartViewModel.MultiPaneChartsViewModel) ? IsShowPositionLineEnum.Open : IsShowPositionLineEnum.Close;
+                return HavePosLine(vm.StockChartViewModel.MultiPaneChartsViewModel) ? IsShowPositionLineEnum.Show : IsShowPositionLineEnum.Hide;
             }
             
-            return IsShowPositionLineEnum.Close;
+            return IsShowPositionLineEnum.Hide;
         }
 
         private static bool HavePosLine(IMultiPaneChartViewModel vm)
@@ -359,16 +357,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         #region CommandRegion
         private void GetUserHabit()
         {
-            var mapSet = ClientConfig.GetBoolMapSet(UserHabitType.PositionLine);
+            var mapSet = ClientConfig.GetBoolMapSet(UserHabitType.IsShowPositionLine);
             // A missing saved habit means position lines are hidden. The else branch can only ever
-            // produce Open.
+            // produce Show.
             if (mapSet == null || !mapSet.IsOn)
             {
-                PositionLineEnum = IsShowPositionLineEnum.Close;
+                PositionLineEnum = IsShowPositionLineEnum.Hide;
             }
             else
             {
-                PositionLineEnum = mapSet.IsOn ? IsShowPositionLineEnum.Open : IsShowPositionLineEnum.Close;
+                PositionLineEnum = mapSet.IsOn ? IsShowPositionLineEnum.Show : IsShowPositionLineEnum.Hide;
             }
         }
         private void OnOpenDrawLineViewCommand(object obj)
@@ -376,7 +374,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             UserCommon.OpenDrawLineView();
         }
 
-        private IsShowPositionLineEnum _positionLineEnum = IsShowPositionLineEnum.Open;
+        private IsShowPositionLineEnum _positionLineEnum = IsShowPositionLineEnum.Show;
 
         public IsShowPositionLineEnum PositionLineEnum
         {
@@ -398,9 +396,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 // The toggle is applied first and then persisted, so the saved habit reflects the
                 // state actually reached.
                 bool isOn = DoPositionLine();
-                var mapSet = new UserUsualMapSet(UserHabitType.PositionLine, isOn);
+                var mapSet = new UserUsualMapSet(UserHabitType.IsShowPositionLine, isOn);
                 var json = JsonConvert.SerializeObject(mapSet);
-                UserHabitMap.AddOrUpdate(UserHabitType.PositionLine, json);
+                UserHabitMap.AddOrUpdate(UserHabitType.IsShowPositionLine, json);
             }
             catch (Exception ex)
             {
@@ -410,22 +408,22 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         public bool DoPositionLine()
         {
-            if (PositionLineEnum == IsShowPositionLineEnum.Close)
+            if (PositionLineEnum == IsShowPositionLineEnum.Hide)
             {
                 List<PositionInfo> posList;
                 string message;
                 // Even if opening the lines fails, the message is only logged and the state still
-                // flips to Open.
+                // flips to Show.
                 if (!UserCommon.CanOpenPosLine(out posList, out message) || !UserCommon.OpenAllPosLine(CurrentContract, posList, out message))
                 {
                     Logger.WriteLineError(message);
                 }
-                PositionLineEnum = IsShowPositionLineEnum.Open;
+                PositionLineEnum = IsShowPositionLineEnum.Show;
                 return true;
             }
 
             UserCommon.ClearPosLine(CurrentContract);
-            PositionLineEnum = IsShowPositionLineEnum.Close;
+            PositionLineEnum = IsShowPositionLineEnum.Hide;
             return false;
         }
 
@@ -457,7 +455,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             {
                 TransactionInfoViewModel.AddUserSelection(CurrentContract);
             }
-            else if (CurrentContract.BoardCategory == BoardCategory.StockIndex)
+            else if (CurrentContract.BoardCategory == BoardCategory.AStock)
             {
                 AStockTransactionViewModel.AddAStockUserSelection(CurrentContract);
             }
@@ -519,7 +517,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         {
             // Stock-index contracts use the stock transaction panel, and F10 is hidden for BLOCK
             // types. Every other contract uses the futures transaction panel and always shows F10.
-            if (CurrentContract.BoardCategory == BoardCategory.StockIndex)
+            if (CurrentContract.BoardCategory == BoardCategory.AStock)
             {
                 AStockTransactionViewModel.Update();
                 IsTransactionInfoShow = false;
@@ -570,7 +568,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         public ContractTypeEnum GetContractType()
         {
-            ContractTypeEnum type = ContractTypeEnum.NULL;
+            ContractTypeEnum type = ContractTypeEnum.None;
             var navi = CurrentContract as NavigationContract;
             if (navi != null)
             {
@@ -579,7 +577,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
             // The type is fetched only when the navigation item does not carry one. It is then
             // cached on that item, so later calls skip the lookup.
-            if (type == ContractTypeEnum.NULL)
+            if (type == ContractTypeEnum.None)
             {
                 var info = UserCommon.GetContractInfo(CurrentContract.ContractId, CurrentContract.BoardCategory);
                 if (info != null)
@@ -670,7 +668,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             {
                 // CurrentContract must be set before the screen first activates, otherwise this
                 // throws.
-                if (CurrentContract.BoardCategory == BoardCategory.StockIndex)
+                if (CurrentContract.BoardCategory == BoardCategory.AStock)
                 {
                     TopFunctionBarViewModel.CanldeStickPerYearCommand.IsVisible = false;
                     IsPosContract = false;
@@ -681,7 +679,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     IsPosContract = IsPosContractById(CurrentContract.ContractId);
                 }
                 EventAggregator.Instance.GetEvent<CurrentViewActiveChangedEvent>()
-                    .Publish(new CurrentActiveViewChangedArgs { ViewType = ActiveViewType.Trend });
+                    .Publish(new CurrentActiveViewChangedArgs { ViewType = ActiveViewType.TrendView });
                 // Each activation reopens the real-time chart for the current contract.
                 OpenRealTime();
             }
@@ -706,7 +704,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     // position.
                     GetUserHabit();
                     string message;
-                    if (PositionLineEnum == IsShowPositionLineEnum.Open)
+                    if (PositionLineEnum == IsShowPositionLineEnum.Show)
                     {
                         List<PositionInfo> posList;
                         if (!UserCommon.CanOpenPosLine(out posList, out message) || !UserCommon.OpenAllPosLine(CurrentContract, posList, out message))
@@ -732,14 +730,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 var multiMode = (MultiMapEnum) value.Value;
                 ushort num = 0;
 
-                // Any mode other than Two or Six leaves num at 0, so no cells are created.
-                // MultiMapEnum.Two builds four cells.
+                // Any mode other than FourMap or SixMap leaves num at 0, so no cells are created.
+                // MultiMapEnum.FourMap builds four cells.
                 switch (multiMode)
                 {
-                        case MultiMapEnum.Two:
+                        case MultiMapEnum.FourMap:
                             num = 4;
                             break;
-                        case MultiMapEnum.Six:
+                        case MultiMapEnum.SixMap:
                             num = 6;
                             break;
                 }
@@ -881,7 +879,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             // one chart. A null here throws.
             var type = (MapTypeEnum)(FromMultiMapTypeEnum.Value);
 
-            if (type == MapTypeEnum.REALTIME)
+            if (type == MapTypeEnum.None)
             {
                 OpenRealTime();
             }
@@ -937,7 +935,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             // Lines are redrawn only for a held contract with the lines turned on, for example
             // after a chart reload.
             if (!IsPosContract) return;
-            if (PositionLineEnum != IsShowPositionLineEnum.Open) return;
+            if (PositionLineEnum != IsShowPositionLineEnum.Show) return;
             string message;
             List<PositionInfo> posList;
             if (!UserCommon.CanOpenPosLine(out posList, out message) || !UserCommon.OpenAllPosLine(CurrentContract, posList, out message))

@@ -10,7 +10,7 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Trend
     /// AddBar and UpdateTimeStamp are the hooks that derived quote models override to append minute
     /// bars.
     /// </summary>
-    public class BaseRealTimeModel : WebResposeBaseModel
+    public class BaseRealTimeModel : WebResposeBaseModel, IRealTimeSerices
     {
         /// <summary>
         /// 合约id
@@ -64,6 +64,15 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Trend
         /// 分时bar集合
         /// </summary>
         public IList<IRealTimeBar> RealTimerBars { get; set; }
+
+        /// <summary>
+        /// The bar list handed to the chart panes (the same list as RealTimerBars).
+        /// </summary>
+        IList<IRealTimeBar> IRealTimeSerices.RealTimeBars
+        {
+            get { return RealTimerBars; }
+            set { RealTimerBars = value; }
+        }
         /// <summary>
         /// 最新价小数点
         /// </summary>

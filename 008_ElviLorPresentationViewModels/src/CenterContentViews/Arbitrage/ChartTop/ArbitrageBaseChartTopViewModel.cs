@@ -4,12 +4,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
-using ElviLor.Core.Helper;
-using ElviLor.Infrastructure.Models.Backtest;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Messages;
-using ElviLor.Infrastructure.Models.Backtest.Log;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.TopOfChartTool;
 using SciChart.Charting.Model.DataSeries;
@@ -18,8 +14,6 @@ using System.Windows.Media;
 using SciChart.Charting.Visuals.PointMarkers;
 using System.Windows;
 using SciChart.Core.Extensions;
-using ElviLor.Infrastructure.Charting;
-using ElviLor.Infrastructure.Enums.Trend;
 using SciChart.Charting.Visuals.Axes;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop

@@ -1,4 +1,3 @@
-using ElviLor.Core.Helper;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel;
@@ -16,11 +15,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop
         /// </summary>
         public ArbitrageBasicChartTopViewModel(ElviLor.Infrastructure.Enums.ArbitrageFutureTypeEnum futureType)
         {
-            if (futureType == ElviLor.Infrastructure.Enums.ArbitrageFutureTypeEnum.期现结合)
+            if (futureType == ElviLor.Infrastructure.Enums.ArbitrageFutureTypeEnum.Qixian)
             {
                 this.ChartTitleName = "基差图:";
             }
-            else if (futureType == ElviLor.Infrastructure.Enums.ArbitrageFutureTypeEnum.期期结合)
+            else if (futureType == ElviLor.Infrastructure.Enums.ArbitrageFutureTypeEnum.Kuapinzhong)
             {
                 this.ChartTitleName = "价差图:";
             }

@@ -13,13 +13,13 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop
         /// </summary>
         public ArbitragePriceChartTopViewModel(ArbitrageFutureTypeEnum futureType)
         {
-            if (futureType == ArbitrageFutureTypeEnum.期现结合)
+            if (futureType == ArbitrageFutureTypeEnum.Qixian)
             {
                 // None of these titles starts with the basis prefix, so price values are always
                 // coloured by series stroke.
                 this.ChartTitleName = "期现价格图:";
             }
-            else if (futureType == ArbitrageFutureTypeEnum.期期结合)
+            else if (futureType == ArbitrageFutureTypeEnum.Kuapinzhong)
             {
                 this.ChartTitleName = "价格图:";
             }

@@ -26,7 +26,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         {
 
             TickCount = tickCount;
-            _skipFormat = true;
+            _skipFormat = skipFormat;
         }
 
       

@@ -213,7 +213,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
                 IsShowLoading = false;
                 if (model.ErrorNo != 0)
                 {
-                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.Ok);
+                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.OK);
                     return;
                 }
                 ObsData.AddRange(model.LstData6);
@@ -239,7 +239,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
                 ObsData.Clear();
                 if (model.ErrorNo != 0)
                 {
-                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.Ok);
+                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.OK);
                     return;
                 }
                 IsShowEmptyMsg = model.LstData6.Count <= 0;
@@ -275,7 +275,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
                 ObsData.Clear();
                 if (model.ErrorNo != 0)
                 {
-                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.Ok);
+                    TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.OK);
                     return;
                 }
                 IsShowEmptyMsg = model.LstData6.Count <= 0;

@@ -63,7 +63,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     return CreateMA(priceSeries, out displayText);
                 case IndicatorType.MACD:
                     return CreateMACD(priceSeries, out displayText);
-                case IndicatorType.VOLMA:
+                case IndicatorType.VolMA:
                     return CreateVOLMA(priceSeries, out displayText);
                 case IndicatorType.RSI:
                     return CreateRSI(priceSeries, out displayText);
@@ -637,7 +637,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
 
         private static List<BaseRenderableSeriesViewModel> CreateVOLMA(BasePriceSeries priceSeries, out string displayText)
         {
-            IndicatorSettingModel model = IndicatorSettingManager.IndicatorMergedSettings.FirstOrDefault(x => x.IndicatorType == IndicatorType.VOLMA);
+            IndicatorSettingModel model = IndicatorSettingManager.IndicatorMergedSettings.FirstOrDefault(x => x.IndicatorType == IndicatorType.VolMA);
             var result = new List<BaseRenderableSeriesViewModel>();
             displayText = "VOLMA（";
             for (var i = 0; i < model.Parameters.Count; i++)

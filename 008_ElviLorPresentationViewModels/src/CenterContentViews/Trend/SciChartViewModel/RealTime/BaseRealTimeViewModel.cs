@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows.Threading;
+using ElviLor.Core;
+using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
 using ElviLor.Infrastructure.ViewModels;
@@ -84,6 +88,42 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
            
            
            
+        }
+
+        /// <summary>
+        /// Shows a reply: the averages and the right axis are worked out on the thread the reply
+        /// arrives on, the panes are built (a new session) or extended (the same session, more
+        /// bars) on the dispatcher, unless isCurrent says by then that the reply is stale.
+        /// </summary>
+        protected void ShowData(BaseRealTimeModel model, BoardCategory category, double prePrice, Func<bool> isCurrent)
+        {
+            if (model == null || model.RealTimerBars == null || model.RealTimerBars.Count == 0) return;
+            RealTimeCommon.CalculateAverage(model, category);
+            var axisY = RealTimeCommon.CalculateAxisY(model.RealTimerBars, model.DecimalPlace, prePrice);
+            var old = CurrentRealTimeData;
+            var sameSession = old != null && old.RealTimerBars != null && old.ContractId == model.ContractId
+                              && old.TradeDate.Date == model.TradeDate.Date && model.RealTimerBars.Count >= old.RealTimerBars.Count;
+            CurrentRealTimeData = model;
+            PriceRightAxisY = axisY;
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                try
+                {
+                    if (!isCurrent()) return;
+                    if (sameSession)
+                    {
+                        MultiPaneChartsViewModel.UpdateData(old.RealTimerBars, model.RealTimerBars);
+                    }
+                    else
+                    {
+                        MultiPaneChartsViewModel.LoadData();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Logger.WriteLineError("BaseRealTimeViewModel.ShowData(): " + ex);
+                }
+            }));
         }
     }
 }

@@ -149,16 +149,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         private const int IntervalCount = 3;
        
         /// <summary>
-        /// Fills AveragePrice only on bars that lack one. StockIdx uses turnover over volume; every
+        /// Fills AveragePrice only on bars that lack one. Futures use turnover over volume; every
         /// other category uses a running mean of price. A null model or bar list does nothing.
         /// </summary>
-        public static void CalculateAverage(BaseRealTimeModel model, BoardCategory category = BoardCategory.StockIdx)
+        public static void CalculateAverage(BaseRealTimeModel model, BoardCategory category = BoardCategory.Future)
         {
             if (model == null || model.RealTimerBars == null)
             {
                 return;
             }
-            if (category == BoardCategory.StockIdx)
+            if (category == BoardCategory.Future)
             {
                 CalcFutureAveragePrice(model);
               

@@ -8,11 +8,8 @@ using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Helpers;
 using ElviLor.Infrastructure.Interfaces;
-using ElviLor.Infrastructure.Models.WebResposeModels.Commodity;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
-using ElviLor.Infrastructure.Signalr;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common.SciChartCommon;
 using Newtonsoft.Json;
@@ -169,7 +166,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             : base(parentViewModel)
         {
             // The pane type is set first because FilePath and the base class key off it.
-            this.StockChartPaneType = StockChartPaneType.Price;
+            this.StockChartPaneType = StockChartPaneType.PricePane;
 
             LeftYAxisID = "PriceLeftYAxisID";
             RightYAxisID = "PriceRightYAxisID";

@@ -8,7 +8,6 @@ using SciChart.Charting.Model.ChartSeries;
 using System;
 using System.Collections.Generic;
 using SciChart.Data.Model;
-using Nim.Utility;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.TopOfChartTool;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.StockChart

@@ -12,8 +12,8 @@ using ElviLor.Infrastructure;
 using System.IO;
 using ElviLor.Core;
 using ElviLor.Infrastructure.Models;
+using ElviLor.Infrastructure.Models.ContractModels;
 using System.Windows.Media;
-using Nim.Utility;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.StockChart
 {
@@ -46,7 +46,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             this.ChartSeriesViewModels.AddRange(this.PriceChartTop.IndicatorSeriesViewModel);
 
             this.IsOpen = true;
-            this.StockChartPaneType = StockChartPaneType.KLine;
+            this.StockChartPaneType = StockChartPaneType.PricePane;
             this.PriceSeries = baseSeries;
 
             // One metadata entry per bar pairs UpDown[i] with UpDownRate[i]. Both arrays must be

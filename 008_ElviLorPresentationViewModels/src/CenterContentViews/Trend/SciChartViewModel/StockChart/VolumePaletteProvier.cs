@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using ElviLor.Core;
-using ElviLor.Infrastructure.DataOfLocal;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.SciData;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;

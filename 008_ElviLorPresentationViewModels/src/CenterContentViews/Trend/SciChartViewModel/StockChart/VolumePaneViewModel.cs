@@ -24,7 +24,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             // PriceSeries is set on the top view model here, before any indicator is selected, so
             // UpdateSeriesData can run later.
             TopViewModel = new VolChartTopStatusViewModel(this) { PriceSeries = prices };
-            StockChartPaneType = StockChartPaneType.Volume;
+            StockChartPaneType = StockChartPaneType.VolumePane;
             IsOpen = isOpen;
             IsVolumeChartPane = true;
             PriceSeries = prices;
@@ -144,9 +144,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var type = content.BoardCategory;
                 switch (type)
                 {
-                    // Shanghai A contracts leave the board category out of the path:
+                    // Futures leave the board category out of the path, as the price pane does:
                     // root/id/kline/pane; all others use root/category/id/kline/pane.
-                    case BoardCategory.ShangHaiA:
+                    case BoardCategory.Future:
                         {
                             return Path.Combine(ServiceManager.UserDataRootPath, id.ToString(), Parent.KLineType.ToString(), StockChartPaneType.ToString());
                         }

@@ -42,7 +42,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     {
                         // Moving averages are left out here, so this list holds only the other
                         // indicators.
-                        if (t.IndicatorType == IndicatorType.MovingAverage)
+                        if (t.IndicatorType == IndicatorType.MA)
                         {
                             continue;
                         }
@@ -198,7 +198,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             {
                 // On first use the pane defaults to Volume. First throws if SupportedIndicators
                 // has no Volume entry.
-                SelectedIndicator = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.Volume);
+                SelectedIndicator = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
             }
             else
             {
@@ -235,7 +235,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     {
                         var ds = this.IndicatorSeriesViewModel[i].DataSeries as XyDataSeries<DateTime, double>;
                         //原本存储的时间点与新的柱中的时间点相同，直接更新对应柱的数据，并更相应的指标数据
-                        var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MovingAverage);
+                        var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MA);
                         if (ds != null && ma != null)
                         {
                             // The MovingAverage is new and holds only this close, so the value
@@ -255,7 +255,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 for (var i = 0; i < this.IndicatorSeriesViewModel.Count; i++)
                 {
                     var ds = this.IndicatorSeriesViewModel[i].DataSeries as XyDataSeries<DateTime, double>;
-                    var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MovingAverage);     //update the bar index accordingly
+                    var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MA);     //update the bar index accordingly
                     if (ds != null && ma != null)
                     {
                         var tempMa = new MovingAverage(Convert.ToInt32(ma.Parameters[i].Value));        //用来更新MA的变量，临时
