@@ -4,7 +4,7 @@ using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Interfaces.Services;
-using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.UserLogin
