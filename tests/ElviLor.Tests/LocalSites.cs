@@ -41,9 +41,24 @@ namespace ElviLor.Tests
             new ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>>(StringComparer.OrdinalIgnoreCase);
         private static HttpListener listener;
         private static readonly object StartLock = new object();
+        private static readonly object InitLock = new object();
 
+        /// <summary>
+        /// Runs once; Reply calls it too, because under Mono a test class's static constructor
+        /// can run before the module initializer has.
+        /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PointSitesHere()
+        {
+            lock (InitLock)
+            {
+                if (HttpPort != 0)
+                    return;
+                PointSites();
+            }
+        }
+
+        private static void PointSites()
         {
             HttpPort = FreePort();
             PushPort = FreePort();
@@ -120,6 +135,7 @@ namespace ElviLor.Tests
         /// </summary>
         public static void Reply(string path, Func<HttpListenerRequest, string, string> reply)
         {
+            PointSitesHere();
             Replies["/" + path.TrimStart('/')] = reply;
             lock (StartLock)
             {
