@@ -70,10 +70,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
             AxisXCollection = data.AxisXCollection ?? new Dictionary<int, string>();
 
             var points = data.FutureSpotData;
-            var prices = FutureType == ArbitrageFutureTypeEnum.Xianhuo
-                ? points.Select(x => x.SpotNowV).ToList()
-                : points.Select(x => x.FutureNowV).Concat(points.Select(x => x.SpotNowV)).ToList();
-            PricePane = new ArbitragePricePaneViewModel(this, ChartCommon.CalculateAxisY(prices.Min(), prices.Max(), DecimalPlace));
+            // The reply's price range spans both lines; a spot chart has the spot line only.
+            var minPrice = FutureType == ArbitrageFutureTypeEnum.Xianhuo ? points.Min(x => x.SpotNowV) : data.MinPrice;
+            var maxPrice = FutureType == ArbitrageFutureTypeEnum.Xianhuo ? points.Max(x => x.SpotNowV) : data.MaxPrice;
+            PricePane = new ArbitragePricePaneViewModel(this, ChartCommon.CalculateAxisY(minPrice, maxPrice, DecimalPlace));
             PricePane.AddData(data);
             ChartPaneViewModels.Add(PricePane);
 

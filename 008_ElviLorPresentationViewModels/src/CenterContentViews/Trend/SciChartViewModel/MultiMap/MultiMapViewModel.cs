@@ -123,13 +123,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         {
             StopRefresh();
             if (RealTimeChartViewModel != null) RealTimeChartViewModel.MultiPaneChartsViewModel.Clear();
-            if (StockChartViewModel != null) StockChartViewModel.MultiPaneChartsViewModel.ChartPaneViewModels.Clear();
+            if (StockChartViewModel != null)
+            {
+                StockChartViewModel.Dispose();
+                StockChartViewModel.MultiPaneChartsViewModel.ChartPaneViewModels.Clear();
+            }
         }
 
         public void Dispose()
         {
             ClearSelf();
-            if (StockChartViewModel != null) StockChartViewModel.Dispose();
         }
 
         /// <summary>
