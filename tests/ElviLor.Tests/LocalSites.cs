@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -41,24 +42,18 @@ namespace ElviLor.Tests
             new ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>>(StringComparer.OrdinalIgnoreCase);
         private static HttpListener listener;
         private static readonly object StartLock = new object();
-        private static readonly object InitLock = new object();
 
         /// <summary>
-        /// Runs once; Reply calls it too, because under Mono a test class's static constructor
-        /// can run before the module initializer has.
+        /// Runs the static constructor at load; a test class that touches LocalSites first waits
+        /// for it there, as type constructors are guarded (Mono's module initializer is not).
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PointSitesHere()
         {
-            lock (InitLock)
-            {
-                if (HttpPort != 0)
-                    return;
-                PointSites();
-            }
+            RuntimeHelpers.RunClassConstructor(typeof(LocalSites).TypeHandle);
         }
 
-        private static void PointSites()
+        static LocalSites()
         {
             HttpPort = FreePort();
             PushPort = FreePort();
@@ -135,7 +130,6 @@ namespace ElviLor.Tests
         /// </summary>
         public static void Reply(string path, Func<HttpListenerRequest, string, string> reply)
         {
-            PointSitesHere();
             Replies["/" + path.TrimStart('/')] = reply;
             lock (StartLock)
             {
