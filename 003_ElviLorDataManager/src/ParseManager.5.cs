@@ -405,7 +405,6 @@ namespace ElviLor.DataManager
                     var barList = jsonList.Select(mm => new FutureKLineBar
                     {
                         TimeStamp = mm.TryGetValue<string>("sqs", ""),
-                        Time = mm.GetDateTime("sqs", LongDateTimeFormate, CultureInfo.CurrentCulture),
                         TradeDate = mm.TryGetValue<string>("tradingDate", ""),
                         Open = mm.TryGetValue<double>("o", 0) / place, //开盘价
                         Close = mm.TryGetValue<double>("c", 0) / place, //当前价格
