@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.ViewModels;
@@ -84,14 +85,14 @@ namespace ElviLor.Presentation.ViewModels.Trade
             Task.Factory.StartNew(() =>
             {
                 var reachable = addrs.Where(x => CommunicationFactory.TestConnect(x.ApiAddr)).ToList();
-                Dispatcher.Invoke(new Action(() =>
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
                 {
-                    IsLoading = false;
                     var current = CurrentAddr;
                     AddrList = new ObservableCollection<TradeApiEntity>(reachable.Concat(addrs.Except(reachable)));
                     CurrentAddr = current != null && reachable.Contains(current)
                         ? current
                         : reachable.FirstOrDefault() ?? current;
+                    IsLoading = false;
                 }));
             });
         }

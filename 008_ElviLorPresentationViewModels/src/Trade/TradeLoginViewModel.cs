@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
@@ -239,7 +240,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         #region 实盘登录
         private void OnQryCounterBack(TradeCounterModel model)
         {
-            Dispatcher.BeginInvoke((Action)(() =>
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
             {
                 if (model.ErrorNo != 0)
                 {
@@ -314,7 +315,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
 
         private void OnLoginBack(Account account, TradeLoginModel model)
         {
-            Dispatcher.BeginInvoke((Action)(() =>
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
             {
                 IsLoading = false;
                 if (model.ErrorNo != 0)

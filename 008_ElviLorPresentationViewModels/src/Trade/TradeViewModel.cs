@@ -46,6 +46,8 @@ namespace ElviLor.Presentation.ViewModels.Trade
         public TradeViewModel()
         {
             this._totalAccountViewModel = new TotalAccountViewModel();
+            // The trade window clears and refills this list when it draws the strategy tabs.
+            this.StrategyAccountsViewModel = new List<StrategyAccountViewModel>();
             // On a fresh instance the field is always null, so this unhook branch never runs here.
             var timer = this.queryTimer;
             if (timer != null) {
