@@ -36,7 +36,6 @@ using ElviLor.DataManager.DataCache;
 
 using ElviLor.DataManager.Models;
 
-using ElviLor.DataManager.SocketService;
 
 using ElviLor.DataManager.SQLiteMap;
 
@@ -168,13 +167,13 @@ namespace ElviLor.Presentation.ViewModels.Common
                     var noPermission = new IndicatorPermission()
                     {
                         HasPermission = false,
-                        IndicatorId = item,
+                        IndicatorId = (int)item,
                         NoPermissionMsg = "您没有该指标的权限,请联系客服开通"
                     };
                     // Add throws on a duplicate key, so calling Initailize twice throws. The
                     // exception is caught below, and the proxy and system-info steps are then
                     // skipped.
-                    DicIndicatorPermisson.Add(item, noPermission);
+                    DicIndicatorPermisson.Add((int)item, noPermission);
                 }
 
                 // An exception in the permission loop skips the proxy setup and system info too,
@@ -699,8 +698,8 @@ namespace ElviLor.Presentation.ViewModels.Common
                 return;
 
             // Only files whose name parses as a BoardCategory were read, so every group key is a
-            // category value; UnKnow entries are dropped before any price lookup.
-            var dic = historyContracts.Where(x => x.BoardCategory != BoardCategory.UnKnow).GroupBy(x => (int)x.BoardCategory).ToDictionary(x => x.Key, x => x.AsEnumerable().Select(contract => contract.ContractId));
+            // category value; None entries are dropped before any price lookup.
+            var dic = historyContracts.Where(x => x.BoardCategory != BoardCategory.None).GroupBy(x => (int)x.BoardCategory).ToDictionary(x => x.Key, x => x.AsEnumerable().Select(contract => contract.ContractId));
 
             var result = new List<Tuple<int, NavigationContract>>(HistoryCount);
 
@@ -1255,7 +1254,7 @@ namespace ElviLor.Presentation.ViewModels.Common
                     if (dataContext is QuotationsViewModel)
                     {
                         quotVm = dataContext as QuotationsViewModel;
-                        TradeApi.uiService.CheckCenterControlIsOpen(LayoutCenterView.Quotation);
+                        TradeApi.uiService.CheckCenterControlIsOpen(LayoutCenterView.Quotations);
                         break;
                     }
                 }
