@@ -1,8 +1,4 @@
-using System;
-using System.Windows;
-using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
-using ElviLor.Infrastructure.ViewModels;
 
 namespace ElviLor.Presentation.ViewModels.Trade.ManualAccount
 {
@@ -12,28 +8,14 @@ namespace ElviLor.Presentation.ViewModels.Trade.ManualAccount
     /// timer refreshes while its tab is selected, and its positions and the tradable contracts on
     /// the right.
     /// </summary>
-    public class ManualAccountViewModel : ViewModel
+    public class ManualAccountViewModel : CloudAccountViewModel
     {
-        private CloudAccount _fundInfo;
         private ManualAccountRightViewModel _rightViewModel;
 
         public ManualAccountViewModel(CloudAccount accountModel, ContractViewModel contractVm)
+            : base(accountModel)
         {
-            _fundInfo = accountModel;
             _rightViewModel = new ManualAccountRightViewModel(this, contractVm);
-        }
-
-        /// <summary>
-        /// 账户资金信息
-        /// </summary>
-        public CloudAccount FundInfo
-        {
-            get { return _fundInfo; }
-            set
-            {
-                _fundInfo = value;
-                RaisePropertyChanged(() => FundInfo);
-            }
         }
 
         /// <summary>
@@ -54,21 +36,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.ManualAccount
         /// </summary>
         public void QryManualAccountFundDetail()
         {
-            if (FundInfo == null)
-            {
-                return;
-            }
-            CommunicationFactory.QryAccountFundDetail(FundInfo.FollowAccount, OnQryFundDetailBack);
-        }
-
-        private void OnQryFundDetailBack(CloudAccountModel model)
-        {
-            if (model.ErrorNo != 0)
-            {
-                TradeErrorBaseModel.DoTradeError(model.ErrorNo, model.ErrorInfo, "OnQryManualAccountFundDetailBack():", false);
-                return;
-            }
-            Application.Current.Dispatcher.BeginInvoke((Action)(() => FundInfo = model.Data));
+            QryFundDetail();
         }
     }
 }

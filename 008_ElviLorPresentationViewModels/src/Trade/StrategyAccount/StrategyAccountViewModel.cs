@@ -1,8 +1,4 @@
-using System;
-using System.Windows;
-using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
-using ElviLor.Infrastructure.ViewModels;
 
 namespace ElviLor.Presentation.ViewModels.Trade.StrategyAccount
 {
@@ -11,28 +7,14 @@ namespace ElviLor.Presentation.ViewModels.Trade.StrategyAccount
     /// tab; it shows the account's funds (refreshed by the window's timer while its tab is
     /// selected) and, on the right, its positions, orders and operation log.
     /// </summary>
-    public class StrategyAccountViewModel : ViewModel
+    public class StrategyAccountViewModel : CloudAccountViewModel
     {
-        private CloudAccount _fundInfo;
         private StrategyAccountRightViewModel _rightViewModel;
 
         public StrategyAccountViewModel(CloudAccount accountModel)
+            : base(accountModel)
         {
-            _fundInfo = accountModel;
             _rightViewModel = new StrategyAccountRightViewModel(this);
-        }
-
-        /// <summary>
-        /// 账户资金信息
-        /// </summary>
-        public CloudAccount FundInfo
-        {
-            get { return _fundInfo; }
-            set
-            {
-                _fundInfo = value;
-                RaisePropertyChanged(() => FundInfo);
-            }
         }
 
         /// <summary>
@@ -53,17 +35,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.StrategyAccount
         /// </summary>
         public void QryStrategyAccountFundDetail()
         {
-            CommunicationFactory.QryAccountFundDetail(FundInfo.FollowAccount, OnQryFundDetailBack);
-        }
-
-        private void OnQryFundDetailBack(CloudAccountModel model)
-        {
-            if (model.ErrorNo != 0)
-            {
-                TradeErrorBaseModel.DoTradeError(model.ErrorNo, model.ErrorInfo, "OnQryStrategyAccountFundDetailBack():", false);
-                return;
-            }
-            Application.Current.Dispatcher.BeginInvoke((Action)(() => FundInfo = model.Data));
+            QryFundDetail();
         }
     }
 }
