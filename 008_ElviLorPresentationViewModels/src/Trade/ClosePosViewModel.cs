@@ -61,7 +61,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 var orderTypes = new List<OrderTypeEntity>
                 {
-                    new OrderTypeEntity{ OrderType=(int)OrderType.LMT,OrderTypeStr=OrderType.LMT.Description()},
+                    new OrderTypeEntity{ OrderType=(int)OrderType.UpLimit,OrderTypeStr=OrderType.UpLimit.Description()},
                     new OrderTypeEntity{ OrderType=(int)OrderType.DST,OrderTypeStr=OrderType.DST.Description()}
                 };
                 ObsOrderType.AddRange(orderTypes);
@@ -195,7 +195,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
             switch ((OrderType)DefaultOrderType)
             {
                 //涨跌停价
-                case OrderType.LMT:
+                case OrderType.UpLimit:
                     // Closing a long position is a sell, so it takes the lower limit price.
                     // Closing a short is a buy, so it takes the upper limit price.
                     if (PosInfo.PosSide == PosSide.Long)

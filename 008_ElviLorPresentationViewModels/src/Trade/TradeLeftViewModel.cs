@@ -590,18 +590,18 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     Logger.WriteLineError("TimerContractDetailElaped():model.ErrorInfo=" + model.ErrorInfo);
                     return;
                 }
-                // Paired keeps each side on its own side of the book: buy at best bid, sell at
-                // best ask. Querying below crosses the book: buy at best ask, sell at best bid.
+                // PDT (queue price) keeps each side on its own side of the book: buy at best bid, sell at
+                // best ask. DST (opposing price) below crosses the book: buy at best ask, sell at best bid.
                 // This must match the mapping in ShowPriceByOrderType. Math.Abs turns a signed
                 // quote into its magnitude, and an empty Data makes First() throw into the catch
                 // below.
-                if (OrderTypeValue == (int)OrderType.DST)
+                if (OrderTypeValue == (int)OrderType.PDT)
                 {
                     ContractWithPrice contractWithPrice = model.Data.First();
                     BuyPrice = Math.Abs(Convert.ToDouble(contractWithPrice.BidPrice1));
                     SellPrice = Math.Abs(Convert.ToDouble(contractWithPrice.AskPrice1));
                 }
-                else if (OrderTypeValue == (int)OrderType.PDT)
+                else if (OrderTypeValue == (int)OrderType.DST)
                 {
                     ContractWithPrice contractWithPrice = model.Data.First();
                     BuyPrice = Math.Abs(Convert.ToDouble(contractWithPrice.AskPrice1));
@@ -856,7 +856,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// </summary>
         private void ShowPriceByOrderType()
         {
-            // Querying and Paired keep refreshing from the timer, while Limit and UpLimit stop it.
+            // PDT and DST keep refreshing from the timer, while LMT and UpLimit stop it.
             // Any other value leaves prices and timer untouched.
             switch ((OrderType)OrderTypeValue)
             {
@@ -866,12 +866,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     BuyPrice = LastPrice;
                     SellPrice = LastPrice;
                     break;
-                case OrderType.PDT:
+                case OrderType.DST:
                     StartRefresh();
                     BuyPrice = Math.Abs(PageInfo.AskPx);
                     SellPrice = Math.Abs(PageInfo.BidPx);
                     break;
-                case OrderType.DST:
+                case OrderType.PDT:
                     StartRefresh();
                     BuyPrice = Math.Abs(PageInfo.BidPx);
                     SellPrice = Math.Abs(PageInfo.AskPx);
@@ -984,8 +984,8 @@ namespace ElviLor.Presentation.ViewModels.Trade
 
                 #region Price
 
-                // Querying and Paired are sent as plain limit orders at the displayed buy or sell
-                // price. Limit sends LastPrice for either side. UpLimit sends the upper limit for
+                // PDT and DST are sent as plain limit orders at the displayed buy or sell
+                // price. LMT sends LastPrice for either side. UpLimit sends the upper limit for
                 // a buy and the lower limit for a sell.
                 OrderType orderPriceType = (OrderType)OrderTypeValue;
                 switch (orderPriceType)
@@ -997,12 +997,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
                         price = side == OrderSide.Buy ? UpBoardPrice : DownBoardPrice;
                         break;
                     //询价
-                    case OrderType.PDT:
+                    case OrderType.DST:
                         orderPriceType = OrderType.LMT;
                         price = side == OrderSide.Buy ? BuyPrice : SellPrice;
                         break;
                     //比价
-                    case OrderType.DST:
+                    case OrderType.PDT:
                         orderPriceType = OrderType.LMT;
                         price = side == OrderSide.Buy ? BuyPrice : SellPrice;
                         break;
@@ -1155,12 +1155,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
 
         /// <summary>
-        /// Only runs the timer for Querying and Paired; other types leave it as it is.
+        /// Only runs the timer for PDT and DST; other types leave it as it is.
         /// </summary>
         public void StartRefresh()
         {
             OrderType type = (OrderType)OrderTypeValue;
-            if (type == OrderType.PDT || type == OrderType.DST)
+            if (type == OrderType.DST || type == OrderType.PDT)
             {
                 if (timerContractDetail != null)
                 {

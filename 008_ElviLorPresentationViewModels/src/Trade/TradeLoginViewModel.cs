@@ -331,7 +331,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 }
                 TradeApi.TradeAccount = account;
                 TradeApi.IsRealTrade = true;
-                TradeApi.IsChangeAccount = true;
                 HasLogin = true;
                 SaveAccount(account);
                 ThreadPool.QueueUserWorkItem(o => AddLogin(account));
