@@ -12,14 +12,12 @@ namespace ElviLor.Tests
     /// window runs when it is shown) asks each address of the chosen counter whether it is
     /// connected; the reachable ones come first and one of them is chosen.
     /// </summary>
-    public class J21_TradeLoginTests
+    [Collection("LocalSites")]
+    public class J21_TradeAddressCheckTests
     {
         [Fact]
         public void J21_AddressCheckPutsTheConnectedAddressFirstAndChoosesIt()
         {
-            // Under Mono a test running in parallel can get here while the module initializer
-            // that picks the ports is still running on another thread.
-            Assert.True(SpinWait.SpinUntil(() => LocalSites.HttpPort != 0, 10000));
             LocalSites.Reply("up/gateway/system/testconnect.ashx", "{\"status\":\"Connected\"}");
             LocalSites.Reply("busy/gateway/system/testconnect.ashx", "{\"status\":\"Closed\"}");
             var site = "http://127.0.0.1:" + LocalSites.HttpPort + "/";

@@ -13,11 +13,12 @@ namespace ElviLor.Tests
     /// BusinessCommon.CalcPositionValue); the trade window adds the DropIncome of all positions
     /// into the account's dynamic equity.
     /// </summary>
-    public class J24_PositionTests
+    public class J24_PositionPricingTests
     {
         [Fact]
         public void J24_LongAndShortPositionsArePricedWithTheContractMultiplier()
         {
+            var cached = DataCache.TradeContractList;
             DataCache.TradeContractList = new ConcurrentBag<ContractInfo>
             {
                 new ContractInfo(BoardCategory.Future) { ContractId = 24001, Symbol = "rb2410", Lots = 10 }
@@ -25,8 +26,15 @@ namespace ElviLor.Tests
             var longPos = new PositionInfo { ContractId = 24001, PosSide = PosSide.Long, Volume = 2, HoldAvgPx = 3500, AvgPx = "3490", LastPx = 3520 };
             var shortPos = new PositionInfo { ContractId = 24001, PosSide = PosSide.Short, Volume = 2, HoldAvgPx = 3500, AvgPx = "3490", LastPx = 3520 };
 
-            BusinessCommon.CalcPositionValue(longPos);
-            BusinessCommon.CalcPositionValue(shortPos);
+            try
+            {
+                BusinessCommon.CalcPositionValue(longPos);
+                BusinessCommon.CalcPositionValue(shortPos);
+            }
+            finally
+            {
+                DataCache.TradeContractList = cached;
+            }
 
             Assert.Equal(400, longPos.DropIncome);
             Assert.Equal(600, longPos.DropIncomeFloat);
