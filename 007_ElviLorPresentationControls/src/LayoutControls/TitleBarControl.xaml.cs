@@ -388,7 +388,7 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                     tvm.UpdaterViewModel.CheckUpdate();
                     switch (vm.ButtonStatus)
                     {
-                        case UpdateButtonStatus.Check:
+                        case UpdateButtonStatus.None:
                             vm.SelectedIndex = vm.HaveUpdate ? 0 : 3;
                             break;
                         case UpdateButtonStatus.ForceUpdate:

@@ -97,7 +97,7 @@ namespace ElviLor.Presentation.Controls.UserControls
 
                 //判断选中行合约是否期货合约
                 viewModel.RowCommandEnabled = (viewModel.CurrentSelectItem.ContractType ==
-                                               ContractTypeEnum.Futures);
+                                               ContractTypeEnum.General);
             }
             catch (Exception ex)
             {

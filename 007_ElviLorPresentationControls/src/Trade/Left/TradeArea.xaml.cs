@@ -124,19 +124,19 @@ namespace ElviLor.Presentation.Controls.Trade.Left
                         }
                         // 多头平昨仓底部总持仓更新
 
-                        if (tradeBtn.BtnType == TradeBtnType.MorePosClose)
+                        if (tradeBtn.BtnType == TradeBtnType.CloseMorePos)
                         {
                             viewModel.MorePosHand = tradeBtn.BtnPosition;
                         }
-                        else if (tradeBtn.BtnType == TradeBtnType.TodayMorePos)
+                        else if (tradeBtn.BtnType == TradeBtnType.CloseTodayMorePos)
                         {
                             viewModel.TodayMorePosHand = tradeBtn.BtnPosition;
                         }
-                        else if (tradeBtn.BtnType == TradeBtnType.EmptyPosClose)
+                        else if (tradeBtn.BtnType == TradeBtnType.CloseEmptyPos)
                         {
                             viewModel.EmptyPosHand = tradeBtn.BtnPosition;
                         }
-                        else if (tradeBtn.BtnType == TradeBtnType.TodayEmptyPos)
+                        else if (tradeBtn.BtnType == TradeBtnType.CloseToayEmptyPos)
                         {
                             viewModel.TodayEmptyPosHand = tradeBtn.BtnPosition;
                         }
