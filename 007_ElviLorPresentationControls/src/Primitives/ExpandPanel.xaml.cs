@@ -13,7 +13,7 @@ namespace ElviLor.Presentation.Controls.Primitives
             DependencyProperty.Register("IsHeaderShow", typeof(bool), typeof(ExpandPanel), new PropertyMetadata(false));
 
         public static readonly DependencyProperty OrientationProperty =
-            DependencyProperty.Register("Orientation", typeof(ExpandOrientation), typeof(ExpandPanel), new PropertyMetadata(ExpandOrientation.Vertical));
+            DependencyProperty.Register("Orientation", typeof(ExpandOrientation), typeof(ExpandPanel), new PropertyMetadata(ExpandOrientation.Height));
 
         public bool IsHeaderShow
         {
@@ -75,7 +75,7 @@ namespace ElviLor.Presentation.Controls.Primitives
 
                 switch (Orientation)
                 {
-                    case ExpandOrientation.Vertical:
+                    case ExpandOrientation.Height:
                         // A width-only change leaves the previous value in place.
                         if (!info.HeightChanged)
                             return;
@@ -83,14 +83,14 @@ namespace ElviLor.Presentation.Controls.Primitives
                         IsHeaderShow = GetIsShow(fe, true);
                         break;
 
-                    case ExpandOrientation.Horizontal:
+                    case ExpandOrientation.Width:
                         if (!info.WidthChanged)
                             return;
 
                         IsHeaderShow = GetIsShow(fe, false);
                         break;
 
-                    case ExpandOrientation.Both:
+                    case ExpandOrientation.HeightOrWidth:
                         // The header shows if either dimension is too small.
                         IsHeaderShow = GetIsShow(fe, true) || GetIsShow(fe, false);
                         break;
@@ -107,15 +107,15 @@ namespace ElviLor.Presentation.Controls.Primitives
 
             switch (Orientation)
             {
-                case ExpandOrientation.Vertical:
+                case ExpandOrientation.Height:
                     IsHeaderShow = GetIsShow(fe, true);
                     break;
 
-                case ExpandOrientation.Horizontal:
+                case ExpandOrientation.Width:
                     IsHeaderShow = GetIsShow(fe, false);
                     break;
 
-                case ExpandOrientation.Both:
+                case ExpandOrientation.HeightOrWidth:
                     IsHeaderShow = GetIsShow(fe, true) || GetIsShow(fe, false);
                     break;
             }

@@ -23,28 +23,28 @@ namespace ElviLor.Presentation.Controls.Trade
         {
             BtnBuy.CommandParameter = new TradeBtn
             {
-                BtnType = TradeBtnType.Buy,
-                OrderSide = OrderSide.B
+                BtnType = TradeBtnType.BuyMore,
+                OrderSide = OrderSide.Buy
             };
 
             BtnSell.CommandParameter = new TradeBtn
             {
-                BtnType = TradeBtnType.SellOpen,
-                OrderSide = OrderSide.S
+                BtnType = TradeBtnType.SellEmpty,
+                OrderSide = OrderSide.Sell
             };
 
             // Closing a long position is a sell and closing a short is a buy, so each close
             // button's side is the reverse of the position it closes.
             BtnCloseMore.CommandParameter = new TradeBtn
             {
-                BtnType = TradeBtnType.SellClose,
-                OrderSide = OrderSide.S
+                BtnType = TradeBtnType.CloseMorePos,
+                OrderSide = OrderSide.Sell
             };
 
             BtnCloseEmpty.CommandParameter = new TradeBtn
             {
-                BtnType = TradeBtnType.BuyClose,
-                OrderSide = OrderSide.B
+                BtnType = TradeBtnType.CloseEmptyPos,
+                OrderSide = OrderSide.Buy
             };
         }
     }

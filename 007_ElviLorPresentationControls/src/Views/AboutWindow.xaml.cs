@@ -27,7 +27,7 @@ namespace ElviLor.Presentation.Controls.Views
             var version = "版本号："+ WindowHelper.GetDisplayVersion();
             LblVersion.Text = version;
             // The logo is loaded from a URI that IconRepository resolves for this icon enum value.
-            Logo.Source = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.周线1)));
+            Logo.Source = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.Logo)));
 
             // Hide the window from the taskbar
             this.ShowInTaskbar = false;

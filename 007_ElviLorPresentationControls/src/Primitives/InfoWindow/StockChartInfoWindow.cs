@@ -89,7 +89,7 @@ namespace ElviLor.Presentation.Controls.Primitives.InfoWindow
             //涨跌幅
             _updownRateTxtBlock.Text = string.Format("涨跌幅    {0}", "");
             //成交量
-            if (Category == BoardCategory.ChinaFuture)
+            if (Category == BoardCategory.Future)
             {
                 // This checks the current Category, while the rows were created from the
                 // constructor argument, so Category must keep the value it was given at
@@ -131,7 +131,7 @@ namespace ElviLor.Presentation.Controls.Primitives.InfoWindow
             _updownRateTxtBlock = CreateTextBlock();
             stackPanel.Children.Add(_updownRateTxtBlock);
 
-            if (category == BoardCategory.ChinaFuture)
+            if (category == BoardCategory.Future)
             {
                 _volumeTxtBlock = CreateTextBlock();
                 stackPanel.Children.Add(_volumeTxtBlock);

@@ -51,8 +51,8 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
 
             dynamicPaths = new List<KeyValuePair<SkinEnum, string>>
             {
-                new KeyValuePair<SkinEnum, string>(SkinEnum.Black,"Black/Color.xaml"),
-                new KeyValuePair<SkinEnum, string>(SkinEnum.White,"White/Color.xaml"),
+                new KeyValuePair<SkinEnum, string>(SkinEnum.BlackSkin,"Black/Color.xaml"),
+                new KeyValuePair<SkinEnum, string>(SkinEnum.WhiteSkin,"White/Color.xaml"),
             };
         }
 
@@ -60,7 +60,7 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
         {
             switch (software)
             {
-                case Software.MiteNia:
+                case Software.CyneVioGeneral:
                     return Prefix + "CyneVioGeneral/";
                 default:
                     return Prefix + "Base/";
@@ -97,14 +97,14 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
 
                 // Starts from the skin loaded last and switches only when the saved choice is
                 // White; a missing record or any other value keeps it.
-                UserHabit habit = UserHabitMap.GetHabitByType(UserHabitType.ThemeSkin);
+                UserHabit habit = UserHabitMap.GetHabitByType(UserHabitType.SkinInfo);
                 if (habit != null)
                 {
                     JsonString json = new JsonString(habit.HabitInfo);
                     int skin = json.TryGetValue<int>("skin");
-                    if (skin == (int)SkinEnum.White)
+                    if (skin == (int)SkinEnum.WhiteSkin)
                     {
-                        ClientConfig.ChangeThemeSkin(SkinEnum.White);
+                        ClientConfig.ChangeThemeSkin(SkinEnum.WhiteSkin);
                     }
                 }
             }
