@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using MahApps.Metro.Controls;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
@@ -54,15 +53,15 @@ namespace ElviLor.Presentation.Controls.Trade
             // Closing longs shows the sell price and closing shorts shows the buy price, while buy
             // and sell show their own side. A type matching no branch gets no bindings and leaves
             // the border colour unchanged.
-            if (this.TradeBtn.BtnType == TradeBtnType.cover ||
-                this.TradeBtn.BtnType == TradeBtnType.sell)
+            if (this.TradeBtn.BtnType == TradeBtnType.AddEmpty ||
+                this.TradeBtn.BtnType == TradeBtnType.SellEmpty)
             {
                 this.Background = greenColor;
                 binding_Price = new Binding("SellPrice");
                 binding_Hand = new Binding("ShortHand");
                 binding_IsShowMargin = new Binding("IsShowMargin");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.closeTd)
+            else if (this.TradeBtn.BtnType == TradeBtnType.CloseMorePos)
             {
                 // Close types show the margin panel outright, and no margin binding is made for
                 // them.
@@ -70,33 +69,33 @@ namespace ElviLor.Presentation.Controls.Trade
                 binding_Price = new Binding("SellPrice");
                 binding_Hand = new Binding("MorePosHand");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.closeTdT)
+            else if (this.TradeBtn.BtnType == TradeBtnType.CloseTodayMorePos)
             {
                 WrapOther.Visibility = Visibility.Visible;
                 binding_Price = new Binding("SellPrice");
                 binding_Hand = new Binding("TodayMorePosHand");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.closeTk)
+            else if (this.TradeBtn.BtnType == TradeBtnType.CloseEmptyPos)
             {
                 WrapOther.Visibility = Visibility.Visible;
                 binding_Price = new Binding("BuyPrice");
                 binding_Hand = new Binding("EmptyPosHand");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.closeTkT)
+            else if (this.TradeBtn.BtnType == TradeBtnType.CloseToayEmptyPos)
             {
                 WrapOther.Visibility = Visibility.Visible;
                 binding_Price = new Binding("BuyPrice");
                 binding_Hand = new Binding("TodayEmptyPosHand");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.firstOpen ||
-                     this.TradeBtn.BtnType == TradeBtnType.buy)
+            else if (this.TradeBtn.BtnType == TradeBtnType.AddMore ||
+                     this.TradeBtn.BtnType == TradeBtnType.BuyMore)
             {
                 this.Background = redColor;
                 binding_Price = new Binding("BuyPrice");
                 binding_Hand = new Binding("LongHand");
                 binding_IsShowMargin = new Binding("IsShowMargin");
             }
-            else if (this.TradeBtn.BtnType == TradeBtnType.selfSide)
+            else if (this.TradeBtn.BtnType == TradeBtnType.LockPos)
             {
                 if (this.TradeBtn.OrderSide == OrderSide.Buy)
                 {
