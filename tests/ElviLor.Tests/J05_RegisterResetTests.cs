@@ -13,8 +13,9 @@ namespace ElviLor.Tests
     {
         static readonly object ServiceLock = new object();
 
-        static J05_RegisterResetTests()
+        public J05_RegisterResetTests()
         {
+            UserSite.UseTestKey();
             // The sign-up panel asks for its agreement text when it is built.
             LocalSites.Reply("userfut/clientv1/qryregpage.ashx", (r, b) => UserSite.Encrypted("{\"error_no\":0}"));
         }
