@@ -9,9 +9,9 @@ namespace ElviLor.Tests
     /// J05: the sign-up and reset-password panels of the login window, against the user service on
     /// 127.0.0.1.
     /// </summary>
+    [Collection("LocalSites")]
     public class J05_RegisterResetTests
     {
-        static readonly object ServiceLock = new object();
 
         public J05_RegisterResetTests()
         {
@@ -23,46 +23,43 @@ namespace ElviLor.Tests
         [Fact]
         public void J05_ResetChecksTheCodeThenSendsTheNewPasswordAndReturnsToLogin()
         {
-            lock (ServiceLock)
+            var checks = new BlockingCollection<JObject>();
+            var resets = new BlockingCollection<JObject>();
+            LocalSites.Reply("userfut/client/checkverifycode.ashx", (r, body) =>
             {
-                var checks = new BlockingCollection<JObject>();
-                var resets = new BlockingCollection<JObject>();
-                LocalSites.Reply("userfut/client/checkverifycode.ashx", (r, body) =>
-                {
-                    checks.Add(UserSite.Param(body));
-                    return UserSite.Encrypted("{\"error_no\":0}");
-                });
-                LocalSites.Reply("userfut/client/resetpwd.ashx", (r, body) =>
-                {
-                    resets.Add(UserSite.Param(body));
-                    return UserSite.Encrypted("{\"error_no\":0}");
-                });
-                var login = new UserLoginViewModel();
-                login.InputViewModel.UserName = "13800000005";
-                login.InputViewModel.ForgetPwdCommand.Execute(null);
-                var reset = login.ResetPwdViewModel;
-                Assert.True(login.IsResetPwdVisibile);
-                Assert.Equal("13800000005", reset.UserName);
+                checks.Add(UserSite.Param(body));
+                return UserSite.Encrypted("{\"error_no\":0}");
+            });
+            LocalSites.Reply("userfut/client/resetpwd.ashx", (r, body) =>
+            {
+                resets.Add(UserSite.Param(body));
+                return UserSite.Encrypted("{\"error_no\":0}");
+            });
+            var login = new UserLoginViewModel();
+            login.InputViewModel.UserName = "13800000005";
+            login.InputViewModel.ForgetPwdCommand.Execute(null);
+            var reset = login.ResetPwdViewModel;
+            Assert.True(login.IsResetPwdVisibile);
+            Assert.Equal("13800000005", reset.UserName);
 
-                reset.UserVerifityCode = "4321";
-                reset.CheckVerifyCode();
-                JObject check;
-                Assert.True(checks.TryTake(out check, 10000));
-                Assert.Equal("13800000005", (string)check["verifyCodeToken"]);
-                Assert.Equal("4321", (string)check["verifyCode"]);
-                Assert.Equal(2, (int)check["verifyCodeType"]);
+            reset.UserVerifityCode = "4321";
+            reset.CheckVerifyCode();
+            JObject check;
+            Assert.True(checks.TryTake(out check, 10000));
+            Assert.Equal("13800000005", (string)check["verifyCodeToken"]);
+            Assert.Equal("4321", (string)check["verifyCode"]);
+            Assert.Equal(2, (int)check["verifyCodeType"]);
 
-                reset.Password = "newpwd1";
-                reset.ResetPwdCommand.Execute(null);
-                JObject sent;
-                Assert.True(resets.TryTake(out sent, 10000));
-                Assert.Equal("4321", (string)sent["verifyCodeToken"]);
-                Assert.Equal("13800000005", (string)sent["mobile"]);
-                Assert.Equal("newpwd1", (string)sent["password"]);
-                UserSite.WaitFor(() => login.IsLoginInputVisibile);
-                Assert.False(login.IsResetPwdVisibile);
-                Assert.Equal("13800000005", login.InputViewModel.UserName);
-            }
+            reset.Password = "newpwd1";
+            reset.ResetPwdCommand.Execute(null);
+            JObject sent;
+            Assert.True(resets.TryTake(out sent, 10000));
+            Assert.Equal("4321", (string)sent["verifyCodeToken"]);
+            Assert.Equal("13800000005", (string)sent["mobile"]);
+            Assert.Equal("newpwd1", (string)sent["password"]);
+            UserSite.WaitFor(() => login.IsLoginInputVisibile);
+            Assert.False(login.IsResetPwdVisibile);
+            Assert.Equal("13800000005", login.InputViewModel.UserName);
         }
 
         [Fact]
