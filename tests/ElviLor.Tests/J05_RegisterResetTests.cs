@@ -15,7 +15,6 @@ namespace ElviLor.Tests
 
         public J05_RegisterResetTests()
         {
-            UserSite.UseTestKey();
             // The sign-up panel asks for its agreement text when it is built.
             LocalSites.Reply("userfut/clientv1/qryregpage.ashx", (r, b) => UserSite.Encrypted("{\"error_no\":0}"));
         }
@@ -60,6 +59,24 @@ namespace ElviLor.Tests
             UserSite.WaitFor(() => login.IsLoginInputVisibile);
             Assert.False(login.IsResetPwdVisibile);
             Assert.Equal("13800000005", login.InputViewModel.UserName);
+        }
+
+        [Fact]
+        public void J05_RefusedResetIsShownAndThePanelStays()
+        {
+            LocalSites.Reply("userfut/client/resetpwd.ashx", (r, body) => UserSite.Encrypted("{\"error_no\":3001,\"error_info\":\"验证码已过期\"}"));
+            var login = new UserLoginViewModel();
+            login.InputViewModel.ForgetPwdCommand.Execute(null);
+            var reset = login.ResetPwdViewModel;
+            reset.UserName = "13800000006";
+            reset.UserVerifityCode = "1111";
+            reset.Password = "newpwd1";
+
+            reset.ResetPwdCommand.Execute(null);
+
+            UserSite.WaitFor(() => reset.ErrorInfo == "验证码已过期");
+            Assert.True(login.IsResetPwdVisibile);
+            Assert.False(login.IsLoginInputVisibile);
         }
 
         [Fact]

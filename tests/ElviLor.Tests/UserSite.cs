@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using System.Threading;
 using ElviLor.DataManager.Apis;
@@ -12,23 +11,14 @@ namespace ElviLor.Tests
     /// <summary>
     /// The user service's encrypted form, as the tests' service on 127.0.0.1 (LocalSites) speaks
     /// it. The real 3DES key is withheld (ApiBase.dkey is a placeholder of no valid key size), so
-    /// the DataManager gets a test key before a test class that uses this builds any request.
+    /// when the test assembly loads, before any request is built, the DataManager gets a test key.
     /// </summary>
     internal static class UserSite
     {
-        static UserSite()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseTestKey()
         {
             typeof(ApiBase).GetField("dkey").SetValue(null, "ElviLorTestKey0123456789");
-        }
-
-        /// <summary>
-        /// Makes sure the test key is in place and the sites point here: under Mono a test thread
-        /// can get in while another still runs LocalSites' module initializer.
-        /// </summary>
-        public static void UseTestKey()
-        {
-            for (var i = 0; i < 100 && ConfigurationManager.AppSettings["UserSiteBody"] != "127.0.0.1:" + LocalSites.HttpPort; i++)
-                Thread.Sleep(50);
         }
 
         /// <summary>The request's "param" field, decrypted as the service reads it.</summary>
