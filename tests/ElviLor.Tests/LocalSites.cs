@@ -14,6 +14,8 @@ using System.Text;
 using System.Threading;
 
 [assembly: Xunit.TestFramework("ElviLor.Tests.LocalSitesTestFramework", "ElviLor.Tests")]
+// The tests share one listener, its answers by path and the DataManager's static state: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace System.Runtime.CompilerServices
 {
