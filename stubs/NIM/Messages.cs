@@ -77,13 +77,25 @@ namespace NIM
     }
 
     /// <summary>
-    /// A file message.
+    /// Where a file message's file is kept on the server.
+    /// </summary>
+    public class NIMFileAttachment
+    {
+        public string RemoteUrl { get; set; }
+    }
+
+    /// <summary>
+    /// A file message: the attachment and, on the sending side, the local file.
     /// </summary>
     public class NIMFileMessage : NIMIMMessage
     {
         public NIMFileMessage() : base(NIMMessageType.NIMMessageTypeFile)
         {
         }
+
+        public NIMFileAttachment FileAttachment { get; set; }
+
+        public string LocalFilePath { get; set; }
     }
 
     /// <summary>

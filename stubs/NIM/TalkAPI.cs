@@ -83,13 +83,14 @@ namespace NIM
         }
 
         /// <summary>
-        /// Where the attachment of an image message is kept once downloaded: a file named after
-        /// its remote URL in the attachment folder under the temp folder (created when missing);
-        /// null when the message has no remote URL.
+        /// Where the attachment of an image or file message is kept once downloaded: a file named
+        /// after its remote URL in the attachment folder under the temp folder (created when
+        /// missing); null when the message has no remote URL.
         /// </summary>
-        public static string GetAttachmentPathFromMsg(NIMImageMessage message)
+        public static string GetAttachmentPathFromMsg(NIMIMMessage message)
         {
-            string url = message?.ImageAttachment?.RemoteUrl;
+            string url = (message as NIMImageMessage)?.ImageAttachment?.RemoteUrl
+                ?? (message as NIMFileMessage)?.FileAttachment?.RemoteUrl;
             if (string.IsNullOrEmpty(url))
             {
                 return null;

@@ -1234,9 +1234,9 @@ namespace ElviLor.Presentation.ViewModels.Common
         }
 
         /// <summary>
-        /// 跳转直接策略详情
+        /// 打开直播页签；返回行情视图的ViewModel，没有打开的行情视图时为null
         /// </summary>
-        public static void GoCloudStrategyDetail(string strategyId)
+        public static QuotationsViewModel OpenLiveTab()
         {
             Window win = Application.Current.MainWindow;
             if (win.WindowState == WindowState.Minimized)
@@ -1262,7 +1262,7 @@ namespace ElviLor.Presentation.ViewModels.Common
             }
 
             if (quotVm == null)
-                return;
+                return null;
 
             // The live tab is checked and its command run only when it is not already checked, so
             // the tab is not opened twice.
@@ -1271,6 +1271,17 @@ namespace ElviLor.Presentation.ViewModels.Common
                 quotVm.LiveTabCommand.IsChecked = true;
                 quotVm.LiveTabCommand.Execute(null);
             }
+            return quotVm;
+        }
+
+        /// <summary>
+        /// 跳转直接策略详情
+        /// </summary>
+        public static void GoCloudStrategyDetail(string strategyId)
+        {
+            var quotVm = OpenLiveTab();
+            if (quotVm == null)
+                return;
 
             // While the quant list is not selected yet, the strategy id is stored for the list to
             // pick up when it opens. Otherwise it is selected right away.

@@ -1,15 +1,11 @@
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
-using ElviLor.DataManager.Handlers;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Handlers;
-using ElviLor.Infrastructure.Handlers.WebApi;
 using ElviLor.Infrastructure.Models;
 using ElviLor.Infrastructure.Models.Quant;
 using ElviLor.Infrastructure.Models.WebResposeModels;
-using ElviLor.Infrastructure.Services;
 using ElviLor.Presentation.ViewModels.Common;
 using ElviLor.Presentation.ViewModels.Functions;
 using ElviLor.Presentation.ViewModels.Trade;

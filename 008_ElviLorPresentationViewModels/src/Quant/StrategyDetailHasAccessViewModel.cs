@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ElviLor.Infrastructure.Configuration;
 using ElviLor.Infrastructure.Models.Quant;
 using ElviLor.Infrastructure.ViewModels;
 using System.Windows;

@@ -7,6 +7,7 @@ using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CustomerService;
 using ElviLor.Presentation.ViewModels.Quant;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
@@ -49,6 +50,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
             {
                 _itemQuantIsSelected = value;
                 RaisePropertyChanged(() => ItemQuantIsSelected);
+                // Each time the quant item is selected the list is asked for again.
+                if (value)
+                {
+                    QuantStrategyListViewModel.QryStrategyList();
+                }
             }
         }
 
@@ -66,6 +72,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
         {
             Parent = parent;
             QuantStrategyListViewModel = new QuantStrategyListViewModel();
+            // Customer service messages open their strategies and topics here and ring here.
+            CustomerServiceViewModel.Instance.LiveTabViewModel = this;
             EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Subscribe(OnSetSkinChangeEvent);
         }
 

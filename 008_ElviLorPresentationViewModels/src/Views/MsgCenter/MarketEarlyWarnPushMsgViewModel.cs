@@ -1,6 +1,5 @@
 using ElviLor.Infrastructure.Commands;
 using ElviLor.DataManager.Msg;
-using ElviLor.Infrastructure.Models.CustomEvents;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Presentation.ViewModels.Common;
 using ElviLor.Presentation.ViewModels;

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using ElviLor.Core;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEvents;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs;
+using NIM;
+
+namespace ElviLor.Presentation.ViewModels.CustomerService
+{
+    /// <summary>
+    /// 客服聊天：the one conversation between the user's chat account and the staff account.
+    /// Messages of that conversation that the chat SDK receives go to the open window through
+    /// AddMessageEvent; while the window is hidden or minimized they wait in NoInUiMessages and
+    /// count as unread (the window flashes and the live tab plays the message sound).
+    /// </summary>
+    public class CustomerServiceViewModel : ViewModel
+    {
+        private static readonly object InstanceLock = new object();
+        private static CustomerServiceViewModel _instance;
+
+        /// <summary>
+        /// Emoji flag ("[微笑]") to the image file that shows it.
+        /// </summary>
+        private readonly Dictionary<string, string> _emojiPaths = new Dictionary<string, string>();
+
+        private ObservableCollection<string> _emojis = new ObservableCollection<string>();
+        private bool _emojiPanelIsOpen;
+        private int _unreadCount;
+
+        public static CustomerServiceViewModel Instance
+        {
+            get
+            {
+                lock (InstanceLock)
+                {
+                    if (_instance == null)
+                    {
+                        _instance = new CustomerServiceViewModel();
+                    }
+                    return _instance;
+                }
+            }
+        }
+
+        private CustomerServiceViewModel()
+        {
+            NoInUiMessages = new List<NIMIMMessage>();
+            TalkAPI.OnReceiveMessageHandler += OnReceiveMessage;
+        }
+
+        /// <summary>
+        /// A message to show: the message and whether it came in through the receive path.
+        /// </summary>
+        public event Action<NIMIMMessage, bool> AddMessageEvent;
+
+        /// <summary>
+        /// 用户的聊天账号
+        /// </summary>
+        public string UserName { get; set; }
+
+        /// <summary>
+        /// 客服的聊天账号
+        /// </summary>
+        public string StaffId { get; set; }
+
+        /// <summary>
+        /// 客服头像地址
+        /// </summary>
+        public string StaffAvatar { get; set; }
+
+        /// <summary>
+        /// 用户头像地址
+        /// </summary>
+        public string UserAvatar { get; set; }
+
+        /// <summary>
+        /// 直播页签，客服消息里的策略和专题在其中打开，新消息提示音由它播放
+        /// </summary>
+        public LiveTabViewModel LiveTabViewModel { get; set; }
+
+        /// <summary>
+        /// 聊天窗口是否可见（显示且未最小化），由窗口设置
+        /// </summary>
+        public bool IsVisibly { get; set; }
+
+        /// <summary>
+        /// 窗口不可见时收到的消息，按到达顺序，窗口显示时取走
+        /// </summary>
+        public List<NIMIMMessage> NoInUiMessages { get; private set; }
+
+        /// <summary>
+        /// 未读消息数；大于0时窗口闪烁，清零时停止
+        /// </summary>
+        public int UnreadCount
+        {
+            get { return _unreadCount; }
+            set
+            {
+                _unreadCount = value;
+                RaisePropertyChanged(() => UnreadCount);
+                EventAggregator.Instance.GetEvent<FlickWindowEvent>().Publish(value > 0);
+            }
+        }
+
+        /// <summary>
+        /// 表情标记列表
+        /// </summary>
+        public ObservableCollection<string> Emojis
+        {
+            get { return _emojis; }
+            set
+            {
+                _emojis = value;
+                RaisePropertyChanged(() => Emojis);
+            }
+        }
+
+        /// <summary>
+        /// 表情面板是否打开
+        /// </summary>
+        public bool EmojiPanelIsOpen
+        {
+            get { return _emojiPanelIsOpen; }
+            set
+            {
+                _emojiPanelIsOpen = value;
+                RaisePropertyChanged(() => EmojiPanelIsOpen);
+            }
+        }
+
+        /// <summary>
+        /// Reads the emoji images (Resources/Emoji/*.png beside the program); each one is offered
+        /// under the flag "[file name]", the form text messages carry emojis in.
+        /// </summary>
+        public void LoadEmojis()
+        {
+            _emojiPaths.Clear();
+            var emojis = new ObservableCollection<string>();
+            try
+            {
+                var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "Emoji");
+                if (Directory.Exists(folder))
+                {
+                    foreach (var file in Directory.GetFiles(folder, "*.png"))
+                    {
+                        var flag = "[" + Path.GetFileNameWithoutExtension(file) + "]";
+                        if (!_emojiPaths.ContainsKey(flag))
+                        {
+                            _emojiPaths.Add(flag, file);
+                            emojis.Add(flag);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLineError("CustomerServiceViewModel.LoadEmojis():" + ex);
+            }
+            Emojis = emojis;
+        }
+
+        /// <summary>
+        /// The image file of an emoji flag, or null for a flag with no image.
+        /// </summary>
+        public string GetEmojiPath(string flag)
+        {
+            string path;
+            return flag != null && _emojiPaths.TryGetValue(flag, out path) ? path : null;
+        }
+
+        /// <summary>
+        /// Sends a text message to the staff account.
+        /// </summary>
+        public void SendText(string text)
+        {
+            Send(new NIMTextMessage
+            {
+                SenderID = UserName,
+                ReceiverID = StaffId,
+                TextContent = text
+            });
+        }
+
+        /// <summary>
+        /// Lets the user pick a picture and sends it to the staff account.
+        /// </summary>
+        public void SendImage()
+        {
+            string path;
+            using (var dialog = new System.Windows.Forms.OpenFileDialog
+            {
+                Filter = "图片|*.jpg;*.jpeg;*.png;*.bmp;*.gif",
+                Multiselect = false
+            })
+            {
+                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                {
+                    return;
+                }
+                path = dialog.FileName;
+            }
+
+            Send(new NIMImageMessage
+            {
+                SenderID = UserName,
+                ReceiverID = StaffId,
+                LocalFilePath = path,
+                ImageAttachment = new NIMImageAttachment()
+            });
+        }
+
+        private void Send(NIMIMMessage message)
+        {
+            try
+            {
+                TalkAPI.SendMessage(message);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLineError("CustomerServiceViewModel.Send():" + ex);
+            }
+        }
+
+        /// <summary>
+        /// Only messages of the conversation with the staff account are taken.
+        /// </summary>
+        private void OnReceiveMessage(object sender, NIMReceiveMessageEventArgs e)
+        {
+            var message = e.Message;
+            if (message == null || string.IsNullOrEmpty(StaffId)
+                || (message.SenderID != StaffId && message.ReceiverID != StaffId))
+            {
+                return;
+            }
+
+            if (IsVisibly)
+            {
+                var handler = AddMessageEvent;
+                if (handler != null)
+                {
+                    handler(message, true);
+                }
+                return;
+            }
+
+            NoInUiMessages.Add(message);
+            // The user's own messages (sent from another device) wait for the window too, but
+            // only the staff's count as unread and ring.
+            if (message.SenderID != UserName)
+            {
+                UnreadCount = UnreadCount + 1;
+                if (LiveTabViewModel != null)
+                {
+                    LiveTabViewModel.RaisePlayImMessageSound(true);
+                }
+            }
+        }
+    }
+}
