@@ -1,0 +1,41 @@
+using System.Linq;
+using ElviLor.DataManager;
+using ElviLor.DataManager.Common;
+using ElviLor.DataManager.Msg;
+using ElviLor.Infrastructure.Models.WebResposeModels.MarketEarlyWarn;
+using ElviLor.Infrastructure.Utilities;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// J30: a contract's early warning as set (the reply the setting window loads; the request is
+    /// encrypted with the withheld key) and a pushed warning.
+    /// </summary>
+    public class J30_MarketEarlyWarnTests
+    {
+        [Fact]
+        public void J30_SetWarningIsReadBackAndPushedWarningIsParsed()
+        {
+            var set = ParseManager<GetEarlyWarnModel, IHttpResultInfo>.Parser(new HttpResultInfo
+            {
+                JsonResponse = new JsonString("{\"error_no\":0,\"error_info\":\"\",\"symbol\":\"cu2401\",\"contractID\":5,\"contractName\":\"沪铜2401\"," +
+                    "\"lastPx\":\"68010\",\"upDownRate\":\"1.2%\",\"upDownRateLimit\":\"5\",\"priceStep\":10,\"userSettings\":[" +
+                    "{\"conditionID\":1,\"conditionName\":\"价格高于\",\"conditionValue\":\"69000\",\"status\":1,\"unit\":\"元\"}," +
+                    "{\"conditionID\":2,\"conditionName\":\"价格低于\",\"conditionValue\":\"\",\"status\":0}]}")
+            });
+
+            Assert.Equal(0, set.ErrorNo);
+            Assert.Equal(5, set.ContratctId);
+            Assert.Equal(5d, set.UpDownRateLimit);
+            Assert.Equal(10d, set.PriceStep);
+            Assert.Equal(new[] { 69000d, 0d }, set.UserSetting.Select(s => s.CondititonValue).ToArray());
+            Assert.Equal(1, set.UserSetting[0].Status);
+
+            var pushed = Assert.IsType<MarketEarlyWarnMsg>(PushedFrame.Receive("7", "5", "沪铜2401预警", "最新价69010，高于69000"));
+            Assert.Equal(5, pushed.ContractId);
+            Assert.Equal("沪铜2401预警", pushed.Title);
+            Assert.Equal("最新价69010，高于69000", pushed.Content);
+        }
+    }
+}

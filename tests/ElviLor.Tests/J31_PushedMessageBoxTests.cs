@@ -1,0 +1,53 @@
+using System;
+using System.Reflection;
+using ElviLor.DataManager.Msg;
+using ElviLor.DataManager.TCP;
+using ElviLor.Presentation.ViewModels.Quant;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// A frame of the push feed handed to PushQuoteSubscriber's receive step, the handler its link
+    /// calls for each frame (the link itself is J07's; it can be opened once per process).
+    /// </summary>
+    internal static class PushedFrame
+    {
+        public static IMsg Receive(params string[] fields)
+        {
+            IMsg received = null;
+            Action<IMsg> onMsg = m => received = m;
+            PushQuoteSubscriber.OnReceiveInternalMsg += onMsg;
+            try
+            {
+                typeof(PushQuoteSubscriber).GetMethod("Client_OnReceive", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { string.Join("\0", fields) });
+            }
+            finally
+            {
+                PushQuoteSubscriber.OnReceiveInternalMsg -= onMsg;
+            }
+            return received;
+        }
+    }
+
+    /// <summary>
+    /// J31: a pushed message becomes the message the main window routes to its box view model.
+    /// </summary>
+    public class J31_PushedMessageBoxTests
+    {
+        [Fact]
+        public void J31_PushedCloudMessageOpensItsBoxWithTheMessage()
+        {
+            var msg = PushedFrame.Receive("104", "F-8001", "2", "17", "t-token", "云托管已开仓", "7", "80012345");
+
+            // As the main window routes a CloudPushMsg.
+            var box = new CloudPushBoxViewModel(Assert.IsType<CloudPushMsg>(msg));
+
+            Assert.Equal("云托管已开仓", box.ReportMsg.Content);
+            Assert.Equal(17, box.ReportMsg.StrategyId);
+            Assert.Equal("80012345", box.ReportMsg.BrokerAccount);
+            Assert.NotNull(box.KnowCommand);
+        }
+    }
+}
