@@ -238,7 +238,7 @@ namespace ElviLor.Presentation.ViewModels.Quant
                     DataSeries = dayProfits,
                     DataPointWidth = 0.72,
                     AntiAliasing = false,
-                    PaletteProvider = new SciChartViewModel.IndicatorSeriesVMCreator.
+                    PaletteProvider = new CenterContentViews.Trend.SciChartViewModel.IndicatorSeriesVMCreator.
                         MacdPaletteProvier()
                 });
 
