@@ -9,6 +9,17 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
+    /// A decrypted reply of the user site through the parser its request uses.
+    /// </summary>
+    internal static class DecryptedReply
+    {
+        public static T Parse<T>(string json) where T : class
+        {
+            return ParseManager<T, IHttpResultInfo>.Parser(new HttpResultInfo { JsonResponse = new JsonString(json) });
+        }
+    }
+
+    /// <summary>
     /// J28: the live tab's strategy list and the selected strategy's detail. Both requests are
     /// encrypted with the withheld key and carry the token of IUiService (WPF), so they are tested
     /// from the reply step: the decrypted replies through the parsers the requests use, into the
@@ -16,11 +27,6 @@ namespace ElviLor.Tests
     /// </summary>
     public class J28_QuantStrategyListTests
     {
-        private static T Reply<T>(string json) where T : class
-        {
-            return ParseManager<T, IHttpResultInfo>.Parser(new HttpResultInfo { JsonResponse = new JsonString(json) });
-        }
-
         [Fact]
         public void J28_ListSelectsTheStrategyAPushAskedForKeepsItOnRefreshAndShowsItsDetail()
         {
@@ -31,7 +37,7 @@ namespace ElviLor.Tests
 
             // As UserCommon.GoCloudStrategyDetail does before the quant list is open.
             list.GotoStrategyId = "S2";
-            list.Update(Reply<QuantStrategyListModel>(reply));
+            list.Update(DecryptedReply.Parse<QuantStrategyListModel>(reply));
 
             Assert.Equal(new[] { "S1", "S2" }, list.ObsStrategyInfo.Select(s => s.StrategyId).ToArray());
             Assert.Equal("S2", list.SelectItem.StrategyId);
@@ -39,10 +45,10 @@ namespace ElviLor.Tests
             Assert.False(list.IsShowEmptyTip);
 
             // A refresh brings new rows: the strategy stays selected by its id.
-            list.Update(Reply<QuantStrategyListModel>(reply));
+            list.Update(DecryptedReply.Parse<QuantStrategyListModel>(reply));
             Assert.Same(list.ObsStrategyInfo[1], list.SelectItem);
 
-            list.DetailViewModel.Update(Reply<QuantStrategyDetailModel>(
+            list.DetailViewModel.Update(DecryptedReply.Parse<QuantStrategyDetailModel>(
                 "{\"error_no\":0,\"error_info\":\"\",\"strategyID\":\"S2\",\"strategyName\":\"套利二号\",\"winRate\":\"61%\"," +
                 "\"subStatus\":1,\"followStatus\":1,\"followRight\":1,\"posList\":[{\"contractID\":5,\"symbol\":\"cu2401\",\"posSide\":\"多\"}]}"));
             var detail = list.DetailViewModel.StrategyDetail;
@@ -52,7 +58,7 @@ namespace ElviLor.Tests
             Assert.True(detail.IsFollow);
             Assert.Equal("修改托管", detail.FollowBtnText);
 
-            list.Update(Reply<QuantStrategyListModel>("{\"error_no\":0,\"error_info\":\"\",\"data\":[]}"));
+            list.Update(DecryptedReply.Parse<QuantStrategyListModel>("{\"error_no\":0,\"error_info\":\"\",\"data\":[]}"));
             Assert.True(list.IsShowEmptyTip);
             Assert.Null(list.SelectItem);
         }

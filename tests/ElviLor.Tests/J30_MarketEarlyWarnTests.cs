@@ -1,9 +1,6 @@
 using System.Linq;
-using ElviLor.DataManager;
-using ElviLor.DataManager.Common;
 using ElviLor.DataManager.Msg;
 using ElviLor.Infrastructure.Models.WebResposeModels.MarketEarlyWarn;
-using ElviLor.Infrastructure.Utilities;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -17,13 +14,10 @@ namespace ElviLor.Tests
         [Fact]
         public void J30_SetWarningIsReadBackAndPushedWarningIsParsed()
         {
-            var set = ParseManager<GetEarlyWarnModel, IHttpResultInfo>.Parser(new HttpResultInfo
-            {
-                JsonResponse = new JsonString("{\"error_no\":0,\"error_info\":\"\",\"symbol\":\"cu2401\",\"contractID\":5,\"contractName\":\"沪铜2401\"," +
-                    "\"lastPx\":\"68010\",\"upDownRate\":\"1.2%\",\"upDownRateLimit\":\"5\",\"priceStep\":10,\"userSettings\":[" +
-                    "{\"conditionID\":1,\"conditionName\":\"价格高于\",\"conditionValue\":\"69000\",\"status\":1,\"unit\":\"元\"}," +
-                    "{\"conditionID\":2,\"conditionName\":\"价格低于\",\"conditionValue\":\"\",\"status\":0}]}")
-            });
+            var set = DecryptedReply.Parse<GetEarlyWarnModel>("{\"error_no\":0,\"error_info\":\"\",\"symbol\":\"cu2401\",\"contractID\":5,\"contractName\":\"沪铜2401\"," +
+                "\"lastPx\":\"68010\",\"upDownRate\":\"1.2%\",\"upDownRateLimit\":\"5\",\"priceStep\":10,\"userSettings\":[" +
+                "{\"conditionID\":1,\"conditionName\":\"价格高于\",\"conditionValue\":\"69000\",\"status\":1,\"unit\":\"元\"}," +
+                "{\"conditionID\":2,\"conditionName\":\"价格低于\",\"conditionValue\":\"\",\"status\":0}]}");
 
             Assert.Equal(0, set.ErrorNo);
             Assert.Equal(5, set.ContratctId);

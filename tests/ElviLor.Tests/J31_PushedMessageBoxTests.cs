@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using ElviLor.DataManager.Msg;
 using ElviLor.DataManager.TCP;
+using ElviLor.Infrastructure.Models.WebResposeModels.MsgCenter;
 using ElviLor.Presentation.ViewModels.Quant;
+using ElviLor.Presentation.ViewModels.Views.MsgCenter;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -48,6 +51,29 @@ namespace ElviLor.Tests
             Assert.Equal(17, box.ReportMsg.StrategyId);
             Assert.Equal("80012345", box.ReportMsg.BrokerAccount);
             Assert.NotNull(box.KnowCommand);
+        }
+
+        [Fact]
+        public void J31_MessageCentreShowsTheSelectedCategoryPageByPageAndDropsAnotherCategorysPage()
+        {
+            // What the early warning and system boxes open; the requests carry the token of
+            // IUiService (WPF), so the replies are handed in from the reply step.
+            var centre = new MsgCenterViewModel();
+            centre.UpdateCategories(DecryptedReply.Parse<MsgCategoryListModel>("{\"error_no\":0,\"error_info\":\"\",\"data\":[" +
+                "{\"FromUserID\":1,\"TitleContent\":\"系统消息\",\"UnReadCount\":\"0\"}," +
+                "{\"FromUserID\":7,\"TitleContent\":\"行情预警\",\"UnReadCount\":\"99+\"}]}"));
+            Assert.Equal(1, centre.SelectCategory.FromUserId);
+
+            centre.SelectCategory = centre.ObsMsgCategory[1];
+            const string page = "{{\"error_no\":0,\"error_info\":\"\",\"total\":3,\"data\":[{{\"FromUserID\":7,\"Title\":\"{0}\"}}]}}";
+            centre.UpdateMsgList(7, 1, DecryptedReply.Parse<MsgListByCategoryIdModel>(string.Format(page, "a")));
+            centre.UpdateMsgList(1, 1, DecryptedReply.Parse<MsgListByCategoryIdModel>(string.Format(page, "late")));
+            centre.UpdateMsgList(7, 2, DecryptedReply.Parse<MsgListByCategoryIdModel>(string.Format(page, "b")));
+
+            Assert.Equal(new[] { "a", "b" }, centre.ObsMsg.Select(m => m.Title).ToArray());
+            Assert.Equal(3, centre.Total);
+            Assert.False(centre.IsShowEmptyMsg);
+            Assert.True(centre.SelectCategory.IsShowUnReadFlag);
         }
     }
 }
