@@ -1,8 +1,22 @@
+using System;
 using ElviLor.Presentation.ViewModels.Functions;
 using Xunit;
 
 namespace ElviLor.Tests
 {
+    /// <summary>
+    /// A test that runs where WPF does. IndicatorAnalysisFunction's static fields are WPF templates and brushes, so
+    /// under Mono, which has no PresentationFramework, the type cannot load and the test is skipped.
+    /// </summary>
+    sealed class WpfFactAttribute : FactAttribute
+    {
+        public WpfFactAttribute()
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+                Skip = "IndicatorAnalysisFunction needs WPF's PresentationFramework, which Mono lacks";
+        }
+    }
+
     /// <summary>
     /// J11: the K-line chart's indicator values, through IndicatorAnalysisFunction as the indicator series creator calls
     /// it: bars 0 to n-1, output arrays of n, results packed from index 0 and belonging to bars outBegIdx on.
@@ -24,7 +38,7 @@ namespace ElviLor.Tests
                 Assert.Equal(expected[i], actual[i], 3);
         }
 
-        [Fact]
+        [WpfFact]
         public void J11_IndicatorValuesMatchHandWorkedFigures()
         {
             int begIdx, nb;
@@ -63,7 +77,7 @@ namespace ElviLor.Tests
             AssertBars(3, new[] { 37.5, 56.25, 75 }, begIdx, nb, a);
         }
 
-        [Fact]
+        [WpfFact]
         public void J11_TooFewBarsGiveNoValues()
         {
             int begIdx, nb;
