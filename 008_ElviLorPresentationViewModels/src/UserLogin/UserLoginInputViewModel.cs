@@ -151,12 +151,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         public void Initialize()
         {
             AccountList.Clear();
-            var accounts = UserAccountMap.GetAllAccount();
-            if (accounts == null)
-            {
-                return;
-            }
-            AccountList.AddRange(accounts);
+            AccountList.AddRange(UserAccountMap.GetAllAccount());
             SelectedAccount = AccountList.FirstOrDefault();
         }
 
