@@ -4,7 +4,6 @@ using System.Timers;
 using System.Windows.Media.Animation;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Commands;
-using ElviLor.Infrastructure.Controls.CustomControls.Notifier;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Models.WebResposeModels;
