@@ -31,10 +31,13 @@ namespace ElviLor.Tests
 
         static string Helper => File.ReadAllText(Path.Combine(Themes, "ResourcesHelper.cs"));
 
-        /// <summary>The brand folder ResourcesHelper falls back to, and the files it loads from it.</summary>
+        /// <summary>The files ResourcesHelper loads, from the brand folder of the product the client runs as.</summary>
         static Dictionary<string, HashSet<string>> LoadedKeys()
         {
-            var brand = Regex.Match(Helper, @"default:\s*return Prefix \+ ""(\w+)/""").Groups[1].Value;
+            var software = ClientConfig.ClientSoftware.ToString();
+            var brand = Regex.Matches(Helper, @"case Software\.(\w+):\s*return Prefix \+ ""(\w+)/""").Cast<Match>()
+                .Where(m => m.Groups[1].Value == software).Select(m => m.Groups[2].Value)
+                .DefaultIfEmpty(Regex.Match(Helper, @"default:\s*return Prefix \+ ""(\w+)/""").Groups[1].Value).First();
             return Regex.Matches(Helper, @"""((?:Default|Black|White)/\w+\.xaml)""").Cast<Match>()
                 .Select(m => m.Groups[1].Value)
                 .ToDictionary(p => p, p => Keys(Path.Combine(Themes, brand, p)));
@@ -92,10 +95,15 @@ namespace ElviLor.Tests
                 .SelectMany(m => new[] { m.Groups[1].Value, m.Groups[2].Value }).ToList();
             Assert.Equal(4, boards.Count);
 
-            Func<string, IEnumerable<string>> skin = name => loaded[name + "/Color.xaml"].Select(k => k.StartsWith(name + "-") ? "*" + k.Substring(name.Length) : k);
-            var black = skin("Black").OrderBy(k => k).ToList();
-            Assert.Equal(black, skin("White").OrderBy(k => k));
-            Assert.All(boards, b => Assert.Contains("*-" + b, black));
+            // Each skin file's own keys, its theme header replaced by "*".
+            var skins = Regex.Matches(Helper, @"SkinEnum\.(\w+),\s*""(\w+/Color\.xaml)""").Cast<Match>().Select(m =>
+            {
+                var header = ClientConfig.GetThemeHeader((int)Enum.Parse(typeof(SkinEnum), m.Groups[1].Value)) + "-";
+                return loaded[m.Groups[2].Value].Select(k => k.StartsWith(header) ? "*-" + k.Substring(header.Length) : k).OrderBy(k => k).ToList();
+            }).ToList();
+            Assert.Equal(2, skins.Count);
+            Assert.Equal(skins[0], skins[1]);
+            Assert.All(boards, b => Assert.Contains("*-" + b, skins[0]));
         }
 
         [Fact]
