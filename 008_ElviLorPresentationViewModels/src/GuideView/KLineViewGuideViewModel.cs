@@ -38,7 +38,7 @@ namespace ElviLor.Presentation.ViewModels.GuideView
 
         public KLineViewGuideViewModel()
         {
-            ImageBrushPath = IconRepository.GetIconImage(IconEnum.Guide_KLine_View);
+            ImageBrushPath = IconRepository.GetIconImage(IconEnum.KLineGuide);
         }
 
         #endregion

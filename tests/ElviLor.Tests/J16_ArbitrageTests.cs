@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using ElviLor.Infrastructure.Models.WebResposeModels.Arbitrate;
+using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// J16: the arbitrage page asks the quote service on 127.0.0.1 for the futures/spot chart of
+    /// the contract picked; its points (futures, spot, basis) are what the chart's series are
+    /// built from on the UI thread, which these tests do not run.
+    /// </summary>
+    [Collection("LocalSites")]
+    public class J16_ArbitrageTests
+    {
+        // Newest first, prices scaled by 10^place.
+        private const string Chart = "{\"code\":0,\"info\":\"\",\"data\":{\"contractID\":1205,\"symbol\":\"IF\",\"contractName\":\"IF\",\"place\":1,\"scount\":240,"
+            + "\"basisDiff\":\"5\",\"basisDiffRate\":\"0.1%\",\"futureSpotShares\":["
+            + "{\"timeStamp\":\"20261211093100\",\"futureNowV\":40200,\"spotNowV\":40150,\"basisNowV\":50},"
+            + "{\"timeStamp\":\"20261211093000\",\"futureNowV\":40100,\"spotNowV\":40120,\"basisNowV\":-20}],"
+            + "\"timeaxistext\":[\"09:30\"],\"timeaxisindex\":[1]}}";
+
+        [Fact]
+        public void J16_TheChartOfThePickedContractGivesFuturesSpotAndBasis()
+        {
+            var asked = new BlockingCollection<string>();
+            LocalSites.Reply("arbitrage/futureSpotApi/futureSpotDetails.ashx", (r, body) => { asked.Add(r.Url.Query); return Chart; });
+            var page = new ArbitrageViewModel();
+
+            page.SelectedItem = new QixianData { ContractId = 1205 };
+
+            string query;
+            Assert.True(asked.TryTake(out query, 10000));
+            Assert.Contains("contractid=1205", query);
+            Assert.Contains("type=4", query);
+            UserSite.WaitFor(() => page.ChartData != null);
+            var points = page.ChartData.FutureSpotData;
+            Assert.Equal(new[] { new DateTime(2026, 12, 11, 9, 30, 0), new DateTime(2026, 12, 11, 9, 31, 0) }, points.Select(x => x.TimeStamp));
+            Assert.Equal(new[] { 4010.0, 4020.0 }, points.Select(x => x.FutureNowV));
+            Assert.Equal(new[] { 4012.0, 4015.0 }, points.Select(x => x.SpotNowV));
+            Assert.Equal(new[] { -2.0, 5.0 }, points.Select(x => x.BasicNowV));
+            Assert.Equal(4010.0, page.ChartData.MinPrice);
+            Assert.Equal(4020.0, page.ChartData.MaxPrice);
+        }
+    }
+}
