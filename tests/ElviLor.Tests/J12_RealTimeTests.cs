@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.RealTime;
 using Xunit;
 
@@ -50,6 +51,32 @@ namespace ElviLor.Tests
             Assert.Equal("+0.60%", axis[3521.0]);
             Assert.Equal("-0.60%", axis[3479.0]);
             Assert.Equal("-0.20%", axis[3493.0]);
+        }
+
+        [Fact]
+        public void J12_OnePastDayIsAskedForByItsDateAndDroppedOnceTheWindowClosed()
+        {
+            var asked = new BlockingCollection<string>();
+            var closedWindow = new System.Threading.ManualResetEventSlim(true);
+            LocalSites.Reply("hqfut/MktData/hisshare.ashx", (r, body) => { asked.Add(body); closedWindow.Wait(10000); return Share; });
+            var contract = new ContractInfo(BoardCategory.Future) { ContractId = 1101 };
+
+            var day = new DayRealTimeViewModel(null, contract, new System.DateTime(2026, 12, 11, 15, 0, 0));
+
+            string request;
+            Assert.True(asked.TryTake(out request, 10000));
+            Assert.Contains("tradingDay=20261211", request);
+            UserSite.WaitFor(() => day.PriceRightAxisY != null);
+            Assert.Equal(new double?[] { 3510.0, 3517.5, 3517.5 }, day.CurrentRealTimeData.RealTimerBars.Select(x => x.AveragePrice));
+
+            // The window resets the day when it closes; a reply after that is not shown.
+            closedWindow.Reset();
+            var closed = new DayRealTimeViewModel(null, contract, new System.DateTime(2026, 12, 10));
+            DayRealTimeViewModel.LastTradingDay = System.DateTime.MinValue;
+            closedWindow.Set();
+            Assert.True(asked.TryTake(out request, 10000));
+            System.Threading.Thread.Sleep(500);
+            Assert.Null(closed.CurrentRealTimeData);
         }
     }
 }
