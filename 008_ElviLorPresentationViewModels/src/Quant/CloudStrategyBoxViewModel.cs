@@ -1,5 +1,4 @@
 using ElviLor.DataManager.Msg;
-using ElviLor.Infrastructure.Commands;
 using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.Quant
@@ -8,36 +7,15 @@ namespace ElviLor.Presentation.ViewModels.Quant
     /// Message box of a pushed cloud strategy signal; "查看" opens the strategy's detail in the
     /// quant list of the live tab.
     /// </summary>
-    public class CloudStrategyBoxViewModel : BaseMsgBoxViewModel
+    public class CloudStrategyBoxViewModel : StrategyBoxViewModel
     {
-        private StrategyMsg _msg;
-
         public CloudStrategyBoxViewModel(StrategyMsg msg)
+            : base(msg, "查看策略详情")
         {
-            Msg = msg;
-            if (!string.IsNullOrEmpty(msg.Title))
-            {
-                Title = msg.Title;
-            }
-            GoCommand = new Command("查看策略详情", OnGoCommand);
         }
 
-        /// <summary>
-        /// 策略消息
-        /// </summary>
-        public StrategyMsg Msg
+        protected override void Go()
         {
-            get { return _msg; }
-            set
-            {
-                _msg = value;
-                RaisePropertyChanged(() => Msg);
-            }
-        }
-
-        private void OnGoCommand(object obj)
-        {
-            CloseWindow();
             UserCommon.GoCloudStrategyDetail(Msg.StrategyId);
         }
     }

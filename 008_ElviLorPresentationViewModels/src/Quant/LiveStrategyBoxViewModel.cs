@@ -1,5 +1,4 @@
 using ElviLor.DataManager.Msg;
-using ElviLor.Infrastructure.Commands;
 using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.Quant
@@ -7,36 +6,15 @@ namespace ElviLor.Presentation.ViewModels.Quant
     /// <summary>
     /// Message box of a pushed live strategy message (type 106); "查看" opens the live tab.
     /// </summary>
-    public class LiveStrategyBoxViewModel : BaseMsgBoxViewModel
+    public class LiveStrategyBoxViewModel : StrategyBoxViewModel
     {
-        private StrategyMsg _msg;
-
         public LiveStrategyBoxViewModel(StrategyMsg msg)
+            : base(msg, "查看直播")
         {
-            Msg = msg;
-            if (!string.IsNullOrEmpty(msg.Title))
-            {
-                Title = msg.Title;
-            }
-            GoCommand = new Command("查看直播", OnGoCommand);
         }
 
-        /// <summary>
-        /// 策略消息
-        /// </summary>
-        public StrategyMsg Msg
+        protected override void Go()
         {
-            get { return _msg; }
-            set
-            {
-                _msg = value;
-                RaisePropertyChanged(() => Msg);
-            }
-        }
-
-        private void OnGoCommand(object obj)
-        {
-            CloseWindow();
             UserCommon.OpenLiveTab();
         }
     }
