@@ -106,7 +106,7 @@ namespace ElviLor.Presentation.ViewModels.Common
 
     /// </summary>
 
-    public partial class UserCommon
+    public class UserCommon
 
     {
 
@@ -135,6 +135,8 @@ namespace ElviLor.Presentation.ViewModels.Common
         /// </summary>
         private const string AStockNavigationUserSelectionColumns = "innercode,stockcode,stockname,market,nowv,updownrate";
 
+        public static UserAddressInfoModel UserAddress;
+        public static UserInfoModel UserInfo;
 
         /// <summary>
 
@@ -481,6 +483,10 @@ namespace ElviLor.Presentation.ViewModels.Common
         }
         #endregion
 
+        public static void CheckUserIndicatorPermisssion(string userToken)
+        {
+            UsersApi.CheckIndicatorPermission(userToken, DicIndicatorPermisson.Keys.ToList(), OnCheckUserIndicatorPermisssionBack);
+        }
 
         /// <summary>
         /// 初始化用户统计的系统信息
@@ -504,8 +510,126 @@ namespace ElviLor.Presentation.ViewModels.Common
                 Logger.WriteLineError(ex.ToString());
             }
         }
+        /// <summary>
+        /// 添加用户登录相关的信息到统计系统
+        /// </summary>
+        public static void AddUserLoginInfo(string userToken, string userName,string tag)
+        {
+
+            var instance = SystemInfo.GetInstance();
+
+            instance.UserToken = userToken;
+            instance.Mobile = userName;
+            UserCountPointMonitor.AddUserCountPoint((int)UserActionEventEnum.UserLoin, null, tag);
+        }
+
+        /// <summary>
+        /// 用户登录成功的方法
+        /// </summary>
+
+        /// <param name="uiService"></param>
+
+        /// <param name="userPwd"></param>
+
+        public static void OnUserLoginSuccess(IUiService uiService, string userPwd, bool isRememberPassword)
+        {
+            var lstAccount = UserAccountMap.GetAllAccount();
+            if (lstAccount != null && lstAccount.Count > 0)
+            {
+                var latestAccount = lstAccount.FirstOrDefault();
+                //如果是最近登录的账户名不是本次登录的账户名,删除数据库中所有的交易账户，并下载新的交易账户
+                if (!string.Equals(latestAccount.UserName, uiService.LogonUserName))
+                {
+                    TradeAccountMap.DeleteAllAccount();
+                    TradeApi.GetAccountModel(OnGetAccountBack);
+                }
+            }
+
+            //记录最近登录的用户名、密码
+
+            UserAccountMap.AddOrUpdate(new UserAccount { UserName = uiService.LogonUserName, Password = isRememberPassword ? userPwd : string.Empty, RememberPwd = isRememberPassword ? 1 : 0 });
+
+            UsersApi.GetUsualAddress(OnGetAddressBack);
+            UsersApi.GetUserInfo(uiService.LoginToken, OnGetUserInfo);
 
 
+            //在通道建立后,查询用户指标权限
+
+            CheckUserIndicatorPermisssion(uiService.LoginToken);
+        }
+
+        #region Callback
+
+        static void OnGetAccountBack(AccountModel model)
+        {
+
+            if (model.ErrorNo != 0)
+            {
+                Logger.WriteLineError("OnGetAccountBack():" + model.ErrorInfo);
+            }
+            else
+            {
+                TradeAccountMap.BatchAddBrokeAccount(model.Data);
+            }
+
+        }
+
+        static void OnGetUserInfo(UserInfoModel model)
+        {
+            if (model.ErrorNo == 0)
+            {
+                UserInfo = model;
+            }
+            else
+            {
+                Logger.WriteLineError("OnGetUserInfo Failed Error No:{0} Error Info:{1}", model.ErrorNo, model.ErrorInfo);
+            }
+        }
+
+        static void OnGetAddressBack(UserAddressInfoModel model)
+        {
+            if (model.ErrorNo == 0)
+            {
+                UserAddress = model;
+            }
+            else
+            {
+                Logger.WriteLineError("OnGetAddressBack Failed Error No:{0} Error Info:{1}", model.ErrorNo, model.ErrorInfo);
+            }
+        }
+
+
+        static void OnCheckUserIndicatorPermisssionBack(IndicatorPermissionModel model)
+        {
+
+            if (model == null)
+            {
+                Logger.WriteLineError("OnCheckUserIndicatorPermisssionBack():model is null");
+                return;
+            }
+            if (model.ErrorNo == 0)
+            {
+                // Replaces the whole dictionary. Indicators missing from the server's reply are no
+                // longer denied, because CheckIndicatorPermission allows keys it cannot find.
+                DicIndicatorPermisson = model.DicIndicator;
+
+            }
+            else
+            {
+                Logger.WriteLineError(model.ErrorInfo);
+            }
+
+        }
+
+        #endregion
+
+
+        /// <summary>
+
+        /// 指标权限
+
+        /// </summary>
+        public static Dictionary<int, IndicatorPermission> DicIndicatorPermisson = new Dictionary<int, IndicatorPermission>();
 
 
         public static void GetUserSelectionContracts(Action<UserSelectionListModel> action)
