@@ -32,7 +32,7 @@ namespace ElviLor.Presentation.ViewModels.Common
                 {
                     return;
                 }
-                RaisePropertyChanged(ref _mainBackground, value, "MainBackground");
+                RaisePropertyIfChanged(ref _mainBackground, value, "MainBackground");
                 // The old image's stream is released only after the new value is stored and
                 // announced.
                 TryDisposeOldImageSource(oldValue);
@@ -42,7 +42,7 @@ namespace ElviLor.Presentation.ViewModels.Common
         public Rect SelectRect
         {
             get { return _selectRect; }
-            set { RaisePropertyChanged(ref _selectRect, value, "SelectRect"); }
+            set { RaisePropertyIfChanged(ref _selectRect, value, "SelectRect"); }
         }
 
         public BitmapSource SelectImageSource
@@ -55,7 +55,7 @@ namespace ElviLor.Presentation.ViewModels.Common
                 {
                     return;
                 }
-                RaisePropertyChanged(ref _selectImageSource, value, "SelectImageSource");
+                RaisePropertyIfChanged(ref _selectImageSource, value, "SelectImageSource");
                 TryDisposeOldImageSource(oldValue);
             }
         }
