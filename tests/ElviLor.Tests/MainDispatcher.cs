@@ -56,7 +56,18 @@ namespace ElviLor.Tests
                 _thread = new Thread(() =>
                 {
                     foreach (var work in _queue.GetConsumingEnumerable())
-                        work();
+                    {
+                        // A failing work item is written out and the queue goes on, so one test's
+                        // failure does not stop the next test's replies.
+                        try
+                        {
+                            work();
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine("MainDispatcher: " + e);
+                        }
+                    }
                 }) { IsBackground = true, Name = "MainDispatcher" };
                 _thread.Start();
             }

@@ -301,19 +301,23 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         private void OnAddUserSelectionBack(WebResposeBaseModel model)
         {
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            if (model.ErrorNo != 0)
             {
-                if (model.ErrorNo != 0)
+                Logger.WriteLineError("OnAddUserSelectionBack():" + model.ErrorInfo);
+                if (_uiService != null)
                 {
-                    Logger.WriteLineError("OnAddUserSelectionBack():" + model.ErrorInfo);
-                    if (_uiService != null)
-                    {
-                        _uiService.ShowEx("添加自选失败,失败原因：" + model.ErrorInfo, CyneVioMessageBoxButton.OK);
-                    }
-                    return;
+                    ShowAddUserSelectionError(model.ErrorInfo);
                 }
-                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Publish(true);
-            }));
+                return;
+            }
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Publish(true)));
+        }
+
+        private void ShowAddUserSelectionError(string errorInfo)
+        {
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+                _uiService.ShowEx("添加自选失败,失败原因：" + errorInfo, CyneVioMessageBoxButton.OK)));
         }
 
         #endregion
