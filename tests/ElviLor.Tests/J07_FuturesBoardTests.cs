@@ -1,0 +1,89 @@
+using System.Linq;
+using System.Reflection;
+using ElviLor.DataManager.TCP;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews;
+using Xunit;
+
+namespace ElviLor.Tests
+{
+    /// <summary>
+    /// J07: the futures board view model against a market site on 127.0.0.1; pushed frames go
+    /// through the quote subscriber's receive path.
+    /// </summary>
+    [Collection("LocalSites")]
+    public class J07_FuturesBoardTests
+    {
+        private const string Board =
+            "{\"code\":0,\"info\":\"\",\"type\":4,\"data\":[" +
+            "{\"contractID\":5,\"symbol\":\"cu2701\",\"contractName\":\"CU2701\",\"nowV\":\"68010\",\"upDownRate\":\"1.2%\",\"currHands\":\"+12\"}," +
+            "{\"contractID\":7,\"symbol\":\"al2701\",\"contractName\":\"AL2701\",\"nowV\":\"18955\",\"upDownRate\":\"--\",\"currHands\":\"-7\"}," +
+            "{\"contractID\":9,\"symbol\":\"zn2701\",\"contractName\":\"ZN2701\",\"nowV\":\"23000\",\"upDownRate\":\"-0.5%\",\"currHands\":\"3\"}]}";
+
+        [Fact]
+        public void J07_TheDefaultTabLoadsItsListAndAPushedQuoteChangesItsRow()
+        {
+            MainDispatcher.Ensure();
+            var reply = Board;
+            string askedQuery = null;
+            LocalSites.Reply("hqfut/MktData/contractDataList.ashx", (r, b) =>
+            {
+                askedQuery = r.Url.Query;
+                return reply;
+            });
+
+            // Shown first and then given its tab, as the quotations page does at start: one request.
+            FuturesQuotationsViewModel.CurrentExchangeTab = -1;
+            var viewModel = new FuturesQuotationsViewModel(new ActivableViewModel());
+            viewModel.IsActive = true;
+            viewModel.SetActiveDefaultCommand();
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.CurrentDisplayQuotationList.Count == 3));
+            Assert.Equal((int)ExchangeTabs.All, FuturesQuotationsViewModel.CurrentExchangeTab);
+            Assert.DoesNotContain("type=", askedQuery);
+            Assert.Equal(5, viewModel.CurrentSelectItem.ContractId);
+
+            // PcHq page (5): contract, last, hands, bid vol, ask vol, volume, up/down, rate, masukura,
+            // open, high, low, precipitation, fund flow, bid, ask, open interest.
+            Receive(string.Join("\0", "99", "5", "7", "19010", "-25", "4", "6", "880", "55", "0.29%", "12", "18950", "19020", "18900", "1.1", "0.3", "19005", "19010", "+3300"));
+            var row = viewModel.CurrentDisplayQuotationList.Single(x => x.ContractId == 7);
+            Assert.Equal("19010", row.LastPrice);
+            Assert.Equal(25, row.Shares);
+            Assert.Equal("0.29%", row.UpDownRate);
+            Assert.Equal("3300", row.Position);
+            Assert.Equal("23000", viewModel.CurrentDisplayQuotationList.Single(x => x.ContractId == 9).LastPrice);
+
+            // An error reply keeps the rows on screen.
+            reply = "{\"code\":9,\"info\":\"busy\"}";
+            askedQuery = null;
+            viewModel.StartRefreshData();
+            Assert.True(MainDispatcher.WaitFor(() => askedQuery != null));
+            System.Threading.Thread.Sleep(300);
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.CurrentDisplayQuotationList.Count == 3));
+            Assert.Equal("19010", viewModel.CurrentDisplayQuotationList.Single(x => x.ContractId == 7).LastPrice);
+            viewModel.IsActive = false;
+        }
+
+        [Fact]
+        public void J07_SortingPutsRowsWithoutAValueLastBothWaysAndTheSequenceColumnRestoresTheServerOrder()
+        {
+            MainDispatcher.Ensure();
+            LocalSites.Reply("hqfut/MktData/contractDataList.ashx", Board);
+            var viewModel = new FuturesQuotationsViewModel(new ActivableViewModel());
+            viewModel.SetActiveDefaultCommand();
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.CurrentDisplayQuotationList.Count == 3));
+
+            viewModel.SortCommand.Execute("UpDownRate");
+            Assert.Equal(new[] { 5, 9, 7 }, viewModel.CurrentDisplayQuotationList.Select(x => x.ContractId));
+            viewModel.SortCommand.Execute("UpDownRate");
+            Assert.Equal(new[] { 9, 5, 7 }, viewModel.CurrentDisplayQuotationList.Select(x => x.ContractId));
+            viewModel.SortCommand.Execute("Index");
+            Assert.Equal(new[] { 5, 7, 9 }, viewModel.CurrentDisplayQuotationList.Select(x => x.ContractId));
+        }
+
+        private static void Receive(string frame)
+        {
+            typeof(PushQuoteSubscriber).GetMethod("Client_OnReceive", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { frame });
+        }
+    }
+}
