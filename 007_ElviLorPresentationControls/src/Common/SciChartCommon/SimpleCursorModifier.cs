@@ -12,8 +12,6 @@ using ElviLor.Presentation.Controls.Primitives;
 using SciChart.Core.Framework;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.RealTime;
 using ElviLor.Infrastructure.Interfaces;
-using ElviLor.Infrastructure.Models.Interfaces;
-using ElviLor.Infrastructure.Models.WebResposeModels.RealTime;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
 using MahApps.Metro.Controls;
 using ElviLor.Presentation.Controls.Views;

@@ -373,7 +373,7 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
             _timer.Stop();
             try
             {
-                ServiceManager.MainDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(SetCursorPostion));
+                ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Background, new Action(SetCursorPostion));
             }
             catch (Exception ex)
             {

@@ -113,7 +113,7 @@ namespace ElviLor.Presentation.Controls.Primitives.InfoWindow
             };
         }
 
-        public void UpdateText(IRealTimeBar ibar, int decimalPlace, SciChartViewModel.VolumeUnit volumeUnit)
+        public void UpdateText(IRealTimeBar ibar, int decimalPlace, VolumeUnit volumeUnit)
         {
             // The "H:mm" format gives 24-hour time without a leading zero, e.g. 9:05.
             _timeTb.Text = $"时间: {ibar.Time.ToString("H:mm")}";
@@ -146,13 +146,13 @@ namespace ElviLor.Presentation.Controls.Primitives.InfoWindow
 
                     switch (volumeUnit)
                     {
-                        case SciChartViewModel.VolumeUnit.Unit:
+                        case VolumeUnit.One:
                             break;
-                        case SciChartViewModel.VolumeUnit.Hand:
+                        case VolumeUnit.Hand:
                             _volumeTb.Text = $"成交量: {ibar.Volume}手";
                             break;
-                        case SciChartViewModel.VolumeUnit.TenThousend:
-                        case SciChartViewModel.VolumeUnit.HundredMillion:
+                        case VolumeUnit.TenThousand:
+                        case VolumeUnit.Billion:
                             var unit = volumeUnit.Description();
                             // The unit text goes before 手, e.g. a volume, then the unit, then 手.
                             _volumeTb.Text = $"成交量: {ibar.Volume}{unit}手";

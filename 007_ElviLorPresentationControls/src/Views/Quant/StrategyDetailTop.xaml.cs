@@ -14,7 +14,6 @@ using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
-using ElviLor.Infrastructure.Interfaces.ViewModels;
 
 namespace ElviLor.Presentation.Controls.Views.Quant
 {

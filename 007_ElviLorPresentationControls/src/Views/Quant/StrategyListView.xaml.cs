@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ElviLor.Infrastructure.Interfaces.ViewModels;
-using ElviLor.Infrastructure.Models.Data;
 
 
 
