@@ -192,7 +192,7 @@ namespace ElviLor.Presentation.Controls.CustomerService
                         var url = this.ViewModel.StaffAvatar;
                         // A null or empty URL falls back to the bundled icon. A malformed URL
                         // throws; the catch below logs it and leaves this avatar empty.
-                        StaffAvatar = new BitmapImage(new Uri(!string.IsNullOrEmpty(url) ? url : IconRepository.GetIconImage(IconEnum.客服头像2)));
+                        StaffAvatar = new BitmapImage(new Uri(!string.IsNullOrEmpty(url) ? url : IconRepository.GetIconImage(IconEnum.Staff_Head)));
                     }
 
                     this.ImgHead.Source = StaffAvatar;
@@ -206,7 +206,7 @@ namespace ElviLor.Presentation.Controls.CustomerService
                     if (UserAvatar == null)
                     {
                         var url = this.ViewModel.UserAvatar;
-                        UserAvatar = new BitmapImage(new Uri(!string.IsNullOrEmpty(url) ? url : IconRepository.GetIconImage(IconEnum.用户头像)));
+                        UserAvatar = new BitmapImage(new Uri(!string.IsNullOrEmpty(url) ? url : IconRepository.GetIconImage(IconEnum.IM_User_Head)));
                     }
 
                     this.ImgHead.Source = UserAvatar;
