@@ -41,7 +41,7 @@ namespace ElviLor.Presentation.Controls.DrawLine.Annotation
             // Keeps at most three decimals and drops trailing zeros. 1.23456 shows as "1.235" and
             // 2.0 shows as "2".
             string format = "0.###";
-            this.MeasureText.Text = range.Diff.ToString().ToDouble().ToString(format);
+            this.MeasureText.Text = range.Diff.ToString().ToDouble(0).ToString(format);
         }
     }
 }
