@@ -27,7 +27,7 @@ namespace ElviLor.Presentation.Controls.Login
         public UserLogin()
         {
             InitializeComponent();
-            var productIcon = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.AppIcon))); 
+            var productIcon = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.TaskBarLogo))); 
             Title = Utility.ProductName;
             TxtProduct.Text = Utility.ProductName;
             Icon = productIcon;
