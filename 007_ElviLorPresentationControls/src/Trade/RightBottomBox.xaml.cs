@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Models.WebResposeModels.Message;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Core;
