@@ -119,7 +119,7 @@ namespace ElviLor.Presentation.Controls.Views
 
             // Listening for button up at window level clears the drag state even when the button
             // is released outside the chart.
-            WindowHelper.RegisterMessageEvent(WindowsMessageType.WM_LBUTTONUP, TopMenuContent_MouseLeftButtonUp);
+            WindowHelper.RegisterMessageEvent(WindowsMessageType.WM_MOUSELEFTUP, TopMenuContent_MouseLeftButtonUp);
         }
 
         private void OnWindowsSizeChanged(object sender, SizeChangedEventArgs e)
@@ -163,7 +163,7 @@ namespace ElviLor.Presentation.Controls.Views
                 var indexInfo = UserCommon.GetContractInfo(content.ContractId, content.BoardCategory);
                 if (indexInfo != null)
                 {
-                    viewModel.Parent.RightCommandEnabled = indexInfo.ContractType == ContractTypeEnum.ContinuationContract;
+                    viewModel.Parent.RightCommandEnabled = indexInfo.ContractType == ContractTypeEnum.CURRENT_TRADING_CONTRACT;
                 }
             }
             else if (content.BoardCategory == BoardCategory.Market)

@@ -40,12 +40,12 @@ namespace ElviLor.Presentation.Controls.Views
                 {
                     var parentVm = vm.Parent;
                     //只有选择的合约为股指期货，且当前合约为当月合约，才允许切换合约
-                    if (parentVm.CurrentContract.BoardCategory == BoardCategory.FUTURES)
+                    if (parentVm.CurrentContract.BoardCategory == BoardCategory.Future)
                     {
                         // Switching is enabled only when the futures entry for this contract is
                         // the current trading contract; a contract missing from the cache or from
                         // another board leaves it disabled.
-                        var contractList = DataCache.ContractList[BoardCategory.FUTURES];
+                        var contractList = DataCache.ContractList[BoardCategory.Future];
                         var iniContract = contractList.FirstOrDefault(x => x.ContractId == parentVm.CurrentContract.ContractId);
                         if (iniContract != null)
                         {

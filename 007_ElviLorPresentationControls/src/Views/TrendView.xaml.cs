@@ -9,9 +9,7 @@ using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.Controls.Common;
 using ElviLor.Presentation.ViewModels;
 using ElviLor.Presentation.ViewModels.CenterContentViews;
-using ElviLor.Presentation.ViewModels.CenterContentViews.StockChart;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
-using ElviLor.Presentation.ViewModels.Commands;
 
 
 namespace ElviLor.Presentation.Controls.Views
