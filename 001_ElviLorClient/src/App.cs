@@ -11,7 +11,6 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.Core.Interfaces;
-using ElviLor.Core.SocketModels.Request;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Common;
@@ -20,7 +19,6 @@ using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models.WebResposeModels;
-using ElviLor.Infrastructure.Notifications;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Presentation.Controls.AutoUpdate;
 using ElviLor.Presentation.Controls.Common;
@@ -65,7 +63,7 @@ namespace ElviLor.Client
 
         public App()
         {
-           SciChartCommon.ChartUtility.ActivatedSciChart();
+           Presentation.Controls.Common.SciChartCommon.ChartUtility.ActivatedSciChart();
 
             if (ShowLog())
             {
@@ -170,6 +168,7 @@ namespace ElviLor.Client
 
                 // initialize layout and theme
                 LoadLayoutAndThemes();
+                GetSeverList();
 
                 // Login runs on its own STA thread with its own dispatcher loop. The login window
                 // stays responsive while this thread loads settings, then waits for login.
@@ -338,6 +337,7 @@ namespace ElviLor.Client
             // A using declaration: the timing covers the whole method, including building the
             // layout view model.
             using var pefGetQuotation = new Performance("GetFuturesQuotationsWithPrice:");
+            PushQuoteSubscriber.Init();
             var futuresQuotationsModel = CommunicationFactory.GetFuturesQuotationsWithPrice();
             MainWindowLayoutViewModel = new MainWindowLayoutRootViewModel();
             // Without quotations the layout view model is still created, just with no cached

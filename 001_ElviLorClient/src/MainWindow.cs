@@ -23,7 +23,6 @@ using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
-using ElviLor.Infrastructure.ViewModels.Trade;
 using ElviLor.Presentation.Controls;
 using ElviLor.Presentation.Controls.Common;
 using ElviLor.Presentation.Controls.LayoutControls;
@@ -66,6 +65,7 @@ namespace ElviLor.Client
 
             _searchContracttimer.Interval = 30 * 60 * 1000; // 每半个小时执行一次合约库
             _searchContracttimer.Elapsed += _searchContracttimer_Elapsed;
+            _searchContracttimer.Start();
 
             SizeChanged += Window_SizeChanged;
 
@@ -151,7 +151,7 @@ namespace ElviLor.Client
 
         private void SetResources()
         {
-            var logoImage = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.BigIcon)));
+            var logoImage = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum.TaskBarLogo)));
             Title = Utility.ProductName;
             Icon = logoImage;
         }
@@ -395,10 +395,10 @@ namespace ElviLor.Client
                     // The quotation view is registered under the Default center key before that
                     // key is checked.
                     using (Performance p2 = new Performance("Register Quotation Window"))
-                        uiService.RegisterWindow(LayoutCenterView.Default, new QuotationsView(mainWindowLayoutViewModel.QuotationsViewModel));
+                        uiService.RegisterWindow(LayoutCenterView.Quotations, new QuotationsView(mainWindowLayoutViewModel.QuotationsViewModel));
 
                     using (Performance p2 = new Performance("CheckCenterContraol quotations"))
-                        uiService.CheckCenterControlIsOpen(LayoutCenterView.Default);
+                        uiService.CheckCenterControlIsOpen(LayoutCenterView.Quotations);
 
                     mainWindowLayoutViewModel.QuotationsViewModel.Initialize();
                     using (Performance p2 = new Performance("ConnectLayout!"))
