@@ -183,6 +183,7 @@ namespace ElviLor.Client
         private void OnMainWindowLoaded(object sender, RoutedEventArgs e)
         {
             InitializeLayout();
+            HealthCheck.Instance().Start();
 
             // Background priority runs this after the dispatcher's pending higher-priority layout
             // and render work, so hotkeys and the trade login come after the main window is drawn.
