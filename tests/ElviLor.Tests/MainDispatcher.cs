@@ -20,6 +20,11 @@ namespace ElviLor.Tests
         {
             lock (Lock)
             {
+                // The tests wait on pool threads while replies come back on pool threads; a
+                // larger floor keeps the replies from waiting for the pool to grow.
+                int workers, ports;
+                ThreadPool.GetMinThreads(out workers, out ports);
+                ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(ports, 64));
                 if (ServiceManager.MainDispatcher == null)
                     ServiceManager.AssignDispatcherProvider(new Provider(new QueueDispatcher()));
             }

@@ -406,22 +406,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                             var data = ObsAStock.FirstOrDefault(x => x.Symbol == hq.Symbol && hq.Market == Utility.GetMarket(x.Market));
                             if (data != null)
                             {
-                                data.NowV = hq.LastPx;
-                                data.UpDown = hq.Updown;
-                                data.UpDownRate = hq.UpdownRate;
-                                data.UpDownRate = hq.UpdownRate;
-                                data.Ask1P = hq.Ask1P;
-                                data.Bid1P = hq.Bid1P;
-                                data.LiTotalVolume = hq.LiTotalVolume;
-                                data.LiTotalValue = hq.LiTotalValue;
-                                data.HighP = hq.HighP;
-                                data.LowP = hq.LowP;
-                                data.OpenP = hq.OpenP;
-                                data.PreClose = hq.PreClose;
-                                data.TurnOverRate = hq.TurnOverRate;
-                                data.Qratio = hq.Qratio;
-                                data.InnerVol = hq.InnerVol;
-                                data.OuterVol = hq.OuterVol;
+                                SetQuote(data, hq);
                             }
                         }
                     }
@@ -431,6 +416,30 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes a pushed quote into its stock row; the stock watch list applies its quotes the
+        /// same way.
+        /// </summary>
+        internal static void SetQuote(AStockEntity data, AStockHqUserTQuoteMsg hq)
+        {
+            data.NowV = hq.LastPx;
+            data.UpDown = hq.Updown;
+            data.UpDownRate = hq.UpdownRate;
+            data.UpDownRate = hq.UpdownRate;
+            data.Ask1P = hq.Ask1P;
+            data.Bid1P = hq.Bid1P;
+            data.LiTotalVolume = hq.LiTotalVolume;
+            data.LiTotalValue = hq.LiTotalValue;
+            data.HighP = hq.HighP;
+            data.LowP = hq.LowP;
+            data.OpenP = hq.OpenP;
+            data.PreClose = hq.PreClose;
+            data.TurnOverRate = hq.TurnOverRate;
+            data.Qratio = hq.Qratio;
+            data.InnerVol = hq.InnerVol;
+            data.OuterVol = hq.OuterVol;
         }
 
         public static readonly AStockPushMsgType ResponseType = AStockPushMsgType.RealTimeQuotations;

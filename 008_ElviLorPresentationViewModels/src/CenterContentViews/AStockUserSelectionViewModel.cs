@@ -149,21 +149,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             var data = ObsAStock.FirstOrDefault(x => x.Symbol == hq.Symbol && hq.Market == Utility.GetMarket(x.Market));
             if (data == null)
                 return;
-            data.NowV = hq.LastPx;
-            data.UpDown = hq.Updown;
-            data.UpDownRate = hq.UpdownRate;
-            data.Ask1P = hq.Ask1P;
-            data.Bid1P = hq.Bid1P;
-            data.LiTotalVolume = hq.LiTotalVolume;
-            data.LiTotalValue = hq.LiTotalValue;
-            data.HighP = hq.HighP;
-            data.LowP = hq.LowP;
-            data.OpenP = hq.OpenP;
-            data.PreClose = hq.PreClose;
-            data.TurnOverRate = hq.TurnOverRate;
-            data.Qratio = hq.Qratio;
-            data.InnerVol = hq.InnerVol;
-            data.OuterVol = hq.OuterVol;
+            AStockQuotationsViewModel.SetQuote(data, hq);
         }
 
         /// <summary>

@@ -582,23 +582,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             if (model == null)
                 return;
 
-            // Signs only say which side traded, the grid shows sizes: "-12" becomes 12.
-            model.Shares = Convert.ToInt32(hq.CurrHands.ToString().Replace("+", "").Replace("-", ""));
-            model.BuyQuantity = hq.BidVol1;
-            model.SellQuantity = hq.AskVol1;
-            model.Volume = Convert.ToInt32(hq.TotalVolume);
-            model.BuildUpPerDay = Convert.ToInt32(hq.Masukura);
-            model.OpenPrice = hq.OpenPx;
-            model.UpDown = hq.Updown;
-            model.AskPx1 = hq.AskPx1;
-            model.BidPx1 = hq.BidPx1;
-            model.Position = hq.OpenInterest.Replace("+", "").Replace("-", "");
-            model.LastPrice = hq.LastPx;
-            model.UpDownRate = hq.UpdownRate;
-            model.HighPrice = hq.HighPx;
-            model.LowPrice = hq.LowPx;
-            model.FundFlow = hq.FundFlow;
-            model.PrecipitationFunds = hq.PrecipitationFunds;
+            UserSelectionViewModel.SetQuote(model, hq);
         }
 
         #endregion

@@ -481,32 +481,41 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 var currModel = CurrentDisplayQuotationList.FirstOrDefault(x => x.ContractId == hq.ContractId);
                 if (currModel != null)
                 {
-                    // Current hands arrive with a sign. Stripping "+" and "-" stores the
-                    // magnitude, so "-12" becomes 12. Convert.ToInt32 throws if the remaining text
-                    // is not an integer.
-                    currModel.Shares = Convert.ToInt32(hq.CurrHands.ToString().Replace("+", "").Replace("-", ""));
-                    currModel.BuyQuantity = Convert.ToInt32(hq.BidVol1);
-                    currModel.SellQuantity = Convert.ToInt32(hq.AskVol1);
-                    currModel.Volume = Convert.ToInt32(hq.TotalVolume);
-                    currModel.BuildUpPerDay = Convert.ToInt32(hq.Masukura);
-                    currModel.OpenPrice = hq.OpenPx;
-                    currModel.UpDown = hq.Updown;
-                    currModel.AskPx1 = hq.AskPx1;
-                    currModel.BidPx1 = hq.BidPx1;
-                    // The open-interest change sign is removed the same way and the value is kept
-                    // as text. "+350" displays as "350".
-                    currModel.Position = hq.OpenInterest.Replace("+", "").Replace("-", "");
-                    currModel.LastPrice = hq.LastPx;
-                    currModel.UpDownRate = hq.UpdownRate;
-                    currModel.HighPrice = hq.HighPx;
-                    currModel.LowPrice = hq.LowPx;
-                    currModel.FundFlow = hq.FundFlow;
-                    currModel.PrecipitationFunds = hq.PrecipitationFunds;
+                    SetQuote(currModel, hq);
                 }
             }
 
         }
         #endregion
+
+        /// <summary>
+        /// Writes a pushed quote into its grid row; the futures board applies its quotes the
+        /// same way.
+        /// </summary>
+        internal static void SetQuote(ContractInfoModel currModel, HqUserTQuoteMsg hq)
+        {
+            // Current hands arrive with a sign. Stripping "+" and "-" stores the
+            // magnitude, so "-12" becomes 12. Convert.ToInt32 throws if the remaining text
+            // is not an integer.
+            currModel.Shares = Convert.ToInt32(hq.CurrHands.ToString().Replace("+", "").Replace("-", ""));
+            currModel.BuyQuantity = Convert.ToInt32(hq.BidVol1);
+            currModel.SellQuantity = Convert.ToInt32(hq.AskVol1);
+            currModel.Volume = Convert.ToInt32(hq.TotalVolume);
+            currModel.BuildUpPerDay = Convert.ToInt32(hq.Masukura);
+            currModel.OpenPrice = hq.OpenPx;
+            currModel.UpDown = hq.Updown;
+            currModel.AskPx1 = hq.AskPx1;
+            currModel.BidPx1 = hq.BidPx1;
+            // The open-interest change sign is removed the same way and the value is kept
+            // as text. "+350" displays as "350".
+            currModel.Position = hq.OpenInterest.Replace("+", "").Replace("-", "");
+            currModel.LastPrice = hq.LastPx;
+            currModel.UpDownRate = hq.UpdownRate;
+            currModel.HighPrice = hq.HighPx;
+            currModel.LowPrice = hq.LowPx;
+            currModel.FundFlow = hq.FundFlow;
+            currModel.PrecipitationFunds = hq.PrecipitationFunds;
+        }
 
         public sealed override void LoadDisplayMemberList()
         {
