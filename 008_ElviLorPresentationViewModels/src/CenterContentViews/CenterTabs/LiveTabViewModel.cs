@@ -1,5 +1,6 @@
 using System;
 using ElviLor.Core;
+using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEventAgrs;
@@ -18,9 +19,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
     public class LiveTabViewModel : ActivableViewModel
     {
         /// <summary>
-        /// Placeholders: live token, live type, agent id, skin and a per-load random value.
+        /// The live home page on the H5 site (NIMApi.Host, where the chat's live rooms are too).
+        /// Placeholders: host, live token, live type, agent id, skin and a per-load random value.
         /// </summary>
-        private const string UrlFormat = @"http://h5.example/gaoshou/home/index?liveToken={0}&liveType={1}&agentId={2}&skin={3}&useless={4}";
+        private const string UrlFormat = @"{0}/gaoshou/home/index?liveToken={1}&liveType={2}&agentId={3}&skin={4}&useless={5}";
 
         private string _liveUrl;
         private bool _itemQuantIsSelected;
@@ -85,7 +87,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
             var uiService = ServiceManager.Instance.GetService<IUiService>();
             if (uiService == null)
                 return;
-            LiveUrl = string.Format(UrlFormat, uiService.LiveToken, uiService.LiveType, uiService.AgentID,
+            LiveUrl = string.Format(UrlFormat, NIMApi.Host, uiService.LiveToken, uiService.LiveType, uiService.AgentID,
                 ClientConfig.CurrThemeSkin, Guid.NewGuid());
         }
 
