@@ -299,7 +299,7 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                 {
                     // The selected plate is matched to a futures contract by ContractId. If the
                     // cache has no such contract, nothing opens.
-                    var contract = ElviLor.DataManager.DataCache.DataCache.ContractList[BoardCategory.Futures].FirstOrDefault(x => x.ContractId == palte.ContractId);
+                    var contract = ElviLor.DataManager.DataCache.DataCache.ContractList[BoardCategory.Future].FirstOrDefault(x => x.ContractId == palte.ContractId);
                     if (contract != null)
                     {
                         QuotationsViewModel.LastTimeCommmand = pwm.UserSelectionTabCommand;

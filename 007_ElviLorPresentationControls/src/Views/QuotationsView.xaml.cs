@@ -63,7 +63,7 @@ namespace ElviLor.Presentation.Controls.Views
                     // null stops, false pauses, true plays from the start. Invoke runs on the main
                     // dispatcher and blocks the raiser until the work finishes.
                     viewModel.LiveTabViewModel.PlayImMessageSound +=
-                        play => ServiceManager.MainDispatcher.Invoke(DispatcherPriority.Background, new Action(() =>
+                        play => ServiceManager.MainDispatcher.Invoke(VDispatcherPriority.Background, new Action(() =>
                         {
                             if (!play.HasValue)
                             {
