@@ -50,7 +50,12 @@ namespace ElviLor.Tests
             var replies = new BlockingCollection<string>();
             replies.Add(KLine);
             replies.Add("{\"code\":-1,\"info\":\"busy\"}");
-            LocalSites.Reply("hqfut/MktData/kLine.ashx", (r, body) => replies.Take());
+            // Bounded: a blocked answer would hold up the one thread that answers every test.
+            LocalSites.Reply("hqfut/MktData/kLine.ashx", (r, body) =>
+            {
+                string next;
+                return replies.TryTake(out next, 10000) ? next : "";
+            });
             var chart = new StockChartViewModel(null) { CurrentKLineType = MapTypeEnum.Day };
             var content = new ContractInfo(BoardCategory.Future) { ContractId = 1101 };
             chart.RequestData(content);

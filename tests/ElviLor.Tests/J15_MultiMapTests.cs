@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Collections.Concurrent;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
@@ -16,6 +17,12 @@ namespace ElviLor.Tests
         [Fact]
         public void J15_TheFourAndSixChartLayoutsBuildTheirCells()
         {
+            // Each cell loads its chart at once and then every 3 s: the site answers "no bars"
+            // (an unanswered request throws on a pool thread), and the test waits for the six
+            // loads and stops the cells before it ends.
+            var loads = new BlockingCollection<string>();
+            LocalSites.Reply("hqfut/MktData/share.ashx", (r, b) => { loads.Add(b); return "{\"code\":1,\"info\":\"no bars\"}"; });
+            LocalSites.Reply("hqfut/MktData/kLine.ashx", (r, b) => { loads.Add(b); return "{\"code\":2,\"info\":\"no bars\"}"; });
             var trend = new TrendViewModel(null);
             trend.CurrentContract = new ContractInfo(BoardCategory.Future) { ContractId = 1101 };
 
@@ -38,6 +45,12 @@ namespace ElviLor.Tests
             // Going back to four keeps the first four cells as they were.
             trend.CurrentMap = trend.MultiMapValue.First(x => x.Value == (int)MultiMapEnum.FourMap);
             Assert.Equal(cells, trend.ObsMapData.ToList());
+
+            string load;
+            for (var i = 0; i < 6; i++)
+                Assert.True(loads.TryTake(out load, 10000));
+            foreach (var cell in cells)
+                cell.Dispose();
         }
     }
 }

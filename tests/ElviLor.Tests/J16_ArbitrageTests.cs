@@ -27,6 +27,9 @@ namespace ElviLor.Tests
         {
             var asked = new BlockingCollection<string>();
             LocalSites.Reply("arbitrage/futureSpotApi/futureSpotDetails.ashx", (r, body) => { asked.Add(r.Url.Query); return Chart; });
+            // The page asks for the contract's basis statistics too.
+            LocalSites.Reply("arbitrage/futureSpotApi/baseDifferenceStatistics.ashx",
+                "{\"code\":0,\"info\":\"\",\"data\":[{\"cycle\":\"20日\",\"mean\":\"35.2\",\"standardDeviation\":\"12.1\"}]}");
             var page = new ArbitrageViewModel();
 
             page.SelectedItem = new QixianData { ContractId = 1205 };

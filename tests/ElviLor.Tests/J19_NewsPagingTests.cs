@@ -30,8 +30,10 @@ namespace ElviLor.Tests
             LocalSites.Reply("newsfut/Api/getnewsList.ashx", (r, b) =>
             {
                 var page = int.Parse(r.QueryString["page"]);
+                // Decided before the request is recorded: the test changes failPage once it has seen it.
+                var fail = page == failPage;
                 asked.Add(r.QueryString["contractId"] + "/" + page + "/" + r.QueryString["size"]);
-                if (page == failPage)
+                if (fail)
                     return "{\"result\":0,\"message\":\"busy\"}";
                 return News(page < 3 ? 20 : 5, 45);
             });

@@ -59,8 +59,7 @@ namespace ElviLor.Tests
 
         private static readonly ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>> Replies =
             new ConcurrentDictionary<string, Func<HttpListenerRequest, string, string>>(StringComparer.OrdinalIgnoreCase);
-        private static HttpListener listener;
-        private static readonly object StartLock = new object();
+        private static readonly HttpListener listener;
 
         /// <summary>
         /// Runs the static constructor at load; a test class that touches LocalSites first waits
@@ -97,6 +96,13 @@ namespace ElviLor.Tests
             var field = typeof(ConfigurationManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
                 .First(f => f.FieldType == typeof(IInternalConfigSystem));
             field.SetValue(null, new AppSettingsOverlay((IInternalConfigSystem)field.GetValue(null), settings));
+
+            // Listening from the start: a request made before any test set its replies would
+            // otherwise be refused, and a refused asynchronous request throws on a pool thread.
+            listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
         }
 
         private sealed class AppSettingsOverlay : IInternalConfigSystem
@@ -150,15 +156,6 @@ namespace ElviLor.Tests
         public static void Reply(string path, Func<HttpListenerRequest, string, string> reply)
         {
             Replies["/" + path.TrimStart('/')] = reply;
-            lock (StartLock)
-            {
-                if (listener != null)
-                    return;
-                listener = new HttpListener();
-                listener.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
-                listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
         }
 
         /// <summary>
@@ -193,16 +190,46 @@ namespace ElviLor.Tests
                 {
                     return;
                 }
-                string body;
-                using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
-                    body = reader.ReadToEnd();
-                Func<HttpListenerRequest, string, string> reply;
-                var bytes = Encoding.UTF8.GetBytes(Replies.TryGetValue(ctx.Request.Url.AbsolutePath, out reply) ? reply(ctx.Request, body) : "");
-                ctx.Response.StatusCode = reply == null ? 404 : 200;
-                ctx.Response.ContentLength64 = bytes.Length;
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
+                // An error here must not end this thread (nothing would answer any more) nor the
+                // test host (a thread's unhandled exception ends it); it is written out.
+                try
+                {
+                    Answer(ctx);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("LocalSites: " + ctx.Request.Url + ": " + e);
+                }
             }
+        }
+
+        private static void Answer(HttpListenerContext ctx)
+        {
+            string body;
+            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                body = reader.ReadToEnd();
+            Func<HttpListenerRequest, string, string> reply;
+            // A path no test answers gets a 404, which an asynchronous caller throws on a pool
+            // thread and so ends the test host: a test must answer every path its code asks for.
+            if (!Replies.TryGetValue(ctx.Request.Url.AbsolutePath, out reply))
+                Console.WriteLine("LocalSites: no reply for " + ctx.Request.Url);
+            var text = "";
+            try
+            {
+                if (reply != null)
+                    text = reply(ctx.Request, body);
+            }
+            catch (Exception e)
+            {
+                // A failing answer (a test's check of the request) is an empty one: an error
+                // status would throw in the asynchronous callback, on a pool thread.
+                Console.WriteLine("LocalSites: answering " + ctx.Request.Url + ": " + e);
+            }
+            var bytes = Encoding.UTF8.GetBytes(text ?? "");
+            ctx.Response.StatusCode = reply == null ? 404 : 200;
+            ctx.Response.ContentLength64 = bytes.Length;
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
         }
     }
 
