@@ -1,5 +1,6 @@
 using System;
-using System.Windows;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.CloudQuant;
 using ElviLor.Infrastructure.ViewModels;
@@ -51,7 +52,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 TradeErrorBaseModel.DoTradeError(model.ErrorNo, model.ErrorInfo, GetType().Name + "->OnQryFundDetailBack():", false);
                 return;
             }
-            Application.Current.Dispatcher.BeginInvoke((Action)(() => FundInfo = model.Data));
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() => FundInfo = model.Data));
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.DataCache;
@@ -85,7 +85,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     Logger.WriteLineError("ContractViewModel->LoadContracts():" + (priceModel == null ? "price model is null" : priceModel.ErrorInfo));
                     return;
                 }
-                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
                 {
                     ObsContract = new ObservableCollection<ContractWithPrice>(priceModel.Data.OrderBy(x => x.Symbol));
                 }));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
@@ -24,7 +25,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// </summary>
         public static void InitTradeLoginWindow()
         {
-            var dispatcher = Application.Current.Dispatcher;
             ThreadPool.QueueUserWorkItem(o =>
             {
                 string errorInfo;
@@ -33,7 +33,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     Logger.WriteLineError("InitTradeLoginWindow():" + errorInfo);
                     return;
                 }
-                dispatcher.BeginInvoke((Action)(() =>
+                ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
                     TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeLoginName, new TradeLoginViewModel())));
             });
         }

@@ -1,5 +1,5 @@
 using System;
-using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 
@@ -27,14 +27,14 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 return;
             }
-            var app = Application.Current;
-            if (app == null || app.Dispatcher.CheckAccess())
+            var dispatcher = ServiceManager.MainDispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
             {
                 ShowError(errorInfo);
             }
             else
             {
-                app.Dispatcher.BeginInvoke((Action)(() => ShowError(errorInfo)));
+                dispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() => ShowError(errorInfo)));
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Windows;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Commands;
@@ -50,7 +51,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.CloudQuant
 
         private void OnQryDataBack(HisAccountsModel model)
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 IsShowLoading = false;
                 if (model.ErrorNo != 0)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
@@ -22,10 +23,10 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
     public class ConOrderViewModel : GridCommonViewModel
     {
         /// <summary>
-        /// The list tab of the query: the orders still waiting for their condition (triggered and
-        /// finished orders are in the history window).
+        /// The list tab of the query: 0 asks for the orders not yet finished (any other value is
+        /// the history, which the history window queries by date).
         /// </summary>
-        private const int RunningTab = 1;
+        private const int RunningTab = 0;
 
         private ObservableCollection<ConditionOrderEntity> _obsConOrder;
         private ConditionOrderEntity _selectInfo;
@@ -130,7 +131,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
 
         private void OnQryConOrderBack(ConOrderModel model)
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 IsShowLoading = false;
                 if (model.ErrorNo != 0)
@@ -201,7 +202,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
             {
                 if (model.ErrorNo == 2 && pass == 0)
                 {
-                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
                     {
                         var result = TradeApi.uiService.ShowEx(model.ErrorInfo, CyneVioMessageBoxButton.OKCancel);
                         if (result.Result == CyneVioMessageValue.OK)

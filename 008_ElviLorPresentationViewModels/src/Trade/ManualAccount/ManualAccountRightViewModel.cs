@@ -1,5 +1,6 @@
 using System;
-using System.Windows;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.ViewModels;
@@ -69,7 +70,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.ManualAccount
 
         private void OnQueryPositionBack(PositionModel model)
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 PositionViewModel.IsShowLoading = false;
                 if (model.ErrorNo != 0)

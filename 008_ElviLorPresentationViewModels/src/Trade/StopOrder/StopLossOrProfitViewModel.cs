@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
-using System.Windows;
+using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.DataCache;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Utilities;
@@ -272,22 +271,29 @@ namespace ElviLor.Presentation.ViewModels.Trade.StopOrder
 
         private void OnAddBack(WebResposeBaseModel model)
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 if (model.ErrorNo != 0)
                 {
                     ErrorInfo = model.ErrorInfo;
                     return;
                 }
-                var tradeWindow = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName) as IWindow;
-                var viewModel = tradeWindow == null ? null : tradeWindow.ViewModel as TradeViewModel;
-                if (viewModel != null)
-                {
-                    viewModel.TotalAccountViewModel.RightViewModel.QryPosInfo(1);
-                    viewModel.TotalAccountViewModel.RightViewModel.QueryStopOrderNotTrigger();
-                }
+                RefreshTradeWindow();
                 CloseAction();
             }));
+        }
+
+        /// <summary>
+        /// The positions carry the stop counts, so they are queried again with the stop orders.
+        /// </summary>
+        private static void RefreshTradeWindow()
+        {
+            var viewModel = TradeCommon.GetTradeViewModel();
+            if (viewModel != null)
+            {
+                viewModel.TotalAccountViewModel.RightViewModel.QryPosInfo(1);
+                viewModel.TotalAccountViewModel.RightViewModel.QueryStopOrderNotTrigger();
+            }
         }
     }
 }

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading;
-using System.Windows;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Commands;
@@ -44,7 +45,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.StopOrder
 
         private void OnQryDataBack(StopOrderHasTriggerModel model)
         {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 IsShowLoading = false;
                 if (model.ErrorNo != 0)

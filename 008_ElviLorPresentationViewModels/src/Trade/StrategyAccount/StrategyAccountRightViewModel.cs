@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Windows;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Commands;
@@ -229,7 +230,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.StrategyAccount
 
         private static void Dispatch(Action action)
         {
-            Application.Current.Dispatcher.BeginInvoke(action);
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, action);
         }
     }
 }
