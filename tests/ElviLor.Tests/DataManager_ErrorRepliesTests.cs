@@ -1,7 +1,7 @@
 using ElviLor.DataManager;
-using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
+using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -33,11 +33,10 @@ namespace ElviLor.Tests
         [Fact]
         public void TradeErrorWithoutTextNamesTheFailedOperationAndLeavesTheDataUnset()
         {
-            TradeApi.IsRealTrade = true;
-            TradeApi.TradeAccount = J22_TradeFundsTests.LocalAccount();
-            LocalSites.Reply("counter/gateway/more/qrysettlementinfo.ashx", (r, b) => UserSite.Encrypted("{\"error_no\":12,\"text\":\"不应读取\"}"));
-
-            var settlement = TradeApi.GetSettleMentModel(1, "20240115");
+            // The settlement reply is encrypted with the withheld key: its decrypted text, as
+            // TradeApi.GetSettleMentModel parses it.
+            var settlement = TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser(
+                TupleDataModelEnum.SettleMent, "{\"error_no\":12,\"text\":\"不应读取\"}");
 
             Assert.Equal(12, settlement.ErrorNo);
             Assert.Equal("获取结算单失败", settlement.ErrorInfo);

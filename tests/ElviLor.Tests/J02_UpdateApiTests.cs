@@ -1,31 +1,31 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
-using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Common;
+using ElviLor.DataManager.Models;
+using ElviLor.Infrastructure.Utilities;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J02's API part: the update check and the package download against the sites on 127.0.0.1.
+    /// J02's API part. The update check's reply is encrypted with the withheld key, so it is tested
+    /// from the reply step (the decrypted text as AutoUpdateApi.GetUpdateInfo parses it); the
+    /// package download is plain and comes from the site on 127.0.0.1.
     /// </summary>
     [Collection("LocalSites")]
     public class J02_UpdateApiTests
     {
         [Fact]
-        public void J02_UpdateCheckReadsTheServersAnswerAndTheDownloaderBringsThePackage()
+        public void J02_UpdateReplyIsReadAndTheDownloaderBringsThePackage()
         {
-            LocalSites.Reply("userfut/pc/qryupdateinfo.ashx", (r, b) => UserSite.Encrypted(
+            var info = UpdateInfo.Parse(new JsonString(
                 "{\"error_no\":0,\"error_info\":\"\",\"froceUpdate\":0,\"hasUpdate\":1,\"updateType\":1," +
                 "\"lastestVer\":\"2.1.0.5\",\"updateTip\":\"新版本\",\"updateUrl\":\"http://127.0.0.1:" + LocalSites.HttpPort + "/pkg/update.zip\"}"));
             var package = new byte[300000];
             new Random(7).NextBytes(package);
             LocalSites.Reply("pkg/update.zip", (r, b) => Convert.ToBase64String(package));
 
-            var info = AutoUpdateApi.GetUpdateInfo();
-
-            Assert.NotNull(info);
+            Assert.Equal(0, info.Error_No);
             Assert.Equal(1, info.HasUpdate);
             Assert.Equal(0, info.FroceUpdate);
             Assert.Equal("2.1.0.5", info.LastestVer);
@@ -43,15 +43,6 @@ namespace ElviLor.Tests
                 Assert.Equal(Convert.ToBase64String(package), System.Text.Encoding.ASCII.GetString(done.Result));
             }
             Assert.NotEmpty(progress);
-        }
-
-        [Fact]
-        public void J02_FailedCheckGivesNullWithTheReason()
-        {
-            LocalSites.Reply("userfut/pc/qryupdateinfo.ashx", (r, b) => UserSite.Encrypted("{\"error_no\":-2,\"error_info\":\"服务维护\"}"));
-
-            Assert.Null(AutoUpdateApi.GetUpdateInfo());
-            Assert.Contains("服务维护", AutoUpdateApi.Error);
         }
     }
 }

@@ -1,66 +1,63 @@
-using System.Collections.Concurrent;
+using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Presentation.ViewModels.UserLogin;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J04: the login panel as the login window gets it (UserLoginViewModel's InputViewModel),
-    /// sending through UsersApi to the user service on 127.0.0.1.
+    /// J04: the login panel as the login window gets it (UserLoginViewModel's InputViewModel). The
+    /// login request and its reply are encrypted with the withheld key, so the login is tested from
+    /// the reply step: the decrypted reply through the login's parser into the panel's callback.
     /// </summary>
     [Collection("LocalSites")]
     public class J04_LoginTests
     {
-        const string LoginPath = "userfut/clientv1/login.ashx";
-
         public J04_LoginTests()
         {
-            // The login window's sign-up panel asks for its agreement text when it is built; an
-            // unanswered path (404) would throw out of the DataManager's reply callback.
-            LocalSites.Reply("userfut/clientv1/qryregpage.ashx", (r, b) => UserSite.Encrypted("{\"error_no\":0}"));
+            // The login window's sign-up panel asks for its agreement text when it is built. The
+            // site answers nothing, which the DataManager reads as no reply without decrypting;
+            // an unanswered path (404) would throw out of its reply callback.
+            LocalSites.Reply("userfut/clientv1/qryregpage.ashx", "");
         }
 
         [Fact]
-        public void J04_LoginSendsTheTypedAccountAndShowsTheServicesRefusal()
+        public void J04_LoginReplyCarriesTheTokensAndAnAccountWithoutPasswordGoesToTheResetPanel()
         {
-            var requests = new BlockingCollection<JObject>();
-            LocalSites.Reply(LoginPath, (r, body) =>
-            {
-                requests.Add(UserSite.Param(body));
-                return UserSite.Encrypted("{\"error_no\":1002,\"error_info\":\"密码错误\"}");
-            });
-            var login = new UserLoginViewModel();
-            var input = login.InputViewModel;
-            input.UserName = "13800000001";
-            input.Password = "abc123";
+            var reply = DecryptedReply.Parse<UserLoginModel>(
+                "{\"error_no\":0,\"error_info\":\"\",\"userToken\":\"u-token\",\"livetoken\":\"l-token\",\"needSetPwd\":1}");
+            Assert.Equal(0, reply.ErrorNo);
+            Assert.Equal("u-token", reply.UserToken);
+            Assert.Equal("l-token", reply.LiveToken);
+            Assert.True(reply.IsNeedSetPassword);
 
-            input.LoginCommand.Execute(null);
-
-            JObject sent;
-            Assert.True(requests.TryTake(out sent, 10000));
-            Assert.Equal("13800000001", (string)sent["mobile"]);
-            Assert.Equal("abc123", (string)sent["password"]);
-            UserSite.WaitFor(() => input.ErrorInfo == "密码错误");
-            Assert.Equal(1002, input.ErrorNo);
-            Assert.False(input.IsLogining);
-            Assert.True(login.IsLoginInputVisibile);
-        }
-
-        [Fact]
-        public void J04_AccountWithoutPasswordIsSentToTheResetPanel()
-        {
-            LocalSites.Reply(LoginPath, (r, body) => UserSite.Encrypted("{\"error_no\":0,\"needSetPwd\":1,\"userToken\":\"t\"}"));
             var login = new UserLoginViewModel();
             var input = login.InputViewModel;
             input.UserName = "13800000002";
-            input.Password = "abc123";
+            input.IsLogining = true;
+            UserSite.Back(input, "OnUserLoginBack", reply);
 
-            input.LoginCommand.Execute(null);
-
-            UserSite.WaitFor(() => login.IsResetPwdVisibile);
+            Assert.False(input.IsLogining);
+            Assert.True(login.IsResetPwdVisibile);
             Assert.False(login.IsLoginInputVisibile);
             Assert.Equal("13800000002", login.ResetPwdViewModel.UserName);
+        }
+
+        [Fact]
+        public void J04_RefusedLoginIsShownOnThePanel()
+        {
+            var reply = DecryptedReply.Parse<UserLoginModel>("{\"error_no\":1002,\"error_info\":\"密码错误\"}");
+            Assert.Equal("", reply.UserToken);
+
+            var login = new UserLoginViewModel();
+            var input = login.InputViewModel;
+            input.IsLogining = true;
+            UserSite.Back(input, "OnUserLoginBack", reply);
+
+            Assert.Equal(1002, input.ErrorNo);
+            Assert.Equal("密码错误", input.ErrorInfo);
+            Assert.False(input.IsLogining);
+            Assert.True(login.IsLoginInputVisibile);
+            Assert.False(login.IsResetPwdVisibile);
         }
 
         [Fact]

@@ -1,58 +1,30 @@
-using ElviLor.DataManager.Apis;
+using ElviLor.DataManager;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J22's data: funds, settlement and the margin-monitor page of a real account whose broker
-    /// counter (Account.CounterAddr, sent by the server) is the site on 127.0.0.1.
+    /// J22's data: funds, settlement and the margin-monitor page of a real account. The broker
+    /// counter's requests and replies are encrypted with the withheld key, so they are tested from
+    /// the reply step: the decrypted replies through the parsers TradeApi uses.
     /// </summary>
-    [Collection("LocalSites")]
     public class J22_TradeFundsTests
     {
-        internal static Account LocalAccount()
-        {
-            return new Account
-            {
-                AccountID = "80012345",
-                PassWord = "fund-pwd",
-                TradeToken = "t-token",
-                BrokerType = 7,
-                CounterID = 3,
-                CounterAddr = "http://127.0.0.1:" + LocalSites.HttpPort + "/counter/"
-            };
-        }
-
         [Fact]
-        public void J22_FundsSettlementAndMarginMonitorComeBackWithTheirData()
+        public void J22_FundsSettlementAndMarginMonitorRepliesGiveTheirData()
         {
-            TradeApi.IsRealTrade = true;
-            TradeApi.TradeAccount = LocalAccount();
-            string token = null;
-            LocalSites.Reply("counter/gateway/qryasset.ashx", (r, body) =>
-            {
-                token = (string)UserSite.Param(body)["tradeToken"];
-                return UserSite.Encrypted("{\"error_no\":0,\"error_info\":\"\",\"accountID\":\"80012345\",\"available\":150000.5,\"margin\":40000,\"total\":190000.5,\"riskRate\":\"21.05%\"}");
-            });
-            string settlementDate = null;
-            LocalSites.Reply("counter/gateway/more/qrysettlementinfo.ashx", (r, body) =>
-            {
-                settlementDate = (string)UserSite.Param(body)["settlementDate"];
-                return UserSite.Encrypted("{\"error_no\":0,\"error_info\":\"\",\"text\":\"交易结算单 2024-01-15\"}");
-            });
-            LocalSites.Reply("counter/gateway/morepage.ashx", (r, body) =>
-                UserSite.Encrypted("{\"error_no\":0,\"error_info\":\"\",\"url\":\"https://monitor.example/query\",\"phone\":\"400-000-0000\"}"));
+            var fund = DecryptedReply.Parse<FundModel>("{\"error_no\":0,\"error_info\":\"\",\"accountID\":\"80012345\",\"available\":150000.5,\"margin\":40000,\"total\":190000.5,\"riskRate\":\"21.05%\"}");
+            var settlement = TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser(
+                TupleDataModelEnum.SettleMent, "{\"error_no\":0,\"error_info\":\"\",\"text\":\"交易结算单 2024-01-15\"}");
+            var monitor = TupleParseManager<TupleDataModel, string, TupleDataModelEnum>.Parser(
+                TupleDataModelEnum.MarginMonitor, "{\"error_no\":0,\"error_info\":\"\",\"url\":\"https://monitor.example/query\",\"phone\":\"400-000-0000\"}");
 
-            var fund = LocalSites.Call<FundModel>(done => TradeApi.GetAccountFund(done));
-            var settlement = TradeApi.GetSettleMentModel(1, "20240115");
-            var monitor = TradeApi.GetMarginMonitor();
-
-            Assert.Equal("t-token", token);
             Assert.Equal(0, fund.ErrorNo);
             Assert.Equal(150000.5, fund.FundInfo.Avaiable);
             Assert.Equal("21.05%", fund.FundInfo.RiskRate);
-            Assert.Equal("20240115", settlementDate);
             Assert.Equal(0, settlement.ErrorNo);
             Assert.Equal("交易结算单 2024-01-15", settlement.Data1.Item1);
             Assert.Equal("https://monitor.example/query", monitor.Data2.Item1);

@@ -40,6 +40,8 @@ namespace ElviLor.Tests
             list.Update(DecryptedReply.Parse<QuantStrategyListModel>(reply));
 
             Assert.Equal(new[] { "S1", "S2" }, list.ObsStrategyInfo.Select(s => s.StrategyId).ToArray());
+            Assert.Equal(new[] { true, false }, list.ObsStrategyInfo.Select(s => s.IsSub).ToArray());
+            Assert.Equal(new[] { false, true }, list.ObsStrategyInfo.Select(s => s.IsFollow).ToArray());
             Assert.Equal("S2", list.SelectItem.StrategyId);
             Assert.Null(list.GotoStrategyId);
             Assert.False(list.IsShowEmptyTip);

@@ -1,37 +1,26 @@
 using System;
-using System.Linq;
+using System.Reflection;
 using System.Threading;
-using ElviLor.DataManager.Apis;
-using ElviLor.Infrastructure.Utilities;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// The user service's encrypted form, as the tests' service on 127.0.0.1 (LocalSites) speaks
-    /// it. The real 3DES key is withheld (ApiBase.dkey is a placeholder of no valid key size), so
-    /// when the test assembly loads, before any request is built, the DataManager gets a test key.
+    /// The user site and the broker counters encrypt requests and replies with ApiBase.dkey, which
+    /// the first commit withholds (a placeholder); no key is made here. Their paths are tested from
+    /// the reply step: the decrypted reply text through the parser the request's callback uses
+    /// (DecryptedReply), and the model handed to the callback the view model gives the request.
     /// </summary>
     internal static class UserSite
     {
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void UseTestKey()
+        /// <summary>
+        /// Hands a parsed reply to the view model's callback named <paramref name="callback"/>, as
+        /// the DataManager does once the reply is decrypted.
+        /// </summary>
+        public static void Back<T>(object viewModel, string callback, T reply) where T : class
         {
-            typeof(ApiBase).GetField("dkey").SetValue(null, "ElviLorTestKey0123456789");
-        }
-
-        /// <summary>The request's "param" field, decrypted as the service reads it.</summary>
-        public static JObject Param(string body)
-        {
-            var hex = body.Split('&').Select(p => p.Split('=')).First(p => p[0] == "param")[1];
-            return JObject.Parse(Utility.DecodeParam(Uri.UnescapeDataString(hex), ApiBase.dkey));
-        }
-
-        /// <summary>A reply encrypted as the service sends it.</summary>
-        public static string Encrypted(string json)
-        {
-            return Utility.EncodeParam(json, ApiBase.dkey);
+            viewModel.GetType().GetMethod(callback, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(T) }, null)
+                .Invoke(viewModel, new object[] { reply });
         }
 
         /// <summary>Waits up to ten seconds for a reply's effect.</summary>
