@@ -20,6 +20,11 @@ namespace ElviLor.Tests
         {
             lock (Lock)
             {
+                // The tests wait on pool threads while replies come back on pool threads; a
+                // larger floor keeps the replies from waiting for the pool to grow.
+                int workers, ports;
+                ThreadPool.GetMinThreads(out workers, out ports);
+                ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(ports, 64));
                 if (ServiceManager.MainDispatcher == null)
                     ServiceManager.AssignDispatcherProvider(new Provider(new QueueDispatcher()));
             }
@@ -56,7 +61,18 @@ namespace ElviLor.Tests
                 _thread = new Thread(() =>
                 {
                     foreach (var work in _queue.GetConsumingEnumerable())
-                        work();
+                    {
+                        // A failing work item is written out and the queue goes on, so one test's
+                        // failure does not stop the next test's replies.
+                        try
+                        {
+                            work();
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine("MainDispatcher: " + e);
+                        }
+                    }
                 }) { IsBackground = true, Name = "MainDispatcher" };
                 _thread.Start();
             }

@@ -163,6 +163,13 @@ namespace SciChart.Charting.Visuals.Axes
     }
 
     /// <summary>
+    /// An axis over numeric values.
+    /// </summary>
+    public class NumericAxis : AxisBase
+    {
+    }
+
+    /// <summary>
     /// Maps [min, max] linearly onto [0, size] pixels, or onto [size, 0] when flipped (Y axes grow
     /// upwards).
     /// </summary>
