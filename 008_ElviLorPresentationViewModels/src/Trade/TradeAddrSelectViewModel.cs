@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.ViewModels;
@@ -85,7 +86,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
             Task.Factory.StartNew(() =>
             {
                 var reachable = addrs.Where(x => CommunicationFactory.TestConnect(x.ApiAddr)).ToList();
-                Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+                ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
                 {
                     var current = CurrentAddr;
                     AddrList = new ObservableCollection<TradeApiEntity>(reachable.Concat(addrs.Except(reachable)));

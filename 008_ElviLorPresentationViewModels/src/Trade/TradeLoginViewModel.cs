@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using System.Windows;
 using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
@@ -240,7 +239,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         #region 实盘登录
         private void OnQryCounterBack(TradeCounterModel model)
         {
-            Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 if (model.ErrorNo != 0)
                 {
@@ -315,7 +314,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
 
         private void OnLoginBack(Account account, TradeLoginModel model)
         {
-            Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
                 IsLoading = false;
                 if (model.ErrorNo != 0)
