@@ -84,7 +84,7 @@ namespace ElviLor.Presentation.Controls.Trade
 
                 //设置Icon
                 BitmapImage icon = new BitmapImage(new Uri(IconRepository.GetIconImage(IconEnum
-                    .AppIcon)));
+                    .TaskBarLogo)));
 
                 Title = "交易主界面";
                 Icon = icon;
@@ -276,7 +276,7 @@ namespace ElviLor.Presentation.Controls.Trade
                     Left = Left
                 };
                 string habitInfo = JsonHelper.SerializeJSON(info);
-                bool isSuccess = UserHabitMap.AddOrUpdate(UserHabitType.TradeMainWindow, habitInfo);
+                bool isSuccess = UserHabitMap.AddOrUpdate(UserHabitType.TradeWindowInfo, habitInfo);
 
                 if (!isSuccess)
                 {
@@ -295,7 +295,7 @@ namespace ElviLor.Presentation.Controls.Trade
         {
             try
             {
-                UserHabit habitInfo = UserHabitMap.GetHabitByType(UserHabitType.TradeMainWindow);
+                UserHabit habitInfo = UserHabitMap.GetHabitByType(UserHabitType.TradeWindowInfo);
                 // With no saved habit, the window uses the default size and is centered on its
                 // owner.
                 if (habitInfo == null)
