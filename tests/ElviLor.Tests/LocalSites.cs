@@ -39,6 +39,13 @@ namespace ElviLor.Tests
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(LocalSites).Module.ModuleHandle);
             LocalSites.PointSitesHere();
+            // The parser tables fill in the type constructors of their closed types, each of which
+            // touches the others: two replies first parsed at once on two threads deadlock there
+            // (under Mono). They are filled here, once, on one thread.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+                typeof(ElviLor.DataManager.ParseManager<ElviLor.Infrastructure.Models.WebResposeModels.WebResposeBaseModel, ElviLor.DataManager.Common.IHttpResultInfo>).TypeHandle);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+                typeof(ElviLor.DataManager.TupleParseManager<ElviLor.Infrastructure.Models.WebResposeModels.Users.TupleDataModel, string, ElviLor.Infrastructure.Enums.TupleDataModelEnum>).TypeHandle);
         }
     }
 
