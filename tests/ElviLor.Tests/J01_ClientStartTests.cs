@@ -33,18 +33,37 @@ namespace ElviLor.Tests
                 TradeApi.tradeMainWindowName, TradeApi.tradeLoginName, TradeApi.RightBottomBox, UserCommon.DayRealTimeWinKey,
                 "CyneVioMsgBox", "AutoCloseMsgBox", "SetMarketEarlyWarn"
             });
-            var uiService = typeof(UiServiceImpl).Assembly.GetName().Name;
-            var controls = typeof(DrawLineService).Assembly.GetName().Name;
+            var uiServiceAssembly = typeof(UiServiceImpl).Assembly;
+            var controlsAssembly = typeof(DrawLineService).Assembly;
+            var uiService = uiServiceAssembly.GetName().Name;
+            var controls = controlsAssembly.GetName().Name;
             foreach (var key in keys)
             {
                 Assert.True(items.ContainsKey(key), key);
                 var item = items[key];
                 var typeName = (string)item.Attribute("TypeName");
                 Assert.Equal(typeName.StartsWith(uiService + ".") ? uiService : controls, (string)item.Attribute("AssemblyName"));
+                Assert.True(IsDefined(typeName.StartsWith(uiService + ".") ? uiServiceAssembly : controlsAssembly, typeName), typeName);
                 bool.Parse((string)item.Attribute("Cacheable"));
             }
             // MainWindow asks for the same box on every move and size change.
             Assert.Equal("true", (string)items["AutoCloseMsgBox"].Attribute("Cacheable"));
+        }
+
+        /// <summary>
+        /// Whether the assembly defines the type; a window's WPF base does not load here, which
+        /// GetType reports by throwing, while it returns null for a name the assembly lacks.
+        /// </summary>
+        private static bool IsDefined(System.Reflection.Assembly assembly, string typeName)
+        {
+            try
+            {
+                return assembly.GetType(typeName, false) != null;
+            }
+            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
+            {
+                return e.Message.Contains("'Presentation");
+            }
         }
 
         [Fact]
