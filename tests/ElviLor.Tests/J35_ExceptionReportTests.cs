@@ -44,12 +44,14 @@ namespace ElviLor.Tests
             var textPlus = $"Version={clientVersion}," +
                            $"OperateSystem={Utility.GetSystemName()}," +
                            $"MacAddress={Utility.GetCurrentMacAddress()}";
-            Assert.True(CommunicationFactory.SendExceptionLog(textPlus + "::" + exception, () => { }));
+            var answered = new System.Threading.ManualResetEventSlim();
+            Assert.True(CommunicationFactory.SendExceptionLog(textPlus + "::" + exception, () => answered.Set()));
 
             string log;
             Assert.True(logs.TryTake(out log, 10000), "no exception log");
             Assert.StartsWith("errorLog=Version=" + clientVersion + ",OperateSystem=", log);
             Assert.Contains("::System.InvalidOperationException: J35 report", log);
+            Assert.True(answered.Wait(10000), "the caller's callback did not run");
             // The usage point goes with the monitor's next five-second batch.
             JToken point = null;
             while (point == null)

@@ -30,7 +30,7 @@ namespace ElviLor.DataManager.Apis
                 // base response model is parsed but not handed to the caller.
                 var callback = new AsyncCallback(OnDataBackBase<WebResposeBaseModel>);
                 AsyncResultData resultData = new AsyncResultData();
-                resultData.Tag = action;
+                resultData.Tag = new Action<WebResposeBaseModel>(model => action());
                 string siteBody;
                 // Unlike the market data calls, this is routed through the user site,
                 // UserSiteBody.
