@@ -393,10 +393,14 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                             break;
                         case UpdateButtonStatus.ForceUpdate:
                             return;
-                        case UpdateButtonStatus.Ignore:
+                        // After a check the status is Checked or NewUpdate, or still Checking when
+                        // the check failed; Updating while an update runs.
+                        case UpdateButtonStatus.Checking:
+                        case UpdateButtonStatus.Checked:
+                        case UpdateButtonStatus.NewUpdate:
                             vm.SelectedIndex = vm.HaveUpdate ? 0 : 3;
                             break;
-                        case UpdateButtonStatus.Install:
+                        case UpdateButtonStatus.Updating:
                             vm.SelectedIndex = 1;
                             break;
                         default:

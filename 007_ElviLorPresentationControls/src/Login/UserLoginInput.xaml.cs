@@ -80,6 +80,15 @@ namespace ElviLor.Presentation.Controls.Login
             textBox.PreviewMouseDown += OnPreviewMouseDown;
         }
 
+        /// <summary>
+        /// A PasswordBox does not bind, so its password is copied into the view model.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as UserLoginBaseViewModel;
+            if (viewModel != null) viewModel.Password = ((PasswordBox)sender).Password;
+        }
+
         private void OnPwdGotFocus(object sender, RoutedEventArgs e)
         {
             var pwd = e.Source as PasswordBox;

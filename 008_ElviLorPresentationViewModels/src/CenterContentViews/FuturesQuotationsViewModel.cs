@@ -17,6 +17,7 @@ using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Quotations;
 using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage;
 using ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis;
 using ElviLor.Presentation.ViewModels.Common;
@@ -56,7 +57,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         {
             ExchangeTabs.All, ExchangeTabs.Dominant, ExchangeTabs.Industy, ExchangeTabs.CFFEX, ExchangeTabs.SHFE, ExchangeTabs.DCE,
             ExchangeTabs.CZCE, ExchangeTabs.INE, ExchangeTabs.Index, ExchangeTabs.NightPlate, ExchangeTabs.Synthesis,
-            ExchangeTabs.PosRanking
+            ExchangeTabs.PosRanking, ExchangeTabs.Arbitrage
         };
 
         private static readonly ExchangeTabs[] VarietyExchanges =
@@ -82,6 +83,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         private bool _rowCommandEnabled = true;
         private bool _isSynthesisShow;
         private bool _isPosRankingShow;
+        private bool _isArbitrageShow;
         private bool _isShowLoading;
         private string _sortMemberName;
         private bool _isSortDescending;
@@ -116,6 +118,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// 持仓排行页签视图模型
         /// </summary>
         public PosRankingViewModel PosRankingViewModel { get; private set; }
+
+        /// <summary>
+        /// 套利页签视图模型
+        /// </summary>
+        public ArbitrageViewModel ArbitrageViewModel { get; private set; }
 
         /// <summary>
         /// Exchange tab → (industry or variety → command). Each exchange has an AllCategory command
@@ -183,6 +190,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
         }
 
+        public bool IsArbitrageShow
+        {
+            get { return _isArbitrageShow; }
+            set
+            {
+                _isArbitrageShow = value;
+                RaisePropertyChanged(() => IsArbitrageShow);
+            }
+        }
+
         public bool IsShowLoading
         {
             get { return _isShowLoading; }
@@ -242,6 +259,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
             SynthesisViewModel = new SynthesisViewModel(this);
             PosRankingViewModel = new PosRankingViewModel(this);
+            ArbitrageViewModel = new ArbitrageViewModel();
         }
 
         #endregion
@@ -323,7 +341,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
             IsSynthesisShow = exchange == (int)ExchangeTabs.Synthesis;
             IsPosRankingShow = exchange == (int)ExchangeTabs.PosRanking;
-            if (IsSynthesisShow || IsPosRankingShow)
+            IsArbitrageShow = exchange == (int)ExchangeTabs.Arbitrage;
+            if (IsSynthesisShow || IsPosRankingShow || IsArbitrageShow)
             {
                 StopGridRefresh();
                 if (IsSynthesisShow)
@@ -336,12 +355,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 }
                 else
                 {
-                    PosRankingViewModel.IsActive = true;
+                    PosRankingViewModel.IsActive = IsPosRankingShow;
+                    ArbitrageViewModel.IsActive = IsArbitrageShow;
                 }
                 return;
             }
             SynthesisViewModel.StopRefreshData();
             PosRankingViewModel.IsActive = false;
+            ArbitrageViewModel.IsActive = false;
 
             if (category == AllCategory)
             {
@@ -502,7 +523,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 SynthesisViewModel.StartRefreshData();
                 return;
             }
-            if (CurrentExchangeTab == -1 || IsPosRankingShow)
+            if (CurrentExchangeTab == -1 || IsPosRankingShow || IsArbitrageShow)
                 return;
             PushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
             PushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
@@ -535,6 +556,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 StopRefreshData();
                 PosRankingViewModel.IsActive = false;
+                ArbitrageViewModel.IsActive = false;
             }
         }
 
