@@ -18,6 +18,7 @@ using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Quotations;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage;
+using ElviLor.Presentation.ViewModels.CenterContentViews.PosBill;
 using ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis;
 using ElviLor.Presentation.ViewModels.Common;
@@ -57,7 +58,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         {
             ExchangeTabs.All, ExchangeTabs.Dominant, ExchangeTabs.Industy, ExchangeTabs.CFFEX, ExchangeTabs.SHFE, ExchangeTabs.DCE,
             ExchangeTabs.CZCE, ExchangeTabs.INE, ExchangeTabs.Index, ExchangeTabs.NightPlate, ExchangeTabs.Synthesis,
-            ExchangeTabs.PosRanking, ExchangeTabs.Arbitrage
+            ExchangeTabs.PosBill, ExchangeTabs.PosRanking, ExchangeTabs.Arbitrage
         };
 
         private static readonly ExchangeTabs[] VarietyExchanges =
@@ -84,6 +85,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         private bool _isSynthesisShow;
         private bool _isPosRankingShow;
         private bool _isArbitrageShow;
+        private bool _isPosBillShow;
         private bool _isShowLoading;
         private string _sortMemberName;
         private bool _isSortDescending;
@@ -118,6 +120,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// 持仓排行页签视图模型
         /// </summary>
         public PosRankingViewModel PosRankingViewModel { get; private set; }
+
+        /// <summary>
+        /// 仓单页签视图模型
+        /// </summary>
+        public PosBillViewModel PosBillViewModel { get; private set; }
 
         /// <summary>
         /// 套利页签视图模型
@@ -187,6 +194,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 _isPosRankingShow = value;
                 RaisePropertyChanged(() => IsPosRankingShow);
+            }
+        }
+
+        public bool IsPosBillShow
+        {
+            get { return _isPosBillShow; }
+            set
+            {
+                _isPosBillShow = value;
+                RaisePropertyChanged(() => IsPosBillShow);
             }
         }
 
@@ -260,6 +277,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             SynthesisViewModel = new SynthesisViewModel(this);
             PosRankingViewModel = new PosRankingViewModel(this);
             ArbitrageViewModel = new ArbitrageViewModel();
+            PosBillViewModel = new PosBillViewModel(this);
         }
 
         #endregion
@@ -342,7 +360,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             IsSynthesisShow = exchange == (int)ExchangeTabs.Synthesis;
             IsPosRankingShow = exchange == (int)ExchangeTabs.PosRanking;
             IsArbitrageShow = exchange == (int)ExchangeTabs.Arbitrage;
-            if (IsSynthesisShow || IsPosRankingShow || IsArbitrageShow)
+            IsPosBillShow = exchange == (int)ExchangeTabs.PosBill;
+            if (IsSynthesisShow || IsPosRankingShow || IsArbitrageShow || IsPosBillShow)
             {
                 StopGridRefresh();
                 if (IsSynthesisShow)
@@ -357,12 +376,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 {
                     PosRankingViewModel.IsActive = IsPosRankingShow;
                     ArbitrageViewModel.IsActive = IsArbitrageShow;
+                    PosBillViewModel.IsActive = IsPosBillShow;
                 }
                 return;
             }
             SynthesisViewModel.StopRefreshData();
             PosRankingViewModel.IsActive = false;
             ArbitrageViewModel.IsActive = false;
+            PosBillViewModel.IsActive = false;
 
             if (category == AllCategory)
             {
@@ -523,7 +544,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 SynthesisViewModel.StartRefreshData();
                 return;
             }
-            if (CurrentExchangeTab == -1 || IsPosRankingShow || IsArbitrageShow)
+            if (CurrentExchangeTab == -1 || IsPosRankingShow || IsArbitrageShow || IsPosBillShow)
                 return;
             PushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
             PushQuoteSubscriber.OnReceiveQuoteMsg += OnQuoteSubscribed;
@@ -557,6 +578,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                 StopRefreshData();
                 PosRankingViewModel.IsActive = false;
                 ArbitrageViewModel.IsActive = false;
+                PosBillViewModel.IsActive = false;
             }
         }
 
