@@ -18,6 +18,22 @@ namespace ElviLor.Presentation.Controls.Login
         public UserLoginInput()
         {
             InitializeComponent();
+            DataContextChanged += OnDataContextChanged;
+        }
+
+        /// <summary>
+        /// A remembered password that the view model takes from the chosen account is shown in the
+        /// PasswordBox.
+        /// </summary>
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var viewModel = e.NewValue as UserLoginBaseViewModel;
+            if (viewModel == null) return;
+            viewModel.PropertyChanged += (o, args) =>
+            {
+                if (args.PropertyName == "Password" && UserPwd.Password != (viewModel.Password ?? string.Empty))
+                    UserPwd.Password = viewModel.Password ?? string.Empty;
+            };
         }
 
         private void Txt_PreviewInput(object sender, TextCompositionEventArgs e)
