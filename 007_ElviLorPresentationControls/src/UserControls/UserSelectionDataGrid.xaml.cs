@@ -52,6 +52,15 @@ namespace ElviLor.Presentation.Controls.UserControls
                     grid.SelectedIndex = r.GetIndex();
                     r.Focus();
                 };  
+            // A row shown subscribes its contract's pushed quotes; UnloadingRow lets them go.
+            var vm = DataContext as UserSelectionViewModel;
+            vm?.LoadedRowCommand.Execute(e.Row.Item);
+        }
+
+        private void CustomGrid_UnloadingRow(object sender, DataGridRowEventArgs e)
+        {
+            var vm = DataContext as UserSelectionViewModel;
+            vm?.UnLoadedRowCommand.Execute(e.Row.Item);
         }
 
         private void DataGrid_OnPreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
