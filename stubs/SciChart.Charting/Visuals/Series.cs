@@ -168,6 +168,13 @@ namespace SciChart.Charting.Visuals.PointMarkers
     public abstract class BitmapSpriteBase : BasePointMarker
     {
     }
+
+    /// <summary>
+    /// A round point marker (the theme's NormalPointMarker and SelectedPointMarker).
+    /// </summary>
+    public class EllipsePointMarker : BitmapSpriteBase
+    {
+    }
 }
 
 namespace SciChart.Charting.Visuals.PaletteProviders
