@@ -253,26 +253,6 @@ namespace SciChart.Charting.Model.DataSeries
         private readonly List<TY> highValues = new List<TY>();
         private readonly List<TY> lowValues = new List<TY>();
 
-        public IList<TY> OpenValues
-        {
-            get { return this.openValues; }
-        }
-
-        public IList<TY> HighValues
-        {
-            get { return this.highValues; }
-        }
-
-        public IList<TY> LowValues
-        {
-            get { return this.lowValues; }
-        }
-
-        public IList<TY> CloseValues
-        {
-            get { return this.YValues; }
-        }
-
         public void Append(TX x, TY open, TY high, TY low, TY close)
         {
             this.Append(x, open, high, low, close, null);
