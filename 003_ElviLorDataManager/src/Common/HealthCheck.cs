@@ -22,6 +22,9 @@ namespace ElviLor.DataManager.Common
         {
         }
 
+        /// <summary>
+        /// 唯一的实例
+        /// </summary>
         public static HealthCheck Instance()
         {
             return instance;
@@ -55,21 +58,21 @@ namespace ElviLor.DataManager.Common
         }
 
         /// <summary>
-        /// 检查一次；当前站点不通时切换到可用的备用中心。返回检查后站点是否可用
+        /// 检查一次；当前站点不通时切换到可用的备用中心
         /// </summary>
-        public bool Check()
+        private void Check()
         {
             if (Interlocked.Exchange(ref checking, 1) == 1)
-                return true;
+                return;
             try
             {
                 var current = ApiUrls.BaseHqUrl;
                 if (HttpUtility.GetWebStatusCode(current))
-                    return true;
+                    return;
                 Logger.WriteLineError("HealthCheck: {0} does not answer", current);
                 var centers = ConfigManager.LoadBackupCenters();
                 if (centers == null || centers.Data == null)
-                    return false;
+                    return;
                 foreach (var center in centers.Data.Where(x => !string.IsNullOrEmpty(x.BackupUrl) && x.BackupUrl != current))
                 {
                     if (!HttpUtility.GetWebStatusCode(center.BackupUrl))
@@ -79,14 +82,12 @@ namespace ElviLor.DataManager.Common
                     foreach (var c in centers.Data)
                         c.IsCheck = c == center;
                     ConfigManager.SaveBackupCenters(centers);
-                    return true;
+                    return;
                 }
-                return false;
             }
             catch (Exception ex)
             {
                 Logger.WriteLineError("HealthCheck:" + ex);
-                return false;
             }
             finally
             {
