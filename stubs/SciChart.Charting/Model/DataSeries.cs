@@ -97,7 +97,6 @@ namespace SciChart.Charting.Model.DataSeries
                 this.xValues.Clear();
                 this.yValues.Clear();
                 this.metadata.Clear();
-                this.ClearExtraValues();
             }
         }
 
@@ -108,13 +107,6 @@ namespace SciChart.Charting.Model.DataSeries
         public IUpdateSuspender SuspendUpdates()
         {
             return new UpdateSuspender();
-        }
-
-        /// <summary>
-        /// Clears the values a subclass keeps beside X and Y.
-        /// </summary>
-        protected virtual void ClearExtraValues()
-        {
         }
 
         protected void AppendPoint(TX x, TY y, IPointMetadata pointMetadata)
@@ -243,16 +235,13 @@ namespace SciChart.Charting.Model.DataSeries
     }
 
     /// <summary>
-    /// A series of open/high/low/close bars; YValues holds the close values.
+    /// A series of open/high/low/close bars; only the close values are kept (YValues), as nothing
+    /// here draws the bars.
     /// </summary>
     public class OhlcDataSeries<TX, TY> : DataSeries<TX, TY>
         where TX : IComparable
         where TY : IComparable
     {
-        private readonly List<TY> openValues = new List<TY>();
-        private readonly List<TY> highValues = new List<TY>();
-        private readonly List<TY> lowValues = new List<TY>();
-
         public void Append(TX x, TY open, TY high, TY low, TY close)
         {
             this.Append(x, open, high, low, close, null);
@@ -292,9 +281,6 @@ namespace SciChart.Charting.Model.DataSeries
                     return;
                 }
 
-                this.openValues[index] = open;
-                this.highValues[index] = high;
-                this.lowValues[index] = low;
                 this.YValues[index] = close;
             }
         }
@@ -315,13 +301,6 @@ namespace SciChart.Charting.Model.DataSeries
             }
         }
 
-        protected override void ClearExtraValues()
-        {
-            this.openValues.Clear();
-            this.highValues.Clear();
-            this.lowValues.Clear();
-        }
-
         private void InsertBars(int startIndex, IEnumerable<TX> x, IEnumerable<TY> open, IEnumerable<TY> high, IEnumerable<TY> low, IEnumerable<TY> close, IEnumerable<IPointMetadata> pointMetadata)
         {
             List<TX> xs = ToList(x);
@@ -340,9 +319,6 @@ namespace SciChart.Charting.Model.DataSeries
         private void InsertBar(int index, TX x, TY open, TY high, TY low, TY close, IPointMetadata pointMetadata)
         {
             this.InsertPoint(index, x, close, pointMetadata);
-            this.openValues.Insert(index, open);
-            this.highValues.Insert(index, high);
-            this.lowValues.Insert(index, low);
         }
     }
 }
