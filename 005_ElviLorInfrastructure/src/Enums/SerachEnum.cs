@@ -23,10 +23,6 @@ namespace ElviLor.Infrastructure.Enums
         /// </summary>
         Dividend = 4,
         /// <summary>
-        /// 排行
-        /// </summary>
-        Rank = 5,
-        /// <summary>
         /// 分时
         /// </summary>
         RealTime = 6,
