@@ -20,14 +20,6 @@ namespace ElviLor.Infrastructure.Enums
         /// 强制更新
         /// </summary>
         ForceUpdate = 5,
-        /// <summary>
-        /// 忽略本次更新
-        /// </summary>
-        Ignore = 6,
-        /// <summary>
-        /// 安装
-        /// </summary>
-        Install = 7,
     }
 
 }
