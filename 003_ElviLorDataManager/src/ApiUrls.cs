@@ -354,6 +354,11 @@ namespace ElviLor.DataManager
         internal static readonly string Url_GetMsgByCategoryId;
         internal static readonly string Url_GetAddrInfo;
 
+        /// <summary>
+        /// 客服聊天配置地址（路径为推测，源码中没有）
+        /// </summary>
+        internal static readonly string Url_GetNIMConfig;
+
         #endregion
 
         /// <summary>
@@ -1087,6 +1092,8 @@ namespace ElviLor.DataManager
             UserFeedBackUrl = BaseUserUrl + "userfut/client/userfeedback.ashx" + PostFix;
 
             UserCheckNetUrl = BaseUserUrl + "userfut/pc/checknetwork.ashx" + PostFix;
+
+            Url_GetNIMConfig = BaseUserUrl + "userfut/pc/getimconfig.ashx" + PostFix;
 
             #endregion
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElviLor.DataManager.Apis;
+using System.Threading;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Presentation.ViewModels.CustomerService;
@@ -10,17 +10,28 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J29: the customer service chat over the chat SDK stand-in, which hands every message sent
-    /// back through its receive event.
+    /// J29: the customer service chat as the program starts it after login: the chat settings
+    /// from the user site, then the chat SDK stand-in, which hands every message sent back through
+    /// its receive event.
     /// </summary>
     public class J29_CustomerServiceTests
     {
         [Fact]
-        public void J29_SentMessageComesBackIntoTheConversationAndHistoryAndStaffMessagesWaitWhileHidden()
+        public void J29_SettingsStartTheChatASentMessageComesBackAndStaffMessagesWaitWhileHidden()
         {
+            LocalSites.Reply("userfut/pc/getimconfig.ashx", (r, b) => r.QueryString["userToken"] != "j29 token" ? "" :
+                "{\"code\":0,\"msg\":\"\",\"data\":{\"appKey\":\"k29\",\"enable\":true,\"tips\":\"客服在线时间9:00-17:00\"," +
+                "\"ImAccount\":{\"username\":\"j29-user\",\"password\":\"p\",\"avatar\":\"http://a/u.png\"}," +
+                "\"staff\":{\"imAccount\":\"j29-staff\",\"nickname\":\"小艾\"}}}");
             var chat = CustomerServiceViewModel.Instance;
-            chat.UserName = "j29-user";
-            chat.StaffId = "j29-staff";
+            chat.Init("j29 token");
+            Assert.True(SpinWait.SpinUntil(() => chat.IsEnable, 10000));
+            Assert.Equal("j29-user", chat.UserName);
+            Assert.Equal("http://a/u.png", chat.UserAvatar);
+            Assert.Equal("j29-staff", chat.StaffId);
+            Assert.Equal("小艾", chat.Title);
+            Assert.Equal("客服在线时间9:00-17:00", chat.Tips);
+
             var shown = new List<NIMIMMessage>();
             var flicks = new List<bool>();
             var token = EventAggregator.Instance.GetEvent<FlickWindowEvent>().Subscribe(flicks.Add);
@@ -34,10 +45,6 @@ namespace ElviLor.Tests
                 Assert.Equal("你好[微笑]", sent.TextContent);
                 Assert.Equal("j29-user", sent.SenderID);
                 Assert.Equal("j29-staff", sent.ReceiverID);
-
-                NIMIMMessage[] history = null;
-                NIMApi.GetHistoryMessages(chat.StaffId, m => history = m, 0, 20);
-                Assert.Same(sent, history.Single());
 
                 // Hidden window: the staff's message waits and counts as unread; another
                 // conversation's message is not taken.

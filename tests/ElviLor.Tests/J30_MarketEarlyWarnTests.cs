@@ -6,8 +6,8 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J30: a contract's early warning as set (the reply the setting window loads; the request is
-    /// encrypted with the withheld key) and a pushed warning.
+    /// J30: a contract's early warning as set (the reply the setting window loads; the requests are
+    /// encrypted with the withheld key), the list of all warnings and a pushed warning.
     /// </summary>
     public class J30_MarketEarlyWarnTests
     {
@@ -30,6 +30,22 @@ namespace ElviLor.Tests
             Assert.Equal(5, pushed.ContractId);
             Assert.Equal("沪铜2401预警", pushed.Title);
             Assert.Equal("最新价69010，高于69000", pushed.Content);
+        }
+
+        [Fact]
+        public void J30_TheEarlyWarningListReadsEachContractsWarningAndAFailureReadsNone()
+        {
+            // The reply the early-warning list (opened from the watch list) loads.
+            var list = DecryptedReply.Parse<GetAllEarlyWranModel>("{\"error_no\":0,\"error_info\":\"\",\"datas\":[" +
+                "{\"contractID\":5,\"symbol\":\"cu2401\",\"highestPrice\":\"69000\",\"smart\":1}," +
+                "{\"contractID\":8,\"symbol\":\"rb2405\",\"downRate\":\"3\"}]}");
+            Assert.Equal(new[] { 5, 8 }, list.Data.Select(w => w.ContratctId).ToArray());
+            Assert.Equal("69000", list.Data[0].HighestPrice);
+            Assert.Equal(new[] { "已开启", "未开启" }, list.Data.Select(w => w.Smart).ToArray());
+
+            var failed = DecryptedReply.Parse<GetAllEarlyWranModel>("{\"error_no\":3,\"datas\":[{\"contractID\":5}]}");
+            Assert.Equal("查询我的预警失败", failed.ErrorInfo);
+            Assert.Empty(failed.Data);
         }
     }
 }

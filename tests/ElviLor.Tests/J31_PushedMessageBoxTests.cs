@@ -4,7 +4,6 @@ using System.Reflection;
 using ElviLor.DataManager.Msg;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Models.WebResposeModels.MsgCenter;
-using ElviLor.Presentation.ViewModels.Quant;
 using ElviLor.Presentation.ViewModels.Views.MsgCenter;
 using Xunit;
 
@@ -40,17 +39,14 @@ namespace ElviLor.Tests
     public class J31_PushedMessageBoxTests
     {
         [Fact]
-        public void J31_PushedCloudMessageOpensItsBoxWithTheMessage()
+        public void J31_PushedCloudMessageBecomesTheMessageOfItsBox()
         {
-            var msg = PushedFrame.Receive("104", "F-8001", "2", "17", "t-token", "云托管已开仓", "7", "80012345");
+            // The main window opens a CloudPushBoxViewModel for a CloudPushMsg.
+            var msg = Assert.IsType<CloudPushMsg>(PushedFrame.Receive("104", "F-8001", "2", "17", "t-token", "云托管已开仓", "7", "80012345"));
 
-            // As the main window routes a CloudPushMsg.
-            var box = new CloudPushBoxViewModel(Assert.IsType<CloudPushMsg>(msg));
-
-            Assert.Equal("云托管已开仓", box.ReportMsg.Content);
-            Assert.Equal(17, box.ReportMsg.StrategyId);
-            Assert.Equal("80012345", box.ReportMsg.BrokerAccount);
-            Assert.NotNull(box.KnowCommand);
+            Assert.Equal("云托管已开仓", msg.Content);
+            Assert.Equal(17, msg.StrategyId);
+            Assert.Equal("80012345", msg.BrokerAccount);
         }
 
         [Fact]

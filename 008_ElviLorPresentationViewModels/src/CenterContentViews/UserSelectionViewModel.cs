@@ -19,6 +19,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
     using ElviLor.Presentation.ViewModels.Common;
     using ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs;
     using ElviLor.Presentation.ViewModels.Trade;
+    using ElviLor.Presentation.ViewModels.Views.MarketEarlyWarn;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -49,6 +50,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         ///     条件预警命令
         /// </summary>
         public Command SetEarlyWarnCommand { get; set; }
+
+        /// <summary>
+        ///     我的预警命令
+        /// </summary>
+        public Command EarlyWarnListCommand { get; set; }
 
         /// <summary>
         ///     条件下单命令
@@ -137,6 +143,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             UnLoadedRowCommand = new Command("UnLoadedRow", OnUnLoadedRowExcute, null, false);
             CallOrderCommand = new Command("下单", OnCallOrderExcute);
             SetEarlyWarnCommand = new Command("设置预警", OnSetEarlyWarnCommand);
+            EarlyWarnListCommand = new Command("我的预警", o => UserCommon.CreatePopWindow(new GetAllEarlyWarnViewModel()));
             CallConOrderCommand = new Command("条件单", OnCallConOrderCommand);
             RecommendViewModel = new UserRecommendSelectionVieModel(this);
         }

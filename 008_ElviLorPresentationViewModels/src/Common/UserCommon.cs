@@ -76,6 +76,7 @@ using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel
 
 using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewModel.RealTime;
 
+using ElviLor.Presentation.ViewModels.CustomerService;
 using ElviLor.Presentation.ViewModels.Functions;
 
 
@@ -551,6 +552,7 @@ namespace ElviLor.Presentation.ViewModels.Common
 
             UsersApi.GetUsualAddress(OnGetAddressBack);
             UsersApi.GetUserInfo(uiService.LoginToken, OnGetUserInfo);
+            CustomerServiceViewModel.Instance.Init(uiService.LoginToken);
 
 
             //在通道建立后,查询用户指标权限

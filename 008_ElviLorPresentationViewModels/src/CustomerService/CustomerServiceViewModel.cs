@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using ElviLor.Core;
+using ElviLor.DataManager.Apis;
+using ElviLor.DataManager.Models;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.ViewModels;
@@ -30,6 +32,9 @@ namespace ElviLor.Presentation.ViewModels.CustomerService
         private ObservableCollection<string> _emojis = new ObservableCollection<string>();
         private bool _emojiPanelIsOpen;
         private int _unreadCount;
+        private string _title;
+        private string _tips;
+        private bool _isEnable;
 
         public static CustomerServiceViewModel Instance
         {
@@ -76,6 +81,54 @@ namespace ElviLor.Presentation.ViewModels.CustomerService
         /// 用户头像地址
         /// </summary>
         public string UserAvatar { get; set; }
+
+        /// <summary>
+        /// 聊天窗口标题（客服昵称）
+        /// </summary>
+        public string Title
+        {
+            get { return _title; }
+            set
+            {
+                _title = value;
+                RaisePropertyChanged(() => Title);
+            }
+        }
+
+        /// <summary>
+        /// 聊天配置带来的提示，显示在窗口的错误提示处
+        /// </summary>
+        public string Tips
+        {
+            get { return _tips; }
+            set
+            {
+                _tips = value;
+                RaisePropertyChanged(() => Tips);
+                RaisePropertyChanged(() => IsShowTips);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示提示
+        /// </summary>
+        public bool IsShowTips
+        {
+            get { return !string.IsNullOrEmpty(Tips); }
+        }
+
+        /// <summary>
+        /// 客服是否开启；关闭时不显示客服按钮
+        /// </summary>
+        public bool IsEnable
+        {
+            get { return _isEnable; }
+            set
+            {
+                _isEnable = value;
+                RaisePropertyChanged(() => IsEnable);
+            }
+        }
 
         /// <summary>
         /// 直播页签，客服消息里的策略和专题在其中打开，新消息提示音由它播放
@@ -129,6 +182,46 @@ namespace ElviLor.Presentation.ViewModels.CustomerService
             {
                 _emojiPanelIsOpen = value;
                 RaisePropertyChanged(() => EmojiPanelIsOpen);
+            }
+        }
+
+        /// <summary>
+        /// Asks the chat settings of the signed-in user (after login). On the reply the chat SDK is
+        /// initialised and logged in with the app key and the user's chat account, and the accounts,
+        /// title, tips and whether the chat is offered are filled from it.
+        /// </summary>
+        public void Init(string userToken)
+        {
+            NIMApi.GetNIMConfig(userToken, OnGetNIMConfigBack);
+        }
+
+        private void OnGetNIMConfigBack(NIMConfig config)
+        {
+            if (config == null || config.data == null)
+            {
+                Logger.WriteLineError("CustomerServiceViewModel.OnGetNIMConfigBack():" + (config == null ? "no reply" : config.msg));
+                return;
+            }
+
+            var data = config.data;
+            Tips = data.tips;
+            if (data.enable)
+            {
+                UserName = data.ImAccount.username;
+                UserAvatar = data.ImAccount.avatar;
+                StaffId = data.staff.imAccount;
+                Title = data.staff.nickname;
+                ClientAPI.Init(data.appKey);
+                ClientAPI.Login(data.appKey, UserName, data.ImAccount.password, OnLoginBack);
+            }
+            IsEnable = data.enable;
+        }
+
+        private void OnLoginBack(bool success)
+        {
+            if (!success)
+            {
+                Logger.WriteLineError("CustomerServiceViewModel: chat login failed for " + UserName);
             }
         }
 
@@ -190,25 +283,21 @@ namespace ElviLor.Presentation.ViewModels.CustomerService
         /// </summary>
         public void SendImage()
         {
-            string path;
-            using (var dialog = new System.Windows.Forms.OpenFileDialog
+            var dialog = new Microsoft.Win32.OpenFileDialog
             {
                 Filter = "图片|*.jpg;*.jpeg;*.png;*.bmp;*.gif",
                 Multiselect = false
-            })
+            };
+            if (dialog.ShowDialog() != true)
             {
-                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
-                {
-                    return;
-                }
-                path = dialog.FileName;
+                return;
             }
 
             Send(new NIMImageMessage
             {
                 SenderID = UserName,
                 ReceiverID = StaffId,
-                LocalFilePath = path,
+                LocalFilePath = dialog.FileName,
                 ImageAttachment = new NIMImageAttachment()
             });
         }

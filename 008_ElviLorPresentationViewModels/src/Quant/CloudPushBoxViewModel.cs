@@ -1,4 +1,6 @@
 using ElviLor.DataManager.Msg;
+using ElviLor.Infrastructure.Commands;
+using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.Quant
 {
@@ -23,6 +25,13 @@ namespace ElviLor.Presentation.ViewModels.Quant
         public CloudPushBoxViewModel(CloudPushMsg msgInfo)
         {
             this.ReportMsg = msgInfo;
+            this.GoCommand = new Command("查看策略详情", OnGoCommand);
+        }
+
+        private void OnGoCommand(object obj)
+        {
+            CloseWindow();
+            UserCommon.GoCloudStrategyDetail(ReportMsg.StrategyId.ToString());
         }
 
       

@@ -92,6 +92,18 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
             this.Close();
         }
 
+        private void BtnYes_Click(object sender, RoutedEventArgs e)
+        {
+            Result = new CyneVioMessageBoxResult(CyneVioMessageValue.Yes, this.TipChecked.IsChecked.Value);
+            this.Close();
+        }
+
+        private void BtnNo_Click(object sender, RoutedEventArgs e)
+        {
+            Result = new CyneVioMessageBoxResult(CyneVioMessageValue.No, this.TipChecked.IsChecked.Value);
+            this.Close();
+        }
+
         /// <summary>
         /// This window is reused across calls. If it is already visible, nothing new is shown and
         /// the current Result is returned at once.
@@ -103,6 +115,7 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
             this.MsgTitleTextBlock.Text = msgTitle;
             this.MsgTitleTextBlock.Visibility = string.IsNullOrEmpty(msgTitle) ? Visibility.Collapsed : Visibility.Visible;
             this.TipChecked.Visibility = showNextTip ? Visibility.Visible : Visibility.Collapsed;
+            this.YesNoBtnPanel.Visibility = button == CyneVioMessageBoxButton.YESNO ? Visibility.Visible : Visibility.Collapsed;
             switch (button)
             {
                 case CyneVioMessageBoxButton.OK:
@@ -112,6 +125,10 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
                 case CyneVioMessageBoxButton.OKCancel:
                     this.OneBtnPanel.Visibility = System.Windows.Visibility.Collapsed;
                     this.TwoBtnPanel.Visibility = System.Windows.Visibility.Visible;
+                    break;
+                case CyneVioMessageBoxButton.YESNO:
+                    this.OneBtnPanel.Visibility = System.Windows.Visibility.Collapsed;
+                    this.TwoBtnPanel.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 // Unrecognised button values fall back to the single OK button.
                 default:

@@ -1,6 +1,7 @@
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Msg;
+using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Interfaces;
 using ElviLor.Presentation.ViewModels.Common;
 
@@ -26,12 +27,22 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
         public ConOrderPushBoxViewModel(ConOrderTriggerMsg msgInfo)
         {
             Msg = msgInfo;
+            GoCommand = new Command("查看条件单", OnGoCommand);
 
             // Refreshes once at construction, so creating the pop-up is enough to update the
             // condition-order list.
             Refresh();
         }
 
+        private void OnGoCommand(object obj)
+        {
+            CloseWindow();
+            var vm = TradeCommon.GoToTradeTab();
+            if (vm != null)
+            {
+                vm.TotalAccountViewModel.RightViewModel.ConOrderIsSelected = true;
+            }
+        }
 
         /// <summary>
         /// 转下单结果推送刷新已返回成交单数据

@@ -30,6 +30,7 @@ namespace ElviLor.Presentation.ViewModels.Views.MsgCenter
             WinTitle = "消息中心";
             ObsMsg = new ObservableCollection<SingleMsg>();
             LoadMoreCommand = new Command("加载更多消息", OnLoadMoreCommand);
+            MsgSetCommand = new Command("消息设置", o => UserCommon.CreatePopWindow(new MsgSetViewModel()));
             QryMsgCategoryList();
         }
 
@@ -101,6 +102,11 @@ namespace ElviLor.Presentation.ViewModels.Views.MsgCenter
         /// 读下一页消息
         /// </summary>
         public Command LoadMoreCommand { get; set; }
+
+        /// <summary>
+        /// 打开消息设置
+        /// </summary>
+        public Command MsgSetCommand { get; set; }
 
         private void QryMsgCategoryList()
         {
