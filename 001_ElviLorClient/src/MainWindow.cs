@@ -467,8 +467,10 @@ namespace ElviLor.Client
         {
             try
             {
-                // Trade windows are handled and settings saved before Shutdown. An exception in
-                // either skips Shutdown and is only logged.
+                // The exit and logout counts are queued and sent, trade windows are handled and
+                // settings saved before Shutdown. An exception in any skips Shutdown and is only
+                // logged.
+                UserCountPointMonitor.AddApplicationExitEvent();
                 TradeApi.IfCloseTradeWindow();
                 UserCommon.SaveCustomSetting();
 

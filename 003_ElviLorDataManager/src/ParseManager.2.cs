@@ -134,6 +134,7 @@ namespace ElviLor.DataManager
             ParseManager<VarietyList, IHttpResultInfo>.Parser = PareseVarietyList;
             ParseManager<QuantStrategyListModel, IHttpResultInfo>.Parser = ParseQuantStrategyList;
             ParseManager<NewsListModel, IHttpResultInfo>.Parser = ParseNewsList;
+            ParseManager<FutureCalendarModel, IHttpResultInfo>.Parser = ParseFutureCalendar;
 
             //A股
             ParseManager<AStockEntityModel, IHttpResultInfo>.Parser = ParseAStockEntityModel;

@@ -74,6 +74,39 @@ namespace ElviLor.DataManager
         }
         #endregion
 
+        #region 财经日历解析器
+        /// <summary>
+        /// 财经日历解析器：一天的列表与一项的详情同一格式，成功为 result 1（同资讯服务）
+        /// </summary>
+        public static FutureCalendarModel ParseFutureCalendar(IHttpResultInfo result)
+        {
+            JsonString json = result.JsonResponse;
+            FutureCalendarModel model = new FutureCalendarModel();
+            model.ErrorInfo = json.TryGetValue<string>("message", "查询财经日历失败");
+            model.ErrorNo = json.TryGetValue<int>("result", -1);
+            JsonString[] items = json.GetArray("data", false);
+            if (model.ErrorNo == 1 && items != null)
+            {
+                foreach (JsonString item in items)
+                {
+                    model.Items.Add(new FutureCalendarItem
+                    {
+                        Id = item.TryGetValue<string>("Id", ""),
+                        Time = item.TryGetValue<string>("Time", ""),
+                        Country = item.TryGetValue<string>("Country", ""),
+                        Title = item.TryGetValue<string>("Title", ""),
+                        Importance = item.TryGetValue<int>("Importance", 0),
+                        Previous = item.TryGetValue<string>("Previous", ""),
+                        Forecast = item.TryGetValue<string>("Forecast", ""),
+                        Actual = item.TryGetValue<string>("Actual", ""),
+                        Content = item.TryGetValue<string>("Content", "")
+                    });
+                }
+            }
+            return model;
+        }
+        #endregion
+
         #region 新闻列表解析器(沪深公告,综合财经新闻)
         /// <summary>
         /// 新闻列表解析器(沪深公告,综合财经新闻)

@@ -79,8 +79,9 @@ namespace ElviLor.InputService
         private void OnWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Detaches the handlers AddKeyboardHandleWindow attached, from the closing window only.
+            // A window that cancels its close (and only hides) keeps them.
             var window = sender as Window;
-            if (window == null)
+            if (window == null || e.Cancel)
             {
                 return;
             }

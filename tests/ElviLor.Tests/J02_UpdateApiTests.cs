@@ -1,6 +1,5 @@
-using System;
 using System.Collections.Concurrent;
-using ElviLor.DataManager.Common;
+using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Models;
 using ElviLor.Infrastructure.Utilities;
 using Xunit;
@@ -8,41 +7,41 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J02's API part. The update check's reply is encrypted with the withheld key, so it is tested
-    /// from the reply step (the decrypted text as AutoUpdateApi.GetUpdateInfo parses it); the
-    /// package download is plain and comes from the site on 127.0.0.1.
+    /// J02's API part. The update check asks the site on 127.0.0.1 with the build's version; its
+    /// reply is encrypted with the withheld key, so it is read from the reply step (the decrypted
+    /// text as AutoUpdateApi.GetUpdateInfo parses it). The updater view model, which downloads,
+    /// unpacks and starts the installer, holds a WPF window and is not loaded here.
     /// </summary>
     [Collection("LocalSites")]
     public class J02_UpdateApiTests
     {
         [Fact]
-        public void J02_UpdateReplyIsReadAndTheDownloaderBringsThePackage()
+        public void J02_UpdateCheckSendsTheBuildVersionAndItsReplyIsRead()
         {
-            var info = UpdateInfo.Parse(new JsonString(
-                "{\"error_no\":0,\"error_info\":\"\",\"froceUpdate\":0,\"hasUpdate\":1,\"updateType\":1," +
-                "\"lastestVer\":\"2.1.0.5\",\"updateTip\":\"新版本\",\"updateUrl\":\"http://127.0.0.1:" + LocalSites.HttpPort + "/pkg/update.zip\"}"));
-            var package = new byte[300000];
-            new Random(7).NextBytes(package);
-            LocalSites.Reply("pkg/update.zip", (r, b) => Convert.ToBase64String(package));
+            var versions = new BlockingCollection<string>();
+            LocalSites.Reply("userfut/pc/qryupdateinfo.ashx", (r, b) =>
+            {
+                versions.Add(r.QueryString["version"]);
+                return "not the keyed reply";
+            });
 
+            // A reply that cannot be decrypted is no update information, with the reason.
+            Assert.Null(AutoUpdateApi.GetUpdateInfo());
+            Assert.StartsWith("获取更新信息失败", AutoUpdateApi.Error);
+            string version;
+            Assert.True(versions.TryTake(out version, 10000));
+            Assert.Equal("1.0.0.0", version);
+
+            var info = UpdateInfo.Parse(new JsonString(
+                "{\"error_no\":0,\"error_info\":\"\",\"froceUpdate\":0,\"hasUpdate\":1,\"updateType\":0," +
+                "\"lastestVer\":\"2.1.0.5\",\"updateTip\":\"新版本\",\"updateUrl\":\"http://127.0.0.1/pkg/update.zip\"}"));
             Assert.Equal(0, info.Error_No);
             Assert.Equal(1, info.HasUpdate);
             Assert.Equal(0, info.FroceUpdate);
+            Assert.Equal(0, info.UpdateType);
             Assert.Equal("2.1.0.5", info.LastestVer);
-
-            var progress = new ConcurrentQueue<long>();
-            var completed = new BlockingCollection<DownloadDataCompletedEventArgs>();
-            using (var downloader = WebClientPro.GetDownloader())
-            {
-                downloader.DownloadProgressChanged += (s, e) => progress.Enqueue(e.BytesReceived);
-                downloader.DownloadDataCompleted += (s, e) => completed.Add(e);
-                downloader.DownloadDataAsync(new Uri(info.UpdateUrl));
-                DownloadDataCompletedEventArgs done;
-                Assert.True(completed.TryTake(out done, 10000));
-                Assert.Null(done.Error);
-                Assert.Equal(Convert.ToBase64String(package), System.Text.Encoding.ASCII.GetString(done.Result));
-            }
-            Assert.NotEmpty(progress);
+            Assert.Equal("新版本", info.UpdateTip);
+            Assert.Equal("http://127.0.0.1/pkg/update.zip", info.UpdateUrl);
         }
     }
 }

@@ -672,6 +672,42 @@ namespace ElviLor.DataManager.Apis
                 return false;
             }
         }
+
+        /// <summary>
+        /// 获取财经日历(异步)：一天的事件
+        /// </summary>
+        public static bool GetFutureCalendarList(Action<FutureCalendarModel> action, DateTime date)
+        {
+            return GetFutureCalendar(action, ApiUrls.GetFutureCalendarList + "&date=" + date.ToString("yyyy-MM-dd"));
+        }
+
+        /// <summary>
+        /// 获取财经日历一项的详情(异步)
+        /// </summary>
+        public static bool GetFutureCalendarDetail(Action<FutureCalendarModel> action, string id)
+        {
+            return GetFutureCalendar(action, ApiUrls.GetFutureCalendarDetail + "&id=" + id);
+        }
+
+        private static bool GetFutureCalendar(Action<FutureCalendarModel> action, string getUrl)
+        {
+            try
+            {
+                AsyncCallback callback = new AsyncCallback(OnDataBackBase<FutureCalendarModel>);
+                AsyncResultData dataInfo = new AsyncResultData
+                {
+                    Tag = action
+                };
+                string descMachineName;
+                getUrl = GetRequestIpUrl(getUrl, ApiUrls.HqSiteBody, out descMachineName);
+                return HttpUtility.GetAsync(callback, getUrl, DefualtTimeOut, dataInfo, descMachineName);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLineError(ex.ToString());
+                return false;
+            }
+        }
         #endregion
     }
 }

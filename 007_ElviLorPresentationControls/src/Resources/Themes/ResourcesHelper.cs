@@ -5,6 +5,8 @@ using System.Windows;
 using ElviLor.Core;
 using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Utilities;
 
 namespace ElviLor.Presentation.Controls.Resources.Themes
@@ -86,8 +88,8 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
                     SetResources(resource, prefix + path);
                 }
 
-                // Merged in ascending skin order; a key found in two skin files resolves to the
-                // last merged, the highest skin value, until the skin changes.
+                // Merged in ascending skin order; the current skin's colours are then put over
+                // them, at once and again on each change, before the views re-read their brushes.
                 IOrderedEnumerable<KeyValuePair<SkinEnum, string>> sres = dynamicResourcePaths.OrderBy(x => (int)x.Key);
 
                 foreach (KeyValuePair<SkinEnum, string> res in sres)
@@ -95,8 +97,10 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
                     SetDynamicResources(resource, (int)res.Key,prefix + res.Value);
                 }
 
-                // Starts from the skin loaded last and switches only when the saved choice is
-                // White; a missing record or any other value keeps it.
+                EventAggregator.Instance.GetEvent<SetSkinChangeEvent>().Subscribe(ApplySkin);
+
+                // Starts from Black and switches only when the saved choice is White; a missing
+                // record or any other value keeps it.
                 UserHabit habit = UserHabitMap.GetHabitByType(UserHabitType.SkinInfo);
                 if (habit != null)
                 {
@@ -107,6 +111,18 @@ namespace ElviLor.Presentation.Controls.Resources.Themes
                         ClientConfig.ChangeThemeSkin(SkinEnum.WhiteSkin);
                     }
                 }
+                ApplySkin(ClientConfig.CurrThemeSkin);
+            }
+        }
+
+        /// <summary>
+        /// Puts the skin's colours into the application's own resources, over the merged files.
+        /// </summary>
+        private static void ApplySkin(int skin)
+        {
+            foreach (KeyValuePair<object, object> pair in DynamicDictionary[skin])
+            {
+                Application.Current.Resources[pair.Key] = pair.Value;
             }
         }
 

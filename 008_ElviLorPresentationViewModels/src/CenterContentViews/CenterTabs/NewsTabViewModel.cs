@@ -13,9 +13,15 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
     {
         public ActivableViewModel Parent { get; private set; }
 
+        /// <summary>
+        /// 期货日历（资讯页签下的页签）
+        /// </summary>
+        public FutureCalendarViewModel FutureCalendarViewModel { get; private set; }
+
         public NewsTabViewModel(ActivableViewModel parent)
         {
             Parent = parent;
+            FutureCalendarViewModel = new FutureCalendarViewModel();
         }
 
         /// <summary>
