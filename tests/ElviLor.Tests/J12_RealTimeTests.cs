@@ -17,11 +17,12 @@ namespace ElviLor.Tests
     [Collection("LocalSites")]
     public class J12_RealTimeTests
     {
-        // Newest first; prices scaled by 10^place, turnover by 10^place as well.
+        // Newest first; prices scaled by 10^place, turnover by 10^place as well; a sign before a
+        // price marks the move, not a negative price.
         private const string Share = "{\"code\":0,\"info\":\"\",\"data\":{\"contractID\":1101,\"symbol\":\"rb2405\",\"contractName\":\"rb\","
             + "\"tradeDate\":\"20261211\",\"place\":1,\"preSettlementPrice\":3500,\"count\":3,\"scount\":345,"
             + "\"timeaxistext\":[\"09:00\",\"10:15\"],\"timeaxisindex\":[1,76],\"timeData\":["
-            + "{\"timeStamp\":\"20261211090200\",\"nowV\":\"35000\",\"curVolume\":0,\"curValue\":0},"
+            + "{\"timeStamp\":\"20261211090200\",\"nowV\":\"-35000\",\"curVolume\":0,\"curValue\":0},"
             + "{\"timeStamp\":\"20261211090100\",\"nowV\":\"+35200\",\"curVolume\":30,\"curValue\":1056000},"
             + "{\"timeStamp\":\"20261211090000\",\"nowV\":\"+35100\",\"curVolume\":10,\"curValue\":351000}]}}";
 
@@ -38,6 +39,8 @@ namespace ElviLor.Tests
             Assert.True(asked.TryTake(out request, 10000));
             Assert.Contains("contractid=1101", request);
             UserSite.WaitFor(() => chart.PriceRightAxisY != null);
+            Assert.Equal(new System.DateTime(2026, 12, 11), chart.CurrentRealTimeData.TradeDate);
+            Assert.Equal("10:15", chart.CurrentRealTimeData.AxisXCollection[76]);
             var bars = chart.CurrentRealTimeData.RealTimerBars;
             Assert.Equal(new[] { 3510.0, 3520.0, 3500.0 }, bars.Select(x => x.Price));
             // Turnover over volume so far: 351000/10, then 1407000/40, a bar without trades keeps it.

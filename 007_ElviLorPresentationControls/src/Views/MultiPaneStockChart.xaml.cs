@@ -143,6 +143,21 @@ namespace ElviLor.Presentation.Controls.Views
             }
         }
 
+        /// <summary>
+        /// A double-click on a bar of the daily K-line opens that day's time-share.
+        /// </summary>
+        private void Chart_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var chart = sender as SciStockChart;
+            var viewModel = DataContext as StockChartViewModel;
+            if (chart == null || viewModel == null || viewModel.CurrentKLineType != MapTypeEnum.Day) return;
+            var hit = chart.RenderableSeries.Select(x => x.VerticalSliceHitTest(e.GetPosition(chart))).FirstOrDefault();
+            if (hit.IsWithinDataBounds)
+            {
+                UserCommon.OpenDayRealTimeWin(viewModel.Content, Convert.ToDateTime(hit.XValue));
+            }
+        }
+
         private void ChartGourp_OnMouseMove(object sender, MouseEventArgs e)
         {
             ChartUtility.SetCurrentDateTime(sender as SciChartGroup, e);

@@ -1,15 +1,20 @@
 // Stand-in for SciChart's annotations (SciChart is not served here): annotations keep their data
 // positions (X1, Y1, X2, Y2) and settings as real dependency properties, convert between pixels
 // and data values through their surface's axes, and collections keep their items; nothing is
-// drawn.
+// drawn. A collection saves and loads its annotations as XML: each one's type and X1/Y1/X2/Y2.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Media;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
 using SciChart.Charting.Numerics.CoordinateCalculators;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
@@ -62,8 +67,10 @@ namespace SciChart.Charting.Visuals.Annotations
     /// <summary>
     /// The annotations of a chart.
     /// </summary>
-    public class AnnotationCollection : ObservableCollection<IAnnotation>
+    public class AnnotationCollection : ObservableCollection<IAnnotation>, IXmlSerializable
     {
+        private static readonly string[] PointNames = { "X1", "Y1", "X2", "Y2" };
+
         public AnnotationCollection()
         {
         }
@@ -82,6 +89,74 @@ namespace SciChart.Charting.Visuals.Annotations
             {
                 this.RemoveAt(i);
             }
+        }
+
+        public XmlSchema GetSchema()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Reads the annotations WriteXml wrote: each is made from its type and given its points.
+        /// </summary>
+        public void ReadXml(XmlReader reader)
+        {
+            bool isEmpty = reader.IsEmptyElement;
+            reader.ReadStartElement();
+            if (isEmpty)
+            {
+                return;
+            }
+
+            while (reader.MoveToContent() == XmlNodeType.Element)
+            {
+                var annotation = (AnnotationBase)Activator.CreateInstance(Type.GetType(reader.GetAttribute("Type"), true));
+                foreach (string name in PointNames)
+                {
+                    string value = reader.GetAttribute(name);
+                    if (value != null)
+                    {
+                        Type valueType = Type.GetType(reader.GetAttribute(name + "Type"), true);
+                        object point = valueType == typeof(DateTime)
+                            ? DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)
+                            : Convert.ChangeType(value, valueType, CultureInfo.InvariantCulture);
+                        annotation.SetValue(PointProperty(name), point);
+                    }
+                }
+
+                this.Add(annotation);
+                reader.Skip();
+            }
+
+            reader.ReadEndElement();
+        }
+
+        /// <summary>
+        /// Writes one element per annotation: its type and its points with their value types.
+        /// </summary>
+        public void WriteXml(XmlWriter writer)
+        {
+            foreach (AnnotationBase annotation in this.OfType<AnnotationBase>())
+            {
+                writer.WriteStartElement("Annotation");
+                writer.WriteAttributeString("Type", annotation.GetType().AssemblyQualifiedName);
+                foreach (string name in PointNames)
+                {
+                    object point = annotation.GetValue(PointProperty(name));
+                    if (point != null)
+                    {
+                        writer.WriteAttributeString(name, point is DateTime ? ((DateTime)point).ToString("o", CultureInfo.InvariantCulture) : Convert.ToString(point, CultureInfo.InvariantCulture));
+                        writer.WriteAttributeString(name + "Type", point.GetType().FullName);
+                    }
+                }
+
+                writer.WriteEndElement();
+            }
+        }
+
+        private static DependencyProperty PointProperty(string name)
+        {
+            return name == "X1" ? AnnotationBase.X1Property : name == "Y1" ? AnnotationBase.Y1Property : name == "X2" ? AnnotationBase.X2Property : AnnotationBase.Y2Property;
         }
     }
 

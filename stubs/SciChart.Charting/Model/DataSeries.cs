@@ -1,6 +1,6 @@
-// Stand-in for SciChart's data series (SciChart is not served here): the series keep their X, Y
-// and OHLC values and per-point metadata for real, so code that reads them back sees what it put
-// in; nothing is drawn.
+// Stand-in for SciChart's data series (SciChart is not served here): the series keep their X and Y
+// values for real, so code that reads them back sees what it put in; nothing is drawn, so the
+// per-point metadata (read only by a renderer's palette) is not kept.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,7 +40,7 @@ namespace SciChart.Charting.Model.DataSeries
     }
 
     /// <summary>
-    /// What every series holds: X values, Y values and per-point metadata, index by index.
+    /// What every series holds: X values and Y values, index by index.
     /// </summary>
     public abstract class DataSeries<TX, TY> : IDataSeries
         where TX : IComparable
@@ -48,7 +48,6 @@ namespace SciChart.Charting.Model.DataSeries
     {
         private readonly List<TX> xValues = new List<TX>();
         private readonly List<TY> yValues = new List<TY>();
-        private readonly List<IPointMetadata> metadata = new List<IPointMetadata>();
 
         /// <summary>
         /// Taken by every change, so a series can be filled on one thread and read on another.
@@ -72,14 +71,6 @@ namespace SciChart.Charting.Model.DataSeries
             get { return this.yValues; }
         }
 
-        /// <summary>
-        /// The metadata of each point (null where none was given).
-        /// </summary>
-        public IList<IPointMetadata> Metadata
-        {
-            get { return this.metadata; }
-        }
-
         IList IDataSeries.XValues
         {
             get { return this.xValues; }
@@ -96,7 +87,6 @@ namespace SciChart.Charting.Model.DataSeries
             {
                 this.xValues.Clear();
                 this.yValues.Clear();
-                this.metadata.Clear();
             }
         }
 
@@ -109,18 +99,16 @@ namespace SciChart.Charting.Model.DataSeries
             return new UpdateSuspender();
         }
 
-        protected void AppendPoint(TX x, TY y, IPointMetadata pointMetadata)
+        protected void AppendPoint(TX x, TY y)
         {
             this.xValues.Add(x);
             this.yValues.Add(y);
-            this.metadata.Add(pointMetadata);
         }
 
-        protected void InsertPoint(int index, TX x, TY y, IPointMetadata pointMetadata)
+        protected void InsertPoint(int index, TX x, TY y)
         {
             this.xValues.Insert(index, x);
             this.yValues.Insert(index, y);
-            this.metadata.Insert(index, pointMetadata);
         }
 
         protected static List<T> ToList<T>(IEnumerable<T> values)
@@ -160,7 +148,7 @@ namespace SciChart.Charting.Model.DataSeries
         {
             lock (this.SyncRoot)
             {
-                this.AppendPoint(x, y, pointMetadata);
+                this.AppendPoint(x, y);
             }
         }
 
@@ -182,7 +170,7 @@ namespace SciChart.Charting.Model.DataSeries
             {
                 for (int i = 0; i < xs.Count; i++)
                 {
-                    this.AppendPoint(xs[i], ys[i], ms == null ? null : ms[i]);
+                    this.AppendPoint(xs[i], ys[i]);
                 }
             }
         }
@@ -206,7 +194,7 @@ namespace SciChart.Charting.Model.DataSeries
         {
             lock (this.SyncRoot)
             {
-                this.InsertPoint(index, x, y, null);
+                this.InsertPoint(index, x, y);
             }
         }
 
@@ -219,7 +207,7 @@ namespace SciChart.Charting.Model.DataSeries
             {
                 for (int i = 0; i < xs.Count; i++)
                 {
-                    this.InsertPoint(startIndex + i, xs[i], ys[i], null);
+                    this.InsertPoint(startIndex + i, xs[i], ys[i]);
                 }
             }
         }
@@ -251,7 +239,7 @@ namespace SciChart.Charting.Model.DataSeries
         {
             lock (this.SyncRoot)
             {
-                this.InsertBar(this.Count, x, open, high, low, close, pointMetadata);
+                this.InsertBar(this.Count, x, open, high, low, close);
             }
         }
 
@@ -269,7 +257,7 @@ namespace SciChart.Charting.Model.DataSeries
         }
 
         /// <summary>
-        /// Sets the bar whose X value is x; nothing happens when there is none. Its metadata stays.
+        /// Sets the bar whose X value is x; nothing happens when there is none.
         /// </summary>
         public void Update(TX x, TY open, TY high, TY low, TY close)
         {
@@ -289,7 +277,7 @@ namespace SciChart.Charting.Model.DataSeries
         {
             lock (this.SyncRoot)
             {
-                this.InsertBar(index, x, open, high, low, close, pointMetadata);
+                this.InsertBar(index, x, open, high, low, close);
             }
         }
 
@@ -312,13 +300,13 @@ namespace SciChart.Charting.Model.DataSeries
             CheckSameCount(xs.Count, os.Count, hs.Count, ls.Count, cs.Count, ms == null ? xs.Count : ms.Count);
             for (int i = 0; i < xs.Count; i++)
             {
-                this.InsertBar(startIndex + i, xs[i], os[i], hs[i], ls[i], cs[i], ms == null ? null : ms[i]);
+                this.InsertBar(startIndex + i, xs[i], os[i], hs[i], ls[i], cs[i]);
             }
         }
 
-        private void InsertBar(int index, TX x, TY open, TY high, TY low, TY close, IPointMetadata pointMetadata)
+        private void InsertBar(int index, TX x, TY open, TY high, TY low, TY close)
         {
-            this.InsertPoint(index, x, close, pointMetadata);
+            this.InsertPoint(index, x, close);
         }
     }
 }

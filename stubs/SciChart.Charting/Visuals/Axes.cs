@@ -3,10 +3,12 @@
 // converts between data values and pixels over its own size; it draws nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SciChart.Charting.Numerics.CoordinateCalculators;
 using SciChart.Charting.Visuals.Events;
+using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Data.Model;
 
 namespace SciChart.Charting.Numerics.CoordinateCalculators
@@ -127,12 +129,33 @@ namespace SciChart.Charting.Visuals.Axes
 
         public double GetCoordinate(IComparable value)
         {
-            return this.GetCalculator().GetCoordinate(Convert.ToDouble(value));
+            return this.GetCalculator().GetCoordinate(this.ToDataValue(value));
         }
 
         public IComparable GetDataValue(double pixelCoordinate)
         {
             return this.GetCalculator().GetDataValue(pixelCoordinate);
+        }
+
+        /// <summary>
+        /// The surface whose axis this is; set by the surface.
+        /// </summary>
+        internal ISciChartSurface ParentSurface { get; set; }
+
+        /// <summary>
+        /// A value as a number (a date as its OLE automation date).
+        /// </summary>
+        internal static double ToDouble(object value)
+        {
+            return value is DateTime ? ((DateTime)value).ToOADate() : Convert.ToDouble(value);
+        }
+
+        /// <summary>
+        /// The axis value of a data value.
+        /// </summary>
+        protected virtual double ToDataValue(IComparable value)
+        {
+            return ToDouble(value);
         }
 
         private ICoordinateCalculator<double> GetCalculator()
@@ -167,6 +190,19 @@ namespace SciChart.Charting.Visuals.Axes
     /// </summary>
     public class NumericAxis : AxisBase
     {
+    }
+
+    /// <summary>
+    /// An X axis over the points' indexes (its visible range is in indexes): a date maps to the
+    /// index it has in the first series of the surface.
+    /// </summary>
+    public class CategoryDateTimeAxis : AxisBase
+    {
+        protected override double ToDataValue(IComparable value)
+        {
+            IRenderableSeries series = this.ParentSurface?.RenderableSeries.FirstOrDefault();
+            return value is DateTime && series?.DataSeries != null ? series.DataSeries.XValues.IndexOf(value) : ToDouble(value);
+        }
     }
 
     /// <summary>

@@ -1,11 +1,12 @@
 // Stand-in for SciChart's renderable series, point markers, palette providers and 2D render
 // context (SciChart is not served here): the series keep their data series, axes and colours;
-// nothing is drawn and hit-tests find no point.
+// nothing is drawn. A vertical hit-test finds the data point under a pixel through the X axis.
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
@@ -18,7 +19,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
     /// </summary>
     public enum LineDrawMode
     {
-        Gaps,
         ClosedLines
     }
 
@@ -68,11 +68,38 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public Color Stroke { get; set; }
 
         /// <summary>
-        /// Pixel hit-testing needs the drawn series, and nothing is drawn here: no point is hit.
+        /// The point at the pixel's X: on a category axis the nearest index, on others the
+        /// nearest X value; outside the data the end point, with IsWithinDataBounds false.
         /// </summary>
         public virtual HitTestInfo VerticalSliceHitTest(Point rawPoint)
         {
-            return new HitTestInfo();
+            IDataSeries series = this.DataSeries;
+            if (series == null || this.XAxis == null || series.Count == 0)
+            {
+                return new HitTestInfo();
+            }
+
+            double x = Convert.ToDouble(this.XAxis.GetDataValue(rawPoint.X));
+            int index = (int)Math.Round(x);
+            if (!(this.XAxis is CategoryDateTimeAxis))
+            {
+                index = 0;
+                for (int i = 1; i < series.Count; i++)
+                {
+                    if (Math.Abs(AxisCore.ToDouble(series.XValues[i]) - x) < Math.Abs(AxisCore.ToDouble(series.XValues[index]) - x))
+                    {
+                        index = i;
+                    }
+                }
+
+                index = x < AxisCore.ToDouble(series.XValues[0]) ? -1 : x > AxisCore.ToDouble(series.XValues[series.Count - 1]) ? series.Count : index;
+            }
+
+            return new HitTestInfo
+            {
+                XValue = (IComparable)series.XValues[Math.Max(0, Math.Min(series.Count - 1, index))],
+                IsWithinDataBounds = index >= 0 && index < series.Count
+            };
         }
 
         /// <summary>
@@ -81,6 +108,18 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public void OnInvalidateParentSurface()
         {
             this.InvalidateVisual();
+        }
+    }
+
+    /// <summary>
+    /// The series a chart makes for a series view model: it follows the view model's data series.
+    /// </summary>
+    internal class ViewModelRenderableSeries : BaseRenderableSeries
+    {
+        public ViewModelRenderableSeries(IRenderableSeriesViewModel viewModel)
+        {
+            this.DataSeries = viewModel.DataSeries;
+            viewModel.PropertyChanged += (sender, e) => this.DataSeries = viewModel.DataSeries;
         }
     }
 }

@@ -1,20 +1,31 @@
 // Stand-in for SciChart's chart surfaces (SciChart is not served here): a surface keeps its axes,
 // series, annotations and modifiers, hands its annotations and modifiers to each other and passes
-// WPF mouse and key events on to its modifiers as the real surface does; it draws nothing. The
+// WPF mouse and key events on to its modifiers as the real surface does; it draws nothing. Its
+// series take its axes; an axis with no visible range gets the data's extent at the first render
+// (SciChart's default auto-range). SeriesBinding makes a series per series view model. The
 // runtime licence key is only kept: nothing is validated.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Markup;
 using System.Windows.Media;
 using SciChart.Charting.ChartModifiers;
+using SciChart.Charting.Model.ChartSeries;
+using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Utility;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core.Utility.Mouse;
+using SciChart.Data.Model;
 
 namespace SciChart.Charting.Utility
 {
@@ -75,10 +86,13 @@ namespace SciChart.Charting.Visuals
     public class SciChartSurface : ContentControl, ISciChartSurface, IHitTestable
     {
         public static readonly DependencyProperty XAxisProperty = DependencyProperty.Register(
-            "XAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null));
+            "XAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null, OnAxisChanged));
 
         public static readonly DependencyProperty YAxisProperty = DependencyProperty.Register(
-            "YAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null));
+            "YAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null, OnAxisChanged));
+
+        public static readonly DependencyProperty RenderableSeriesProperty = DependencyProperty.Register(
+            "RenderableSeries", typeof(ObservableCollection<IRenderableSeries>), typeof(SciChartSurface), new PropertyMetadata(null, OnRenderableSeriesChanged));
 
         public static readonly DependencyProperty AnnotationsProperty = DependencyProperty.Register(
             "Annotations", typeof(AnnotationCollection), typeof(SciChartSurface), new PropertyMetadata(null, OnAnnotationsChanged));
@@ -115,7 +129,11 @@ namespace SciChart.Charting.Visuals
             set { this.SetValue(YAxisProperty, value); }
         }
 
-        public ObservableCollection<IRenderableSeries> RenderableSeries { get; private set; }
+        public ObservableCollection<IRenderableSeries> RenderableSeries
+        {
+            get { return (ObservableCollection<IRenderableSeries>)this.GetValue(RenderableSeriesProperty); }
+            set { this.SetValue(RenderableSeriesProperty, value); }
+        }
 
         public AnnotationCollection Annotations
         {
@@ -145,6 +163,21 @@ namespace SciChart.Charting.Visuals
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
+            IDataSeries data = this.RenderableSeries?.FirstOrDefault()?.DataSeries;
+            if (data != null && data.Count > 0)
+            {
+                if (this.XAxis != null && this.XAxis.VisibleRange == null)
+                {
+                    this.XAxis.VisibleRange = this.XAxis is CategoryDateTimeAxis ? new DoubleRange(0, data.Count - 1) : RangeFactory.NewRange((IComparable)data.XValues[0], (IComparable)data.XValues[data.Count - 1]);
+                }
+
+                if (this.YAxis != null && this.YAxis.VisibleRange == null)
+                {
+                    IEnumerable<double> ys = data.YValues.Cast<object>().Select(Convert.ToDouble);
+                    this.YAxis.VisibleRange = new DoubleRange(ys.Min(), ys.Max());
+                }
+            }
+
             this.ChartModifier?.OnParentSurfaceRendered(new SciChartRenderedMessage());
             this.Rendered?.Invoke(this, EventArgs.Empty);
         }
@@ -247,6 +280,48 @@ namespace SciChart.Charting.Visuals
             return buttons;
         }
 
+        private static void OnAxisChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var surface = (SciChartSurface)d;
+            var axis = e.NewValue as AxisCore;
+            if (axis != null)
+            {
+                axis.ParentSurface = surface;
+            }
+
+            surface.OnSeriesCollectionChanged(null, null);
+        }
+
+        private static void OnRenderableSeriesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var surface = (SciChartSurface)d;
+            var oldSeries = e.OldValue as ObservableCollection<IRenderableSeries>;
+            if (oldSeries != null)
+            {
+                oldSeries.CollectionChanged -= surface.OnSeriesCollectionChanged;
+            }
+
+            var newSeries = e.NewValue as ObservableCollection<IRenderableSeries>;
+            if (newSeries != null)
+            {
+                newSeries.CollectionChanged += surface.OnSeriesCollectionChanged;
+            }
+
+            surface.OnSeriesCollectionChanged(null, null);
+        }
+
+        /// <summary>
+        /// Hands the surface's axes to each of its series.
+        /// </summary>
+        private void OnSeriesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (IRenderableSeries series in this.RenderableSeries ?? Enumerable.Empty<IRenderableSeries>())
+            {
+                series.XAxis = this.XAxis;
+                series.YAxis = this.YAxis;
+            }
+        }
+
         private static void OnAnnotationsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var surface = (SciChartSurface)d;
@@ -323,9 +398,63 @@ namespace SciChart.Charting.Visuals
     }
 
     /// <summary>
-    /// A donut chart; it draws nothing here.
+    /// A donut chart: one segment per item of ItemsSource; it draws nothing here.
     /// </summary>
-    public class SciChartDonutSurface : Control
+    public class SciChartDonutSurface : ItemsControl
     {
+    }
+
+    /// <summary>
+    /// Binds a surface's RenderableSeries to a collection of series view models: the surface gets
+    /// one series per view model, kept in step with the collection.
+    /// </summary>
+    public class SeriesBinding : MarkupExtension
+    {
+        public SeriesBinding(string path)
+        {
+            this.Path = path;
+        }
+
+        public string Path { get; set; }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return new Binding(this.Path) { Converter = new SeriesConverter() }.ProvideValue(serviceProvider);
+        }
+
+        private class SeriesConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                var viewModels = value as IEnumerable;
+                var series = new ObservableCollection<IRenderableSeries>();
+                if (viewModels == null)
+                {
+                    return series;
+                }
+
+                NotifyCollectionChangedEventHandler fill = (sender, e) =>
+                {
+                    series.Clear();
+                    foreach (IRenderableSeriesViewModel viewModel in viewModels)
+                    {
+                        series.Add(new ViewModelRenderableSeries(viewModel));
+                    }
+                };
+                fill(null, null);
+                var notifying = viewModels as INotifyCollectionChanged;
+                if (notifying != null)
+                {
+                    notifying.CollectionChanged += fill;
+                }
+
+                return series;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
+        }
     }
 }

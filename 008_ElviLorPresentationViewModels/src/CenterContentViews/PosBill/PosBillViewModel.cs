@@ -1,13 +1,13 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Threading;
-using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.PosBill;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking;
+using SciChart.Charting.Model.ChartSeries;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
 {
@@ -111,7 +111,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
         }
 
         /// <summary>
-        /// 选中品种的仓单走势
+        /// 选中品种的仓单走势; ChartSeries draws its volume over time.
         /// </summary>
         public PosBillChartDataModel ChartData
         {
@@ -120,6 +120,16 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
             {
                 _chartData = value;
                 RaisePropertyChanged(() => ChartData);
+                RaisePropertyChanged("ChartSeries");
+            }
+        }
+
+        public ObservableCollection<IRenderableSeriesViewModel> ChartSeries
+        {
+            get
+            {
+                var data = _chartData == null ? null : _chartData.Data;
+                return data == null ? null : new ObservableCollection<IRenderableSeriesViewModel> { PosDataHelper.Line(data.Select(x => x.Item2), data.Select(x => x.Item1)) };
             }
         }
 
@@ -137,17 +147,14 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
 
         private void OnGetLatestTradingDayBack(TupleDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.Data1 == null)
-            {
-                Logger.WriteLineError("PosBillViewModel.OnGetLatestTradingDayBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.Data1, "PosBillViewModel.OnGetLatestTradingDayBack"))
                 return;
-            }
             var tradingDay = model.Data1.Item1;
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 TradingDay = tradingDay;
                 LoadVarieties();
-            }));
+            });
         }
 
         private void LoadVarieties()
@@ -158,18 +165,15 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
 
         private void OnVarietiesBack(ExchangeTabs exchange, LstTupleDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.LstData4 == null)
-            {
-                Logger.WriteLineError("PosBillViewModel.OnVarietiesBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.LstData4, "PosBillViewModel.OnVarietiesBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 if (exchange != SelectedExchange)
                     return;
                 Varieties = new ObservableCollection<Tuple<string, string, string, string>>(model.LstData4);
                 SelectedVariety = Varieties.FirstOrDefault();
-            }));
+            });
         }
 
         private void LoadDetail()
@@ -191,30 +195,24 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
 
         private void OnChartBack(string varietyId, PosBillChartDataModel model)
         {
-            if (model == null || model.ErrorNo != 0)
-            {
-                Logger.WriteLineError("PosBillViewModel.OnChartBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model, "PosBillViewModel.OnChartBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 if (IsCurrent(varietyId))
                     ChartData = model;
-            }));
+            });
         }
 
         private void OnWarehousesBack(string varietyId, LstTupleDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.LstData3 == null)
-            {
-                Logger.WriteLineError("PosBillViewModel.OnWarehousesBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.LstData3, "PosBillViewModel.OnWarehousesBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 if (IsCurrent(varietyId))
                     Warehouses = new ObservableCollection<Tuple<string, string, string>>(model.LstData3);
-            }));
+            });
         }
     }
 }

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Threading;
-using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.PosRanking;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.Infrastructure.ViewModels;
+using SciChart.Charting.Model.ChartSeries;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
 {
@@ -26,7 +25,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
         private PosExchangeData _selectedExchange;
         private PosVarietyData _selectedVariety;
         private PosContractData _selectedContract;
-        private PosRankTopEnum _selectedTop = PosRankTopEnum.TopTwenty;
         private ObservableCollection<PosRankData> _rankData = new ObservableCollection<PosRankData>();
         private double _drawRate;
         private PosRankChartDataModel _chartData;
@@ -104,20 +102,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
         }
 
         /// <summary>
-        /// 净持仓图统计的会员数
-        /// </summary>
-        public PosRankTopEnum SelectedTop
-        {
-            get { return _selectedTop; }
-            set
-            {
-                _selectedTop = value;
-                RaisePropertyChanged(() => SelectedTop);
-                LoadChart();
-            }
-        }
-
-        /// <summary>
         /// 排行数据，按名次排列
         /// </summary>
         public ObservableCollection<PosRankData> RankData
@@ -144,7 +128,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
         }
 
         /// <summary>
-        /// 净持仓图数据
+        /// 净持仓图数据; ChartSeries draws its long and short volumes over time.
         /// </summary>
         public PosRankChartDataModel ChartData
         {
@@ -153,6 +137,19 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
             {
                 _chartData = value;
                 RaisePropertyChanged(() => ChartData);
+                RaisePropertyChanged("ChartSeries");
+            }
+        }
+
+        public ObservableCollection<IRenderableSeriesViewModel> ChartSeries
+        {
+            get
+            {
+                return _chartData == null ? null : new ObservableCollection<IRenderableSeriesViewModel>
+                {
+                    PosDataHelper.Line(_chartData.Data.Select(x => x.Time), _chartData.Data.Select(x => x.BVolume)),
+                    PosDataHelper.Line(_chartData.Data.Select(x => x.Time), _chartData.Data.Select(x => x.SVolume))
+                };
             }
         }
 
@@ -175,24 +172,18 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
 
         private void OnGetLatestTradingDayBack(TupleDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.Data1 == null)
-            {
-                Logger.WriteLineError("PosRankingViewModel.OnGetLatestTradingDayBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.Data1, "PosRankingViewModel.OnGetLatestTradingDayBack"))
                 return;
-            }
             var tradingDay = model.Data1.Item1;
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() => TradingDay = tradingDay));
+            PosDataHelper.OnMain(() => TradingDay = tradingDay);
             ArbitrateApi.GetPosExchangeData(OnGetPosExchangeDataBack, tradingDay);
         }
 
         private void OnGetPosExchangeDataBack(PosExchangeDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.Data == null)
-            {
-                Logger.WriteLineError("PosRankingViewModel.OnGetPosExchangeDataBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.Data, "PosRankingViewModel.OnGetPosExchangeDataBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 Exchanges = new ObservableCollection<PosExchangeData>(model.Data);
                 // The server's selection is used; without one the first exchange is shown.
@@ -209,7 +200,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
                     RaisePropertyChanged(() => SelectedContract);
                 }
                 LoadRanking();
-            }));
+            });
         }
 
         private string SelectedSymbol
@@ -233,7 +224,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
                 return;
             var varietyId = _selectedVariety.VarietyId;
             var symbol = SelectedSymbol;
-            ArbitrateApi.GetPosChartData(model => OnGetPosChartDataBack(varietyId, symbol, model), ((int)SelectedTop).ToString(), varietyId, symbol);
+            ArbitrateApi.GetPosChartData(model => OnGetPosChartDataBack(varietyId, symbol, model), ((int)PosRankTopEnum.TopTwenty).ToString(), varietyId, symbol);
         }
 
         private bool IsCurrent(int varietyId, string symbol)
@@ -243,35 +234,29 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
 
         private void OnGetPosRankDataBack(int varietyId, string symbol, PosRankDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.Data == null)
-            {
-                // The ranking on screen stays as it was.
-                Logger.WriteLineError("PosRankingViewModel.OnGetPosRankDataBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            // On a failed reply the ranking on screen stays as it was.
+            if (PosDataHelper.Failed(model, model?.Data, "PosRankingViewModel.OnGetPosRankDataBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 if (!IsCurrent(varietyId, symbol))
                     return;
                 RankData = new ObservableCollection<PosRankData>(model.Data.OrderBy(x => x.Rank));
                 DrawRate = model.MaxRate;
-            }));
+            });
         }
 
         private void OnGetPosChartDataBack(int varietyId, string symbol, PosRankChartDataModel model)
         {
-            if (model == null || model.ErrorNo != 0 || model.Data == null)
-            {
-                Logger.WriteLineError("PosRankingViewModel.OnGetPosChartDataBack():" + (model == null ? "<null>" : model.ErrorInfo));
+            if (PosDataHelper.Failed(model, model?.Data, "PosRankingViewModel.OnGetPosChartDataBack"))
                 return;
-            }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            PosDataHelper.OnMain(() =>
             {
                 if (IsCurrent(varietyId, symbol))
                 {
                     ChartData = model;
                 }
-            }));
+            });
         }
     }
 }

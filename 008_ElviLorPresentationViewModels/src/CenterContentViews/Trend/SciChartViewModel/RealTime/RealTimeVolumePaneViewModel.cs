@@ -63,7 +63,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             YAxisTextFormatting = "0.##";
             AxisXTickProvider = new RealTimeAxisXTickProvider { AxisXCollection = data.AxisXCollection };
             AxisYTickProvider = new RealTimeVolumeTickProvider(this);
-            AxisYLabelProvider = new VolumeLabelProvider(VolumeUnit);
         }
 
         /// <summary>
@@ -77,8 +76,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         public XyDataSeries<DateTime, double> VolumePrices { get; private set; }
 
         public VolumeUnit VolumeUnit { get; private set; }
-
-        public VolumeLabelProvider AxisYLabelProvider { get; private set; }
 
         /// <summary>
         /// Settings folder of the pane, beside the price pane's (per contract, "FenShi").
