@@ -2,7 +2,7 @@
 // series, annotations and modifiers, hands its annotations and modifiers to each other and passes
 // WPF mouse and key events on to its modifiers as the real surface does; it draws nothing. Its
 // series take its axes; an axis with no visible range gets the data's extent at the first render
-// (SciChart's default auto-range). SeriesBinding makes a series per series view model. The
+// or mouse event that finds data (SciChart's default auto-range). SeriesBinding makes a series per series view model. The
 // runtime licence key is only kept: nothing is validated.
 using System;
 using System.Collections;
@@ -163,21 +163,7 @@ namespace SciChart.Charting.Visuals
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
-            IDataSeries data = this.RenderableSeries?.FirstOrDefault()?.DataSeries;
-            if (data != null && data.Count > 0)
-            {
-                if (this.XAxis != null && this.XAxis.VisibleRange == null)
-                {
-                    this.XAxis.VisibleRange = this.XAxis is CategoryDateTimeAxis ? new DoubleRange(0, data.Count - 1) : RangeFactory.NewRange((IComparable)data.XValues[0], (IComparable)data.XValues[data.Count - 1]);
-                }
-
-                if (this.YAxis != null && this.YAxis.VisibleRange == null)
-                {
-                    IEnumerable<double> ys = data.YValues.Cast<object>().Select(Convert.ToDouble);
-                    this.YAxis.VisibleRange = new DoubleRange(ys.Min(), ys.Max());
-                }
-            }
-
+            this.AutoRangeOnce();
             this.ChartModifier?.OnParentSurfaceRendered(new SciChartRenderedMessage());
             this.Rendered?.Invoke(this, EventArgs.Empty);
         }
@@ -232,8 +218,36 @@ namespace SciChart.Charting.Visuals
             this.ChartModifier?.OnModifierKeyDown(new ModifierKeyArgs { Key = e.Key, IsMaster = true });
         }
 
+        /// <summary>
+        /// Gives each axis without a visible range the extent of the first series' data.
+        /// </summary>
+        private void AutoRangeOnce()
+        {
+            IDataSeries data = this.RenderableSeries?.FirstOrDefault()?.DataSeries;
+            if (data == null || data.Count == 0)
+            {
+                return;
+            }
+
+            if (this.XAxis != null && this.XAxis.VisibleRange == null)
+            {
+                this.XAxis.VisibleRange = this.XAxis is CategoryDateTimeAxis ? new DoubleRange(0, data.Count - 1) : RangeFactory.NewRange((IComparable)data.XValues[0], (IComparable)data.XValues[data.Count - 1]);
+            }
+
+            if (this.YAxis != null && this.YAxis.VisibleRange == null)
+            {
+                IEnumerable<double> ys = data.YValues.Cast<object>().Select(Convert.ToDouble);
+                this.YAxis.VisibleRange = new DoubleRange(ys.Min(), ys.Max());
+            }
+        }
+
+        /// <summary>
+        /// The modifiers' view of a mouse event; the axes get their ranges first, as the data may
+        /// have come after the last render.
+        /// </summary>
         private ModifierMouseArgs ToModifierArgs(MouseEventArgs e, MouseButtons buttons, int delta)
         {
+            this.AutoRangeOnce();
             return new ModifierMouseArgs
             {
                 MousePoint = e.GetPosition(this),
