@@ -1,10 +1,8 @@
 using System;
-using ElviLor.Core;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
-using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
@@ -46,14 +44,6 @@ namespace ElviLor.Presentation.ViewModels
         public Command SetUserHeadCommand { get; set; }
 
         public Command ChangeSiteCommand { get; set; }
-
-        /// <summary>
-        /// 登录的用户名
-        /// </summary>
-        public string UserName
-        {
-            get { return ServiceManager.Instance.GetService<IUiService>().LogonUserName; }
-        }
 
         /// <summary>
         /// The contract picked in the search box; the chart and the trade panel follow it.

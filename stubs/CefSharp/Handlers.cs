@@ -6,13 +6,11 @@ namespace CefSharp
 {
     public enum CefMenuCommand
     {
-        NotFound = -1
     }
 
     [Flags]
     public enum CefEventFlags
     {
-        None = 0
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Enums;
-using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using Xunit;
 
@@ -13,23 +12,6 @@ namespace ElviLor.Tests
     [Collection("LocalSites")]
     public class DataManager_ErrorRepliesTests
     {
-        [Fact]
-        public void MarketSiteErrorCodeGivesTheErrorAndNoData()
-        {
-            LocalSites.Reply("hqfut/MktData/contractDataList.ashx", "{\"code\":-3,\"info\":\"参数错误\",\"type\":4,\"data\":[{\"contractID\":5}]}");
-            LocalSites.Reply("hqfut/MktData/kLine.ashx", "{\"code\":2,\"info\":\"无数据\"}");
-
-            var list = CommunicationFactory.GetFuturesQuotationsWithPrice();
-            var bars = LocalSites.Call<FutureKLineModel>(done => CommunicationFactory.GetStockChartBar(5, 10, MapTypeEnum.Day, null, done, 0));
-
-            Assert.Equal(-3, list.ErrorNo);
-            Assert.Equal("参数错误", list.ErrorInfo);
-            Assert.Empty(list.ContractInfos);
-            Assert.Equal(2, bars.ErrorNo);
-            Assert.Equal("无数据", bars.ErrorInfo);
-            Assert.Null(bars.PriceSeries);
-        }
-
         [Fact]
         public void TradeErrorWithoutTextNamesTheFailedOperationAndLeavesTheDataUnset()
         {

@@ -45,7 +45,7 @@ namespace ElviLor.Tests
         public void J07_PushedQuoteArrivesAndTheLinkReportsItsLossAndReplaysAfterReconnecting()
         {
             var network = new BlockingCollection<bool>();
-            var token = EventAggregator.Instance.GetEvent<NetworkChangedEvent>().Subscribe(network.Add);
+            EventAggregator.Instance.GetEvent<NetworkChangedEvent>().Subscribe(network.Add);
             var quotes = new BlockingCollection<IMsg>();
             Action<IMsg> onQuote = quotes.Add;
             PushQuoteSubscriber.OnReceiveQuoteMsg += onQuote;
@@ -93,7 +93,7 @@ namespace ElviLor.Tests
                 finally
                 {
                     PushQuoteSubscriber.OnReceiveQuoteMsg -= onQuote;
-                    EventAggregator.Instance.GetEvent<NetworkChangedEvent>().Unsubscribe(token);
+                    EventAggregator.Instance.GetEvent<NetworkChangedEvent>().Unsubscribe(network.Add);
                     PushQuoteSubscriber.Close();
                 }
             }

@@ -20,7 +20,7 @@ namespace ElviLor.Tests
         {
             MainDispatcher.Ensure();
             var announced = new BlockingCollection<bool>();
-            var token = EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Subscribe(announced.Add);
+            EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Subscribe(announced.Add);
             try
             {
                 var details = new TransactionInfoViewModel(null);
@@ -35,7 +35,7 @@ namespace ElviLor.Tests
             }
             finally
             {
-                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Unsubscribe(token);
+                EventAggregator.Instance.GetEvent<UserSelectionResultEvent>().Unsubscribe(announced.Add);
             }
         }
     }

@@ -1,48 +1,122 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
-using ElviLor.DataManager;
-using ElviLor.DataManager.Apis;
-using ElviLor.Infrastructure.Models.WebResposeModels.Discuss;
-using ElviLor.Infrastructure.Models.WebResposeModels.News;
+using System.Text.RegularExpressions;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs;
+using ElviLor.Presentation.ViewModels.CenterContentViews.Trend;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J19: a contract's news list (its own reply envelope, result 1 = success) and its discussion
-    /// page, from the market site on 127.0.0.1.
+    /// J19: the news tab (its own reply envelope, result 1 = success) and the discussion list of
+    /// the F10 panel page through the market site on 127.0.0.1.
     /// </summary>
     [Collection("LocalSites")]
     public class J19_NewsAndDiscussionTests
     {
-        [Fact]
-        public void J19_NewsListAndDiscussionPageAreParsed()
+        private static string News(int count, int total)
         {
-            string newsQuery = null;
+            var items = Enumerable.Range(0, count).Select(i => "{\"Time\":\"09:00\",\"Title\":\"t" + i + "\",\"TipUrl\":\"http://127.0.0.1/n\"}");
+            return "{\"result\":1,\"message\":\"\",\"count\":" + total + ",\"news_list\":[" + string.Join(",", items) + "]}";
+        }
+
+        [Fact]
+        public void J19_NewsTabLoadsPageOneOnActivationAndLoadMoreAppendsUntilTheTotal()
+        {
+            MainDispatcher.Ensure();
+            var asked = new BlockingCollection<string>();
+            var failPage = 0;
             LocalSites.Reply("newsfut/Api/getnewsList.ashx", (r, b) =>
             {
-                newsQuery = r.Url.Query;
-                return "{\"result\":1,\"message\":\"\",\"count\":41,\"news_list\":[{\"Time\":\"2024-01-15 09:12\",\"Title\":\"铜价走强\",\"TipUrl\":\"https://news.example/1\"}]}";
+                var page = int.Parse(r.QueryString["page"]);
+                // Decided before the request is recorded: the test changes failPage once it has seen it.
+                var fail = page == failPage;
+                asked.Add(r.QueryString["contractId"] + "/" + page + "/" + r.QueryString["size"]);
+                if (fail)
+                    return "{\"result\":0,\"message\":\"busy\"}";
+                return News(page < 3 ? 20 : 5, 45);
             });
-            string discussion = null;
+
+            var viewModel = new NewsTabViewModel(new ActivableViewModel());
+            viewModel.IsActive = true;
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsNews.Count == 20));
+            Assert.Equal("0/1/20", Next(asked));
+            Assert.Equal(Tuple.Create("09:00", "t0", "http://127.0.0.1/n"), viewModel.ObsNews.First());
+
+            // A failed page leaves the list as it was and is asked again by the next LoadMore.
+            failPage = 2;
+            viewModel.LoadMore();
+            Assert.Equal("0/2/20", Next(asked));
+            failPage = 0;
+            Assert.True(MainDispatcher.WaitFor(() =>
+            {
+                if (viewModel.ObsNews.Count == 40)
+                    return true;
+                viewModel.LoadMore();
+                return false;
+            }));
+            Assert.Equal("0/2/20", Next(asked));
+
+            viewModel.LoadMore();
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsNews.Count == 45));
+            Assert.Equal("0/3/20", Next(asked));
+            Assert.Equal("t4", viewModel.ObsNews.Last().Item2);
+
+            // Every item is shown: nothing more is asked.
+            viewModel.LoadMore();
+            string more;
+            Assert.False(asked.TryTake(out more, 500));
+        }
+
+        private static T Next<T>(BlockingCollection<T> asked)
+        {
+            T value;
+            Assert.True(asked.TryTake(out value, 10000));
+            return value;
+        }
+
+        private static string Topics(int from, int count)
+        {
+            var items = Enumerable.Range(0, count).Select(i =>
+                "{\"topicID\":" + (from - i) + ",\"userID\":1,\"userName\":\"u\",\"title\":\"看多\",\"content\":\"c\",\"likedCount\":3,\"isLiked\":1,\"commentCount\":0,\"time\":\"\",\"images\":[]}");
+            return "{\"error_no\":0,\"error_info\":\"\",\"data\":{\"pageData\":[" + string.Join(",", items) + "]}}";
+        }
+
+        [Fact]
+        public void J19_DiscussionPagesFromTheLastTopicAndStopsAfterAShortPage()
+        {
+            MainDispatcher.Ensure();
+            var asked = new BlockingCollection<int>();
+            var bodies = new BlockingCollection<string>();
             LocalSites.Reply("info/discuss/getlistbycontract", (r, body) =>
             {
-                discussion = body;
-                return "{\"error_no\":0,\"error_info\":\"\",\"data\":{\"pageData\":[{\"topicID\":88,\"userName\":\"老张\",\"title\":\"看多\",\"likedCount\":3,\"isLiked\":1}]}}";
+                bodies.Add(body);
+                var minTopic = int.Parse(Regex.Match(body, "\"minTopicID\"\\s*:\\s*(\\d+)").Groups[1].Value);
+                asked.Add(minTopic);
+                return minTopic == 0 ? Topics(100, 20) : Topics(minTopic - 1, 3);
             });
 
-            var news = LocalSites.Call<NewsListModel>(done => CommunicationFactory.GetNewsList(done, 5, 2, 20));
-            var topics = LocalSites.Call<ContractDiscussionModel>(done => OtherApi.GetDisscussByContractId(done, "5", "u-token"));
-
-            Assert.Contains("contractId=5&page=2&size=20", newsQuery);
-            Assert.Equal(41, news.Total);
-            Assert.Equal(Tuple.Create("2024-01-15 09:12", "铜价走强", "https://news.example/1"), news.NewList.Single());
-            Assert.Contains("\"contractID\":\"5\"", discussion);
-            Assert.Equal(0, topics.ErrorNo);
-            var topic = topics.Data.Single();
-            Assert.Equal(88, topic.TopicId);
+            var viewModel = new ContractDiscussionViewModel();
+            viewModel.ContractId = 9;
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsDiscussion.Count == 20));
+            Assert.Contains("\"contractID\":\"9\"", Next(bodies));
+            var topic = viewModel.ObsDiscussion.First();
+            Assert.Equal(100, topic.TopicId);
             Assert.Equal("看多", topic.Title);
             Assert.True(topic.IsLiked);
+
+            viewModel.LoadMore();
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsDiscussion.Count == 23));
+            Assert.Equal(0, Next(asked));
+            Assert.Equal(81, Next(asked));
+            Assert.Equal(78, viewModel.ObsDiscussion.Last().TopicId);
+
+            // The short page was the last one.
+            viewModel.LoadMore();
+            int more;
+            Assert.False(asked.TryTake(out more, 500));
         }
     }
 }

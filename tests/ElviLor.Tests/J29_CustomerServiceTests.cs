@@ -23,7 +23,7 @@ namespace ElviLor.Tests
             chat.StaffId = "j29-staff";
             var shown = new List<NIMIMMessage>();
             var flicks = new List<bool>();
-            var token = EventAggregator.Instance.GetEvent<FlickWindowEvent>().Subscribe(flicks.Add);
+            EventAggregator.Instance.GetEvent<FlickWindowEvent>().Subscribe(flicks.Add);
             chat.AddMessageEvent += (m, receive) => shown.Add(m);
             try
             {
@@ -52,7 +52,7 @@ namespace ElviLor.Tests
             }
             finally
             {
-                EventAggregator.Instance.GetEvent<FlickWindowEvent>().Unsubscribe(token);
+                EventAggregator.Instance.GetEvent<FlickWindowEvent>().Unsubscribe(flicks.Add);
                 chat.NoInUiMessages.Clear();
                 chat.UnreadCount = 0;
             }

@@ -227,7 +227,7 @@ namespace ElviLor.DataManager.Apis
                 JsonString jsonString = new JsonString();
                 jsonString.Set("userToken", TradeApi.uiService.LoginToken);
                 jsonString.Set("columns", columns);
-                string strParam = Utility.EncodeParam(jsonString.ToString(), dkey);
+                string strParam = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add(ParamStr, strParam);
                 AsyncCallback cb = OnDataBackBaseWithEncryption<AStockUserSelectionModel>;
@@ -252,7 +252,7 @@ namespace ElviLor.DataManager.Apis
                 JsonString jsonString = new JsonString();
                 jsonString.Set("userToken", TradeApi.uiService.LoginToken);
                 jsonString.Set("columns", columns);
-                string strParam = Utility.EncodeParam(jsonString.ToString(), dkey);
+                string strParam = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add(ParamStr, strParam);
                 AsyncCallback cb = OnDataBackBaseWithEncryption<AStockUserNavigationSelectionModel>;
@@ -279,7 +279,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set("userToken", TradeApi.uiService.LoginToken);
                 jsonString.Set("contractID", contractId);
                 jsonString.Set("exchange", exchange);
-                string strParam = Utility.EncodeParam(jsonString.ToString(), dkey);
+                string strParam = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add(ParamStr, strParam);
                 AsyncCallback cb = OnDataBackBaseWithEncryption<WebResposeBaseModel>;
@@ -306,7 +306,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set("userToken", TradeApi.uiService.LoginToken);
                 jsonString.Set("contractID", contractId);
                 jsonString.Set("exchange", exchange);
-                string strParam = Utility.EncodeParam(jsonString.ToString(), dkey);
+                string strParam = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add(ParamStr, strParam);
                 AsyncCallback cb = OnDataBackBaseWithEncryption<WebResposeBaseModel>;

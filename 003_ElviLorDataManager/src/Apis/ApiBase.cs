@@ -151,7 +151,7 @@ namespace ElviLor.DataManager.Apis
                 var finalStr = respone;
                 if (encryption && dkey != null)
                 {
-                    finalStr = Utility.DecodeParam(respone, dkey);
+                    finalStr = HttpUtility.DecodeParam(respone, dkey);
                 }
                 
                 // 通过封装后的Model传递ApiType信息(为Api-CloudApiType_Cache做区分)
@@ -187,7 +187,7 @@ namespace ElviLor.DataManager.Apis
 
             if (encryption && dkey != null)
             {
-                jsonStr = Utility.DecodeParam(jsonStr, dkey);
+                jsonStr = HttpUtility.DecodeParam(jsonStr, dkey);
             }
             var jsonStrReposen = new JsonString(jsonStr);
             return jsonStrReposen;

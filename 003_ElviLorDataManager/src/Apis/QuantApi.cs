@@ -31,7 +31,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set("brokerType", brokerType);
                 jsonString.Set("accountID", accountId);
 
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 // The type argument here must match the Action type stored in e.Tag. The handler
@@ -67,7 +67,7 @@ namespace ElviLor.DataManager.Apis
                 var jsonString = new JsonString();
                 jsonString.Set("userToken", userToken);
                 jsonString.Set("strategyID",strategyId);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 // This builds the same callback as the other calls that return
@@ -95,7 +95,7 @@ namespace ElviLor.DataManager.Apis
                 var jsonString = new JsonString();
                 jsonString.Set("userToken", userToken);
                 jsonString.Set("strategyID", strategyID);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);
@@ -127,7 +127,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set("strategyID", strategyId);
                 jsonString.Set("brokerType", brokerType);
                 jsonString.Set("accountID", accountId);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<QuantStrategyDetailModel>);
@@ -158,7 +158,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set("strategyID", strategyId);
                 jsonString.Set("page", page);
                 jsonString.Set("pageSize",  pageSize);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<QuantStrategySignalModel>);
@@ -187,7 +187,7 @@ namespace ElviLor.DataManager.Apis
                 var jsonString = new JsonString();
                 jsonString.Set("userToken", userToken);
                 jsonString.Set("strategyID", strategyID);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<QuantStrategyProfits>);
@@ -227,7 +227,7 @@ namespace ElviLor.DataManager.Apis
                 // explicit 0.
                 jsonString.Set("stopLoss", stopLoss);
                 jsonString.Set(TradeApi.password, TradeApi.TradeAccount.PassWord);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);
@@ -258,7 +258,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set(TradeApi.tradeKey, TradeApi.TradeAccount.TradeToken);
                 jsonString.Set("strategyID", strategyId);
                 jsonString.Set(TradeApi.password, TradeApi.TradeAccount.PassWord);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<StrategyCreateFollowPageModel>);
@@ -291,7 +291,7 @@ namespace ElviLor.DataManager.Apis
                 // As with creation, a stopLoss left out is sent as 0.
                 jsonString.Set("stopLoss", stopLoss);
                 jsonString.Set(TradeApi.password, TradeApi.TradeAccount.PassWord);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);
@@ -321,7 +321,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set(TradeApi.tradeKey, TradeApi.TradeAccount.TradeToken);
                 jsonString.Set("followAccount", followAccount);
                 jsonString.Set(TradeApi.password, TradeApi.TradeAccount.PassWord);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<StrategyModifyFollowPageModel>);
@@ -351,7 +351,7 @@ namespace ElviLor.DataManager.Apis
                 jsonString.Set(TradeApi.tradeKey, TradeApi.TradeAccount.TradeToken);
                 jsonString.Set("followAccount", followAccount);
                 jsonString.Set(TradeApi.password, TradeApi.TradeAccount.PassWord);
-                var param = Utility.EncodeParam(jsonString.ToString(), dkey);
+                var param = HttpUtility.EncodeParam(jsonString.ToString(), dkey);
                 var postData = new Dictionary<string, string>();
                 postData.Add(ParamStr, param);
                 AsyncCallback callBack = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);

@@ -61,7 +61,7 @@ namespace ElviLor.DataManager.Apis
             {
                 JsonString p = new JsonString();
                 p.Set("userToken", userToken);
-                var proContent = Utility.EncodeParam(p.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(p.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
@@ -140,7 +140,7 @@ namespace ElviLor.DataManager.Apis
                 var dic = new JsonString();
                 dic.Set("userToken", userToken);
 
-                string pro = Utility.EncodeParam(dic.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(dic.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -175,7 +175,7 @@ namespace ElviLor.DataManager.Apis
                 // A new GUID is used for the file name so that uploads never collide. Only the
                 // caller's extension is kept, for example ".jpg" gives "<guid>.jpg".
                 dic.Set("fileName", Guid.NewGuid() + extensionName);
-                string pro = Utility.EncodeParam(dic.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(dic.ToString(), dkey);
 
                 // The body is built by hand instead of as a form dictionary because it carries a
                 // second field, headFile. The Base64 value is inserted unescaped, so characters
@@ -219,7 +219,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("verifyCode", verifyCode);
                 j.Set("password", password);
 
-                var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -254,7 +254,7 @@ namespace ElviLor.DataManager.Apis
                 p.Set("userToken", userToken);
                 p.Set("indicatorIdList", list);
 
-                var prCnt = Utility.EncodeParam(p.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(p.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -283,7 +283,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("verifyCodeType", (int)codeType);
                 j.Set("verifyCode", code);
 
-                var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -323,7 +323,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("mobile", mobile);
                 j.Set("password", password);
 
-                var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -384,7 +384,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("mobile", mobile);
                 j.Set("password", password);
 
-                var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -421,7 +421,7 @@ namespace ElviLor.DataManager.Apis
                 // number.
                 j.Set("verifyCodeType", ((int)verifyCodeType).ToString());
 
-                var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+                var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, prCnt);
@@ -463,7 +463,7 @@ namespace ElviLor.DataManager.Apis
                 {
                     j.Set("brokerType", brokerType);
                 }
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
                 var asyncFun = new AsyncCallback(OnDataBackBaseWithEncryption<LiveLoginModel>);
@@ -496,7 +496,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("userToken", token);
                 j.Set("contractID", contractId);
                 j.Set("userSettings", userSetting);
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
                 var asyncFun = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);
@@ -526,7 +526,7 @@ namespace ElviLor.DataManager.Apis
                 JsonString j = new JsonString();
                 j.Set("userToken", token);
                 j.Set("contractID", contractId);
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
                 var asyncFun = new AsyncCallback(OnDataBackBaseWithEncryption<GetEarlyWarnModel>);
@@ -557,7 +557,7 @@ namespace ElviLor.DataManager.Apis
                 JsonString j = new JsonString();
                 j.Set("userToken", token);
                 j.Set("contractID", contractId);
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
                 var asyncFun = new AsyncCallback(OnDataBackBaseWithEncryption<WebResposeBaseModel>);
@@ -586,7 +586,7 @@ namespace ElviLor.DataManager.Apis
             {
                 JsonString j = new JsonString();
                 j.Set("userToken", token);
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
                 var asyncFun = new AsyncCallback(OnDataBackBaseWithEncryption<GetAllEarlyWranModel>);
@@ -620,7 +620,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("version", version);
                 j.Set("userToken", userToken);
 
-                var proContent = Utility.EncodeParam(j.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
 
@@ -659,7 +659,7 @@ namespace ElviLor.DataManager.Apis
                 // because JSON object keys must be strings.
                 var dic = setList.ToDictionary(set => set.FromUserId.ToString(), set => set.IsOn);
                 j.Set("settings", dic);
-                var proContent = Utility.EncodeParam(j.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(j.ToString(), dkey);
 
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
@@ -694,7 +694,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("version", version);
                 j.Set("userToken", userToken);
 
-                var proContent = Utility.EncodeParam(j.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
 
@@ -757,7 +757,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("pageSize", pageSize);
                 j.Set("page", page);
 
-                var proContent = Utility.EncodeParam(j.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
 
@@ -793,7 +793,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("userToken", userToken);
                 j.Set("fromUserID", fromUserId);
 
-                var proContent = Utility.EncodeParam(j.ToString(), dkey);
+                var proContent = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, proContent);
 
@@ -826,7 +826,7 @@ namespace ElviLor.DataManager.Apis
             j.Set("printScreenFileName", parameter.PrintScreenFileName);// 截屏文件名称
             j.Set("logDataFileName", parameter.LogDataFileName);        // 反馈日志文件名称
 
-            var prCnt = Utility.EncodeParam(j.ToString(), dkey);
+            var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
             var paramDic = new Dictionary<string, string>
             {
                 {ParamStr, prCnt},                              // 反馈请求参数
@@ -853,7 +853,7 @@ namespace ElviLor.DataManager.Apis
             // other call here because it uploads the screenshot and log streams. An empty site is
             // passed even though GetRequestIpUrl returned one.
             var content = HttpUtility.PostData(url, param, 100000, site1: "", isSyncPost: true);
-            var decodeParam = Utility.DecodeParam(content, dkey);
+            var decodeParam = HttpUtility.DecodeParam(content, dkey);
             // Returns null when no parser is registered for WebResposeBaseModel. This method has
             // no try/catch, so network and decoding failures are thrown to the caller.
             return ParseManager<WebResposeBaseModel, string>.Parser == null ? (WebResposeBaseModel)null : ParseManager<WebResposeBaseModel, string>.Parser(decodeParam);
@@ -911,7 +911,7 @@ namespace ElviLor.DataManager.Apis
             // before it. For example, {"userToken":"t","groupID":3} with one pair (5,1) becomes
             // {"userToken":"t","groupID":3,"seqData":[{"contractID":5,"sequence":1}]}.
             string value = parameter.Remove(parameter.Length - 1, 1) + stringBuilder;
-            var prCnt = Utility.EncodeParam(value, dkey);
+            var prCnt = HttpUtility.EncodeParam(value, dkey);
 
             var paramDic = new Dictionary<string, string>();
             paramDic.Add(ParamStr, prCnt);
@@ -989,7 +989,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("userToken", userToken);
                 j.Set("columns", columns);
 
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -1019,7 +1019,7 @@ namespace ElviLor.DataManager.Apis
                 var j = new JsonString();
                 j.Set("userToken", userToken);
                 j.Set("columns", columns);
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -1050,7 +1050,7 @@ namespace ElviLor.DataManager.Apis
                 {
                     j.Set("exchange", exchange.Value);
                 }
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -1080,7 +1080,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("contractID", ids);
                 j.Set("groupID", groupId.ToString());
 
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -1108,7 +1108,7 @@ namespace ElviLor.DataManager.Apis
                 // The ID is sent as a string here, while IsUserStock sends contractID as a number.
                 j.Set("contractID", contractId.ToString());
 
-                string pro = Utility.EncodeParam(j.ToString(), dkey);
+                string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
                 var paramDic = new Dictionary<string, string>();
                 paramDic.Add(ParamStr, pro);
 
@@ -1136,7 +1136,7 @@ namespace ElviLor.DataManager.Apis
             var j = new JsonString();
             j.Set("userToken", userToken);
 
-            string pro = Utility.EncodeParam(j.ToString(), dkey);
+            string pro = HttpUtility.EncodeParam(j.ToString(), dkey);
             var paramDic = new Dictionary<string, string>();
             paramDic.Add(ParamStr, pro);
             // packType is fixed at 1002 and sent outside the encoded param.

@@ -9,12 +9,6 @@ namespace ElviLor.Infrastructure.Commands
     {
         public RadioButtonChangingArgs(bool oldValue, bool newValue)
         {
-            OldValue = oldValue;
-            NewValue = newValue;
         }
-
-        public bool OldValue { get; private set; }
-
-        public bool NewValue { get; private set; }
     }
 }

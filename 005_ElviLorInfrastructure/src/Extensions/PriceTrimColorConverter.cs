@@ -12,14 +12,6 @@ namespace ElviLor.Infrastructure.Extensions
     public class PriceTrimColorConverter : IValueConverter
     {
         /// <summary>
-        /// One instance per thread, created lazily on first use.
-        /// </summary>
-        [ThreadStatic]
-        private static PriceTrimColorConverter _converter;
-
-        public static PriceTrimColorConverter Converter => _converter ?? (_converter = new PriceTrimColorConverter());
-
-        /// <summary>
         /// 是否去掉符号显示
         /// </summary>
         protected virtual bool TrimSign

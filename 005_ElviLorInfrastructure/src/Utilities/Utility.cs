@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
-using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 using System.Windows.Media;
@@ -25,45 +23,6 @@ namespace ElviLor.Infrastructure.Utilities
     public static class Utility
     {
         #region 加密与编码
-
-        /// <summary>
-        /// 3des转16进制（CBC，PKCS7，IV "12312300"）
-        /// </summary>
-        public static string EncodeParam(string jsonParam, string desKey)
-        {
-            byte[] clearBytes = Encoding.UTF8.GetBytes(jsonParam);
-            using (var des3 = CreateTripleDes(desKey))
-            using (ICryptoTransform encryptor = des3.CreateEncryptor())
-            {
-                byte[] encrypted = encryptor.TransformFinalBlock(clearBytes, 0, clearBytes.Length);
-                return new SoapHexBinary(encrypted).ToString();
-            }
-        }
-
-        /// <summary>
-        /// 3DES16进制转文字
-        /// </summary>
-        public static string DecodeParam(string hexString, string desKey)
-        {
-            byte[] bytes = SoapHexBinary.Parse(hexString).Value;
-            using (var des3 = CreateTripleDes(desKey))
-            using (ICryptoTransform decryptor = des3.CreateDecryptor())
-            {
-                byte[] decrypted = decryptor.TransformFinalBlock(bytes, 0, bytes.Length);
-                return Encoding.UTF8.GetString(decrypted);
-            }
-        }
-
-        private static TripleDESCryptoServiceProvider CreateTripleDes(string desKey)
-        {
-            return new TripleDESCryptoServiceProvider
-            {
-                Mode = CipherMode.CBC,
-                Padding = PaddingMode.PKCS7,
-                Key = Encoding.UTF8.GetBytes(desKey),
-                IV = Encoding.UTF8.GetBytes("12312300")
-            };
-        }
 
         /// <summary>
         /// 推送服务消息编码。推送服务的编码方式不在源码中，消息按原文（JSON）发送。

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
+using MahApps.Metro.Controls;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;

@@ -114,7 +114,7 @@ namespace ElviLor.Presentation.Controls.Views
 
         private void UserSelectionTabControl_Loaded(object sender, RoutedEventArgs e)
         {
-            var border = WindowHelper.FindChild<Border>((DependencyObject)sender, "BorderHeaderPanel");
+            var border = ElviLor.Infrastructure.Utilities.Utility.FindChild<Border>((DependencyObject)sender, "BorderHeaderPanel");
             if (border == null) return;
             // If the named border is not found in the tree, nothing is hidden.
             border.Visibility = Visibility.Collapsed;

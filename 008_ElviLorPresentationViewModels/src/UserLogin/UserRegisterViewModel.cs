@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Threading;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Models.WebResposeModels.Users;
 using ElviLor.DataManager;
@@ -16,7 +15,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
     /// locally before any request is sent, and it drives the resend button through a one-second
     /// countdown.
     /// </summary>
-    public class UserRegisterViewModel : UserLoginBaseViewModel
+    public class UserRegisterViewModel : UserVerifyCodeViewModel
     {
         public bool IsCyneVioFuture { get; set; }
 
@@ -28,15 +27,6 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
 
         public Command ReSendVerifyCodeCommand { get; set; }
 
-        /// <summary>
-        /// The countdown state machine is: when the button is enabled, sending is allowed;
-        /// StartTimer disables it and sets 60; each tick subtracts 1; when CountDown reaches 0 the
-        /// button is enabled again.
-        /// </summary>
-        private int _countDown;
-        private readonly int DefaultCount = 60;
-        private readonly DispatcherTimer _couuntDownTimer;
-        private string _btnVerificationContent = "点击发送";
         private string _invitationCode;
         public string InvitationCode
         {
@@ -51,11 +41,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             }
         }
 
-        private bool _btnVerificationIsEnabled = true;
-
         #region 注册协议
-        private string _userVerifityCode;
-
         private string _agreementHead, _agreementBody, _agreementTail, _agreementHerf;
 
         /// <summary>
@@ -68,26 +54,8 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             ReSendVerifyCodeCommand = new Command("注册界面重新发送验证码", OnReSendVerifyCodeCommand);
             RegisterCommand = new Command("注册用户", OnRegisterCommand);
 
-            // The DispatcherTimer ticks on the UI thread, so the countdown setter can update bound
-            // properties directly.
-            _couuntDownTimer = new DispatcherTimer();
-            _couuntDownTimer.Interval = TimeSpan.FromSeconds(1);
-            _couuntDownTimer.Tick += _couuntDownTimer_Tick;
-            // The timer is created stopped. It only runs after StartTimer.
-            _couuntDownTimer.Stop();
-
             //获取注册协议
             QryRegPage();
-        }
-
-        /// <summary>
-        /// Each tick lowers CountDown by one. The CountDown setter stops the timer once the value
-        /// is at or below zero, so with DefaultCount = 60 the button is re-enabled after about 60
-        /// ticks.
-        /// </summary>
-        void _couuntDownTimer_Tick(object sender, EventArgs e)
-        {
-            CountDown -= 1;
         }
 
         /// <summary>
@@ -96,31 +64,10 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         /// <param name="obj"></param>
         private void OnRegisterCommand(object obj)
         {
-            // The checks run in order and stop at the first failure, so the user sees only one
-            // message at a time. The request is sent only when all four checks pass.
+            // The request is sent only when all four checks pass.
             ErrorInfo = "";
-            if (string.IsNullOrEmpty(UserName))
+            if (!CheckInput("请输入密码"))
             {
-                ErrorNo = -1;
-                ErrorInfo = "请输入手机号码";
-                return;
-            }
-            if (string.IsNullOrEmpty(UserVerifityCode))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "请输入验证码";
-                return;
-            }
-            if (string.IsNullOrEmpty(Password))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "请输入密码";
-                return;
-            }
-            if (!Utility.IsAlphanumeric(Password))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "密码格式不正确";
                 return;
             }
             // InvitationCode is optional and is passed through as it is, including null or empty.
@@ -184,18 +131,6 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         }
 
         /// <summary>
-        /// 开始计时
-        /// </summary>
-        public void StartTimer()
-        {
-            // The button is disabled before the countdown is set. Setting CountDown to a value
-            // above zero does not re-enable it; only reaching zero does.
-            BtnVerificationIsEnabled = false;
-            CountDown = DefaultCount;
-            _couuntDownTimer.Start();
-        }
-
-        /// <summary>
         /// This only replaces an empty string with null. An ErrorInfo that has text is left
         /// unchanged.
         /// </summary>
@@ -220,93 +155,6 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             CommunicationFactory.GetVerifyCode(VerifyCodeType.RegisterCode, UserName, OnGetVerifyCodeBack);
         }
 
-        /// <summary>
-        /// 查询手机验证码回调
-        /// </summary>
-        /// <param name="model"></param>
-        private void OnGetVerifyCodeBack(WebResposeBaseModel model)
-        {
-            if (model == null)
-            {
-                string error = "return OnGetVerifyCodeBack model is null";
-                Logger.WriteLineError(error);
-                ErrorInfo = error;
-                return;
-            }
-
-            ErrorNo = model.ErrorNo;
-            if (model.ErrorNo != 0)
-            {
-                ErrorInfo = model.ErrorInfo;
-            }
-        }
-
-        public string UserVerifityCode
-        {
-            get
-            {
-                return _userVerifityCode;
-            }
-            set
-            {
-                _userVerifityCode = value;
-                RaisePropertyChanged("UserVerifityCode");
-            }
-        }
-
-        public int CountDown
-        {
-            get
-            {
-                return _countDown;
-            }
-            set
-            {
-                // The field has to be assigned before it is tested below, because the branch reads
-                // _countDown and not value.
-                _countDown = value; //不要去掉
-                if (_countDown > 0)
-                {
-                    // For example, 42 shows as "42秒后重发".
-                    BtnVerificationContent = string.Format("{0}秒后重发", _countDown);
-                }
-                else
-                {
-                    // Values of zero or below all take this branch, so a negative count also ends
-                    // the countdown.
-                    _couuntDownTimer.Stop();
-                    BtnVerificationIsEnabled = true;
-                    BtnVerificationContent = "点击重新发送";
-                }
-                RaisePropertyChanged(() => CountDown);
-            }
-        }
-
-        public string BtnVerificationContent
-        {
-            get
-            {
-                return _btnVerificationContent;
-            }
-            set
-            {
-                _btnVerificationContent = value;
-                RaisePropertyChanged("BtnVerificationContent");
-            }
-        }
-
-        public bool BtnVerificationIsEnabled
-        {
-            get
-            {
-                return _btnVerificationIsEnabled;
-            }
-            set
-            {
-                _btnVerificationIsEnabled = value;
-                RaisePropertyChanged("BtnVerificationIsEnabled");
-            }
-        }
         #endregion
 
         /// <summary>

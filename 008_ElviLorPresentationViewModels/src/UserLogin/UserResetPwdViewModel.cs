@@ -1,11 +1,7 @@
-using System;
-using System.Windows.Threading;
-using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
-using ElviLor.Infrastructure.Utilities;
 
 namespace ElviLor.Presentation.ViewModels.UserLogin
 {
@@ -14,25 +10,13 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
     /// soon as its four digits are typed, and the new password is sent with it. The send button
     /// waits out a one-second countdown as on the sign-up panel.
     /// </summary>
-    public class UserResetPwdViewModel : UserLoginBaseViewModel
+    public class UserResetPwdViewModel : UserVerifyCodeViewModel
     {
-        private const int DefaultCount = 60;
-        private readonly DispatcherTimer _countDownTimer;
-        private int _countDown;
-        private string _userVerifityCode;
-        private string _btnVerificationContent = "点击发送";
-        private bool _btnVerificationIsEnabled = true;
-
         public UserResetPwdViewModel(UserLoginViewModel parent)
         {
             UserLoginViewModel = parent;
             GetVerifyCodeCommand = new Command("重置密码发送验证码", OnGetVerifyCodeCommand);
             ResetPwdCommand = new Command("重置密码", OnResetPwdCommand);
-            BackLoginCommand = new Command("重置密码界面返回登录", OnBackLoginCommand);
-
-            _countDownTimer = new DispatcherTimer();
-            _countDownTimer.Interval = TimeSpan.FromSeconds(1);
-            _countDownTimer.Tick += (sender, e) => CountDown -= 1;
         }
 
         #region 属性
@@ -41,65 +25,6 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         public Command GetVerifyCodeCommand { get; set; }
 
         public Command ResetPwdCommand { get; set; }
-
-        public Command BackLoginCommand { get; set; }
-
-        /// <summary>
-        /// 短信验证码
-        /// </summary>
-        public string UserVerifityCode
-        {
-            get { return _userVerifityCode; }
-            set
-            {
-                _userVerifityCode = value;
-                RaisePropertyChanged(() => UserVerifityCode);
-            }
-        }
-
-        /// <summary>
-        /// Seconds left before the code can be sent again. At zero or below the timer stops and
-        /// the send button comes back.
-        /// </summary>
-        public int CountDown
-        {
-            get { return _countDown; }
-            set
-            {
-                _countDown = value;
-                if (_countDown > 0)
-                {
-                    BtnVerificationContent = string.Format("{0}秒后重发", _countDown);
-                }
-                else
-                {
-                    _countDownTimer.Stop();
-                    BtnVerificationIsEnabled = true;
-                    BtnVerificationContent = "点击重新发送";
-                }
-                RaisePropertyChanged(() => CountDown);
-            }
-        }
-
-        public string BtnVerificationContent
-        {
-            get { return _btnVerificationContent; }
-            set
-            {
-                _btnVerificationContent = value;
-                RaisePropertyChanged(() => BtnVerificationContent);
-            }
-        }
-
-        public bool BtnVerificationIsEnabled
-        {
-            get { return _btnVerificationIsEnabled; }
-            set
-            {
-                _btnVerificationIsEnabled = value;
-                RaisePropertyChanged(() => BtnVerificationIsEnabled);
-            }
-        }
         #endregion
 
         /// <summary>
@@ -114,10 +39,8 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
                 ErrorInfo = "请输入手机号码";
                 return;
             }
-            BtnVerificationIsEnabled = false;
-            CountDown = DefaultCount;
-            _countDownTimer.Start();
-            CommunicationFactory.GetVerifyCode(VerifyCodeType.ResetPasswordCode, UserName, OnRequestBack);
+            StartTimer();
+            CommunicationFactory.GetVerifyCode(VerifyCodeType.ResetPasswordCode, UserName, OnGetVerifyCodeBack);
         }
 
         /// <summary>
@@ -127,7 +50,7 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         public void CheckVerifyCode()
         {
             ErrorInfo = string.Empty;
-            CommunicationFactory.CheckVerifyCode(VerifyCodeType.ResetPasswordCode, UserName, UserVerifityCode, OnRequestBack);
+            CommunicationFactory.CheckVerifyCode(VerifyCodeType.ResetPasswordCode, UserName, UserVerifityCode, OnGetVerifyCodeBack);
         }
 
         /// <summary>
@@ -136,28 +59,8 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         private void OnResetPwdCommand(object obj)
         {
             ErrorInfo = string.Empty;
-            if (string.IsNullOrEmpty(UserName))
+            if (!CheckInput("请输入新密码"))
             {
-                ErrorNo = -1;
-                ErrorInfo = "请输入手机号码";
-                return;
-            }
-            if (string.IsNullOrEmpty(UserVerifityCode))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "请输入验证码";
-                return;
-            }
-            if (string.IsNullOrEmpty(Password))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "请输入新密码";
-                return;
-            }
-            if (!Utility.IsAlphanumeric(Password))
-            {
-                ErrorNo = -1;
-                ErrorInfo = "密码格式不正确";
                 return;
             }
             // The checked code vouches for the phone number in the reset request.
@@ -165,42 +68,17 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
         }
 
         /// <summary>
-        /// Reply of the code request and of the code check: only a failure is shown.
-        /// </summary>
-        private void OnRequestBack(WebResposeBaseModel model)
-        {
-            if (model == null)
-            {
-                string error = "OnRequestBack(): model is null";
-                Logger.WriteLineError("UserResetPwdViewModel->" + error);
-                ErrorInfo = error;
-                return;
-            }
-
-            ErrorNo = model.ErrorNo;
-            if (model.ErrorNo != 0)
-            {
-                ErrorInfo = model.ErrorInfo;
-            }
-        }
-
-        /// <summary>
         /// After a successful reset the login panel comes back with this phone number filled in.
         /// </summary>
         private void OnResetPwdBack(WebResposeBaseModel model)
         {
-            OnRequestBack(model);
+            OnGetVerifyCodeBack(model);
             if (model == null || model.ErrorNo != 0)
             {
                 return;
             }
             UserLoginViewModel.InputViewModel.UserName = UserName;
             UserLoginViewModel.InputViewModel.Password = string.Empty;
-            OnBackLoginCommand(null);
-        }
-
-        private void OnBackLoginCommand(object obj)
-        {
             UserLoginViewModel.IsResetPwdVisibile = false;
             UserLoginViewModel.IsLoginInputVisibile = true;
         }

@@ -69,7 +69,7 @@ namespace ElviLor.Core
         {
             lock (_locker)
             {
-                CancelPending();
+                _pending.Clear();
             }
         }
 
@@ -82,7 +82,7 @@ namespace ElviLor.Core
             lock (_locker)
             {
                 _closed = true;
-                CancelPending();
+                _pending.Clear();
                 Monitor.PulseAll(_locker);
             }
         }
@@ -94,21 +94,12 @@ namespace ElviLor.Core
                 if (_closed)
                 {
                     Logger.WriteLineError("TaskManager '{0}' is closed, task '{1}' is not run", Name, proxy.Name);
-                    proxy.IsCanceled = true;
                     return proxy;
                 }
                 _pending.Enqueue(new TaskProxyContext(proxy, action));
                 Monitor.Pulse(_locker);
             }
             return proxy;
-        }
-
-        private void CancelPending()
-        {
-            while (_pending.Count > 0)
-            {
-                _pending.Dequeue().Proxy.IsCanceled = true;
-            }
         }
 
         private void Run()
@@ -154,10 +145,8 @@ namespace ElviLor.Core
             }
             catch (Exception ex)
             {
-                proxy.Exception = ex;
                 Logger.WriteLineError("TaskManager '{0}', task '{1}' failed: {2}", Name, proxy.Name, ex);
             }
-            proxy.IsCompleted = true;
 
             if (proxy.ContinueWithAction != null)
             {

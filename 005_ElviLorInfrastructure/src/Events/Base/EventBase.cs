@@ -53,21 +53,6 @@ namespace ElviLor.Infrastructure.Events.Base
         }
 
         /// <summary>
-        /// 按标识取消订阅
-        /// </summary>
-        public virtual void Unsubscribe(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-            {
-                var subscription = _subscriptions.FirstOrDefault(evt => evt.SubscriptionToken.Equals(token));
-                if (subscription != null)
-                {
-                    _subscriptions.Remove(subscription);
-                }
-            }
-        }
-
-        /// <summary>
         /// 是否有该标识的订阅
         /// </summary>
         public virtual bool Contains(SubscriptionToken token)
