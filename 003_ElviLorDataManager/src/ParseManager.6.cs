@@ -178,6 +178,14 @@ namespace ElviLor.DataManager
                 if (model.ErrorNo == 0)
                 {
                     model.Symbol = jsonModel.TryGetValue("symbol", "");
+                    model.Name = jsonModel.TryGetValue("name", "");
+                    model.Exchange = (Exchange)Enum.Parse(typeof(Exchange), jsonModel.TryGetValue("exchange", "NONE"));
+                    model.PriceStep = jsonModel.TryGetValue("priceStep", 1D);
+                    model.LastPx = jsonModel.TryGetValue("lastPx", 0D);
+                    model.UpLimitPx = jsonModel.TryGetValue("upLimitPx", 0D);
+                    model.LowLimitPx = jsonModel.TryGetValue("lowLimitPx", 0D);
+                    model.BidPx = jsonModel.TryGetValue("bidPx", 0D);
+                    model.AskPx = jsonModel.TryGetValue("askPx", 0D);
                     // Enum.Parse is case-sensitive and throws on an unknown name; the catch below
                     // logs it and returns the model with whatever fields were already set.
                     model.OrderPriceType = (OrderType)Enum.Parse(typeof(OrderType), jsonModel.TryGetValue<string>("orderPriceType", "LMT"));

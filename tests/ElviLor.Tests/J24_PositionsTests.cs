@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.StopOrder;
+using ElviLor.Presentation.ViewModels.Trade.Entrust;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -32,6 +34,24 @@ namespace ElviLor.Tests
             Assert.Equal(2, stop.StopProfitCount);
             Assert.Equal(1, stop.StopLossCount);
             Assert.Equal("A-17", entrusts.EntrustInfos.Single().OrderId);
+        }
+
+        /// <summary>
+        /// Cancel acts on the selected entrust (the grid's SelectedItem); a refresh of the list keeps
+        /// that order selected and drops the selection once the order has left the list.
+        /// </summary>
+        [Fact]
+        public void J24_SelectedEntrustStaysSelectedAcrossARefresh()
+        {
+            var vm = new EntrustViewModel(null);
+            vm.UpdateData(new List<EntrustInfo> { new EntrustInfo { OrderId = "A-17" }, new EntrustInfo { OrderId = "A-18" } });
+            vm.SelectedEntrust = vm.ObsEntrust[1];
+
+            vm.UpdateData(new List<EntrustInfo> { new EntrustInfo { OrderId = "A-18" }, new EntrustInfo { OrderId = "A-19" } });
+            Assert.Same(vm.ObsEntrust[0], vm.SelectedEntrust);
+
+            vm.UpdateData(new List<EntrustInfo> { new EntrustInfo { OrderId = "A-19" } });
+            Assert.Null(vm.SelectedEntrust);
         }
     }
 }

@@ -39,6 +39,6 @@ namespace ElviLor.DataManager.Models
         /// <summary>
         /// 客户端委托编号，每个委托一个
         /// </summary>
-        public string ClientOrderID { get; set; } = Guid.NewGuid().ToString("N");
+        public string ClientOrderID { get; } = Guid.NewGuid().ToString("N");
     }
 }

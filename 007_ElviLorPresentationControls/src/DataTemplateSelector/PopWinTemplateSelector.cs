@@ -5,7 +5,6 @@ using ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction;
 using ElviLor.Presentation.ViewModels.IndicatorSetting;
 using ElviLor.Presentation.ViewModels.Quant;
 using ElviLor.Presentation.ViewModels.Trade;
-using ElviLor.Presentation.ViewModels.Trade.CloudQuant;
 using ElviLor.Presentation.ViewModels.Trade.ConditionOrder;
 using ElviLor.Presentation.ViewModels.Trade.Done;
 using ElviLor.Presentation.ViewModels.Trade.Entrust;
@@ -62,30 +61,15 @@ namespace ElviLor.Presentation.Controls.DataTemplateSelector
                 {
                     return Application.Current.TryFindResource("HisDoneTemplate") as DataTemplate;
                 }
-                if (dataContext is HisAccountsViewModel)
-                {
-                    return Application.Current.TryFindResource("HisAccountsTemplate") as DataTemplate;
-                }
                 //指令单
                 if (dataContext is StopOrderHasTriggerViewModel)
                 {
-                    // The ordinary and the general stop-order histories use separate keys. Keep
-                    // each key paired with its own view model.
                     return Application.Current.TryFindResource("HisStopOrderTemplate") as DataTemplate;
-                }
-                //通用指令单
-                if (dataContext is GeneralStopOrderHasTriggerViewModel)
-                {
-                    return Application.Current.TryFindResource("GeneralHisStopOrderTemplate") as DataTemplate;
                 }
                 //条件单
                 if (dataContext is HisConOrderViewModel)
                 {
                     return Application.Current.TryFindResource("HisConOrderTemplate") as DataTemplate;
-                }
-                if (dataContext is HisAccountDetaiViewModel)
-                {
-                    return Application.Current.TryFindResource("HisAccountDetailTemplate") as DataTemplate;
                 }
                 //预警
                 if (dataContext is GetAllEarlyWarnViewModel)
@@ -136,25 +120,13 @@ namespace ElviLor.Presentation.Controls.DataTemplateSelector
                 //设置止盈止损
                 if (dataContext is StopLossOrProfitViewModel)
                 {
-                    // Setting and modifying a stop order use different keys. The general variants
-                    // below follow the same split with keys of their own.
+                    // Setting and modifying a stop order use different keys.
                     return Application.Current.TryFindResource("SetStopOrderTemplate") as DataTemplate;
                 }
                 //修改止盈止损
                 if (dataContext is StopLossOrderModifyViewModel)
                 {
                     return Application.Current.TryFindResource("StopLossOrderTemplate") as DataTemplate;
-                }
-                #endregion
-                #region 设置通用止盈止损
-                if (dataContext is GeneralStopLossOrProfitViewModel)
-                {
-                    return Application.Current.TryFindResource("GeneralSetStopOrderTemplate") as DataTemplate;
-                }
-                //修改止盈止损
-                if (dataContext is GeneralStopOrderModifyViewModel)
-                {
-                    return Application.Current.TryFindResource("GeneralModifyStopOrderTemplate") as DataTemplate;
                 }
                 #endregion
                 //设置用户头像

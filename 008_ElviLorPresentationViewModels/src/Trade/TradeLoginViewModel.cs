@@ -13,6 +13,7 @@ using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
+using ElviLor.Infrastructure.Models.WebResposeModels.Trade.More;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common;
 
@@ -377,6 +378,24 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 return;
             }
             account.TradeAccount = model.TradeAccount;
+            CommunicationFactory.QryOrderConfig(OnQryOrderConfigBack);
+        }
+
+        /// <summary>
+        /// The account's saved default order type per config type, which the order panel, the
+        /// close and the reverse forms read from TradeApi.DicOrderConfig.
+        /// </summary>
+        private static void OnQryOrderConfigBack(OrderConfigModel model)
+        {
+            if (model.ErrorNo != 0)
+            {
+                Logger.WriteLineError("OnQryOrderConfigBack():" + model.ErrorInfo);
+                return;
+            }
+            foreach (var config in model.Data)
+            {
+                TradeApi.DicOrderConfig[config.ConfigType] = config.DefaultOrderType;
+            }
         }
 
         private void OnQuitCommand(object obj)
@@ -385,11 +404,11 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 return;
             }
-            CloseTradeWindow();
             if (TradeApi.TradeAccount != null)
             {
                 CommunicationFactory.TradeAccountLogOut(OnLogOutBack);
             }
+            CloseTradeWindow();
             TradeApi.TradeAccount = null;
             HasLogin = false;
             EventAggregator.Instance.GetEvent<TradeLoginResultEvent>().Publish(false);

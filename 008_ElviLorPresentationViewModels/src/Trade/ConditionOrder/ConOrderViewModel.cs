@@ -35,7 +35,6 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
 
         public ConOrderViewModel(TradeRightViewModel parent)
         {
-            ParentViewModel = parent;
             _obsConOrder = new ObservableCollection<ConditionOrderEntity>();
             ModifyCommand = new Command("修改条件单", OnModifyCommand);
             DeleteCommand = new Command("删除条件单", OnDeleteCommand);
@@ -45,11 +44,6 @@ namespace ElviLor.Presentation.ViewModels.Trade.ConditionOrder
 
             EventAggregator.Instance.GetEvent<ConOrderChangeEvent>().Subscribe(OnConOrderChanged);
         }
-
-        /// <summary>
-        /// 上层容器
-        /// </summary>
-        public TradeRightViewModel ParentViewModel { get; private set; }
 
         public Command ModifyCommand { get; set; }
         public Command DeleteCommand { get; set; }

@@ -43,11 +43,6 @@ namespace ElviLor.Presentation.ViewModels.Trade.TotalAccount
         public TradeLeftViewModel LeftViewModel
         {
             get { return _leftViewModel; }
-            set
-            {
-                _leftViewModel = value;
-                RaisePropertyChanged(() => LeftViewModel);
-            }
         }
 
         /// <summary>

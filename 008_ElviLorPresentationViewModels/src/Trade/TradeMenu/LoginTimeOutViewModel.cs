@@ -38,6 +38,7 @@ namespace ElviLor.Presentation.ViewModels.Trade.TradeMenu
                 if (model.ErrorNo == 0)
                 {
                     Data = model.Data;
+                    AutoRaisePropertyChanged("Data");
                     // DefaultIndex has to be a valid position in Data, or indexing throws.
                     SelectItemModel = Data[model.DefaultIndex];
                 }
