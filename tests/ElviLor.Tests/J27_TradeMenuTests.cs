@@ -1,4 +1,3 @@
-using System.Reflection;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.More;
@@ -41,7 +40,8 @@ namespace ElviLor.Tests
         {
             var reply = DecryptedReply.Parse<OrderConfigModel>("{\"error_no\":0,\"error_info\":\"\",\"data\":[" +
                 "{\"configType\":1,\"orderType\":4,\"list\":[]},{\"configType\":2,\"orderType\":2,\"list\":[]}]}");
-            typeof(TradeLoginViewModel).GetMethod("OnQryOrderConfigBack", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { reply });
+            MainDispatcher.Ensure();
+            UserSite.Back(new TradeLoginViewModel(), "OnQryOrderConfigBack", reply);
             var left = new TradeLeftViewModel(null);
             try
             {

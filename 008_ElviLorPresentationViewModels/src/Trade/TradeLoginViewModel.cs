@@ -41,6 +41,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         private bool _hasLogin;
         private bool _virHasLogin;
         private Account _savedAccount;
+        private TradeViewModel _tradeViewModel;
 
         public TradeLoginViewModel()
         {
@@ -368,7 +369,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// <summary>
         /// 登记用户的交易账户（签到信息）
         /// </summary>
-        private static void AddLogin(Account account)
+        private void AddLogin(Account account)
         {
             string errorInfo;
             var model = TradeApi.AddLogin(account, out errorInfo);
@@ -385,7 +386,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// The account's saved default order type per config type, which the order panel, the
         /// close and the reverse forms read from TradeApi.DicOrderConfig.
         /// </summary>
-        private static void OnQryOrderConfigBack(OrderConfigModel model)
+        private void OnQryOrderConfigBack(OrderConfigModel model)
         {
             if (model.ErrorNo != 0)
             {
@@ -396,6 +397,14 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 TradeApi.DicOrderConfig[config.ConfigType] = config.DefaultOrderType;
             }
+            // The order panel opened at login, before this reply, takes the saved order type.
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            {
+                if (_tradeViewModel != null && TradeApi.DicOrderConfig.ContainsKey(1))
+                {
+                    _tradeViewModel.TotalAccountViewModel.LeftViewModel.OrderTypeValue = TradeApi.DicOrderConfig[1];
+                }
+            }));
         }
 
         private void OnQuitCommand(object obj)
@@ -477,9 +486,10 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// <summary>
         /// The trade window gets a new TradeViewModel for the account just signed in.
         /// </summary>
-        private static void ShowTradeWindow()
+        private void ShowTradeWindow()
         {
-            var window = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName, new TradeViewModel());
+            _tradeViewModel = new TradeViewModel();
+            var window = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName, _tradeViewModel);
             if (window == null)
             {
                 Logger.WriteLineError("ShowTradeWindow():tradeMainWindow is null");

@@ -57,8 +57,8 @@ namespace ElviLor.Presentation.ViewModels.Trade.TradeMenu
 			else
 			{
 				// On a nonzero error number nothing is added, so the grid stays empty and OK
-				// refuses to save.
-				ObsOrderConfig.AddRange(model.Data);
+				// refuses to save. The bound list may only change on the UI thread.
+				Application.Current.Dispatcher.BeginInvoke(new System.Action(() => ObsOrderConfig.AddRange(model.Data)));
 			}
 		}
 
