@@ -13,6 +13,7 @@ using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
+using ElviLor.Infrastructure.Models.WebResposeModels.Trade.More;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common;
 
@@ -40,6 +41,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         private bool _hasLogin;
         private bool _virHasLogin;
         private Account _savedAccount;
+        private TradeViewModel _tradeViewModel;
 
         public TradeLoginViewModel()
         {
@@ -367,7 +369,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// <summary>
         /// 登记用户的交易账户（签到信息）
         /// </summary>
-        private static void AddLogin(Account account)
+        private void AddLogin(Account account)
         {
             string errorInfo;
             var model = TradeApi.AddLogin(account, out errorInfo);
@@ -377,6 +379,32 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 return;
             }
             account.TradeAccount = model.TradeAccount;
+            CommunicationFactory.QryOrderConfig(OnQryOrderConfigBack);
+        }
+
+        /// <summary>
+        /// The account's saved default order type per config type, which the order panel, the
+        /// close and the reverse forms read from TradeApi.DicOrderConfig.
+        /// </summary>
+        private void OnQryOrderConfigBack(OrderConfigModel model)
+        {
+            if (model.ErrorNo != 0)
+            {
+                Logger.WriteLineError("OnQryOrderConfigBack():" + model.ErrorInfo);
+                return;
+            }
+            foreach (var config in model.Data)
+            {
+                TradeApi.DicOrderConfig[config.ConfigType] = config.DefaultOrderType;
+            }
+            // The order panel opened at login, before this reply, takes the saved order type.
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            {
+                if (_tradeViewModel != null && TradeApi.DicOrderConfig.ContainsKey(1))
+                {
+                    _tradeViewModel.TotalAccountViewModel.LeftViewModel.OrderTypeValue = TradeApi.DicOrderConfig[1];
+                }
+            }));
         }
 
         private void OnQuitCommand(object obj)
@@ -385,11 +413,11 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 return;
             }
-            CloseTradeWindow();
             if (TradeApi.TradeAccount != null)
             {
                 CommunicationFactory.TradeAccountLogOut(OnLogOutBack);
             }
+            CloseTradeWindow();
             TradeApi.TradeAccount = null;
             HasLogin = false;
             EventAggregator.Instance.GetEvent<TradeLoginResultEvent>().Publish(false);
@@ -458,9 +486,10 @@ namespace ElviLor.Presentation.ViewModels.Trade
         /// <summary>
         /// The trade window gets a new TradeViewModel for the account just signed in.
         /// </summary>
-        private static void ShowTradeWindow()
+        private void ShowTradeWindow()
         {
-            var window = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName, new TradeViewModel());
+            _tradeViewModel = new TradeViewModel();
+            var window = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName, _tradeViewModel);
             if (window == null)
             {
                 Logger.WriteLineError("ShowTradeWindow():tradeMainWindow is null");
