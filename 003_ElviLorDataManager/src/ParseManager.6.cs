@@ -97,8 +97,9 @@ namespace ElviLor.DataManager
                         contract.PrecipitationFunds = jsonContract.TryGetValue("precipitationFunds", "--");
 
                         contract.MainContinueFlag = jsonContract.TryGetValue("contractFlag", "");
-                        // A missing futureType defaults to 1 before the cast to ContractTypeEnum.
-                        contract.ContractType = (ContractTypeEnum)jsonContract.TryGetValue<int>("futureType", 1);
+                        // A watch-list row is a user contract whatever its futureType; the row
+                        // menu enables its commands (delete among them) for user contracts only.
+                        contract.ContractType = ContractTypeEnum.User;
                         model.ContractInfoCollection.Add(contract);
                     }
                 }

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.DataCache;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
-using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -24,8 +24,11 @@ namespace ElviLor.Tests
         {
             LocalSites.Reply("hqstock/MktData/categoryList.ashx",
                 "{\"code\":0,\"info\":\"\",\"data\":[{\"innercode\":600000,\"stockcode\":\"600000\",\"stockname\":\"浦发银行\",\"nowv\":\"7.21\",\"updownrate\":\"0.84%\",\"market\":1}]}");
-            var list = LocalSites.Call<AStockEntityModel>(done => AStockApi.GetStocksByCategory(1, done));
-            var entity = list.Data.Single();
+            // As QuotationsViewModel creates it: the Shanghai board is asked for at once.
+            MainDispatcher.Ensure();
+            var viewModel = new AStockQuotationsViewModel(new ActivableViewModel());
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsAStock != null && viewModel.ObsAStock.Count == 1));
+            var entity = viewModel.ObsAStock.Single();
             Assert.Equal(600000, entity.ContractId);
             Assert.Equal("浦发银行", entity.ContractName);
             Assert.Equal("7.21", entity.NowV);
@@ -36,9 +39,13 @@ namespace ElviLor.Tests
             };
             var quotes = new BlockingCollection<IAStockMsg>();
             Action<IAStockMsg> onQuote = quotes.Add;
+            // The handler the view model attaches when its tab is active (activation also selects
+            // a row through WPF's Application, which does not run here).
+            var onRow = (Action<IAStockMsg>)Delegate.CreateDelegate(typeof(Action<IAStockMsg>), viewModel, "OnQuoteSubscribed");
             using (var server = new FramedServer(LocalSites.AStockPushPort, "HQSR"))
             {
                 AStockPushQuoteSubscriber.OnReceiveQuoteMsg += onQuote;
+                AStockPushQuoteSubscriber.OnReceiveQuoteMsg += onRow;
                 try
                 {
                     // The subscriber connects in its type constructor and reconnects by itself.
@@ -51,13 +58,14 @@ namespace ElviLor.Tests
                     Assert.Contains("\"symbols\":\"600000.SH\"", subscribe);
                     Assert.Contains("\"pageID\":108", subscribe);
 
-                    server.Write(string.Join("\0", "108", "600000", "SH", "-", "7.21", "1200000", "8652000", "7.15", "7.25", "7.12", "7.15", "0.06", "0.84%", "7.20", "7.21", "0.4%", "1.1", "600000", "600000") + "\n");
+                    server.Write(string.Join("\0", "108", "600000", "SH", "-", "7.30", "1200000", "8652000", "7.15", "7.25", "7.12", "7.15", "0.06", "0.84%", "7.20", "7.21", "0.4%", "1.1", "600000", "600000") + "\n");
                     IAStockMsg msg;
                     Assert.True(quotes.TryTake(out msg, 10000));
                     var quote = Assert.IsType<AStockHqUserTQuoteMsg>(msg);
                     Assert.Equal(AStockPushMsgType.RealTimeQuotations, quote.ResponseType);
                     Assert.Equal("600000", quote.Symbol);
-                    Assert.Equal("7.21", quote.LastPx);
+                    Assert.Equal("7.30", quote.LastPx);
+                    Assert.True(MainDispatcher.WaitFor(() => entity.NowV == "7.30"));
 
                     Assert.True(AStockPushQuoteSubscriber.Unsubscribe(AStockPushMsgType.RealTimeQuotations, 600000));
                     var unsubscribe = server.Read(heartbeat);
@@ -67,6 +75,7 @@ namespace ElviLor.Tests
                 finally
                 {
                     AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= onQuote;
+                    AStockPushQuoteSubscriber.OnReceiveQuoteMsg -= onRow;
                     AStockPushQuoteSubscriber.Close();
                 }
             }

@@ -1,4 +1,5 @@
 using System.Linq;
+using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels.UserSelection;
 using Xunit;
 
@@ -11,14 +12,15 @@ namespace ElviLor.Tests
     public class J09_WatchListTests
     {
         [Fact]
-        public void J09_WatchListReplyGivesTheContractsWithTheirGroupAndPrices()
+        public void J09_WatchListReplyGivesTheContractsWithTheirPricesMarkedAsUserContracts()
         {
             var list = DecryptedReply.Parse<UserSelectionListModel>(
-                "{\"error_no\":0,\"error_info\":\"\",\"data\":[{\"contractID\":5,\"groupID\":2,\"exchange\":4,\"contractName\":\"沪铜2401\",\"symbol\":\"cu2401\",\"nowV\":\"68010\",\"curVolume\":1200,\"currHands\":\"-12\"}]}");
+                "{\"error_no\":0,\"error_info\":\"\",\"data\":[{\"contractID\":5,\"groupID\":2,\"futureType\":1,\"exchange\":4,\"contractName\":\"沪铜2401\",\"symbol\":\"cu2401\",\"nowV\":\"68010\",\"curVolume\":1200,\"currHands\":\"-12\"}]}");
 
             var contract = list.ContractInfoCollection.Single();
             Assert.Equal(5, contract.ContractId);
-            Assert.Equal(2, contract.GroupId);
+            // The row menu enables "删除自选合约" for user contracts only, whatever the futureType.
+            Assert.Equal(ContractTypeEnum.User, contract.ContractType);
             Assert.Equal("68010", contract.LastPrice);
             Assert.Equal(12, contract.Shares);
         }

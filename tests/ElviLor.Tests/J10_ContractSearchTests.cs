@@ -1,48 +1,43 @@
-using ElviLor.Infrastructure.Utilities;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using ElviLor.DataManager.DataCache;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.WebResposeModels;
+using ElviLor.Presentation.Controls.Common;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J10: the keys the contract search ranks by (ContractSearch / SearchSourceModel) come from
-    /// StringUtil: the name or code before the month, its pinyin, and the month number.
+    /// J10: the title bar's search box asks ContractSearch for the contracts that match the typed
+    /// text, from the contract list the login loads.
     /// </summary>
+    [Collection("LocalSites")]
     public class J10_ContractSearchTests
     {
         [Fact]
-        public void J10_SearchKeysOfANameAndACode()
+        public void J10_TypedTextGivesTheMatchingContractsAndNoMatchGivesAnEmptyList()
         {
-            // SearchSourceModel keeps these for each contract; the user's input goes through the
-            // same calls, so "lwg", "luowengang", "螺纹钢" and "rb" all meet the contract.
-            Assert.Equal("lwg2405", StringUtil.GetFirstPinyin("螺纹钢2405"));
-            Assert.Equal("luowengang2405", StringUtil.GetFullPinyin("螺纹钢2405"));
-            Assert.Equal("螺纹钢", StringUtil.GetStartChar("螺纹钢2405"));
-            Assert.Equal("rb", StringUtil.GetStartChar("rb2405"));
-            Assert.Equal(2405, StringUtil.GetLastInt("rb2405"));
+            DataCache.ContractList = new Dictionary<BoardCategory, List<ContractInfo>>();
+            ContractSearch.Init(new ConcurrentBag<ContractInfo>
+            {
+                Contract(1, "rb2410", "螺纹钢2410"),
+                Contract(2, "rb2405", "螺纹钢2405"),
+                Contract(3, "ru2405", "橡胶2405"),
+                Contract(4, "cu2405", "沪铜2405")
+            });
 
-            StringUtil.GetPinyin(StringUtil.GetStartChar("沪铜"), out var full, out var first);
-            Assert.Equal("hutong", full);
-            Assert.Equal("ht", first);
+            Assert.Equal(new[] { 1, 2 }, ContractSearch.Search("rb", SerachEnum.All, 20).Select(x => x.ContractId).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2 }, ContractSearch.Search("螺纹钢", SerachEnum.All, 20).Select(x => x.ContractId).OrderBy(x => x));
+            Assert.Equal(1, ContractSearch.Search("rb2410", SerachEnum.All, 20).Single().ContractId);
+            // The title bar shows this empty list, so Enter opens nothing.
+            Assert.Empty(ContractSearch.Search("zz", SerachEnum.All, 20));
         }
 
-        [Fact]
-        public void J10_InputWithoutNameOrMonthGivesEmptyKeys()
+        private static ContractInfo Contract(int id, string symbol, string name)
         {
-            // CalcMatchDegree falls back to GetFirstChar when the input starts with a digit, and a
-            // name without a month must not be taken for month 0 of some year.
-            Assert.Equal("", StringUtil.GetStartChar("2405"));
-            Assert.Equal("2", StringUtil.GetFirstChar(" 2405"));
-            Assert.Equal(0, StringUtil.GetLastInt("豆粕"));
-            Assert.Equal(0, StringUtil.GetLastInt(null));
-        }
-
-        [Fact]
-        public void J10_MatchDegreeIsOneForEqualTextAndFallsWithDistance()
-        {
-            Assert.Equal(1d, StringUtil.CalcMatchDegree("LWG", "lwg", true));
-            Assert.True(StringUtil.CalcMatchDegree("lwg", "lwg", false) > StringUtil.CalcMatchDegree("LWG", "lwg", false));
-            Assert.True(StringUtil.CalcMatchDegree("lwg", "lw", true) > StringUtil.CalcMatchDegree("lwg", "dp", true));
-            Assert.Equal(0d, StringUtil.CalcMatchDegree("", "lwg", true));
+            return new ContractInfo(BoardCategory.Future) { ContractId = id, Symbol = symbol, ContractName = name, ContractType = ContractTypeEnum.General };
         }
     }
 }

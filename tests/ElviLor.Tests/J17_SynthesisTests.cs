@@ -1,12 +1,19 @@
 using System.Linq;
+using System.Reflection;
 using ElviLor.DataManager.Apis;
+using ElviLor.DataManager.TCP;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Synthesis;
+using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.CenterContentViews;
 using Xunit;
 
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J17: the market overview's industry indexes, from the market site on 127.0.0.1.
+    /// J17: the market overview's industry indexes, from the market site on 127.0.0.1, and the
+    /// pushed prices of its main list.
     /// </summary>
     [Collection("LocalSites")]
     public class J17_SynthesisTests
@@ -24,6 +31,21 @@ namespace ElviLor.Tests
             Assert.Equal("有色指数", index.ContractName);
             Assert.Equal("+0.8%", index.UpDownRate);
             Assert.Equal(3, index.FutureType);
+        }
+
+        [Fact]
+        public void J17_APushedCommodityClassQuoteMovesItsMainListRow()
+        {
+            var synthesis = new FuturesQuotationsViewModel(new ActivableViewModel()).SynthesisViewModel;
+            var row = new ContractInfoModel(BoardCategory.Future) { ContractId = 8801, LastPrice = "3500", UpDownRate = "0.1%" };
+            synthesis.MainViewModel.ObsData.Add(row);
+
+            // The rows are subscribed under CommodityClass (12): type, page, contract, last, rate.
+            typeof(PushQuoteSubscriber).GetMethod("Client_OnReceive", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { string.Join("\0", "99", "12", "8801", "3512", "+0.4%") });
+
+            Assert.Equal("3512", row.LastPrice);
+            Assert.Equal("+0.4%", row.UpDownRate);
         }
     }
 }

@@ -53,13 +53,17 @@ namespace ElviLor.Infrastructure.Commands
         }
 
         /// <summary>
-        /// 两个参数执行
+        /// 执行：单参数方法，以及以 (command, 参数) 调用的多参数方法
         /// </summary>
-        public void Execute(object parameter1, object parameter2)
+        public override void Execute(object parameter)
         {
-            if (_multiParaExecuteMethod != null && CanExecute(parameter1))
+            if (CanExecute(parameter))
             {
-                _multiParaExecuteMethod(parameter1, parameter2);
+                Run(parameter);
+                if (_multiParaExecuteMethod != null)
+                {
+                    _multiParaExecuteMethod(this, parameter);
+                }
             }
         }
     }

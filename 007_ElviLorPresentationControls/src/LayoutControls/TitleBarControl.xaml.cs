@@ -69,7 +69,7 @@ namespace ElviLor.Presentation.Controls.LayoutControls
             InitializeComponent();
             this.MouseDoubleClick += OnMouseDoubleClick;
             this.MouseMove += OnMouseMove;
-            this.searchTextBox.SectionsList=DataCache.ContractList;
+            this.searchTextBox.SectionsList = new List<ContractInfo>();
             searchTextBox.SectionsStyle= SearchTextBox.SectionsStyles.NormalStyle;
             searchTextBox.OnSearch += SearchTextBox_OnSearch;
             searchTextBox.SelectionChanged += SearchTextBox_SelectionChanged;
@@ -313,14 +313,10 @@ namespace ElviLor.Presentation.Controls.LayoutControls
         /// </summary>
         private void SearchTextBox_OnSearch(object sender, RoutedEventArgs e)
         {
-            // At most 20 results; a null or empty result keeps the previous list shown.
+            // At most 20 results; no match shows an empty list, so Enter opens nothing.
             var data = ContractSearch.Search(searchTextBox.Text, SerachEnum.All, 20);
 
-            var showSectionsList = data;
-            if (data != null && data.Count > 0)
-            {
-                searchTextBox.SectionsList = showSectionsList;
-            }
+            searchTextBox.SectionsList = data ?? new List<ContractInfo>();
         }
 
         private void About_OnClick(object sender, RoutedEventArgs e)

@@ -177,6 +177,16 @@ namespace ElviLor.Presentation.Controls.UserControls
         }
 
         /// <summary>
+        /// A header click sorts through the view model, which re-orders the list itself.
+        /// </summary>
+        private void DataGrid_OnSorting(object sender, DataGridSortingEventArgs e)
+        {
+            e.Handled = true;
+            var viewModel = ((DataGrid)sender).DataContext as FuturesQuotationsViewModel;
+            viewModel?.SortCommand.Execute(e.Column.SortMemberPath);
+        }
+
+        /// <summary>
         /// 在DataGrid上鼠标左键键按下事件
         /// </summary>
         /// <param name="sender"></param>

@@ -142,6 +142,21 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// </summary>
         public ObservableCollection<RadioButtonCommand> ExchangeTabCommands { get; private set; }
 
+        /// <summary>
+        /// The sub-tabs (industries or varieties) of the current exchange, from
+        /// FuturesTabItemsContainer; empty for a tab that has none.
+        /// </summary>
+        public List<RadioButtonCommand> CurrentSubTabCommands
+        {
+            get
+            {
+                Dictionary<int, RadioButtonCommand> tabs;
+                return FuturesTabItemsContainer.TryGetValue(CurrentExchangeTab, out tabs)
+                    ? tabs.Where(x => x.Key != AllCategory).Select(x => x.Value).ToList()
+                    : new List<RadioButtonCommand>();
+            }
+        }
+
         public ObservableCollection<ContractInfoModel> CurrentDisplayQuotationList
         {
             get { return _currentDisplayQuotationList; }
@@ -343,7 +358,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                     tabs.Add(variety.VarietyID, CreateTabCommand(exchange, variety.VarietyID, variety.VarietyName));
                 }
             }
-            RaisePropertyChanged(() => FuturesTabItemsContainer);
+            RaisePropertyChanged(() => CurrentSubTabCommands);
         }
 
         /// <summary>
@@ -424,6 +439,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                     item.Value.IsChecked = isCurrent;
                 }
             }
+            RaisePropertyChanged(() => CurrentSubTabCommands);
         }
 
         /// <summary>

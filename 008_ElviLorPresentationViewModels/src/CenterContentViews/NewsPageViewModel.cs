@@ -3,9 +3,12 @@ using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
+using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.News;
+using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.ViewModels.Common;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews
 {
@@ -37,6 +40,25 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 _obsNews = value;
                 RaisePropertyChanged(() => ObsNews);
+            }
+        }
+
+        /// <summary>
+        /// 打开新闻：参数为新闻项，其地址（Item3）在网页弹窗中打开，同综合页的新闻列表
+        /// </summary>
+        public Command OpenNewsCommand { get; private set; }
+
+        public NewsPageViewModel()
+        {
+            OpenNewsCommand = new Command("打开新闻", OnOpenNews);
+        }
+
+        private void OnOpenNews(object obj)
+        {
+            var news = obj as Tuple<string, string, string>;
+            if (news != null)
+            {
+                UserCommon.CreatePopWebPageWindow(news.Item2, string.Format("{0}&skin={1}", news.Item3, ClientConfig.CurrThemeSkin));
             }
         }
 

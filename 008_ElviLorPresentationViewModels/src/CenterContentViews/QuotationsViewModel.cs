@@ -106,6 +106,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
             _userSelectionTabViewModel = new UserSelectionTabViewModel(this);
             _futuresQuotationViewModel = new FuturesQuotationsViewModel(this);
+            _aStockQuotationViewModel = new AStockQuotationsViewModel(this);
             _trendViewModle = new TrendViewModel(this);
             _liveTabViewModel = new LiveTabViewModel(this);
             _newsTabViewModel = new NewsTabViewModel(this);
@@ -114,9 +115,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             SetVisible();
 
             // Each tab command maps to the view model it activates; UpdateAcitved uses this map to
-            // make exactly one mapped view model active. StocksTabCommand and StrategyTabCommand
-            // are not in the map, so selecting them deactivates nothing and activates nothing.
+            // make exactly one mapped view model active. StrategyTabCommand is not in the map, so
+            // selecting it deactivates nothing and activates nothing.
             _tabCommandViewModelMaps.Add(FuturesTabCommand, FuturesQuotationViewModel);
+            _tabCommandViewModelMaps.Add(StocksTabCommand, AStockQuotationViewModel);
             _tabCommandViewModelMaps.Add(UserSelectionTabCommand, UserSelectionTabViewModel);
             _tabCommandViewModelMaps.Add(IndividualTabCommand, TrendViewModel);
             _tabCommandViewModelMaps.Add(LiveTabCommand, LiveTabViewModel);

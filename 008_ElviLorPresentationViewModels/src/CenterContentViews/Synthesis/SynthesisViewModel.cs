@@ -348,8 +348,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
             var pushQuoteMsg = obj as IQuoteMsg;
             if (pushQuoteMsg == null)
                 return;
-            // Sector pushes update only the price and change rate of a sector already in ObsPlate;
-            // ids not in the list are ignored.
+            // Sector pushes update only the price and change rate of a sector already in ObsPlate,
+            // or of a row of the main list (subscribed under CommodityClass); other ids are ignored.
             if (pushQuoteMsg is NavitagionQuoteMsg)//版块数据推送
             {
                 var hq = obj as NavitagionQuoteMsg;
@@ -358,6 +358,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
                 {
                     model.NowV = hq.LastPx;
                     model.UpDownRate = hq.UpdownRate;
+                }
+                var row = MainViewModel.ObsData.FirstOrDefault(x => x.ContractId == hq.ContractId);
+                if (row != null)
+                {
+                    row.LastPrice = hq.LastPx;
+                    row.UpDownRate = hq.UpdownRate;
                 }
             }
             else if (pushQuoteMsg is HqUserTQuoteMsg)//合约行情数据推送
