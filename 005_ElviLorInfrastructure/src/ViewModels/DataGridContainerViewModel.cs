@@ -1,5 +1,8 @@
 using System;
+using ElviLor.Infrastructure.Events;
+using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Extensions;
+using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Utilities;
 
 namespace ElviLor.Infrastructure.ViewModels
@@ -94,6 +97,21 @@ namespace ElviLor.Infrastructure.ViewModels
             public IValueConverter TextConverter { get; set; }
         }
 
-        public virtual T CurrentSelectItem { get; set; }
+        /// <summary>
+        /// A null (a grid clearing its selection while its list is replaced) keeps the last row
+        /// selected; a row chosen is published to the trend views.
+        /// </summary>
+        public virtual T CurrentSelectItem
+        {
+            get { return _currentSelectItem; }
+            set
+            {
+                if (value == null)
+                    return;
+                _currentSelectItem = value;
+                RaisePropertyChanged(() => CurrentSelectItem);
+                EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Publish(value as IContent);
+            }
+        }
     }
 }

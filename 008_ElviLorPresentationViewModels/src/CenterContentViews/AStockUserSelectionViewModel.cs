@@ -51,19 +51,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
         }
 
-        public override AStockEntity CurrentSelectItem
-        {
-            get { return _currentSelectItem; }
-            set
-            {
-                if (value == null)
-                    return;
-                _currentSelectItem = value;
-                RaisePropertyChanged(() => CurrentSelectItem);
-                EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Publish(value);
-            }
-        }
-
         public AStockUserSelectionViewModel(ActivableViewModel parent)
         {
             Parent = parent;

@@ -86,7 +86,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         private bool _isPosRankingShow;
         private bool _isArbitrageShow;
         private bool _isPosBillShow;
-        private bool _isShowLoading;
+
+        /// <summary>
+        /// Property the list is sorted by; null keeps the server order.
+        /// </summary>
         private string _sortMemberName;
         private bool _isSortDescending;
 
@@ -167,21 +170,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
         }
 
-        public override ContractInfoModel CurrentSelectItem
-        {
-            get { return _currentSelectItem; }
-            set
-            {
-                // A grid that clears its selection while the list is replaced keeps the last
-                // contract selected.
-                if (value == null)
-                    return;
-                _currentSelectItem = value;
-                RaisePropertyChanged(() => CurrentSelectItem);
-                EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Publish(value);
-            }
-        }
-
         public bool RowCommandEnabled
         {
             get { return _rowCommandEnabled; }
@@ -229,39 +217,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 _isArbitrageShow = value;
                 RaisePropertyChanged(() => IsArbitrageShow);
-            }
-        }
-
-        public bool IsShowLoading
-        {
-            get { return _isShowLoading; }
-            set
-            {
-                _isShowLoading = value;
-                RaisePropertyChanged(() => IsShowLoading);
-            }
-        }
-
-        /// <summary>
-        /// Property the list is sorted by; null keeps the server order.
-        /// </summary>
-        public string SortMemberName
-        {
-            get { return _sortMemberName; }
-            private set
-            {
-                _sortMemberName = value;
-                RaisePropertyChanged(() => SortMemberName);
-            }
-        }
-
-        public bool IsSortDescending
-        {
-            get { return _isSortDescending; }
-            private set
-            {
-                _isSortDescending = value;
-                RaisePropertyChanged(() => IsSortDescending);
             }
         }
 
@@ -484,7 +439,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             if (exchange == -1 || exchange == (int)ExchangeTabs.Synthesis || exchange == (int)ExchangeTabs.PosRanking)
                 return;
 
-            IsShowLoading = CurrentDisplayQuotationList.Count == 0;
             Action<ContractInfoList> callback = model => OnGetContractsBack(exchange, category, model);
             if (exchange == (int)ExchangeTabs.Index)
             {
@@ -503,13 +457,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 // An error reply keeps the rows on screen; the next poll tries again.
                 Logger.WriteLineError("FuturesQuotationsViewModel.OnGetContractsBack():" + (model == null ? "<null>" : model.ErrorInfo));
-                ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() => IsShowLoading = false));
                 return;
             }
             AddContractInfoToCached(exchange, category, model.ContractInfos);
             ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
-                IsShowLoading = false;
                 // A reply for a tab the user has already left is only cached.
                 if (exchange == CurrentExchangeTab && category == CurrentIndustryCategory)
                 {
@@ -661,17 +613,17 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
             if (memberName == "Index")
             {
-                SortMemberName = null;
-                IsSortDescending = false;
+                _sortMemberName = null;
+                _isSortDescending = false;
             }
-            else if (memberName == SortMemberName)
+            else if (memberName == _sortMemberName)
             {
-                IsSortDescending = !IsSortDescending;
+                _isSortDescending = !_isSortDescending;
             }
             else
             {
-                SortMemberName = memberName;
-                IsSortDescending = true;
+                _sortMemberName = memberName;
+                _isSortDescending = true;
             }
 
             CurrentDisplayQuotationList = new ObservableCollection<ContractInfoModel>(Sort(CurrentDisplayQuotationList));
@@ -686,12 +638,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         private IEnumerable<ContractInfoModel> Sort(IEnumerable<ContractInfoModel> contracts)
         {
             var list = contracts.ToList();
-            if (SortMemberName == null)
+            if (_sortMemberName == null)
             {
                 return list.OrderBy(x => x.Index ?? int.MaxValue);
             }
 
-            var keyed = list.Select(x => new { Item = x, Value = x[SortMemberName] }).ToList();
+            var keyed = list.Select(x => new { Item = x, Value = x[_sortMemberName] }).ToList();
             var withValue = keyed.Where(x => SortValue(x.Value) != null).ToList();
             var withoutValue = keyed.Where(x => SortValue(x.Value) == null).Select(x => x.Item);
 
@@ -699,13 +651,13 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             IEnumerable<ContractInfoModel> sorted;
             if (numeric)
             {
-                sorted = IsSortDescending
+                sorted = _isSortDescending
                     ? withValue.OrderByDescending(x => (double)SortValue(x.Value)).Select(x => x.Item)
                     : withValue.OrderBy(x => (double)SortValue(x.Value)).Select(x => x.Item);
             }
             else
             {
-                sorted = IsSortDescending
+                sorted = _isSortDescending
                     ? withValue.OrderByDescending(x => SortValue(x.Value).ToString(), StringComparer.Ordinal).Select(x => x.Item)
                     : withValue.OrderBy(x => SortValue(x.Value).ToString(), StringComparer.Ordinal).Select(x => x.Item);
             }
