@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,18 +20,21 @@ namespace ElviLor.Tests
         [Fact]
         public void J10_TypedTextGivesTheMatchingContractsAndNoMatchGivesAnEmptyList()
         {
+            // Of two months the nearer one ranks first.
+            var near = DateTime.Now.AddMonths(1).ToString("yyMM");
+            var far = DateTime.Now.AddMonths(11).ToString("yyMM");
             DataCache.ContractList = new Dictionary<BoardCategory, List<ContractInfo>>();
             ContractSearch.Init(new ConcurrentBag<ContractInfo>
             {
-                Contract(1, "rb2410", "螺纹钢2410"),
-                Contract(2, "rb2405", "螺纹钢2405"),
-                Contract(3, "ru2405", "橡胶2405"),
-                Contract(4, "cu2405", "沪铜2405")
+                Contract(1, "rb" + far, "螺纹钢" + far),
+                Contract(2, "rb" + near, "螺纹钢" + near),
+                Contract(3, "ru" + near, "橡胶" + near),
+                Contract(4, "cu" + near, "沪铜" + near)
             });
 
-            Assert.Equal(new[] { 1, 2 }, ContractSearch.Search("rb", SerachEnum.All, 20).Select(x => x.ContractId).OrderBy(x => x));
+            Assert.Equal(new[] { 2, 1 }, ContractSearch.Search("rb", SerachEnum.All, 20).Select(x => x.ContractId));
             Assert.Equal(new[] { 1, 2 }, ContractSearch.Search("螺纹钢", SerachEnum.All, 20).Select(x => x.ContractId).OrderBy(x => x));
-            Assert.Equal(1, ContractSearch.Search("rb2410", SerachEnum.All, 20).Single().ContractId);
+            Assert.Equal(1, ContractSearch.Search("rb" + far, SerachEnum.All, 20).Single().ContractId);
             // The title bar shows this empty list, so Enter opens nothing.
             Assert.Empty(ContractSearch.Search("zz", SerachEnum.All, 20));
         }
