@@ -7,8 +7,6 @@ using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
-using ElviLor.Infrastructure.Events;
-using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
