@@ -7,8 +7,6 @@ using ElviLor.Core;
 using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
-using ElviLor.Infrastructure.Events;
-using ElviLor.Infrastructure.Events.CustomEvents;
 using ElviLor.Infrastructure.Models.WebResposeModels.AStock;
 using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
@@ -48,19 +46,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             {
                 _obsAStock = value;
                 RaisePropertyChanged(() => ObsAStock);
-            }
-        }
-
-        public override AStockEntity CurrentSelectItem
-        {
-            get { return _currentSelectItem; }
-            set
-            {
-                if (value == null)
-                    return;
-                _currentSelectItem = value;
-                RaisePropertyChanged(() => CurrentSelectItem);
-                EventAggregator.Instance.GetEvent<ContractSelectedChangedEvent>().Publish(value);
             }
         }
 
