@@ -161,7 +161,9 @@ namespace SciChart.Charting.Visuals.Axes
         private ICoordinateCalculator<double> GetCalculator()
         {
             DoubleRange range = this.VisibleRange == null ? new DoubleRange(0, 1) : this.VisibleRange.AsDoubleRange();
-            double size = this.IsXAxis ? this.ActualWidth : this.ActualHeight;
+            // An axis set as the surface's property is not laid out itself: it spans the surface.
+            var element = this.ActualWidth > 0 || this.ParentSurface == null ? this : (FrameworkElement)this.ParentSurface;
+            double size = this.IsXAxis ? element.ActualWidth : element.ActualHeight;
             return new LinearCoordinateCalculator(range.Min, range.Max, size, !this.IsXAxis);
         }
 

@@ -300,7 +300,9 @@ namespace SciChart.Charting.Visuals
             var axis = e.NewValue as AxisCore;
             if (axis != null)
             {
+                // A property value is outside the element tree: its bindings read the surface's DataContext.
                 axis.ParentSurface = surface;
+                axis.SetBinding(FrameworkElement.DataContextProperty, new Binding("DataContext") { Source = surface });
             }
 
             surface.OnSeriesCollectionChanged(null, null);
