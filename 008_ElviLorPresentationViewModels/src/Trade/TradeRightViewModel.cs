@@ -605,14 +605,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
                     viewModel.TotalAccountViewModel.FundInfo = fundModel.FundInfo;
                     EventAggregator.Instance.GetEvent<TradeFundChangedEvent>().Publish(fundModel.FundInfo);
                     FundInfo = fundModel.FundInfo;
-                    // ExistFollow is cleared only when the server reports 1 or the window flag is
-                    // already set; when neither is true the flag is left as it is.
-                    if (fundModel.FundInfo.ExistFollow != 1 && !viewModel.ExistFollow)
+                    // ExistFollow follows the server's flag and is set only when it changes.
+                    bool existFollow = fundModel.FundInfo.ExistFollow == 1;
+                    if (existFollow != viewModel.ExistFollow)
                     {
-                        return;
+                        viewModel.ExistFollow = existFollow;
                     }
-
-                    viewModel.ExistFollow = false;
                 }));
             }
             catch (Exception ex)
