@@ -1,6 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
+using ElviLor.DataManager.DataCache;
 using ElviLor.DataManager.Msg;
+using ElviLor.Infrastructure.Enums;
+using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.MarketEarlyWarn;
+using ElviLor.Presentation.ViewModels.Common;
 using Xunit;
 
 namespace ElviLor.Tests
@@ -46,6 +51,28 @@ namespace ElviLor.Tests
             var failed = DecryptedReply.Parse<GetAllEarlyWranModel>("{\"error_no\":3,\"datas\":[{\"contractID\":5}]}");
             Assert.Equal("查询我的预警失败", failed.ErrorInfo);
             Assert.Empty(failed.Data);
+        }
+
+        [Fact]
+        public void J30_APushedWarningFindsItsContractOnEveryBoard()
+        {
+            // A pushed warning names no board, so "去看看" asks with BoardCategory.None.
+            var cached = DataCache.ContractList;
+            DataCache.ContractList = new Dictionary<BoardCategory, List<ContractInfo>>
+            {
+                { BoardCategory.Future, new List<ContractInfo> { new ContractInfo(BoardCategory.Future) { ContractId = 5 } } },
+                { BoardCategory.AStock, new List<ContractInfo> { new ContractInfo(BoardCategory.AStock) { ContractId = 600000 } } }
+            };
+            try
+            {
+                Assert.Equal(BoardCategory.Future, UserCommon.GetContractInfo(5, BoardCategory.None).BoardCategory);
+                Assert.Equal(BoardCategory.AStock, UserCommon.GetContractInfo(600000, BoardCategory.None).BoardCategory);
+                Assert.Null(UserCommon.GetContractInfo(7, BoardCategory.None));
+            }
+            finally
+            {
+                DataCache.ContractList = cached;
+            }
         }
     }
 }

@@ -738,6 +738,12 @@ namespace ElviLor.Presentation.ViewModels.Common
         /// </summary>
         public static ContractInfo GetContractInfo(int contractId, BoardCategory category)
         {
+            // None: the board is not known (a pushed early warning), so every board is searched.
+            if (category == BoardCategory.None && DataCache.ContractList != null)
+            {
+                return DataCache.ContractList.Values.SelectMany(list => list.Where(x => x.ContractId == contractId)).FirstOrDefault();
+            }
+
             if (DataCache.ContractList != null && DataCache.ContractList.ContainsKey(category) &&
                 DataCache.ContractList[category].Any(x => x.ContractId == contractId))
             {

@@ -90,6 +90,16 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
             IsShow = true;
         }
 
+        /// <summary>
+        /// The title bar's close button only hides the box, so the cached instance is shown again
+        /// by ShowBox.
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            Visibility = Visibility.Hidden;
+            e.Cancel = true;
+        }
+
         #region IWindow 成员
 
         /// <summary>
