@@ -71,6 +71,7 @@ namespace ElviLor.Tests
         {
             LocalSites.Reply("hqfut/MktData/contractList.ashx",
                 "{\"code\":0,\"info\":\"\",\"data\":[{\"contractID\":9101,\"symbol\":\"rb9101\",\"contractName\":\"RB 9101\",\"exchange\":\"NONE\",\"futureType\":2}]}");
+            LocalSites.Reply("hqstock/MktData/stockList.ashx", "{\"code\":0,\"info\":\"\",\"data\":[]}");
 
             // App.InitData and its pool step GetContractList; the history steps (UserCommon) load
             // PresentationCore and do not run here.

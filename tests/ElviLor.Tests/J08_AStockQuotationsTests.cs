@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using ElviLor.DataManager.DataCache;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.ViewModels;
+using ElviLor.Presentation.Controls.Common;
 using ElviLor.Presentation.ViewModels.CenterContentViews;
 using Xunit;
 
@@ -33,10 +33,12 @@ namespace ElviLor.Tests
             Assert.Equal("浦发银行", entity.ContractName);
             Assert.Equal("7.21", entity.NowV);
 
-            DataCache.AStockContractInfos = new ConcurrentBag<ContractInfo>
-            {
-                new ContractInfo(BoardCategory.AStock) { ContractId = 600000, Symbol = "600000", DetailCategory = AStockDetailCategory.ShanghaiStock }
-            };
+            // The stock list comes with the contract list the login loads (App.GetContractList).
+            LocalSites.Reply("hqfut/MktData/contractList.ashx", "{\"code\":0,\"info\":\"\",\"data\":[]}");
+            LocalSites.Reply("hqstock/MktData/stockList.ashx",
+                "{\"code\":0,\"info\":\"\",\"data\":[{\"innerCode\":600000,\"securitiesName\":\"浦发银行\",\"tradingCode\":\"600000\",\"market\":\"ShanghaiStock\"}]}");
+            string error;
+            Assert.True(ContractSearch.UpDateContractList(out error), error);
             var quotes = new BlockingCollection<IAStockMsg>();
             Action<IAStockMsg> onQuote = quotes.Add;
             // The handler the view model attaches when its tab is active (activation also selects

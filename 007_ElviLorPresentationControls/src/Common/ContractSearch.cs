@@ -1,5 +1,6 @@
 using ElviLor.Core;
 using ElviLor.DataManager;
+using ElviLor.DataManager.Apis;
 using ElviLor.DataManager.DataCache;
 using ElviLor.Infrastructure;
 using ElviLor.Infrastructure.Enums;
@@ -59,7 +60,7 @@ namespace ElviLor.Presentation.Controls.Common
             // Init runs even when ErrorNo is non-zero, as long as a response came back.
             if (reslut!=null)
             {
-                Init(new ConcurrentBag<ContractInfo>(reslut.ContractInfo), null);
+                Init(new ConcurrentBag<ContractInfo>(reslut.ContractInfo), AStockApi.GetAllAStockInfo().ContractInfo);
             }
             return status;
         }

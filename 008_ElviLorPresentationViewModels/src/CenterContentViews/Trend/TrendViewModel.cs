@@ -67,6 +67,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             _unDoTabMap.Add(StockChartTabCommand,StockChartViewModel);
 
             TransactionInfoViewModel = new TransactionInfoViewModel(this);
+            AStockTransactionViewModel = new AStockTransactionViewModel(this);
             #region Contract Menu command
 
             AddToUseSelectionCommand = new Command("添加自选", OnAddToUserSelectionExcute);
@@ -310,8 +311,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     _isTransactionInfoShow = value;
                     if(!value)
                     {
-                        // AStockTransactionViewModel is never assigned in this class, so it must
-                        // be set from outside before this runs.
                         AStockTransactionViewModel.IsActive = true;
                     }
                     RaisePropertyChanged(()=>IsTransactionInfoShow);
@@ -345,12 +344,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 // When the screen is left, the grid is disposed and the layout is reset to single
                 // chart, so returning always starts with one chart.
                 ClearMuliMap();
-                // Setting this to false restarts the single-chart refresh, and StopRefresh right
-                // after then stops it again.
+                // Setting this to false restarts the single-chart refresh, and SingleMapStopRefresh
+                // right after then stops it again (StopRefresh does nothing once inactive).
                 IsShowMultiMap = false;
                 _currentMap = MultiMapValue.FirstOrDefault(x=>x.Value == 1);
                 RaisePropertyChanged(()=>CurrentMap);
-                StopRefresh();
+                SingleMapStopRefresh();
             }
         }
 
