@@ -54,6 +54,15 @@ namespace ElviLor.Presentation.Controls.DrawLine
         }
 
         /// <summary>
+        /// A close from the keyboard (Alt+F4) hides too, so the cached window can be shown again.
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            this.Visibility = Visibility.Hidden;
+            e.Cancel = true;
+        }
+
+        /// <summary>
         /// Works as a toggle: Collapsed or Hidden become Visible, and Visible becomes Hidden.
         /// </summary>
         void IWindow.Show()

@@ -90,6 +90,15 @@ namespace ElviLor.Presentation.Controls.Views
             Visibility = Visibility.Hidden;            
         }
 
+        /// <summary>
+        /// A close from the keyboard (Alt+F4) hides too, so the cached window can be shown again.
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            CloseWindow();
+            e.Cancel = true;
+        }
+
         private void Btn_MaxClick(object sender, RoutedEventArgs e)
         {
             WindowState = WindowState == WindowState.Normal
