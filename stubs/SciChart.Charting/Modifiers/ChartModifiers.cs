@@ -2,6 +2,7 @@
 // to a surface and get its mouse and key events; the annotation-creation modifier creates and
 // places annotations for real. Cursors draw nothing here.
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
@@ -228,6 +229,14 @@ namespace SciChart.Charting.ChartModifiers
 
         public ObservableCollection<IChartModifier> ChildModifiers { get; private set; }
 
+        /// <summary>
+        /// The child modifiers, which are logical children of the group.
+        /// </summary>
+        protected override IEnumerator LogicalChildren
+        {
+            get { return this.ChildModifiers.GetEnumerator(); }
+        }
+
         public override void OnAttached()
         {
             this.ForEachChild(m =>
@@ -313,6 +322,16 @@ namespace SciChart.Charting.ChartModifiers
 
         private void OnChildModifiersChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            foreach (IChartModifier modifier in e.OldItems ?? new IChartModifier[0])
+            {
+                this.RemoveLogicalChild(modifier);
+            }
+
+            foreach (IChartModifier modifier in e.NewItems ?? new IChartModifier[0])
+            {
+                this.AddLogicalChild(modifier);
+            }
+
             if (e.NewItems == null || this.ParentSurface == null)
             {
                 return;

@@ -160,6 +160,26 @@ namespace SciChart.Charting.Visuals
             runtimeLicenseKey = key;
         }
 
+        /// <summary>
+        /// The content and the modifier: the modifier is a logical child of the surface.
+        /// </summary>
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                IEnumerator children = base.LogicalChildren;
+                while (children != null && children.MoveNext())
+                {
+                    yield return children.Current;
+                }
+
+                if (this.ChartModifier != null)
+                {
+                    yield return this.ChartModifier;
+                }
+            }
+        }
+
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
@@ -394,11 +414,13 @@ namespace SciChart.Charting.Visuals
             {
                 oldModifier.OnDetached();
                 oldModifier.ParentSurface = null;
+                surface.RemoveLogicalChild(oldModifier);
             }
 
             var newModifier = e.NewValue as IChartModifier;
             if (newModifier != null)
             {
+                surface.AddLogicalChild(newModifier);
                 newModifier.ParentSurface = surface;
                 newModifier.OnAttached();
             }

@@ -324,7 +324,7 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
                 {
                     // The base factory is called directly because the override below returns null
                     // in free mode.
-                    AnnotationBase newLine = base.CreateAnnotation(AnnotationType, AnnotationStyle);
+                    AnnotationBase newLine = SetLineColor(base.CreateAnnotation(AnnotationType, AnnotationStyle));
 
                     AnnotationBase lineFirst = _linkedLines.First();
                     AnnotationBase lineLast = _linkedLines.Last();
@@ -347,7 +347,7 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
                 // The start point is kept for the mouse-move handler, which stretches this segment
                 // from that point to the pointer.
                 this._draggingStartPoint = GetPointRelativeTo(mousePoint, ModifierSurface);
-                AnnotationBase annotation = base.CreateAnnotation(AnnotationType, AnnotationStyle);
+                AnnotationBase annotation = SetLineColor(base.CreateAnnotation(AnnotationType, AnnotationStyle));
 
                 AnnotationBase lastLine = _linkedLines.LastOrDefault();
                 _linkedLines.Add(annotation);
@@ -399,10 +399,21 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
             // annotation. Free segments are made only in CreateFreeLine.
             if (selectLine == null || selectLine.MaxFreeDraw <= 0)
             {
-                return base.CreateAnnotation(annotationType, annotationStyle);
+                return SetLineColor(base.CreateAnnotation(annotationType, annotationStyle));
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Gives a new line the colour chosen in the drawing tool.
+        /// </summary>
+        private static AnnotationBase SetLineColor(AnnotationBase annotation)
+        {
+            var line = annotation as LineAnnotationBase;
+            if (line != null)
+                line.Stroke = DrawLineToolViewModel.Instance.SelectedLineColor;
+            return annotation;
         }
 
         /// <summary>

@@ -146,16 +146,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         public System.Windows.Media.SolidColorBrush SelectedLineColor
         {
-            get
-            {
-                if (selectedLineColor == null)
-                {
-                    return null;
-                }
-                // Callers get a new brush with the same colour, so changing it does not touch the
-                // shared palette entry.
-                return new System.Windows.Media.SolidColorBrush(selectedLineColor.Color);
-            }
+            get { return selectedLineColor; }
             set
             {
                 this.selectedLineColor = value;
