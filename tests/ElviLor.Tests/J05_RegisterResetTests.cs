@@ -23,6 +23,7 @@ namespace ElviLor.Tests
         [Fact]
         public void J05_RefusedResetStaysOnItsPanelAndADoneResetReturnsToLogin()
         {
+            MainDispatcher.Ensure();
             var login = new UserLoginViewModel();
             login.InputViewModel.UserName = "13800000005";
             login.InputViewModel.Password = "oldpwd1";
@@ -38,7 +39,7 @@ namespace ElviLor.Tests
             Assert.False(login.IsLoginInputVisibile);
 
             UserSite.Back(reset, "OnResetPwdBack", DecryptedReply.Parse<WebResposeBaseModel>("{\"error_no\":0,\"error_info\":\"\"}"));
-            Assert.True(login.IsLoginInputVisibile);
+            Assert.True(MainDispatcher.WaitFor(() => login.IsLoginInputVisibile));
             Assert.False(login.IsResetPwdVisibile);
             Assert.Equal("13800000005", login.InputViewModel.UserName);
             Assert.Equal("", login.InputViewModel.Password);

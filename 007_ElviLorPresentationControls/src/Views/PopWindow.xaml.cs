@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -52,14 +53,20 @@ namespace ElviLor.Presentation.Controls.Views
 
         private void BtnClose_Click(object sender, RoutedEventArgs e)
         {
+            Close();
+        }
+
+        /// <summary>
+        /// However the window closes, its view model releases what it subscribed to.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
             PopWinViewModel vm = this.DataContext as PopWinViewModel;
             if (vm != null)
             {
-                // The view model is uninitialized before Close so it can release its resources
-                // while the window still exists.
                 vm.UnInitialize();
             }
-            Close();
         }
 
         #region IWindow Members

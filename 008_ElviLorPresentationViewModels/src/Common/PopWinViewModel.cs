@@ -5,8 +5,7 @@ namespace ElviLor.Presentation.ViewModels.Common
 {
     /// <summary>
     /// Base of the view models shown in a pop-up window. The window sets CloseAction when the view
-    /// model becomes its DataContext, and calls UnInitialize before it closes from its close
-    /// button.
+    /// model becomes its DataContext, and calls UnInitialize once it is closed.
     /// </summary>
     public class PopWinViewModel : ViewModel
     {

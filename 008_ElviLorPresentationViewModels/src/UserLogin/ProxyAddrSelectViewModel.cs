@@ -163,6 +163,8 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
                     }));
                 });
             }
+            else
+                IsLoading = false;
         }
 
         private void GetPing(ProxyData model, int time = 3)

@@ -1,3 +1,6 @@
+using System;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
@@ -77,10 +80,13 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             {
                 return;
             }
-            UserLoginViewModel.InputViewModel.UserName = UserName;
-            UserLoginViewModel.InputViewModel.Password = string.Empty;
-            UserLoginViewModel.IsResetPwdVisibile = false;
-            UserLoginViewModel.IsLoginInputVisibile = true;
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
+            {
+                UserLoginViewModel.InputViewModel.UserName = UserName;
+                UserLoginViewModel.InputViewModel.Password = string.Empty;
+                UserLoginViewModel.IsResetPwdVisibile = false;
+                UserLoginViewModel.IsLoginInputVisibile = true;
+            }));
         }
     }
 }

@@ -37,8 +37,6 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
         public CyneVioMsgBox()
         {
             this.InitializeComponent();
-            // Result is never reset between shows. A dialog that is hidden without a button click
-            // returns Cancel the first time and the previous choice afterwards.
             this.Result = new CyneVioMessageBoxResult(CyneVioMessageValue.Cancel, this.TipChecked.IsChecked.Value);
             this.ShowInTaskbar = false;
         }
@@ -149,6 +147,7 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
             if (Visibility != System.Windows.Visibility.Visible)
             {
                 Visibility = System.Windows.Visibility.Visible;
+                Result = new CyneVioMessageBoxResult(CyneVioMessageValue.Cancel, this.TipChecked.IsChecked.Value);
                 ShowDialog();
             }
 

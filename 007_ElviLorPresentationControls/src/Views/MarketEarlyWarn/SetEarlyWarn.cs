@@ -252,16 +252,16 @@ namespace ElviLor.Presentation.Controls.Views.MarketEarlyWarn
 
         private void OnSetUserEarlyWarnBack(WebResposeBaseModel model)
         {
-            // LblError and Close() are reached through the application dispatcher.
+            // ErrorInfo and Close() are reached through the application dispatcher.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (model == null)
                 {
-                    LblError.Text = "return is null";
+                    ((SetEarlyWarnViewModel)DataContext).ErrorInfo = "return is null";
                 }
                 else if (model.ErrorNo != 0)
                 {
-                    LblError.Text = model.ErrorInfo;
+                    ((SetEarlyWarnViewModel)DataContext).ErrorInfo = model.ErrorInfo;
                 }
                 else
                 {
