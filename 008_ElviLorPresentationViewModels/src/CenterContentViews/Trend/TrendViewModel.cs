@@ -684,6 +684,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             }
             else
             {
+                // The shown chart's poll is stopped while it is still the active one.
+                SingleMapStopRefresh();
                 RealTimeViewModel.IsActive = false;
                 StockChartViewModel.IsActive = false;
             }
@@ -823,8 +825,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         {
             get { return _currentMap; }
             // Value 1 is the single-chart mode. Its branch tears down the grid and reopens the
-            // single chart from FromMultiMapTypeEnum, which must already be set or
-            // OpenMapFromMultiMap throws.
+            // single chart (OpenMapFromMultiMap).
             set
             {
                 if (value != null)
@@ -874,9 +875,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         private void OpenMapFromMultiMap()
         {
-            // FromMultiMapTypeEnum is a public field that other code sets before switching back to
-            // one chart. A null here throws.
-            var type = (MapTypeEnum)(FromMultiMapTypeEnum.Value);
+            // FromMultiMapTypeEnum is set by a focused cell and used once; with no cell focused the
+            // single chart reopens on the type it last showed.
+            var type = FromMultiMapTypeEnum != null ? (MapTypeEnum)(FromMultiMapTypeEnum.Value)
+                : RealTimeViewModel.IsActive ? MapTypeEnum.None : StockChartViewModel.CurrentKLineType;
+            FromMultiMapTypeEnum = null;
 
             if (type == MapTypeEnum.None)
             {
