@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Models.WebResposeModels.Arbitrate;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage;
 using Xunit;
@@ -8,9 +9,10 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// J16: the arbitrage page asks the quote service on 127.0.0.1 for the futures/spot chart of
-    /// the contract picked; its points (futures, spot, basis) are what the chart's series are
-    /// built from on the UI thread, which these tests do not run.
+    /// J16: the arbitrage page asks the quote service on 127.0.0.1 for the futures/spot chart and
+    /// the statistics of the contract picked; the statistics grid binds Statistics. The chart
+    /// panes are built with WPF brushes, which do not load here, so the chart's points (futures,
+    /// spot, basis) are read from the API the page calls.
     /// </summary>
     [Collection("LocalSites")]
     public class J16_ArbitrageTests
@@ -23,11 +25,10 @@ namespace ElviLor.Tests
             + "\"timeaxistext\":[\"09:30\"],\"timeaxisindex\":[1]}}";
 
         [Fact]
-        public void J16_TheChartOfThePickedContractGivesFuturesSpotAndBasis()
+        public void J16_ThePickedContractGetsItsStatisticsAndItsChartOfFuturesSpotAndBasis()
         {
             var asked = new BlockingCollection<string>();
             LocalSites.Reply("arbitrage/futureSpotApi/futureSpotDetails.ashx", (r, body) => { asked.Add(r.Url.Query); return Chart; });
-            // The page asks for the contract's basis statistics too.
             LocalSites.Reply("arbitrage/futureSpotApi/baseDifferenceStatistics.ashx",
                 "{\"code\":0,\"info\":\"\",\"data\":[{\"cycle\":\"20日\",\"mean\":\"35.2\",\"standardDeviation\":\"12.1\"}]}");
             var page = new ArbitrageViewModel();
@@ -38,14 +39,17 @@ namespace ElviLor.Tests
             Assert.True(asked.TryTake(out query, 10000));
             Assert.Contains("contractid=1205", query);
             Assert.Contains("type=4", query);
-            UserSite.WaitFor(() => page.ChartData != null);
-            var points = page.ChartData.FutureSpotData;
+            UserSite.WaitFor(() => page.Statistics != null);
+            Assert.Equal(Tuple.Create("20日", "35.2", "12.1"), page.Statistics.LstData3.Single());
+
+            var chart = LocalSites.Call<ArbitrateChartDataModel>(done => ArbitrateApi.GetQixianChart(done, "4", 1205)).Data;
+            var points = chart.FutureSpotData;
             Assert.Equal(new[] { new DateTime(2026, 12, 11, 9, 30, 0), new DateTime(2026, 12, 11, 9, 31, 0) }, points.Select(x => x.TimeStamp));
             Assert.Equal(new[] { 4010.0, 4020.0 }, points.Select(x => x.FutureNowV));
             Assert.Equal(new[] { 4012.0, 4015.0 }, points.Select(x => x.SpotNowV));
             Assert.Equal(new[] { -2.0, 5.0 }, points.Select(x => x.BasicNowV));
-            Assert.Equal(4010.0, page.ChartData.MinPrice);
-            Assert.Equal(4020.0, page.ChartData.MaxPrice);
+            Assert.Equal(4010.0, chart.MinPrice);
+            Assert.Equal(4020.0, chart.MaxPrice);
         }
     }
 }

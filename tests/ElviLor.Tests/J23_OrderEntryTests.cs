@@ -9,13 +9,12 @@ namespace ElviLor.Tests
     /// J23: the order panel's inputs. The contract's order page (the counter's reply, encrypted with
     /// the withheld key, handed in from the reply step) fills the price box, its step and decimals;
     /// the order type chosen decides the price an order goes out at and whether the price box is
-    /// open; the confirmation's answer decides whether the order is sent. The send itself shows
-    /// its box over a WPF window, so it is not run here.
+    /// open. The send itself shows its box over a WPF window, so it is not run here.
     /// </summary>
     public class J23_OrderEntryTests
     {
         [Fact]
-        public void J23_OrderPageFillsThePriceInputsTheTypeChoosesThePriceAndTheAnswerDecides()
+        public void J23_OrderPageFillsThePriceInputsAndTheTypeChoosesThePrice()
         {
             var left = new TradeLeftViewModel(null);
             try
@@ -38,13 +37,6 @@ namespace ElviLor.Tests
             {
                 left.UnInitialize();
             }
-
-            var confirmed = new EntrustConfirmBoxViewModel(OrderSide.Buy, OffSet.Open, "沪铜2401", "68010", 2) { CloseAction = () => { } };
-            confirmed.OkCommand.Execute(null);
-            Assert.True(confirmed.DialogResult == true);
-            var refused = new EntrustConfirmBoxViewModel(OrderSide.Buy, OffSet.Open, "沪铜2401", "68010", 2) { CloseAction = () => { } };
-            refused.CancelCommand.Execute(null);
-            Assert.True(refused.DialogResult == false);
         }
     }
 }

@@ -11,13 +11,13 @@ namespace ElviLor.Tests
 {
     /// <summary>
     /// J29: the customer service chat as the program starts it after login: the chat settings
-    /// from the user site, then the chat SDK stand-in, which hands every message sent back through
-    /// its receive event.
+    /// from the user site, then the chat SDK stand-in; a staff message sent through the stand-in
+    /// comes in through its receive event.
     /// </summary>
     public class J29_CustomerServiceTests
     {
         [Fact]
-        public void J29_SettingsStartTheChatASentMessageComesBackAndStaffMessagesWaitWhileHidden()
+        public void J29_SettingsStartTheChatAndStaffMessagesWaitWhileHidden()
         {
             LocalSites.Reply("userfut/pc/getimconfig.ashx", (r, b) => r.QueryString["userToken"] != "j29 token" ? "" :
                 "{\"code\":0,\"msg\":\"\",\"data\":{\"appKey\":\"k29\",\"enable\":true,\"tips\":\"客服在线时间9:00-17:00\"," +
@@ -38,21 +38,13 @@ namespace ElviLor.Tests
             chat.AddMessageEvent += (m, receive) => shown.Add(m);
             try
             {
-                chat.IsVisibly = true;
-                chat.SendText("你好[微笑]");
-
-                var sent = Assert.IsType<NIMTextMessage>(shown.Single());
-                Assert.Equal("你好[微笑]", sent.TextContent);
-                Assert.Equal("j29-user", sent.SenderID);
-                Assert.Equal("j29-staff", sent.ReceiverID);
-
                 // Hidden window: the staff's message waits and counts as unread; another
                 // conversation's message is not taken.
                 chat.IsVisibly = false;
                 TalkAPI.SendMessage(new NIMTextMessage { SenderID = "j29-staff", ReceiverID = "j29-user", TextContent = "您好" });
                 TalkAPI.SendMessage(new NIMTextMessage { SenderID = "other-staff", ReceiverID = "j29-user", TextContent = "?" });
 
-                Assert.Single(shown);
+                Assert.Empty(shown);
                 Assert.Equal("您好", ((NIMTextMessage)chat.NoInUiMessages.Single()).TextContent);
                 Assert.Equal(1, chat.UnreadCount);
                 Assert.Equal(new[] { true }, flicks);

@@ -1,4 +1,3 @@
-using System;
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
@@ -69,23 +68,7 @@ namespace ElviLor.Presentation.ViewModels.Quant
 
         private void OnGetStrategyDetailBack(QuantStrategyDetailModel model)
         {
-            Dispatcher.BeginInvoke(new Action(() =>
-            {
-                if (model == null)
-                {
-                    return;
-                }
-                if (model.ErrorNo != 0)
-                {
-                    var uiService = ServiceManager.Instance.GetService<IUiService>();
-                    if (uiService != null)
-                    {
-                        uiService.ShowEx(model.ErrorInfo);
-                    }
-                    return;
-                }
-                Update(model);
-            }));
+            QuantStrategyListViewModel.ApplyReply(this, model, () => Update(model));
         }
     }
 }

@@ -6,6 +6,7 @@ using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Interfaces.Services;
 using ElviLor.Infrastructure.Models.Quant;
+using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.ViewModels;
 
 namespace ElviLor.Presentation.ViewModels.Quant
@@ -139,8 +140,16 @@ namespace ElviLor.Presentation.ViewModels.Quant
 
         private void OnGetStrategyListBack(QuantStrategyListModel model)
         {
-            // The list is bound, so the reply is applied on the thread that made this view model.
-            Dispatcher.BeginInvoke(new Action(() =>
+            ApplyReply(this, model, () => Update(model));
+        }
+
+        /// <summary>
+        /// Applies a reply through <paramref name="update"/>, or shows its error.
+        /// </summary>
+        internal static void ApplyReply(ViewModel owner, WebResposeBaseModel model, Action update)
+        {
+            // The lists are bound, so the reply is applied on the thread that made the view model.
+            owner.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (model == null)
                 {
@@ -155,7 +164,7 @@ namespace ElviLor.Presentation.ViewModels.Quant
                     }
                     return;
                 }
-                Update(model);
+                update();
             }));
         }
     }

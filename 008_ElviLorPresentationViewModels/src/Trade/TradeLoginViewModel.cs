@@ -37,7 +37,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
         private string _password;
         private bool _isRememberPwd;
         private string _errorInfo;
-        private bool _isLoading;
         private bool _hasLogin;
         private bool _virHasLogin;
         private Account _savedAccount;
@@ -191,19 +190,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
 
         /// <summary>
-        /// 是否正在登录
-        /// </summary>
-        public bool IsLoading
-        {
-            get { return _isLoading; }
-            set
-            {
-                _isLoading = value;
-                RaisePropertyChanged(() => IsLoading);
-            }
-        }
-
-        /// <summary>
         /// 实盘是否已登录
         /// </summary>
         public bool HasLogin
@@ -306,10 +292,8 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 SupInfo = new SuperviseInfo { TradeCounter = SelectedCounter.TradeCounter }
             };
             string errorInfo;
-            IsLoading = true;
             if (!CommunicationFactory.TradeAccountLogin(account, model => OnLoginBack(account, model), out errorInfo))
             {
-                IsLoading = false;
                 ErrorInfo = errorInfo;
             }
         }
@@ -318,7 +302,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
         {
             ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
             {
-                IsLoading = false;
                 if (model.ErrorNo != 0)
                 {
                     ErrorInfo = model.ErrorInfo;

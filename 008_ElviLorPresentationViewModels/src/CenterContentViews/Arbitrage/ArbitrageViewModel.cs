@@ -26,8 +26,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
 
         private QixianData _selectedItem;
 
-        private ArbitrateChartData _chartData;
-
         private LstTupleDataModel _statistics;
 
         private ArbitrageMultiPaneChartViewModel _chartViewModel;
@@ -85,19 +83,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
                 _selectedItem = value;
                 RaisePropertyChanged(() => SelectedItem);
                 LoadChart();
-            }
-        }
-
-        /// <summary>
-        /// 选中合约的图表数据
-        /// </summary>
-        public ArbitrateChartData ChartData
-        {
-            get { return _chartData; }
-            private set
-            {
-                _chartData = value;
-                RaisePropertyChanged(() => ChartData);
             }
         }
 
@@ -205,7 +190,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage
                 Logger.WriteLineError("ArbitrageViewModel: chart of " + item.ContractId + " failed: " + model.ErrorInfo);
                 return;
             }
-            ChartData = data;
             var chart = ChartViewModel;
             RunOnDispatcher(() =>
             {

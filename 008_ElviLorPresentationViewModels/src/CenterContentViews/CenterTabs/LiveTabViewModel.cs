@@ -27,8 +27,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
         private string _liveUrl;
         private bool _itemQuantIsSelected;
 
-        public ActivableViewModel Parent { get; private set; }
-
         /// <summary>
         /// 直播页面地址
         /// </summary>
@@ -72,7 +70,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
 
         public LiveTabViewModel(ActivableViewModel parent)
         {
-            Parent = parent;
             QuantStrategyListViewModel = new QuantStrategyListViewModel();
             // Customer service messages open their strategies and topics here and ring here.
             CustomerServiceViewModel.Instance.LiveTabViewModel = this;

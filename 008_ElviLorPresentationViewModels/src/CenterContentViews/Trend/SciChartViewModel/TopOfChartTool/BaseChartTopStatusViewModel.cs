@@ -72,19 +72,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         public abstract List<BaseRenderableSeriesViewModel> UpdateSeriesData();
 
         /// <summary>
-        /// Moving average over the last <paramref name="period"/> values ending with the bar at
-        /// <paramref name="time"/>, as the full computation gives it: the earlier values come from
-        /// PriceSeries, the bar's own value is <paramref name="value"/>.
-        /// </summary>
-        protected double MovingAverageAt(IList<double> values, DateTime time, double value, int period)
-        {
-            var ma = new Functions.MovingAverage(period);
-            var earlier = PriceSeries.Time.TakeWhile(t => t < time).Count();
-            for (var i = Math.Max(0, earlier - period + 1); i < earlier; i++) ma.Push(values[i]);
-            return ma.Push(value).Current;
-        }
-
-        /// <summary>
         /// 变更图表顶部指标切换展示内容
         /// </summary>
         /// <param name="currentOnDateTime"></param>

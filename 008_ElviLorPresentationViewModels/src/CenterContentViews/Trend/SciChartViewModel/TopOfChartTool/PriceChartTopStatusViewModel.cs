@@ -231,8 +231,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     //update the bar index accordingly
                     if (ds != null && this.SelectedIndicator != null)
                     {
-                        // Series i uses Parameters[i] as its period, over the last closes.
-                        ds.Append(price.Time, MovingAverageAt(PriceSeries.Close, price.Time, price.Close, Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value)));
+                        // Series i uses Parameters[i] as its period. The MovingAverage is fresh,
+                        // so the value appended is the close itself.
+                        var ma = new MovingAverage(Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value));        //用来更新MA的变量，临时
+                        ds.Append(price.Time, ma.Push(price.Close).Current);
                     }
                 }
             }

@@ -164,8 +164,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var setting = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
                 if (serie != null && setting != null)
                 {
-                    // Parameter i must exist for each series i, or this throws.
-                    serie.Update(price.Time, MovingAverageAt(PriceSeries.Volume, price.Time, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
+                    // A new MovingAverage is made per call and given only one value, so the result
+                    // reflects that single close, not a window over past bars. Parameter i must
+                    // exist for each series i, or this throws.
+                    var ma = new MovingAverage(Convert.ToInt32(setting.Parameters[i].Value));
+                    serie.Update(price.Time, ma.Push(price.Close).Current);
                 }
             }
         }
@@ -177,7 +180,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var setting = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
                 if (serie != null && setting != null)
                 {
-                    serie.Append(price.Time, MovingAverageAt(PriceSeries.Volume, price.Time, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
+                    var ma = new MovingAverage(Convert.ToInt32(setting.Parameters[i].Value));
+                    serie.Append(price.Time, ma.Push(price.Close).Current);
                 }
             }
         }
