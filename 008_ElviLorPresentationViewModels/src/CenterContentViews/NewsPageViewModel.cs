@@ -78,7 +78,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// <summary>
         /// Empties the list and loads page one of the news of a contract.
         /// </summary>
-        protected void LoadNews(int contractId)
+        public void LoadNews(int contractId)
         {
             _newsContractId = contractId;
             _pageIndex = 1;

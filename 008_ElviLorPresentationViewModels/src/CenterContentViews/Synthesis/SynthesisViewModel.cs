@@ -31,15 +31,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
         /// </summary>
         private static IUiService uiService;
         /// <summary>
-        /// Page state is static, so every instance of this view model shares one news page index
-        /// and total.
+        /// 板块新闻分页：ObsNews is its list.
         /// </summary>
-        private static int newsPageIndex = 1;
-        /// <summary>
-        /// Total item count from the last successful news reply; LoadMoreNews asks for another page
-        /// only while the shown count is below it.
-        /// </summary>
-        private static int newsTotal;
+        private readonly NewsPageViewModel newsPage = new NewsPageViewModel();
         /// <summary>
         /// Placeholders are skin, a per-load random value and pack type, in that order.
         /// </summary>
@@ -113,7 +107,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
                 if (value != null)
                 {
                     GetChartData();
-                    ResetNewPage();
                     GetNewsList();
                 }
                 this.AutoRaisePropertyChanged("SelectPlate");
@@ -277,7 +270,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
             // QuotationsViewModel; otherwise both stay null.
             var quotesViewmodel = Parent.Parent as QuotationsViewModel;
             this._obsPlate = new ObservableCollection<SynIndustryData>();
-            this._obsNews = new ObservableCollection<Tuple<string, string, string>>();
+            this._obsNews = newsPage.ObsNews;
             ChartViewModel = new SynthesisMultiPaneChartViewModel(this);
 
             if (quotesViewmodel != null)
@@ -519,33 +512,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
         {
             if (SelectPlate != null)
             {
-                // Requests pages of 20 news items for the selected sector, starting at the current
-                // page index.
-                CommunicationFactory.GetNewsList(OnGetNewsDataBack, SelectPlate.ContractId, newsPageIndex, 20);
+                // Empties the list and requests page one of the selected sector's news.
+                newsPage.LoadNews(SelectPlate.ContractId);
             }
-        }
-
-        /// <summary>
-        /// 新闻列表回调
-        /// </summary>
-        private void OnGetNewsDataBack(Infrastructure.Models.WebResposeModels.News.NewsListModel model)
-        {
-            // Results are appended at background priority; a reply for an older sector can still
-            // land after ResetNewPage has cleared the list.
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Background, () =>
-            {
-                // Only ErrorNo 1 is treated as success here; any other value is logged and the
-                // list is left as is.
-                if (model.ErrorNo == 1)
-                {
-                    newsTotal = model.Total;
-                    ObsNews.AddRange(model.NewList);
-                }
-                else
-                {
-                    Logger.WriteLineError("OnGetNewsDataBack():" + model.ErrorInfo);
-                }
-            });
         }
 
         /// <summary>
@@ -553,26 +522,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
         /// </summary>
         public void LoadMoreNews()
         {
-            int currentCount = ObsNews.Count;
-            // Nothing is requested when every item is already shown, including when the total is
-            // still 0 before the first reply.
-            if (currentCount < newsTotal)
-            {
-                newsPageIndex++;
-                GetNewsList();
-            }
-        }
-
-        /// <summary>
-        /// 恢复默认条件
-        /// </summary>
-        private void ResetNewPage()
-        {
-            // Page index goes back to 1 and the total to 0 so LoadMoreNews will not page until the
-            // new first page reports its total.
-            newsPageIndex = 1;
-            newsTotal = 0;
-            ObsNews.Clear();
+            newsPage.LoadMore();
         }
         #endregion
 
