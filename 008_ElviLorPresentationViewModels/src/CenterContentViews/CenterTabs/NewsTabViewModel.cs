@@ -11,8 +11,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
     /// </summary>
     public class NewsTabViewModel : NewsPageViewModel
     {
-        public ActivableViewModel Parent { get; private set; }
-
         /// <summary>
         /// 期货日历（资讯页签下的页签）
         /// </summary>
@@ -20,7 +18,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
 
         public NewsTabViewModel(ActivableViewModel parent)
         {
-            Parent = parent;
             FutureCalendarViewModel = new FutureCalendarViewModel();
         }
 

@@ -10,8 +10,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         private bool _isShow;
         private int _contractId = -1;
 
-        public ActivableViewModel Parent { get; private set; }
-
         /// <summary>
         /// 合约讨论区
         /// </summary>
@@ -49,7 +47,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         public FTenViewModel(ActivableViewModel parent)
         {
-            Parent = parent;
             DisViewModel = new ContractDiscussionViewModel();
         }
     }
