@@ -394,6 +394,8 @@ namespace ElviLor.DataManager
                 resultModel.TradeLoginInfo.H5Url = jsonData.TryGetValue("h5Url", "");
                 resultModel.TradeLoginInfo.SignDesc = jsonData.TryGetValue("signDesc", "");
                 resultModel.TradeLoginInfo.SignImg = jsonData.TryGetValue("signImg", "");
+                // isFirstLogin 1: the initial password must be changed before trading (a guess, see README).
+                resultModel.TradeLoginInfo.IsFirstLogin = jsonData.TryGetValue("isFirstLogin", 0) == 1;
             }
             catch (Exception tle)
             {
@@ -537,6 +539,7 @@ namespace ElviLor.DataManager
                     EntrustInfo entrustInfo = new EntrustInfo();
                     entrustInfo.OrderId = jData.TryGetValue("orderID", "");
                     entrustInfo.Symbol = jData.TryGetValue("symbol", "");
+                    entrustInfo.Name = jData.TryGetValue("name", entrustInfo.Symbol);
                     // Here the exchange arrives as an integer and is cast, unlike the position
                     // reply, which sends it as a member name. A number with no matching member
                     // still casts without error.

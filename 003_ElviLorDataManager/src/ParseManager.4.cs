@@ -256,6 +256,7 @@ namespace ElviLor.DataManager
 						conOrder.ConditionId = c.TryGetValue("conditionID", 0);
 						conOrder.Symbol = c.TryGetValue("symbol", "");
 						conOrder.ContractId = c.TryGetValue("contractID", 0);
+						conOrder.Name = c.TryGetValue("name", conOrder.Symbol);
 						conOrder.Status = c.TryGetValue("status", 0);
 						conOrder.StatusStr = c.TryGetValue("statusStr", "");
 						// orderSide has no default here, so a missing or unknown side throws.

@@ -302,6 +302,7 @@ namespace ElviLor.DataManager
                     // When the server omits statusStr, the status defaults to the in-progress
                     // text.
                     stopItem.StatusStr = item.TryGetValue<string>("statusStr", "进行中");
+                    stopItem.LastUpdateTime = item.TryGetValue<string>("lastUpdateTime", "");
                     model.Data.Add(stopItem);
                 }
             }

@@ -34,6 +34,8 @@ namespace ElviLor.Tests
             Assert.Equal(2, stop.StopProfitCount);
             Assert.Equal(1, stop.StopLossCount);
             Assert.Equal("A-17", entrusts.EntrustInfos.Single().OrderId);
+            // The contract column shows the symbol when the reply has no name.
+            Assert.Equal("al2401", entrusts.EntrustInfos.Single().Name);
         }
 
         /// <summary>

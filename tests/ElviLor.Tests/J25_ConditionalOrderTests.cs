@@ -40,6 +40,8 @@ namespace ElviLor.Tests
                 Assert.True(MainDispatcher.WaitFor(() => !vm.IsShowLoading));
                 Assert.Same(shown, vm.ObsConOrder);
                 Assert.Equal(12, vm.SelectInfo.ConditionId);
+                // The contract column and the delete prompt show the order's name.
+                Assert.Equal("沪铝2401", vm.SelectInfo.Name);
             }
             finally
             {

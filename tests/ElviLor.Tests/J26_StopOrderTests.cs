@@ -2,6 +2,7 @@ using ElviLor.DataManager.Apis;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
+using ElviLor.Infrastructure.Models.WebResposeModels.Trade.StopOrder;
 using ElviLor.Presentation.ViewModels.Trade.StopOrder;
 using Xunit;
 
@@ -11,7 +12,8 @@ namespace ElviLor.Tests
     /// J26: a stop-profit order set on a long position: a trigger price on the wrong side of the
     /// last price and a lot count above the position are refused before anything is sent, and the
     /// counter's refusal (handed in from the reply step; its replies are encrypted with the
-    /// withheld key) is shown on the form.
+    /// withheld key) is shown on the form. The running stop orders' reply carries each order's
+    /// lastUpdateTime, from which 加载更多 asks the next page.
     /// </summary>
     public class J26_StopOrderTests
     {
@@ -42,6 +44,10 @@ namespace ElviLor.Tests
 
             UserSite.Back(vm, "OnAddBack", DecryptedReply.Parse<WebResposeBaseModel>("{\"error_no\":5,\"error_info\":\"止盈单数量已达上限\"}"));
             Assert.True(MainDispatcher.WaitFor(() => vm.ErrorInfo == "止盈单数量已达上限"));
+
+            var running = DecryptedReply.Parse<StopOrderNotTriggerModel>(
+                "{\"error_no\":0,\"error_info\":\"\",\"data\":[{\"stopID\":3,\"symbol\":\"cu2401\",\"lastUpdateTime\":\"2024-01-05 09:30:00\"}]}");
+            Assert.Equal("2024-01-05 09:30:00", running.Data[0].LastUpdateTime);
         }
     }
 }

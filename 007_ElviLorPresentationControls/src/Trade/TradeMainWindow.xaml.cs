@@ -239,6 +239,11 @@ namespace ElviLor.Presentation.Controls.Trade
                     }
                 }
 
+                // A follow account's manual tab hosted the shared trade area; the next login's
+                // total tab shows it again (Loaded does not run again for this cached window).
+                ReleaseTradeArea();
+                ContentChangeArea.Content = TradeAreaControl;
+
                 if (viewModel != null)
                 {
                     viewModel.Dispose();
@@ -257,6 +262,19 @@ namespace ElviLor.Presentation.Controls.Trade
             catch (Exception e)
             {
                 Logger.WriteLineError("TradeMainWindowClose():"+e);
+            }
+        }
+
+        /// <summary>
+        /// Takes the shared trade area out of the removed manual-account tab that hosted it, so it
+        /// can be shown again (a second parent throws).
+        /// </summary>
+        private static void ReleaseTradeArea()
+        {
+            var host = TradeAreaControl.Parent as ContentControl;
+            if (host != null)
+            {
+                host.Content = null;
             }
         }
 
@@ -442,6 +460,7 @@ namespace ElviLor.Presentation.Controls.Trade
                         window.AccountTabControl.Items.RemoveAt(1);
                     }
                 }
+                ReleaseTradeArea();
 
                 //设置界面从交易员登录前操作的数据
                 window.SetBefreOrder();

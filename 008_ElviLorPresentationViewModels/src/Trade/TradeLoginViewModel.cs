@@ -16,6 +16,7 @@ using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.More;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common;
+using ElviLor.Presentation.ViewModels.Trade.TradeMenu;
 
 namespace ElviLor.Presentation.ViewModels.Trade
 {
@@ -322,6 +323,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 if (model.ErrorNo != 0)
                 {
                     ErrorInfo = model.ErrorInfo;
+                    return;
+                }
+                if (model.TradeLoginInfo.IsFirstLogin)
+                {
+                    // The initial password is changed first; the user then signs in with the new one.
+                    UserCommon.CreatePopWindow(new FirstLoginAlterPwdViewModel(model.TradeLoginInfo.TradeToken, account.CounterAddr));
                     return;
                 }
                 account.TradeToken = model.TradeLoginInfo.TradeToken;

@@ -23,8 +23,8 @@ namespace ElviLor.Presentation.Controls.Trade.CloudQuant
         }
 
         /// <summary>
-        /// Single click publishes the clicked position but only makes it the selection when nothing
-        /// is selected yet. Double click makes it the selection and closes it.
+        /// Single click publishes the clicked position (the grid's SelectedItem binding makes it the
+        /// selection). Double click makes it the selection and closes it.
         /// </summary>
         private void PosGridRow_MouseLeftDown(object sender, MouseButtonEventArgs e)
         {
@@ -38,8 +38,6 @@ namespace ElviLor.Presentation.Controls.Trade.CloudQuant
 
             if (e.ClickCount == 1)
             {
-                // An existing selection is kept on single click, so only the published event
-                // carries the clicked row.
                 if (viewModel.CurrentSelctedPositionInfo == null)
                 {
                     viewModel.CurrentSelctedPositionInfo = model;

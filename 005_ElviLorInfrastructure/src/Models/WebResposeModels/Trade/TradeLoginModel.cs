@@ -45,5 +45,10 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Trade
         /// 签约图片
         /// </summary>
         public string SignImg { get; set; }
+
+        /// <summary>
+        /// 首次登录，须修改初始交易密码
+        /// </summary>
+        public bool IsFirstLogin { get; set; }
     }
 }
