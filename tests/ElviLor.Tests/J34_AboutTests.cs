@@ -13,10 +13,10 @@ namespace ElviLor.Tests
         [Fact]
         public void J34_AboutReplyGivesTheCompanyPhoneAndWebsite()
         {
-            var about = DecryptedReply.Parse<AboutUs>("{\"error_no\":0,\"error_info\":\"\",\"companyName\":\"赛纳维科技\"," +
+            var about = DecryptedReply.Parse<AboutUs>("{\"error_no\":0,\"error_info\":\"\",\"companyName\":\"示例科技\"," +
                 "\"customerPhone\":\"400-000-0034\",\"website\":\"http://www.example.com\"}");
             Assert.Equal(0, about.ErrorNo);
-            Assert.Equal("赛纳维科技", about.CompanyName);
+            Assert.Equal("示例科技", about.CompanyName);
             Assert.Equal("400-000-0034", about.CustomerPhonte);
             Assert.Equal("http://www.example.com", about.Website);
         }
