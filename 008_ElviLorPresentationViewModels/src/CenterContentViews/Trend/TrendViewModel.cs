@@ -348,6 +348,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                 // right after then stops it again (StopRefresh does nothing once inactive).
                 IsShowMultiMap = false;
                 _currentMap = MultiMapValue.FirstOrDefault(x=>x.Value == 1);
+                FromMultiMapTypeEnum = null;
                 RaisePropertyChanged(()=>CurrentMap);
                 SingleMapStopRefresh();
             }
