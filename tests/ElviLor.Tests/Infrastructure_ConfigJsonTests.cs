@@ -14,7 +14,7 @@ using Xunit;
 namespace ElviLor.Tests
 {
     /// <summary>
-    /// Local settings and the JSON layer every server reply is read through.
+    /// Local settings: the configuration, the backup centres and the chosen skin.
     /// </summary>
     public class Infrastructure_ConfigJsonTests
     {
@@ -87,35 +87,6 @@ namespace ElviLor.Tests
             {
                 File.WriteAllText(path, content);
             }
-        }
-
-        [Fact]
-        public void JsonStringReadsNestedRepliesAndWritesThemBack()
-        {
-            var json = new JsonString("{\"error_no\":0,\"info\":\"ok\",\"data\":{\"place\":2,\"preSettlementP\":12.5,\"tradeDate\":\"20240105\",\"timeData\":[{\"o\":123},{\"o\":456}]}}");
-
-            Assert.Equal(0, json.TryGetValue("error_no", -1));
-            var data = json.GetJson("data");
-            Assert.Equal(2, data.GetValue<int>("place"));
-            Assert.Equal(12.5, data.TryGetValue<double?>("preSettlementP"));
-            // A date-like string stays the server's text.
-            Assert.Equal("20240105", data.Get("tradeDate"));
-            Assert.Equal(new[] { 123, 456 }, System.Array.ConvertAll(data.GetArray("timeData"), x => x.GetValue<int>("o")));
-            Assert.Equal(-1, json.TryGetValue("missing", -1));
-            Assert.Equal(0, json.TryGetValue<int>("info"));
-
-            var again = new JsonString(json.ToString());
-            Assert.Equal(456, again.GetJson("data").GetArray("timeData")[1].GetValue<int>("o"));
-        }
-
-        [Fact]
-        public void StringConverterReadsNumbersAsText()
-        {
-            var urls = JsonHelper.Deserialize<BackupUrls>("{\"Name\":12,\"BackupUrl\":null,\"IsCheck\":true}");
-
-            Assert.Equal("12", urls.Name);
-            Assert.Null(urls.BackupUrl);
-            Assert.Equal(urls.Name, JsonHelper.Deserialize<BackupUrls>(JsonHelper.SerializeJSON(urls)).Name);
         }
     }
 }

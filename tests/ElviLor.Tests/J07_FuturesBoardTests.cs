@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Reflection;
 using ElviLor.DataManager.Msg;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Enums;
@@ -53,7 +52,7 @@ namespace ElviLor.Tests
 
             // PcHq page (5): contract, last, hands, bid vol, ask vol, volume, up/down, rate, masukura,
             // open, high, low, precipitation, fund flow, bid, ask, open interest.
-            Receive(string.Join("\0", "99", "5", "7", "19010", "-25", "4", "6", "880", "55", "0.29%", "12", "18950", "19020", "18900", "1.1", "0.3", "19005", "19010", "+3300"));
+            PushedFrame.Receive("99", "5", "7", "19010", "-25", "4", "6", "880", "55", "0.29%", "12", "18950", "19020", "18900", "1.1", "0.3", "19005", "19010", "+3300");
             var row = viewModel.CurrentDisplayQuotationList.Single(x => x.ContractId == 7);
             Assert.Equal("19010", row.LastPrice);
             Assert.Equal(25, row.Shares);
@@ -145,11 +144,6 @@ namespace ElviLor.Tests
                     PushQuoteSubscriber.Close();
                 }
             }
-        }
-
-        private static void Receive(string frame)
-        {
-            typeof(PushQuoteSubscriber).GetMethod("Client_OnReceive", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { frame });
         }
     }
 }

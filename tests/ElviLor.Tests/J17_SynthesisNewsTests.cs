@@ -33,24 +33,17 @@ namespace ElviLor.Tests
             var synthesis = new FuturesQuotationsViewModel(new ActivableViewModel()).SynthesisViewModel;
             synthesis.SelectPlate = new SynIndustryData { ContractId = 3 };
             Assert.True(MainDispatcher.WaitFor(() => synthesis.ObsNews.Count == 20));
-            Assert.Equal("3/1", Next(asked));
+            Assert.Equal("3/1", LocalSites.Next(asked));
 
             synthesis.LoadMoreNews();
             Assert.True(MainDispatcher.WaitFor(() => synthesis.ObsNews.Count == 25));
-            Assert.Equal("3/2", Next(asked));
+            Assert.Equal("3/2", LocalSites.Next(asked));
             Assert.Equal("p2-4", synthesis.ObsNews.Last().Item2);
 
             // Every item is shown: nothing more is asked.
             synthesis.LoadMoreNews();
             string more;
             Assert.False(asked.TryTake(out more, 500));
-        }
-
-        private static string Next(BlockingCollection<string> asked)
-        {
-            string value;
-            Assert.True(asked.TryTake(out value, 10000));
-            return value;
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Reflection;
 using ElviLor.DataManager.Apis;
-using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.ContractModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Synthesis;
@@ -41,8 +39,7 @@ namespace ElviLor.Tests
             synthesis.MainViewModel.ObsData.Add(row);
 
             // The rows are subscribed under CommodityClass (12): type, page, contract, last, rate.
-            typeof(PushQuoteSubscriber).GetMethod("Client_OnReceive", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new object[] { string.Join("\0", "99", "12", "8801", "3512", "+0.4%") });
+            PushedFrame.Receive("99", "12", "8801", "3512", "+0.4%");
 
             Assert.Equal("3512", row.LastPrice);
             Assert.Equal("+0.4%", row.UpDownRate);

@@ -16,12 +16,6 @@ namespace ElviLor.Tests
     [Collection("LocalSites")]
     public class J19_NewsAndDiscussionTests
     {
-        private static string News(int count, int total)
-        {
-            var items = Enumerable.Range(0, count).Select(i => "{\"Time\":\"09:00\",\"Title\":\"t" + i + "\",\"TipUrl\":\"http://127.0.0.1/n\"}");
-            return "{\"result\":1,\"message\":\"\",\"count\":" + total + ",\"news_list\":[" + string.Join(",", items) + "]}";
-        }
-
         [Fact]
         public void J19_NewsTabLoadsPageOneOnActivationAndLoadMoreAppendsUntilTheTotal()
         {
@@ -36,19 +30,20 @@ namespace ElviLor.Tests
                 asked.Add(r.QueryString["contractId"] + "/" + page + "/" + r.QueryString["size"]);
                 if (fail)
                     return "{\"result\":0,\"message\":\"busy\"}";
-                return News(page < 3 ? 20 : 5, 45);
+                var items = Enumerable.Range(0, page < 3 ? 20 : 5).Select(i => "{\"Time\":\"09:00\",\"Title\":\"t" + i + "\",\"TipUrl\":\"http://127.0.0.1/n\"}");
+                return "{\"result\":1,\"message\":\"\",\"count\":45,\"news_list\":[" + string.Join(",", items) + "]}";
             });
 
             var viewModel = new NewsTabViewModel(new ActivableViewModel());
             viewModel.IsActive = true;
             Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsNews.Count == 20));
-            Assert.Equal("0/1/20", Next(asked));
+            Assert.Equal("0/1/20", LocalSites.Next(asked));
             Assert.Equal(Tuple.Create("09:00", "t0", "http://127.0.0.1/n"), viewModel.ObsNews.First());
 
             // A failed page leaves the list as it was and is asked again by the next LoadMore.
             failPage = 2;
             viewModel.LoadMore();
-            Assert.Equal("0/2/20", Next(asked));
+            Assert.Equal("0/2/20", LocalSites.Next(asked));
             failPage = 0;
             Assert.True(MainDispatcher.WaitFor(() =>
             {
@@ -57,24 +52,17 @@ namespace ElviLor.Tests
                 viewModel.LoadMore();
                 return false;
             }));
-            Assert.Equal("0/2/20", Next(asked));
+            Assert.Equal("0/2/20", LocalSites.Next(asked));
 
             viewModel.LoadMore();
             Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsNews.Count == 45));
-            Assert.Equal("0/3/20", Next(asked));
+            Assert.Equal("0/3/20", LocalSites.Next(asked));
             Assert.Equal("t4", viewModel.ObsNews.Last().Item2);
 
             // Every item is shown: nothing more is asked.
             viewModel.LoadMore();
             string more;
             Assert.False(asked.TryTake(out more, 500));
-        }
-
-        private static T Next<T>(BlockingCollection<T> asked)
-        {
-            T value;
-            Assert.True(asked.TryTake(out value, 10000));
-            return value;
         }
 
         private static string Topics(int from, int count)
@@ -101,7 +89,7 @@ namespace ElviLor.Tests
             var viewModel = new ContractDiscussionViewModel();
             viewModel.ContractId = 9;
             Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsDiscussion.Count == 20));
-            Assert.Contains("\"contractID\":\"9\"", Next(bodies));
+            Assert.Contains("\"contractID\":\"9\"", LocalSites.Next(bodies));
             var topic = viewModel.ObsDiscussion.First();
             Assert.Equal(100, topic.TopicId);
             Assert.Equal("看多", topic.Title);
@@ -109,8 +97,8 @@ namespace ElviLor.Tests
 
             viewModel.LoadMore();
             Assert.True(MainDispatcher.WaitFor(() => viewModel.ObsDiscussion.Count == 23));
-            Assert.Equal(0, Next(asked));
-            Assert.Equal(81, Next(asked));
+            Assert.Equal(0, LocalSites.Next(asked));
+            Assert.Equal(81, LocalSites.Next(asked));
             Assert.Equal(78, viewModel.ObsDiscussion.Last().TopicId);
 
             // The short page was the last one.

@@ -178,6 +178,14 @@ namespace ElviLor.Tests
             return model;
         }
 
+        /// <summary>The next request a reply recorded (at most ten seconds later).</summary>
+        public static T Next<T>(BlockingCollection<T> asked)
+        {
+            T value;
+            Xunit.Assert.True(asked.TryTake(out value, 10000), "no request within 10 s");
+            return value;
+        }
+
         /// <summary>Answers the path with a fixed text.</summary>
         public static void Reply(string path, string body)
         {
@@ -255,11 +263,6 @@ namespace ElviLor.Tests
             this.header = header;
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-        }
-
-        public int Port
-        {
-            get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
         }
 
         public void Accept(int timeoutMs = 10000)
