@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Events;
-using ElviLor.Infrastructure.Events.Base;
 using ElviLor.Infrastructure.Events.CustomEvents;
 using Xunit;
 
@@ -32,18 +31,6 @@ namespace ElviLor.Tests
             aggregator.GetEvent<NetworkChangedEvent>().Publish(true);
 
             Assert.Equal(new[] { false }, _received);
-        }
-
-        [Fact]
-        public void FilterDecidesWhichPayloadsAreDelivered()
-        {
-            var networkEvent = new EventAggregator().GetEvent<NetworkChangedEvent>();
-            networkEvent.Subscribe(OnNetworkChanged, ThreadOption.PublisherThread, true, connected => connected);
-
-            networkEvent.Publish(false);
-            networkEvent.Publish(true);
-
-            Assert.Equal(new[] { true }, _received);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Threading;
 using ElviLor.Infrastructure.Events.Base;
 
 namespace ElviLor.Infrastructure.Events
@@ -12,22 +11,13 @@ namespace ElviLor.Infrastructure.Events
     {
         private static readonly Lazy<EventAggregator> LazyInstance = new Lazy<EventAggregator>(() => new EventAggregator());
         private readonly Dictionary<Type, EventBase> _events = new Dictionary<Type, EventBase>();
-        private readonly Dispatcher _uiDispatcher;
 
         /// <summary>
-        /// 全局实例；在界面线程上第一次取用，其 Dispatcher 用于 UIThread 订阅
+        /// 全局实例
         /// </summary>
         public static EventAggregator Instance
         {
             get { return LazyInstance.Value; }
-        }
-
-        /// <summary>
-        /// 事件聚合器构造函数，记下当前线程的 Dispatcher
-        /// </summary>
-        public EventAggregator()
-        {
-            _uiDispatcher = Dispatcher.CurrentDispatcher;
         }
 
         /// <summary>
@@ -40,7 +30,7 @@ namespace ElviLor.Infrastructure.Events
                 EventBase existingEvent;
                 if (!_events.TryGetValue(typeof(TEventType), out existingEvent))
                 {
-                    existingEvent = new TEventType { UIDispatcher = _uiDispatcher };
+                    existingEvent = new TEventType();
                     _events[typeof(TEventType)] = existingEvent;
                 }
                 return (TEventType)existingEvent;

@@ -13,31 +13,9 @@ namespace ElviLor.Infrastructure.Events.Base
         /// 订阅
         /// </summary>
         /// <param name="action">处理方法</param>
-        /// <param name="threadOption">在哪个线程上执行</param>
-        /// <param name="keepSubscriberReferenceAlive">false 时只弱引用订阅者</param>
-        /// <param name="filter">过滤条件，为空时都执行</param>
-        public virtual SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption = ThreadOption.PublisherThread, bool keepSubscriberReferenceAlive = true, Predicate<TPayload> filter = null)
+        public virtual SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            IDelegateReference actionReference = new DelegateReference(action, keepSubscriberReferenceAlive);
-            IDelegateReference filterReference = filter == null ? null : new DelegateReference(filter, keepSubscriberReferenceAlive);
-            EventSubscription<TPayload> subscription;
-            switch (threadOption)
-            {
-                case ThreadOption.UIThread:
-                    if (UIDispatcher == null)
-                    {
-                        throw new InvalidOperationException("No UI dispatcher to run UIThread subscriptions on.");
-                    }
-                    subscription = new DispatcherEventSubscription<TPayload>(actionReference, filterReference, UIDispatcher);
-                    break;
-                case ThreadOption.BackgroundThread:
-                    subscription = new BackgroundEventSubscription<TPayload>(actionReference, filterReference);
-                    break;
-                default:
-                    subscription = new EventSubscription<TPayload>(actionReference, filterReference);
-                    break;
-            }
-            return InternalSubscribe(subscription);
+            return InternalSubscribe(new EventSubscription<TPayload>(new DelegateReference(action)));
         }
 
         /// <summary>
@@ -60,17 +38,6 @@ namespace ElviLor.Infrastructure.Events.Base
                 {
                     Subscriptions.Remove(eventSubscription);
                 }
-            }
-        }
-
-        /// <summary>
-        /// 是否订阅了该处理方法
-        /// </summary>
-        public virtual bool Contains(Action<TPayload> subscriber)
-        {
-            lock (Subscriptions)
-            {
-                return Subscriptions.Cast<EventSubscription<TPayload>>().Any(evt => evt.Action == subscriber);
             }
         }
     }

@@ -12,11 +12,6 @@ namespace ElviLor.Infrastructure.Events.Base
         private readonly List<IEventSubscription> _subscriptions = new List<IEventSubscription>();
 
         /// <summary>
-        /// 界面线程的 Dispatcher，UIThread 订阅在它上面执行
-        /// </summary>
-        public System.Windows.Threading.Dispatcher UIDispatcher { get; set; }
-
-        /// <summary>
         /// 当前的订阅
         /// </summary>
         protected ICollection<IEventSubscription> Subscriptions
@@ -42,46 +37,19 @@ namespace ElviLor.Infrastructure.Events.Base
         }
 
         /// <summary>
-        /// 发布给所有订阅，目标已被回收的订阅随之移除
+        /// 发布给所有订阅
         /// </summary>
         protected virtual void InternalPublish(params object[] arguments)
         {
-            foreach (var executionStrategy in PruneAndReturnStrategies())
+            List<Action<object[]>> strategies;
+            lock (_subscriptions)
+            {
+                strategies = _subscriptions.Select(evt => evt.GetExecutionStrategy()).ToList();
+            }
+            foreach (var executionStrategy in strategies)
             {
                 executionStrategy(arguments);
             }
-        }
-
-        /// <summary>
-        /// 是否有该标识的订阅
-        /// </summary>
-        public virtual bool Contains(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-            {
-                return _subscriptions.Any(evt => evt.SubscriptionToken.Equals(token));
-            }
-        }
-
-        private List<Action<object[]>> PruneAndReturnStrategies()
-        {
-            var returnList = new List<Action<object[]>>();
-            lock (_subscriptions)
-            {
-                for (var i = _subscriptions.Count - 1; i >= 0; i--)
-                {
-                    var listItem = _subscriptions[i].GetExecutionStrategy();
-                    if (listItem == null)
-                    {
-                        _subscriptions.RemoveAt(i);
-                    }
-                    else
-                    {
-                        returnList.Insert(0, listItem);
-                    }
-                }
-            }
-            return returnList;
         }
     }
 }
