@@ -18,22 +18,6 @@ namespace ElviLor.Presentation.Controls.Login
         public UserLoginInput()
         {
             InitializeComponent();
-            DataContextChanged += OnDataContextChanged;
-        }
-
-        /// <summary>
-        /// A remembered password that the view model takes from the chosen account is shown in the
-        /// PasswordBox.
-        /// </summary>
-        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            var viewModel = e.NewValue as UserLoginBaseViewModel;
-            if (viewModel == null) return;
-            viewModel.PropertyChanged += (o, args) =>
-            {
-                if (args.PropertyName == "Password" && UserPwd.Password != (viewModel.Password ?? string.Empty))
-                    UserPwd.Password = viewModel.Password ?? string.Empty;
-            };
         }
 
         private void Txt_PreviewInput(object sender, TextCompositionEventArgs e)
@@ -94,15 +78,6 @@ namespace ElviLor.Presentation.Controls.Login
                 return;
             // Re-arms the first-click hook when focus leaves.
             textBox.PreviewMouseDown += OnPreviewMouseDown;
-        }
-
-        /// <summary>
-        /// A PasswordBox does not bind, so its password is copied into the view model.
-        /// </summary>
-        private void OnPasswordChanged(object sender, RoutedEventArgs e)
-        {
-            var viewModel = DataContext as UserLoginBaseViewModel;
-            if (viewModel != null) viewModel.Password = ((PasswordBox)sender).Password;
         }
 
         private void OnPwdGotFocus(object sender, RoutedEventArgs e)

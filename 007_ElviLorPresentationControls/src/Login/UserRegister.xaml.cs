@@ -57,15 +57,6 @@ namespace ElviLor.Presentation.Controls.Login
             }
         }
 
-        /// <summary>
-        /// A PasswordBox does not bind, so its password is copied into the view model.
-        /// </summary>
-        private void OnPasswordChanged(object sender, RoutedEventArgs e)
-        {
-            var viewModel = DataContext as UserLoginBaseViewModel;
-            if (viewModel != null) viewModel.Password = ((PasswordBox)sender).Password;
-        }
-
         private void OnUserNameKeyUp(object sender, KeyEventArgs e)
         {
             var txt = sender as TextBox;

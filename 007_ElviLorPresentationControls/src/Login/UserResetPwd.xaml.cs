@@ -45,15 +45,6 @@ namespace ElviLor.Presentation.Controls.Login
             }
         }
 
-        /// <summary>
-        /// A PasswordBox does not bind, so its password is copied into the view model.
-        /// </summary>
-        private void OnPasswordChanged(object sender, RoutedEventArgs e)
-        {
-            var viewModel = DataContext as UserLoginBaseViewModel;
-            if (viewModel != null) viewModel.Password = ((PasswordBox)sender).Password;
-        }
-
         private void Txt_PreviewInput(object sender, TextCompositionEventArgs e)
         {
             // Any typed text containing a character other than a digit, dot or minus is rejected.

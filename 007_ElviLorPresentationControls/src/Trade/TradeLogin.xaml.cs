@@ -134,15 +134,6 @@ namespace ElviLor.Presentation.Controls.Trade
             }
         }
 
-        /// <summary>
-        /// A PasswordBox does not bind, so its password is copied into the view model.
-        /// </summary>
-        private void OnPasswordChanged(object sender, RoutedEventArgs e)
-        {
-            var viewModel = DataContext as ViewModels.Trade.TradeLoginViewModel;
-            if (viewModel != null) viewModel.Password = ((System.Windows.Controls.PasswordBox)sender).Password;
-        }
-
         private void ButtonAddrSelect_OnClick(object sender, RoutedEventArgs e)
         {
             var info = AddrWindow;
