@@ -37,8 +37,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         private bool _isSubscribed;
 
-        public ActivableViewModel Parent { get; private set; }
-
         public ObservableCollection<AStockEntity> ObsAStock
         {
             get { return _obsAStock; }
@@ -49,9 +47,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
         }
 
-        public AStockUserSelectionViewModel(ActivableViewModel parent)
+        public AStockUserSelectionViewModel()
         {
-            Parent = parent;
             LoadDisplayMemberList();
         }
 

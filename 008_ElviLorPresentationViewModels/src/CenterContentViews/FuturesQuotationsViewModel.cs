@@ -247,7 +247,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             SynthesisViewModel = new SynthesisViewModel(this);
             PosRankingViewModel = new PosRankingViewModel(this);
             ArbitrageViewModel = new ArbitrageViewModel();
-            PosBillViewModel = new PosBillViewModel(this);
+            PosBillViewModel = new PosBillViewModel();
         }
 
         #endregion

@@ -6,9 +6,8 @@ using ElviLor.DataManager;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Extensions;
 using ElviLor.Infrastructure.Models.WebResposeModels.News;
-using ElviLor.Infrastructure.Utilities;
 using ElviLor.Infrastructure.ViewModels;
-using ElviLor.Presentation.ViewModels.Common;
+using ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis;
 
 namespace ElviLor.Presentation.ViewModels.CenterContentViews
 {
@@ -50,16 +49,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         public NewsPageViewModel()
         {
-            OpenNewsCommand = new Command("打开新闻", OnOpenNews);
-        }
-
-        private void OnOpenNews(object obj)
-        {
-            var news = obj as Tuple<string, string, string>;
-            if (news != null)
-            {
-                UserCommon.CreatePopWebPageWindow(news.Item2, string.Format("{0}&skin={1}", news.Item3, ClientConfig.CurrThemeSkin));
-            }
+            OpenNewsCommand = new Command("打开新闻", SynthesisViewModel.OnSelectNewsItemCommand);
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
         {
             Parent = parent;
             UserSelectionViewModel = new UserSelectionViewModel(this);
-            AStockUserSelectionViewModel = new AStockUserSelectionViewModel(this);
+            AStockUserSelectionViewModel = new AStockUserSelectionViewModel();
             // The groups load in the background, so UserSelectionPagesMap stays null until
             // OnGetGroups runs with a non-null list.
             GetGroups();

@@ -28,13 +28,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosBill
             new ObservableCollection<Tuple<string, string, string>>();
         private PosBillChartDataModel _chartData;
 
-        public PosBillViewModel(ActivableViewModel parent)
-        {
-            Parent = parent;
-        }
-
-        public ActivableViewModel Parent { get; private set; }
-
         /// <summary>
         /// 有仓单的交易所
         /// </summary>

@@ -431,7 +431,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
 
         #region 新闻列表
 
-        private void OnSelectNewsItemCommand(object obj)
+        internal static void OnSelectNewsItemCommand(object obj)
         {
             var val = obj as Tuple<string, string, string>;
             if (val != null)

@@ -295,8 +295,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         {
             if (content == null)
                 return;
-            CommunicationFactory.AddToSelection(LoginToken, content.ContractId.ToString(),
-                UserCommon.FutureUserSelectionGroupId, OnAddUserSelectionBack);
+            UserCommon.AddStockToUserSelection(content.ContractId, OnAddUserSelectionBack);
         }
 
         private void OnAddUserSelectionBack(WebResposeBaseModel model)

@@ -93,6 +93,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 }
                 return Path.Combine(ServiceManager.UserDataRootPath, contract.ContractId.ToString(), "FenShi", StockChartPaneType.ToString());
             }
+            // Writes are ignored; the path is always derived from the current contract.
             set
             {
             }
