@@ -70,10 +70,16 @@ namespace CefSharp.Wpf
             this.jsObjects[name] = obj;
         }
 
+        /// <summary>
+        /// No page runs here, so there are no developer tools to show.
+        /// </summary>
         public void ShowDevTools()
         {
         }
 
+        /// <summary>
+        /// No developer tools are ever open here, so there are none to close.
+        /// </summary>
         public void CloseDevTools()
         {
         }

@@ -17,7 +17,6 @@ namespace SciChart.Core.Utility.Mouse
     {
         None = 0,
         Left = 1,
-        Middle = 2,
         Right = 4
     }
 

@@ -39,10 +39,6 @@ namespace SciChart.Data.Model
     /// </summary>
     public class DoubleRange : IRange
     {
-        public DoubleRange()
-        {
-        }
-
         public DoubleRange(double min, double max)
         {
             this.Min = min;

@@ -141,11 +141,6 @@ namespace SciChart.Charting.Model.DataSeries
     {
         public void Append(TX x, TY y)
         {
-            this.Append(x, y, null);
-        }
-
-        public void Append(TX x, TY y, IPointMetadata pointMetadata)
-        {
             lock (this.SyncRoot)
             {
                 this.AppendPoint(x, y);
@@ -230,11 +225,6 @@ namespace SciChart.Charting.Model.DataSeries
         where TX : IComparable
         where TY : IComparable
     {
-        public void Append(TX x, TY open, TY high, TY low, TY close)
-        {
-            this.Append(x, open, high, low, close, null);
-        }
-
         public void Append(TX x, TY open, TY high, TY low, TY close, IPointMetadata pointMetadata)
         {
             lock (this.SyncRoot)

@@ -24,7 +24,6 @@ namespace SciChart.Charting.ChartModifiers
     {
         None,
         MouseLeftButton,
-        MouseRightButton,
         MouseMove
     }
 
@@ -182,8 +181,6 @@ namespace SciChart.Charting.ChartModifiers
             {
                 case ExecuteOn.MouseLeftButton:
                     return (mouseButtons & MouseButtons.Left) != 0;
-                case ExecuteOn.MouseRightButton:
-                    return (mouseButtons & MouseButtons.Right) != 0;
                 case ExecuteOn.MouseMove:
                     return true;
                 default:

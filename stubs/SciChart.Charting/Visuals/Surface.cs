@@ -76,14 +76,12 @@ namespace SciChart.Charting.Visuals
         AnnotationCollection Annotations { get; set; }
 
         IChartModifierSurface ModifierSurface { get; }
-
-        IChartModifier ChartModifier { get; set; }
     }
 
     /// <summary>
     /// A 2D chart: axes, series, annotations and a modifier.
     /// </summary>
-    public class SciChartSurface : ContentControl, ISciChartSurface, IHitTestable
+    public class SciChartSurface : ContentControl, ISciChartSurface
     {
         public static readonly DependencyProperty XAxisProperty = DependencyProperty.Register(
             "XAxis", typeof(IAxis), typeof(SciChartSurface), new PropertyMetadata(null, OnAxisChanged));
@@ -284,8 +282,6 @@ namespace SciChart.Charting.Visuals
             {
                 case MouseButton.Left:
                     return MouseButtons.Left;
-                case MouseButton.Middle:
-                    return MouseButtons.Middle;
                 case MouseButton.Right:
                     return MouseButtons.Right;
                 default:
@@ -299,11 +295,6 @@ namespace SciChart.Charting.Visuals
             if (e.LeftButton == MouseButtonState.Pressed)
             {
                 buttons |= MouseButtons.Left;
-            }
-
-            if (e.MiddleButton == MouseButtonState.Pressed)
-            {
-                buttons |= MouseButtons.Middle;
             }
 
             if (e.RightButton == MouseButtonState.Pressed)
