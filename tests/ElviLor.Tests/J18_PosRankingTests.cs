@@ -1,5 +1,4 @@
 using System.Linq;
-using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking;
 using Xunit;
 
@@ -42,7 +41,7 @@ namespace ElviLor.Tests
             });
             LocalSites.Reply("info/positiondata/rankingshare", "{\"code\":0,\"info\":\"\",\"data\":[]}");
 
-            var viewModel = new PosRankingViewModel(new ActivableViewModel());
+            var viewModel = new PosRankingViewModel();
             viewModel.IsActive = true;
 
             Assert.True(MainDispatcher.WaitFor(() => viewModel.RankData.Count == 3));

@@ -245,7 +245,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             InitializeTabCommands();
 
             SynthesisViewModel = new SynthesisViewModel(this);
-            PosRankingViewModel = new PosRankingViewModel(this);
+            PosRankingViewModel = new PosRankingViewModel();
             ArbitrageViewModel = new ArbitrageViewModel();
             PosBillViewModel = new PosBillViewModel();
         }

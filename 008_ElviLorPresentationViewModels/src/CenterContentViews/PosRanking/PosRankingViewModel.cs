@@ -29,8 +29,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
         private double _drawRate;
         private PosRankChartDataModel _chartData;
 
-        public ActivableViewModel Parent { get; private set; }
-
         /// <summary>
         /// 最新交易日
         /// </summary>
@@ -151,11 +149,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.PosRanking
                     PosDataHelper.Line(_chartData.Data.Select(x => x.Time), _chartData.Data.Select(x => x.SVolume))
                 };
             }
-        }
-
-        public PosRankingViewModel(ActivableViewModel parent)
-        {
-            Parent = parent;
         }
 
         /// <summary>
