@@ -41,17 +41,12 @@ namespace ElviLor.Presentation.ViewModels.Quant
             }
         }
 
-        private TradeViewModel GetTradeViewModel()
-        {
-            return TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName).ViewModel as TradeViewModel;
-        }
-
         /// <summary>
         /// The follow account of this strategy, or null when the trade window holds none.
         /// </summary>
         private string GetFollowAccount()
         {
-            var vm = GetTradeViewModel();
+            var vm = TradeCommon.GetTradeViewModel();
             if (vm == null || vm.CloudAccountsModel == null || vm.CloudAccountsModel.Data == null)
             {
                 return null;
@@ -138,7 +133,7 @@ namespace ElviLor.Presentation.ViewModels.Quant
                 }
 
                 this.ExistFollow = existFollow;
-                var vm = GetTradeViewModel();
+                var vm = TradeCommon.GetTradeViewModel();
                 if (vm == null)
                 {
                     Logger.WriteLineError("OnModifyFollowBack viewModel is null");

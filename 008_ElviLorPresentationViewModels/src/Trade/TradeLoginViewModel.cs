@@ -11,7 +11,6 @@ using ElviLor.DataManager.SQLiteMap;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Events;
 using ElviLor.Infrastructure.Events.CustomEvents;
-using ElviLor.Infrastructure.Models.WebResposeModels;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trade.More;
 using ElviLor.Infrastructure.ViewModels;
@@ -317,7 +316,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 account.TradeToken = model.TradeLoginInfo.TradeToken;
                 if (VirHasLogin)
                 {
-                    CloseTradeWindow();
+                    TradeApi.IfCloseTradeWindow();
                     VirtualLogOut();
                 }
                 TradeApi.TradeAccount = account;
@@ -403,22 +402,11 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 return;
             }
-            if (TradeApi.TradeAccount != null)
-            {
-                CommunicationFactory.TradeAccountLogOut(OnLogOutBack);
-            }
-            CloseTradeWindow();
+            // Logs the real account out before the trade window closes.
+            TradeApi.IfCloseTradeWindow();
             TradeApi.TradeAccount = null;
             HasLogin = false;
             EventAggregator.Instance.GetEvent<TradeLoginResultEvent>().Publish(false);
-        }
-
-        private static void OnLogOutBack(WebResposeBaseModel model)
-        {
-            if (model != null && model.ErrorNo != 0)
-            {
-                Logger.WriteLineError("OnLogOutBack():" + model.ErrorInfo);
-            }
         }
         #endregion
 
@@ -450,7 +438,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
             {
                 return;
             }
-            CloseTradeWindow();
+            TradeApi.IfCloseTradeWindow();
             VirtualLogOut();
             EventAggregator.Instance.GetEvent<TradeLoginResultEvent>().Publish(false);
         }
@@ -486,15 +474,6 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 return;
             }
             TradeApi.ShowTradeMainWidow();
-        }
-
-        private static void CloseTradeWindow()
-        {
-            var window = TradeApi.uiService.CreateOrGetWindow(TradeApi.tradeMainWindowName);
-            if (window != null && window.ViewModel != null)
-            {
-                window.Close();
-            }
         }
         #endregion
     }

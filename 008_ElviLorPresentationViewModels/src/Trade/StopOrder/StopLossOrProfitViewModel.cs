@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager.Apis;
-using ElviLor.DataManager.DataCache;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
 using ElviLor.Infrastructure.Models.WebResposeModels;
@@ -42,11 +41,11 @@ namespace ElviLor.Presentation.ViewModels.Trade.StopOrder
             ContractDes = string.Format("{0}({1})", posInfo.Name, posInfo.Symbol);
             double avgPx;
             AvgPx = double.TryParse(posInfo.AvgPx, NumberStyles.Float, CultureInfo.InvariantCulture, out avgPx) ? avgPx : posInfo.HoldAvgPx;
-            var contract = DataCache.TradeContractList.FirstOrDefault(x => x.ContractId == posInfo.ContractId);
-            if (contract != null)
+            var tuple = UserCommon.GetPointStepLotByContractId(posInfo.ContractId);
+            if (tuple != null)
             {
-                PriceStep = contract.PriceStep;
-                Lots = contract.Lots;
+                PriceStep = tuple.Item2;
+                Lots = tuple.Item3;
             }
             StopTypeList = new List<EnumCombox> { new EnumCombox("止盈", 1), new EnumCombox("止损", 2) };
             StopOrderList = Utility.GetEnumTypeListExcept<StopOrderType>();
