@@ -23,7 +23,6 @@ namespace ElviLor.Tests
         [Fact]
         public void J05_RefusedResetStaysOnItsPanelAndADoneResetReturnsToLogin()
         {
-            MainDispatcher.Ensure();
             var login = new UserLoginViewModel();
             login.InputViewModel.UserName = "13800000005";
             login.InputViewModel.Password = "oldpwd1";
@@ -39,7 +38,7 @@ namespace ElviLor.Tests
             Assert.False(login.IsLoginInputVisibile);
 
             UserSite.Back(reset, "OnResetPwdBack", DecryptedReply.Parse<WebResposeBaseModel>("{\"error_no\":0,\"error_info\":\"\"}"));
-            Assert.True(MainDispatcher.WaitFor(() => login.IsLoginInputVisibile));
+            Assert.True(login.IsLoginInputVisibile);
             Assert.False(login.IsResetPwdVisibile);
             Assert.Equal("13800000005", login.InputViewModel.UserName);
             Assert.Equal("", login.InputViewModel.Password);

@@ -1,6 +1,3 @@
-using System;
-using System.Windows.Threading;
-using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Infrastructure.Commands;
 using ElviLor.Infrastructure.Enums;
@@ -80,13 +77,10 @@ namespace ElviLor.Presentation.ViewModels.UserLogin
             {
                 return;
             }
-            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() =>
-            {
-                UserLoginViewModel.InputViewModel.UserName = UserName;
-                UserLoginViewModel.InputViewModel.Password = string.Empty;
-                UserLoginViewModel.IsResetPwdVisibile = false;
-                UserLoginViewModel.IsLoginInputVisibile = true;
-            }));
+            UserLoginViewModel.InputViewModel.UserName = UserName;
+            UserLoginViewModel.InputViewModel.Password = string.Empty;
+            UserLoginViewModel.IsResetPwdVisibile = false;
+            UserLoginViewModel.IsLoginInputVisibile = true;
         }
     }
 }
