@@ -159,7 +159,7 @@ namespace ElviLor.Client
                 var dispatcherProvider = new DispatcherProviderImpl(Dispatcher.CurrentDispatcher);
                 ServiceManager.AssignDispatcherProvider(dispatcherProvider);
                 // Stops startup if the registered dispatcher is not this thread's. The throw is
-                // caught below and only logged.
+                // caught below, logged, and the application shuts down.
                 if (dispatcherProvider.Main != ServiceManager.MainDispatcher)
                     throw new InvalidOperationException();
 
@@ -181,6 +181,7 @@ namespace ElviLor.Client
             catch (Exception exception)
             {
                 Logger.WriteLineError(exception.ToString());
+                Current.Shutdown();
             }
         
       
