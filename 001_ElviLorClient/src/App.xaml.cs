@@ -246,10 +246,10 @@ namespace ElviLor.Client
             }
 
             int perLogFileMaxMb;
-            isSuccess = int.TryParse(ServiceManager.AppSettings("PerLogFileMaxSize", Logger.PerLogFileMaxSize.ToString(System.Globalization.CultureInfo.InvariantCulture)), out perLogFileMaxMb);
+            isSuccess = int.TryParse(ServiceManager.AppSettings("PerLogFileMaxSize", string.Empty), out perLogFileMaxMb);
             if (isSuccess) {
-                // The setting is in megabytes: 10 becomes 10,485,760 bytes. An unparsable value
-                // leaves the size unchanged.
+                // The setting is in megabytes: 10 becomes 10,485,760 bytes. An absent or
+                // unparsable value leaves the size unchanged.
                 Logger.PerLogFileMaxSize = perLogFileMaxMb * 1024 * 1024;
             }
 
