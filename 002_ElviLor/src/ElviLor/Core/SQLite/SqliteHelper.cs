@@ -421,6 +421,8 @@ namespace ElviLor.Core.SQLite
             }
             catch (Exception ex)
             {
+                // The transaction is rolled back, so no rows were changed.
+                i = 0;
                 Logger.WriteLineError(ex.ToString());
             }
             finally
