@@ -18,7 +18,7 @@ namespace ElviLor.Tests
         public void J15_TheFourAndSixChartLayoutsBuildTheirCells()
         {
             // Each cell loads its chart at once and then every 3 s: the site answers "no bars"
-            // (an unanswered request throws on a pool thread), and the test waits for the six
+            // (an unanswered request gets a 404), and the test waits for the six
             // loads and stops the cells before it ends.
             var loads = new BlockingCollection<string>();
             LocalSites.Reply("hqfut/MktData/share.ashx", (r, b) => { loads.Add(b); return "{\"code\":1,\"info\":\"no bars\"}"; });

@@ -105,7 +105,7 @@ namespace ElviLor.Tests
             field.SetValue(null, new AppSettingsOverlay((IInternalConfigSystem)field.GetValue(null), settings));
 
             // Listening from the start: a request made before any test set its replies would
-            // otherwise be refused, and a refused asynchronous request throws on a pool thread.
+            // otherwise be refused.
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
             listener.Start();
@@ -224,8 +224,8 @@ namespace ElviLor.Tests
             using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
                 body = reader.ReadToEnd();
             Func<HttpListenerRequest, string, string> reply;
-            // A path no test answers gets a 404, which an asynchronous caller throws on a pool
-            // thread and so ends the test host: a test must answer every path its code asks for.
+            // A path no test answers gets a 404, which gives an asynchronous caller's action null:
+            // a test must answer every path its code asks for.
             if (!Replies.TryGetValue(ctx.Request.Url.AbsolutePath, out reply))
                 Console.WriteLine("LocalSites: no reply for " + ctx.Request.Url);
             var text = "";
@@ -236,8 +236,7 @@ namespace ElviLor.Tests
             }
             catch (Exception e)
             {
-                // A failing answer (a test's check of the request) is an empty one: an error
-                // status would throw in the asynchronous callback, on a pool thread.
+                // A failing answer (a test's check of the request) is an empty one.
                 Console.WriteLine("LocalSites: answering " + ctx.Request.Url + ": " + e);
             }
             var bytes = Encoding.UTF8.GetBytes(text ?? "");

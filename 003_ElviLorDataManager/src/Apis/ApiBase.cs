@@ -193,8 +193,8 @@ namespace ElviLor.DataManager.Apis
             return jsonStrReposen;
         }
         /// <summary>
-        /// EndGetResponse must be called on the same request that started the call. An error it
-        /// throws is not caught here and reaches the caller of the callback.
+        /// EndGetResponse must be called on the same request that started the call. A network or
+        /// I/O error is logged and treated as no data, so the callback still runs with null.
         /// </summary>
         private static string Parse(IAsyncResult ar)
         {
@@ -205,24 +205,37 @@ namespace ElviLor.DataManager.Apis
             }
 
             var request = data.WebRequest;
-            using (var response = request.EndGetResponse(ar) as HttpWebResponse)
+            try
             {
-                // A non-200 reply is logged and treated as no data, so the callback still runs
-                // with null.
-                if (response.StatusCode != HttpStatusCode.OK)
+                using (var response = request.EndGetResponse(ar) as HttpWebResponse)
                 {
-                    Logger
-                        .WriteLineError("{0}请求数据失败, 错误码:{1}", request.RequestUri, response.StatusCode);
-                    return null;
-                }
-
-                using (var stream = response.GetResponseStream())
-                {
-                    using (var streamReader = new StreamReader(stream))
+                    // A non-200 reply is logged and treated as no data, so the callback still runs
+                    // with null.
+                    if (response.StatusCode != HttpStatusCode.OK)
                     {
-                        return streamReader.ReadToEnd();
+                        Logger
+                            .WriteLineError("{0}请求数据失败, 错误码:{1}", request.RequestUri, response.StatusCode);
+                        return null;
+                    }
+
+                    using (var stream = response.GetResponseStream())
+                    {
+                        using (var streamReader = new StreamReader(stream))
+                        {
+                            return streamReader.ReadToEnd();
+                        }
                     }
                 }
+            }
+            catch (WebException e)
+            {
+                Logger.WriteLineError("{0}请求数据失败:{1}", request.RequestUri, e);
+                return null;
+            }
+            catch (IOException e)
+            {
+                Logger.WriteLineError("{0}请求数据失败:{1}", request.RequestUri, e);
+                return null;
             }
         }
 
