@@ -1396,7 +1396,7 @@ namespace ElviLor.DataManager.Apis
                     {
                         //加载行情
                         var result = GetTradeContractWithPrice(null ,model.Symbol);
-                        if (result.Data != null && result.Data.Any(m => m.Symbol == model.Symbol))
+                        if (result != null && result.Data != null && result.Data.Any(m => m.Symbol == model.Symbol))
                         {
                             var ins = result.Data.First( m => m.Symbol == model.Symbol);
                             model.Name = ins.ContractName;
