@@ -117,11 +117,11 @@ namespace ElviLor.DataManager
                     else
                     {
                         // With 7 or fewer points there is one middle label. With a single point
-                        // the key is 0 + 1 = 1, which matches the first label and makes Add throw.
+                        // the key is 0 + 1 = 1, which matches the first label and overwrites it.
                         int key = spotShare.Length / 2;
-                        returned.Data.AxisXCollection.Add(key + 1, returned.Data.FutureSpotData[key].TimeStamp.ToString());
+                        returned.Data.AxisXCollection[key + 1] = returned.Data.FutureSpotData[key].TimeStamp.ToString();
                     }
-                    returned.Data.AxisXCollection.Add(spotShare.Length, returned.Data.FutureSpotData[spotShare.Length - 1].TimeStamp.ToString());
+                    returned.Data.AxisXCollection[spotShare.Length] = returned.Data.FutureSpotData[spotShare.Length - 1].TimeStamp.ToString();
                 }
             }
 
