@@ -522,8 +522,8 @@ namespace ElviLor.DataManager
             EntrustModel entrustModel = new EntrustModel();
             try
             {
-                // On an exception the error fields keep what was read, and the list keeps the rows
-                // parsed so far.
+                // On an exception ErrorNo is set to -1, and the list keeps the rows parsed so
+                // far.
                 entrustModel.ErrorNo = jsonData.TryGetValue("error_no", -1);
                 entrustModel.ErrorInfo = jsonData.TryGetValue("error_info", "");
                 // Same rule as positions: an absent refreshInterval leaves the initial value
@@ -580,6 +580,8 @@ namespace ElviLor.DataManager
             }
             catch (Exception ex)
             {
+                entrustModel.ErrorNo = -1;
+                entrustModel.ErrorInfo = "解析委托列表异常";
                 Logger.WriteLineError("ParseEntrust:" + ex);
             }
             return entrustModel;
