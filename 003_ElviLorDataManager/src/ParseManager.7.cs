@@ -452,10 +452,10 @@ namespace ElviLor.DataManager
                 }
             }
 
-            // The backup list is saved on every call, including when ErrorNo is not 0. In that
-            // case the saved model holds only what the constructor created, with no main-site
-            // entry.
-            ConfigManager.SaveBackupCenters(model);
+            // The backup list is saved only when ErrorNo is 0, so a failed request keeps the
+            // previously stored sites.
+            if (model.ErrorNo == 0)
+                ConfigManager.SaveBackupCenters(model);
 
             return model;
         }
