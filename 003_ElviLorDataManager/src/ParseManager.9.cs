@@ -390,9 +390,9 @@ namespace ElviLor.DataManager
                         for (int i = 1; i < 3; i++)     //生成两个坐标轴时间，转化为时间
                         {
                             int seacrhItem = i * segmentCount;
-                            msgListById.Data.AxisXCollection.Add(seacrhItem, msgListById.Data.FutureSpotData[seacrhItem].TimeStamp.ToString());
+                            msgListById.Data.AxisXCollection[seacrhItem] = msgListById.Data.FutureSpotData[seacrhItem].TimeStamp.ToString();
                         }
-                        msgListById.Data.AxisXCollection.Add(array.Length - 1, msgListById.Data.FutureSpotData[array.Length - 1].TimeStamp.ToString());
+                        msgListById.Data.AxisXCollection[array.Length - 1] = msgListById.Data.FutureSpotData[array.Length - 1].TimeStamp.ToString();
                     }
                 }
             }
@@ -534,9 +534,9 @@ namespace ElviLor.DataManager
                     for (int i = 1; i < 3; i++)     //生成两个坐标轴时间，转化为时间
                     {
                         int seacrhItem = i * segmentCount;
-                        msgListById.Data.AxisXCollection.Add(seacrhItem, msgListById.Data.FutureSpotData[seacrhItem].TimeStamp.ToString());
+                        msgListById.Data.AxisXCollection[seacrhItem] = msgListById.Data.FutureSpotData[seacrhItem].TimeStamp.ToString();
                     }
-                    msgListById.Data.AxisXCollection.Add(array.Length - 1, msgListById.Data.FutureSpotData[array.Length - 1].TimeStamp.ToString());
+                    msgListById.Data.AxisXCollection[array.Length - 1] = msgListById.Data.FutureSpotData[array.Length - 1].TimeStamp.ToString();
                 }
             }
             return msgListById;
