@@ -124,7 +124,10 @@ namespace ElviLor.DataManager.TCP
                 // Each page's contracts are sent again with the current login token, not the token
                 // used originally. A page whose set is empty hits the empty-array early return in
                 // Subscribe, so nothing is sent for it.
-                foreach (var keyValue in SubscriberDictionary)
+                List<KeyValuePair<int, long[]>> snapshot;
+                lock (subLock)
+                    snapshot = SubscriberDictionary.Select(x => new KeyValuePair<int, long[]>(x.Key, x.Value.ToArray())).ToList();
+                foreach (var keyValue in snapshot)
                 {
                     var ret = Subscribe(TradeApi.uiService.LoginToken,  (PageID) keyValue.Key, keyValue.Value.ToArray());
 
@@ -373,12 +376,9 @@ namespace ElviLor.DataManager.TCP
                 cinJson.Set("packType", ApiUrls.GetPackType());
                 cinJson.Set("reqID", 107);
                 var msg = Utility.EncodeResponse(cinJson.ToString());
-                // Only the first request for type 8 is kept for replay. Later calls still send,
-                // but do not replace the stored one.
-                if (!MsgSubList.ContainsKey(8))
-                {
-                    MsgSubList.Add(8, msg);
-                }
+                // Only the latest request for type 8 is kept for replay. Later calls replace the
+                // stored one.
+                MsgSubList[8] = msg;
                 return longTcplient.Send(msg);
             }
             catch (Exception ex)
@@ -391,7 +391,7 @@ namespace ElviLor.DataManager.TCP
 
         /// <summary>
         /// Message type mapped to its already encoded subscribe request. It is replayed as-is on
-        /// reconnect, so the user token inside it is the one from the first call.
+        /// reconnect, so the user token inside it is the one from the latest call.
         /// </summary>
         private static Dictionary<int, string> MsgSubList = new Dictionary<int, string>();
         #endregion
