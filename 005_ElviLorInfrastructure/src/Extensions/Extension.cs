@@ -102,6 +102,7 @@ namespace ElviLor.Infrastructure.Extensions
         {
             MemoryStream ms = new MemoryStream();
             bitmap.Save(ms, ImageFormat.Bmp);
+            ms.Position = 0;
             var bitmapImage = new BitmapImage()
             {
                 CacheOption = cacheOption,
