@@ -10,6 +10,7 @@ namespace IWshRuntimeLibrary
 	[ComImport]
 	[Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
 	[TypeIdentifier]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[DefaultMember("FullName")]
 	public interface IWshShortcut
 	{
