@@ -53,6 +53,7 @@ namespace ElviLor.Infrastructure.Models.SciData
                     UpDown[index] = bar.UpDown;
                     UpDownRate[index] = bar.UpDownRate;
                     PreClose[index] = bar.PreClose;
+                    IsUpOrDown[index] = bar.IsUpOrDown;
                 }
             }
         }
