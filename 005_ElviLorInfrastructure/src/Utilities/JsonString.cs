@@ -156,7 +156,7 @@ namespace ElviLor.Infrastructure.Utilities
                     for (int i = arr.Length - 1; i >= 0; i--)
                     {
                         var ele = (Dictionary<string, object>)arr[i];
-                        rt[i] = new JsonString(ele);
+                        rt[arr.Length - 1 - i] = new JsonString(ele);
                     }
                 }
                 else
