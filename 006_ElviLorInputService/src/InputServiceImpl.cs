@@ -37,6 +37,8 @@ namespace ElviLor.InputService
 
             window.PreviewKeyUp += HandlePreviewKeyUp;
             window.PreviewKeyDown += HandlePreviewKeyDown;
+            window.KeyUp += HandleKeyUpDown;
+            window.KeyDown += HandleKeyUpDown;
 
             window.Closing += OnWindowClosing;
             // The list is how repeat registrations are detected.
@@ -64,6 +66,7 @@ namespace ElviLor.InputService
             }
 
             PreviewKeyDown?.Invoke(sender, e);
+            PreviewKeyPressed?.Invoke(sender, e);
         }
 
         private void HandlePreviewKeyUp(object sender, KeyEventArgs e)
@@ -74,6 +77,7 @@ namespace ElviLor.InputService
             }
 
             PreviewKeyUP?.Invoke(sender, e);
+            PreviewKeyPressed?.Invoke(sender, e);
         }
 
         private void OnWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -87,6 +91,8 @@ namespace ElviLor.InputService
             }
             window.PreviewKeyUp -= HandlePreviewKeyUp;
             window.PreviewKeyDown -= HandlePreviewKeyDown;
+            window.KeyUp -= HandleKeyUpDown;
+            window.KeyDown -= HandleKeyUpDown;
             window.Closing -= OnWindowClosing;
             _windows.Remove(window);
         }
