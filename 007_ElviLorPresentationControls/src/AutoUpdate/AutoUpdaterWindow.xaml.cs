@@ -40,8 +40,8 @@ namespace ElviLor.Presentation.Controls.AutoUpdate
 
         #region 构造函数
         /// <summary>
-        /// A null viewModel leaves ViewModel and DataContext unset and skips SetStyle, but the
-        /// Loaded handler still reads ViewModel.MainWindow.
+        /// A null viewModel leaves ViewModel and DataContext unset and skips SetStyle, and the
+        /// Loaded handler then records no main window.
         /// </summary>
         public AutoUpdaterWindow(AutoUpdaterViewModel viewModel,bool isFromApplication=false):this()
         {
@@ -111,7 +111,7 @@ namespace ElviLor.Presentation.Controls.AutoUpdate
         /// </summary>
         private void AutoUpdaterWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            LastWindow = ViewModel.MainWindow;
+            LastWindow = ViewModel?.MainWindow;
             EventAggregator.Instance.GetEvent<WindowsLoadedEvent>().Publish(this);
         }
         private void CloseButton_OnClick(object sender, RoutedEventArgs e)
@@ -181,8 +181,8 @@ namespace ElviLor.Presentation.Controls.AutoUpdate
             {
                 // A forced update that closes with no error and an unowned main window ends the
                 // process, so the wait signal and window restore below never run. MainWindow is
-                // read without a null check here.
-                if (ViewModel.ForceUpdate && string.IsNullOrEmpty(ViewModel.Error) && ViewModel.MainWindow.Owner == null)
+                // checked for null first, as elsewhere.
+                if (ViewModel.ForceUpdate && string.IsNullOrEmpty(ViewModel.Error) && ViewModel.MainWindow != null && ViewModel.MainWindow.Owner == null)
                 {
                     Environment.Exit(0);
                 }
