@@ -402,6 +402,14 @@ namespace ElviLor.Presentation.Controls.CefSharp
                             return;
                         }
 
+                        // A browser that is no longer the current one is removed itself, so it
+                        // cannot dispose a newer browser.
+                        if (!ReferenceEquals(parentControl._cefSharpWebBrowser, browser))
+                        {
+                            ClearBrowser(parentControl.MainGrid, browser);
+                            return;
+                        }
+
                         if (parentControl.MaskLoadingView.Visibility != Visibility.Hidden)
                         {
                             parentControl.MaskLoadingView.Visibility = Visibility.Collapsed;
@@ -440,7 +448,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         /// </summary>
         private void MenuItem_OnClick(object sender, RoutedEventArgs e)
         {
-            if (this._cefSharpWebBrowser.IsBrowserInitialized)
+            if (this._cefSharpWebBrowser != null && this._cefSharpWebBrowser.IsBrowserInitialized)
             {
                 this.ForceShowingDevTools = !this.ForceShowingDevTools;
             }
