@@ -240,8 +240,8 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
                         if (_linkedLines.Count < maxNewLineCountInThisMode)
                         {
                             // The new segment starts at the current mouse point, taken relative to
-                            // the last segment, so the chain continues from where the pointer is.
-                            Point draggingEndPoint = Mouse.GetPosition(last);
+                            // the surface as in the mouse events, so the chain continues from where the pointer is.
+                            Point draggingEndPoint = Mouse.GetPosition((IInputElement)ParentSurface);
 
                             CreateFreeLine(selectLine, draggingEndPoint);
                         }
