@@ -107,6 +107,9 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
 
             if (pricePaneViewModel != null)
             {
+                if (_infoWindow == null)
+                    return;
+
                 ResetText();
 
                 if (!ModifierSurface.Children.Contains(_infoWindow))
@@ -271,6 +274,8 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
             if (DataContext is PricePaneViewModel)
             {
                 MultiPaneStockChart chart = this.TryFindParent<MultiPaneStockChart>();
+                if (chart == null)
+                    return null;
                 StockChartViewModel chartViewModel = chart.DataContext as StockChartViewModel;
                 if (chartViewModel == null)
                     return null;
