@@ -47,12 +47,6 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
         /// </summary>
         private readonly Timer _timer = new Timer();
 
-        public SimpleZoomPanModifier()
-        {
-            // Clears handlers left by the previously attached instance before this one subscribes.
-            RemoveEvent();
-        }
-
         /// <summary>
         /// X value of the bar last under the mouse; zoom in centres on it and the cursor is moved
         /// back onto it.
@@ -358,11 +352,11 @@ namespace ElviLor.Presentation.Controls.Common.SciChartCommon
             if (_lastInstance != null)
             {
                 EventAggregator.Instance.GetEvent<FunctionBarTriggerEvent>().Unsubscribe(_lastInstance.OnFuntionBarTiggered);
-                _lastInstance._timer.Elapsed -= _timer_Tick;
+                _lastInstance._timer.Elapsed -= _lastInstance._timer_Tick;
                 var service = ServiceManager.Instance.GetService<IHotKeyService>();
                 if (service != null)
                 {
-                    service.PreviewKeyDown -= SciChart_PreviewKeyDown;
+                    service.PreviewKeyDown -= _lastInstance.SciChart_PreviewKeyDown;
                 }
             }
         }
