@@ -73,12 +73,20 @@ namespace ElviLor.Presentation.Controls.CustomerService.MessageItem
                     }
                     else if (args.Result != null)
                     {
-                        File.WriteAllBytes(path, args.Result);
-                        maskText = "已下载";
-                        Infrastructure.Utilities.Utility.OpenDirectorySelectFile(path);
-                        // Queued through the Dispatcher so the button change runs on the UI
-                        // thread.
-                        Dispatcher.BeginInvoke(new Action(() => BtnDownload.Visibility = Visibility.Collapsed));
+                        try
+                        {
+                            File.WriteAllBytes(path, args.Result);
+                            maskText = "已下载";
+                            Infrastructure.Utilities.Utility.OpenDirectorySelectFile(path);
+                            // Queued through the Dispatcher so the button change runs on the UI
+                            // thread.
+                            Dispatcher.BeginInvoke(new Action(() => BtnDownload.Visibility = Visibility.Collapsed));
+                        }
+                        catch (Exception ex)
+                        {
+                            maskText = "下载异常";
+                            Core.Logger.WriteLineError("NIMFileMessage.DownloadDataCompleted()" + ex);
+                        }
                     }
                     else
                     {
