@@ -152,9 +152,9 @@ namespace ElviLor.Presentation.Controls.CustomerService
                 {
                     var json = new JsonString(content.ToString());
                     var cType = json.TryGetValue("type", 0);
-                    // Only a "type" value equal to (int)专题 gives 策略. Any other value gives 专题,
+                    // Only a "type" value equal to (int)策略 gives 策略. Any other value gives 专题,
                     // including a missing key, which reads as 0.
-                    CustomMessageType type = cType == (int)CustomMessageType.专题 ? CustomMessageType.策略 : CustomMessageType.专题;
+                    CustomMessageType type = cType == (int)CustomMessageType.策略 ? CustomMessageType.策略 : CustomMessageType.专题;
                     return type;
                 }
                 else
