@@ -68,6 +68,11 @@ namespace ElviLor.Presentation.Controls.DrawLine.Annotation
                 // moves. X1 must be convertible to double.
                 line.X1 = Convert.ToDouble(X1) + val;
             }
+
+            foreach (var stale in Annotations.OfType<VerticalLineAnnotation>().Where(w => w.Tag is int && !fibonacciVal.Contains((int)w.Tag)).ToList())
+            {
+                Annotations.Remove(stale);
+            }
         }
 
         private List<int> CalcFibonacci(int maxVal)
