@@ -17,7 +17,7 @@ namespace ElviLor.Presentation.Controls.DrawLine.Annotation
             // Watches IsSelected through the descriptor because this class does not override it.
             // If the descriptor is null, no outline or hotkey handling is attached.
             var dpd = DependencyPropertyDescriptor.FromProperty(IsSelectedProperty, typeof(TextAnnotation));
-            dpd?.AddValueChanged(this, delegate(object sender, EventArgs e)
+            EventHandler handler = delegate(object sender, EventArgs e)
             {
                 if (IsSelected)
                 {
@@ -37,7 +37,17 @@ namespace ElviLor.Presentation.Controls.DrawLine.Annotation
 
                 // Shortcuts stay off exactly while the note is selected.
                 hotkeyService.Enable = !IsSelected;
-            });
+            };
+            dpd?.AddValueChanged(this, handler);
+            if (dpd != null)
+            {
+                Loaded += (s, args) =>
+                {
+                    dpd.RemoveValueChanged(this, handler);
+                    dpd.AddValueChanged(this, handler);
+                };
+                Unloaded += (s, args) => dpd.RemoveValueChanged(this, handler);
+            }
         }
     }
 }
