@@ -295,7 +295,7 @@ namespace ElviLor.Presentation.Controls.LayoutControls
             {
                 var palte = wm.SelectPlate;
                 QuotationsViewModel pwm = wm.Parent.Parent as QuotationsViewModel;
-                if (pwm != null)
+                if (pwm != null && palte != null)
                 {
                     // The selected plate is matched to a futures contract by ContractId. If the
                     // cache has no such contract, nothing opens.
