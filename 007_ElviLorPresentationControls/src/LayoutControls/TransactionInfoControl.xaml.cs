@@ -27,7 +27,10 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                 // Only the first MultiDataTrigger on the detail grid's row style carries the
                 // highlight animation. If the row style has none, FirstOrDefault yields null and
                 // the EnterActions access throws, which the catch logs.
-                var storyboard = DetailGrid.RowStyle.Triggers.FirstOrDefault(x => x is MultiDataTrigger)
+                var rowStyle = DetailGrid.RowStyle;
+                if (rowStyle != null && rowStyle.IsSealed)
+                    rowStyle = CopyStyle(rowStyle);
+                var storyboard = rowStyle.Triggers.FirstOrDefault(x => x is MultiDataTrigger)
                                            .EnterActions;
                 if (storyboard == null)
                     return;
@@ -40,11 +43,40 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                     Storyboard = (Storyboard)Application.Current.TryFindResource("TransDetailStoryboard")
                 };
                 storyboard.Add(actions);
+                // A style in use is sealed, so the copy is set only after its storyboard is added.
+                DetailGrid.RowStyle = rowStyle;
             }
             catch (Exception e)
             {
                 Logger.WriteLineError(e.ToString());
             }
+        }
+
+        private static Style CopyStyle(Style source)
+        {
+            var copy = new Style(source.TargetType, source.BasedOn) { Resources = source.Resources };
+            foreach (var setter in source.Setters)
+                copy.Setters.Add(setter);
+            var copied = false;
+            foreach (var trigger in source.Triggers)
+            {
+                var multi = trigger as MultiDataTrigger;
+                if (multi == null || copied)
+                {
+                    copy.Triggers.Add(trigger);
+                    continue;
+                }
+                var fresh = new MultiDataTrigger();
+                foreach (var condition in multi.Conditions)
+                    fresh.Conditions.Add(condition);
+                foreach (var setter in multi.Setters)
+                    fresh.Setters.Add(setter);
+                foreach (var action in multi.ExitActions)
+                    fresh.ExitActions.Add(action);
+                copy.Triggers.Add(fresh);
+                copied = true;
+            }
+            return copy;
         }
 
         private void Surface_OnSizeChanged(object sender, SizeChangedEventArgs e)
