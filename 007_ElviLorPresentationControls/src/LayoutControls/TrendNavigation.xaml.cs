@@ -137,9 +137,9 @@ namespace ElviLor.Presentation.Controls.LayoutControls
                 else
                 {
                     var dict = GetInViewIds(view);
-                    // If nothing is visible, no unsubscribe is sent here, yet the previous ids are
-                    // still cleared below, so those subscriptions are no longer tracked.
-                    if (dict.Count > 0)
+                    // If nothing is visible, every previously tracked id is unsubscribed before the
+                    // previous ids are cleared below.
+                    if (dict.Count > 0 || (_lastIdList != null && _lastIdList.Count > 0))
                     {
                         // Nothing tracked yet, so every visible id is subscribed.
                         if (_lastIdList == null || _lastIdList.Count == 0)
