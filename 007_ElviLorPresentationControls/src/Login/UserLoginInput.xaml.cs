@@ -114,7 +114,6 @@ namespace ElviLor.Presentation.Controls.Login
                 // visible.
                 if (addrWindow.Visibility != Visibility.Visible)
                 {
-                    addrWindow.Visibility = Visibility.Visible;
                     addrWindow.ShowDialog();
                 }
                 if (!addrWindow.IsActive)
