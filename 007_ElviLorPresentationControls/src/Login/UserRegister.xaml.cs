@@ -118,8 +118,6 @@ namespace ElviLor.Presentation.Controls.Login
                     // closed.
                     uaw.ShowEx(url);
                 }
-
-                Dispatcher.Run();
             }
             catch (Exception e)
             {
