@@ -56,10 +56,14 @@ namespace ElviLor.Presentation.Controls.Primitives
             {
                 SetValue(IsFlickerProperty, value);
 
-                // The animation needs an unfrozen Foreground, which SetCurrentForeground supplies
-                // as a clone.
+                // The animation needs an unfrozen Foreground, so a frozen one is replaced by a
+                // clone.
                 if (IsVisible)
+                {
+                    if (Foreground.IsFrozen)
+                        Foreground = Foreground.Clone();
                     Foreground.BeginAnimation(SolidColorBrush.ColorProperty, _animation, HandoffBehavior.SnapshotAndReplace);
+                }
             }
         }
 
