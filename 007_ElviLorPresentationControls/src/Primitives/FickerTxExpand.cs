@@ -231,9 +231,11 @@ namespace ElviLor.Presentation.Controls.Primitives
             {
                 // Before the control is loaded, only the baseline is recorded and nothing flashes.
                 // Empty text leaves the stored value as it was.
-                if (!string.IsNullOrEmpty(contract[element.ValueName].ToString()))
+                var text = Convert.ToString(contract[element.ValueName]);
+                double value;
+                if (!string.IsNullOrEmpty(text) && double.TryParse(text.TrimStart(new[] { '+', '-' }), out value))
                 {
-                    contract[element.OldValueName] = Convert.ToDouble(contract[element.ValueName].ToString().TrimStart(new[] { '+', '-' }));
+                    contract[element.OldValueName] = value;
                 }
             }
         }
