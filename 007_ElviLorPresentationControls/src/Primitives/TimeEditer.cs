@@ -205,8 +205,13 @@ namespace ElviLor.Presentation.Controls.Primitives
         {
             if (box == null) return;
             string num = KeyMap[key];
-            // Throws if the box holds empty or non-numeric text.
-            int txtnum = int.Parse(box.Text);
+            // Empty or non-numeric text is replaced by the digit alone.
+            int txtnum;
+            if (!int.TryParse(box.Text, out txtnum))
+            {
+                box.Text = num;
+                return;
+            }
             // Highest value that can still take one more digit, for example 5 for a cap of 59.
             int maxnum = maxNum / 10;
 
