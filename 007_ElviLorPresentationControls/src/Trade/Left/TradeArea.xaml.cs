@@ -84,7 +84,7 @@ namespace ElviLor.Presentation.Controls.Trade.Left
                     // counts as a change.
                     if (pageInfo.BtnList == null)
                     {
-                        tradeArea.IsDrawBtns = false;
+                        viewModel.IsDrawBtns = false;
                         return;
                     }
 
