@@ -144,7 +144,6 @@ namespace ElviLor.Presentation.Controls.Trade
                 {
                     // ShowDialog blocks until the address window is hidden or closed; Activate
                     // below runs only after it returns.
-                    info.Visibility = Visibility.Visible;
                     info.ShowDialog();
                 }
 
