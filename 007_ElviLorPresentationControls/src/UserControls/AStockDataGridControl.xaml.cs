@@ -162,6 +162,10 @@ namespace ElviLor.Presentation.Controls.UserControls
                             }
                         }
                     }
+                    else if (_lastIdList != null && _lastIdList.Count > 0)
+                    {
+                        SubscribeManager(ViewModel, false, _lastIdList.ToArray());
+                    }
 
                     // 清空上次引用，增加此句防止订阅有误
                     if (_lastIdList != null && _lastIdList.Count > 0)
