@@ -17,6 +17,9 @@ namespace ElviLor.Presentation.Controls.UserControls
     public partial class FoldControl : ToggleButton
     {
         private double _cdWidth;
+        private DependencyPropertyDescriptor _isCheckedDescriptor;
+        private EventHandler _isCheckedChanged;
+        private bool _handlersAttached;
         private static Style leftStyle;
         private static Style rightStyle;
         private static Style tradeRightStyle;
@@ -67,13 +70,15 @@ namespace ElviLor.Presentation.Controls.UserControls
         {
             InitializeComponent();
             this.Loaded += FoldControl_Loaded;
+            this.Unloaded += FoldControl_Unloaded;
 
             var dpd = DependencyPropertyDescriptor.FromProperty(ToggleButton.IsCheckedProperty, typeof(ToggleButton));
 
             if (dpd == null)
                 return;
 
-            dpd.AddValueChanged(this, (sender, args) =>
+            _isCheckedDescriptor = dpd;
+            _isCheckedChanged = (sender, args) =>
             {
                 if (FoldElement == null) { return; }
                 if (IsChecked == true)
@@ -87,14 +92,35 @@ namespace ElviLor.Presentation.Controls.UserControls
                     // Folding zeroes the column but keeps _cdWidth for the next unfold.
                     FoldElement.Width = new GridLength(0);
                 }
-            });
+            };
             // Without the hotkey service, arrow keys never hide the button.
+            AttachHandlers();
+        }
+
+        private void AttachHandlers()
+        {
+            if (_handlersAttached || _isCheckedDescriptor == null) { return; }
+            _isCheckedDescriptor.AddValueChanged(this, _isCheckedChanged);
             var hotkeyService = ServiceManager.Instance.GetService<IHotKeyService>();
             if (hotkeyService != null)
             {
                 hotkeyService.PreviewKeyDown += OnKeyDownUpChanged;
                 hotkeyService.PreviewKeyUP += OnKeyDownUpChanged;
             }
+            _handlersAttached = true;
+        }
+
+        private void FoldControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (!_handlersAttached) { return; }
+            _isCheckedDescriptor.RemoveValueChanged(this, _isCheckedChanged);
+            var hotkeyService = ServiceManager.Instance.GetService<IHotKeyService>();
+            if (hotkeyService != null)
+            {
+                hotkeyService.PreviewKeyDown -= OnKeyDownUpChanged;
+                hotkeyService.PreviewKeyUP -= OnKeyDownUpChanged;
+            }
+            _handlersAttached = false;
         }
 
         private void OnKeyDownUpChanged(object sender, KeyEventArgs e)
@@ -109,6 +135,7 @@ namespace ElviLor.Presentation.Controls.UserControls
 
         private void FoldControl_Loaded(object sender, RoutedEventArgs e)
         {
+            AttachHandlers();
             // Width and style are set only on the first Loaded that finds a column with nonzero
             // width; later Loaded events keep both, so a column resized afterwards is restored to
             // its first measured width.
