@@ -81,16 +81,16 @@ namespace ElviLor.Presentation.Controls.UserControls
         /// </summary>
         private void SetIsEnable(int pageIndex)
         {
-            // Being on the last page disables Next and Last even when there is only one page; page
-            // 1 disables First and Prev only while Total is above 1.
-            if (pageIndex == MaxPage)
+            // Being on or past the last page disables Next and Last; being on page 1 disables First
+            // and Prev, so a single or empty result disables all four.
+            if (pageIndex >= MaxPage)
             {   
                 BtnNext.IsEnabled = false;
                 BtnLast.IsEnabled = false;
-                BtnFirst.IsEnabled = true;
-                BtnPrev.IsEnabled = true;
+                BtnFirst.IsEnabled = pageIndex > 1;
+                BtnPrev.IsEnabled = pageIndex > 1;
             }
-            else if(pageIndex == 1 && Total>1)
+            else if(pageIndex <= 1)
             {
                 BtnFirst.IsEnabled = false;
                 BtnPrev.IsEnabled = false;
@@ -113,9 +113,13 @@ namespace ElviLor.Presentation.Controls.UserControls
         /// </summary>
         public int GoPageIndex
         {
-            // The value is parsed from the text box on every read; empty or non-numeric text makes
-            // Convert.ToInt32 throw.
-            get { return Convert.ToInt32(TxtPageGo.Text.Trim()); }
+            // The value is parsed from the text box on every read; empty or non-numeric text yields
+            // the current page.
+            get
+            {
+                int index;
+                return int.TryParse(TxtPageGo.Text.Trim(), out index) ? index : PageIndex;
+            }
             set { _goPageIndex = value; }
         }
 
