@@ -60,8 +60,12 @@ namespace ElviLor.Presentation.Controls.Views
                 {
                     TxtCompayName.Text = model.CompanyName;
                     TxtPhone.Text = model.CustomerPhonte;
-                    // new Uri throws on an empty or relative Website value.
-                    TxtHyperlink.NavigateUri = new Uri(model.Website);
+                    // Only an absolute Website value is assigned to the link.
+                    Uri website;
+                    if (Uri.TryCreate(model.Website, UriKind.Absolute, out website))
+                    {
+                        TxtHyperlink.NavigateUri = website;
+                    }
                 }));
             }
             else
@@ -84,11 +88,15 @@ namespace ElviLor.Presentation.Controls.Views
         }
 
         /// <summary>
-        /// NavigateUri is null until the AboutUs call succeeds, so clicking before then throws.
+        /// NavigateUri is null until the AboutUs call succeeds, so clicking before then does nothing.
         /// </summary>
         private void Hyperlink_OnClick(object sender, RoutedEventArgs e)
         {
             var linkTxt = sender as Hyperlink;
+            if (linkTxt == null || linkTxt.NavigateUri == null)
+            {
+                return;
+            }
             var sInfo = new ProcessStartInfo(linkTxt.NavigateUri.AbsoluteUri);
             Process.Start(sInfo);
         }
