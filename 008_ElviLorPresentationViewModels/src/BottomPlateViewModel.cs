@@ -482,16 +482,17 @@ namespace ElviLor.Presentation.ViewModels
             {
                 // 底部板块代码
                 SynIndustryData plateData;
-                // Only the half currently on show is searched, so a quote for a sector in the
-                // hidden half is dropped and that item keeps its old values until a later push
-                // arrives while it is visible.
+                // The half currently on show is searched first, then the hidden half, so a sector
+                // keeps current values while it is not visible.
                 if (IsShowFront)
                 {
-                    plateData = ObsFrontPlate.FirstOrDefault(x => x.ContractId == hq.ContractId);
+                    plateData = ObsFrontPlate.FirstOrDefault(x => x.ContractId == hq.ContractId)
+                                ?? ObsBehindPlate.FirstOrDefault(x => x.ContractId == hq.ContractId);
                 }
                 else
                 {
-                    plateData = ObsBehindPlate.FirstOrDefault(x => x.ContractId == hq.ContractId);
+                    plateData = ObsBehindPlate.FirstOrDefault(x => x.ContractId == hq.ContractId)
+                                ?? ObsFrontPlate.FirstOrDefault(x => x.ContractId == hq.ContractId);
                 }
                 
                 if (plateData != null)
