@@ -203,12 +203,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             }
             else
             {
-                AStockApi.GetStocksByCategory(key, OnGetStocksBack, null);
+                AStockApi.GetStocksByCategory(key, m => OnGetStocksBack(m, key), null);
             }
             TimerRun();
         }
 
-        private void OnGetStocksBack(AStockEntityModel model)
+        private void OnGetStocksBack(AStockEntityModel model, int key)
         {
             if (model != null)
             {
@@ -217,10 +217,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                     ServiceManager.MainDispatcher.BeginInvoke(
                           VDispatcherPriority.Normal, new Action(() =>
                           {
-                              ObsAStock = new ObservableCollection<AStockEntity>(model.Data);
-
-                              var key = (int)CurrentCategory;
-                              TabDatas[key] = ObsAStock;
+                              var list = new ObservableCollection<AStockEntity>(model.Data);
+                              TabDatas[key] = list;
+                              if (key == (int)CurrentCategory)
+                              {
+                                  ObsAStock = list;
+                              }
                           }));
                 }
                 else
@@ -239,10 +241,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         {
             if (!_loadNextPage)
             {
-                _loadNextPage = true;
                 if (ObsAStock != null && ObsAStock.Count > 0)
                 {
-                    AStockApi.GetStocksByCategory((int)CurrentCategory, OnGetStocksBackNextPage, ObsAStock.Last().ContractId);
+                    _loadNextPage = true;
+                    var key = (int)CurrentCategory;
+                    AStockApi.GetStocksByCategory(key, m => OnGetStocksBackNextPage(m, key), ObsAStock.Last().ContractId);
                 }
             }
         }
@@ -251,7 +254,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// 下一页请求的成功返回处理
         /// </summary>
         /// <param name="model"></param>
-        private void OnGetStocksBackNextPage(AStockEntityModel model)
+        private void OnGetStocksBackNextPage(AStockEntityModel model, int key)
         {
             if (model.ErrorNo == 0)
             {
@@ -259,7 +262,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
                         VDispatcherPriority.Normal, new Action(() =>
                         {
                             var newData = model.Data;
-                            int key = (int)CurrentCategory;
                             if (TabDatas.ContainsKey(key))
                             {
                                 TabDatas[key].AddRange(newData);
@@ -333,7 +335,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
         /// <param name="e"></param>
         private void OnTickGetData(object sender, EventArgs e)
         {
-            AStockApi.GetStocksByCategory((int)CurrentCategory, OnGetStocksBack, null, Math.Max(ObsAStock != null ? ObsAStock.Count : 0, 25));
+            var key = (int)CurrentCategory;
+            AStockApi.GetStocksByCategory(key, m => OnGetStocksBack(m, key), null, Math.Max(ObsAStock != null ? ObsAStock.Count : 0, 25));
         }
 
         /// <summary>
