@@ -99,12 +99,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage.ChartTop
                         var displayStr = string.Empty;
                         if (string.IsNullOrEmpty(strSeriesName))
                         {
-                            displayStr = strSeriesValue.ToString();
+                            displayStr = strSeriesValue.ToString(formatting);
                         }
                         else
                         {
                             // The separator is a full-width colon.
-                            displayStr = string.Format("{0}：{1}", strSeriesName, strSeriesValue);
+                            displayStr = string.Format("{0}：{1}", strSeriesName, strSeriesValue.ToString(formatting));
                         }
 
                         ChartTopDisplayModel displayModel;
