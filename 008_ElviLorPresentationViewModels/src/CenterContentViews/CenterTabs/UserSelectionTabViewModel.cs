@@ -195,12 +195,15 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.CenterTabs
                 }
                 // Every group button is cleared on deactivation, so the next activation picks the
                 // default group again.
-                foreach (var command in UserSelectionPagesMap.Keys)
+                if (UserSelectionPagesMap != null)
                 {
-                    var radioButtonCommand = command as IIsCheckedAware;
-                    if (radioButtonCommand != null)
+                    foreach (var command in UserSelectionPagesMap.Keys)
                     {
-                        radioButtonCommand.IsChecked = false;
+                        var radioButtonCommand = command as IIsCheckedAware;
+                        if (radioButtonCommand != null)
+                        {
+                            radioButtonCommand.IsChecked = false;
+                        }
                     }
                 }
             }
