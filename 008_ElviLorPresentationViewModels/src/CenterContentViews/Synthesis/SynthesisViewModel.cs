@@ -278,10 +278,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Synthesis
                 //期货自选赋值
                 FutureUserSelectionViewModel = quotesViewmodel.UserSelectionTabViewModel.UserSelectionViewModel;
                 //A股自选赋值
-                if (IsCyneVioGeneral)
-                {
-                    AStockUserSelectionViewModel = quotesViewmodel.UserSelectionTabViewModel.AStockUserSelectionViewModel;
-                }
+                AStockUserSelectionViewModel = quotesViewmodel.UserSelectionTabViewModel.AStockUserSelectionViewModel;
 
             }
 
