@@ -201,8 +201,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                         }
                     }
                     // The pane is saved even when nothing was deleted, and the file receives
-                    // whatever annotations are still on the pane.
-                    var annotations = new AnnotationCollection(baseVm.Annotations);
+                    // only the drawn lines still on the pane.
+                    var annotations = new AnnotationCollection(baseVm.Annotations.Where(w => AllLineInfo.Exists(e => e.AnnotationType == w.GetType())).ToList());
                     //删除了，要保存一下
                     string fileName = Path.Combine(baseVm.FilePath, LINE_FILE_NAME);
                     Save(fileName, annotations);
@@ -222,7 +222,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     {
                         baseVm.Annotations.Remove(item);
                     }
-                    var annotations = new AnnotationCollection(baseVm.Annotations);
+                    var annotations = new AnnotationCollection(baseVm.Annotations.Where(w => AllLineInfo.Exists(e => e.AnnotationType == w.GetType())).ToList());
                     //删除了，要保存一下
                     string fileName = Path.Combine(baseVm.FilePath, LINE_FILE_NAME);
                     Save(fileName, annotations);
