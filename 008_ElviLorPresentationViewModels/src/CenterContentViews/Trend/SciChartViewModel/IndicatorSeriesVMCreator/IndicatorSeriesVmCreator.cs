@@ -31,13 +31,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
     public static class IndicatorSeriesVmCreator
     {
         /// <summary>
-        /// The palette providers are static, so every chart shares one instance. Each CreateQSPD or
-        /// CreateQSMD call overwrites the colour data, and an earlier chart that still holds this
-        /// provider will recolour with the newer array.
-        /// </summary>
-        static readonly QspdPaletteProvier qspdPalette = new QspdPaletteProvier();
-        static readonly QsmdPlatterProvider qsmdPalette = new QsmdPlatterProvider();
-        /// <summary>
         /// This is resolved once, when the type is first used, so Application.Current and the
         /// resource must already exist by then. A theme change after that point does not refresh
         /// this marker.
@@ -168,14 +161,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             candleData.Append(Date, baseLine, boop, baseLine, boop);
 
             // The palette reads colorData by bar index, so the array must line up with candleData.
-            // Because it is set on the shared static provider, it takes effect for every chart
-            // that uses qspdPalette.
-            qspdPalette.ColorData = colorData;
-
             // This is added last so the candles draw above the three lines.
             result.Add(new CandlestickRenderableSeriesViewModel()
             {
-                PaletteProvider = qspdPalette,
+                PaletteProvider = new QspdPaletteProvier() { ColorData = colorData },
                 DataSeries = candleData,
                 AntiAliasing = false,
                 DataPointWidth = 0.72
@@ -230,13 +219,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             // rather than from whether each bar rose or fell.
             qsmdSeries.Append(Date, priceSeries.Open, priceSeries.High,priceSeries.Low, priceSeries.Close);
 
-            // This is the shared static provider, so the latest QSMD call decides the colours for
-            // every chart that uses it.
-            qsmdPalette.ColorValue = klinesColorEnum;
-
             result.Add(new CandlestickRenderableSeriesViewModel()
             {
-                PaletteProvider = qsmdPalette,
+                PaletteProvider = new QsmdPlatterProvider() { ColorValue = klinesColorEnum },
                 DataSeries = qsmdSeries,
                 AntiAliasing = false,
                 DataPointWidth = 0.72
