@@ -217,7 +217,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         {
             var decimalPlace = model.DecimalPlace;
             double preAMount = 0;
-            var preData = model.RealTimerBars.LastOrDefault();
+            var preData = model.RealTimerBars.LastOrDefault(x => x.AveragePrice != null);
             if (preData != null)
             {
                 preAMount = preData.CurrentTotalValue;
@@ -254,9 +254,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 }
                 
             }
-            if (preData != null)
+            if (model.RealTimerBars.Count > 0)
             {
-                preData.CurrentTotalValue = preAMount;
+                model.RealTimerBars.Last().CurrentTotalValue = preAMount;
             }
         }
     }
