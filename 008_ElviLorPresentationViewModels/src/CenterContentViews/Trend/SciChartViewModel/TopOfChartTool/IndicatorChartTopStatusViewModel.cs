@@ -246,6 +246,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                             ds.Update(bar.Time, tempMa.Push(bar.Close).Current);       //更新现有K柱的数据                                       
                         }
                     }
+                    this.UpdateFromSettingChanged();
                 }
             }
             else
@@ -263,6 +264,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     }
                 }
                 PriceSeries.Add(bar);        //append the data
+                this.UpdateFromSettingChanged();
             }
             // LastPrice always holds the last bar received, whether it was updated or appended.
             LastPrice = bar;
