@@ -165,6 +165,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
         /// </summary>
         private void OnCountCommand(object obj)
         {
+            if (BeginTime == null || EndTime == null)
+            {
+                return;
+            }
             IsShowLoading = true;
             _pageIndex = 1;
             ThreadPool.QueueUserWorkItem(GetCountData);
@@ -190,8 +194,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
         }
 
         /// <summary>
-        /// Does nothing until a query has stored _lastParam. A load-more made only after the
-        /// initial latest-data load sends no request, and the loading indicator stays on.
+        /// Does nothing until a query or the initial latest-data load has stored _lastParam.
         /// </summary>
         private void GetMoreCountData(object obj)
         {
@@ -290,6 +293,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
                     endTimeArr[1], endTimeArr[2]);
                 SelectedTime = string.Format("{0} - {1}", BeginTime.GetStrSplitTime(),
                     EndTime.GetStrSplitTime());
+                _lastParam = Tuple.Create(BeginTime.GetStrTime(),
+                    EndTime.GetStrTime(), SelectedPos.Value == 1,
+                    PosHand, SelectedBuy.Value,
+                    SelectedOffSet.Value);
 
                 Total = model.Data6.Item1;
                 TotalVol = model.Data6.Item2;
