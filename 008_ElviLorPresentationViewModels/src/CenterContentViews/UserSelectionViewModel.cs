@@ -222,9 +222,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
             IContent currentItem = obj as IContent;
             if (currentItem != null)
             {
-                // This throws if the parent is not a UserSelectionTabViewModel. The double-click
-                // target is remembered so the quotations view can return to this tab.
-                QuotationsViewModel parent = (Parent as UserSelectionTabViewModel).Parent as QuotationsViewModel;
+                // The double-click target is remembered so the quotations view can return to this
+                // tab, when the parent is a UserSelectionTabViewModel.
+                UserSelectionTabViewModel tab = Parent as UserSelectionTabViewModel;
+                QuotationsViewModel parent = tab != null ? tab.Parent as QuotationsViewModel : null;
                 if (parent != null)
                 {
                     QuotationsViewModel.LastTimeCommmand = parent.UserSelectionTabCommand;
@@ -306,6 +307,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         private void OnUserRecommandAddBack(UserSelectionListModel model)
         {
+            if (model.ErrorNo != 0)
+            {
+                Logger.WriteLineError(model.ErrorInfo);
+                return;
+            }
             // Detaching before attaching keeps the handlers registered exactly once, so repeated
             // recommendation refreshes never deliver each quote to this view model twice.
             PushQuoteSubscriber.OnReceiveQuoteMsg -= OnQuoteSubscribed;
@@ -351,6 +357,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews
 
         private void OnGetUserSelectionContractInfoCallBack(UserSelectionListModel model)
         {
+            if (model.ErrorNo != 0)
+            {
+                Logger.WriteLineError(model.ErrorInfo);
+                return;
+            }
             // Periodic and post-delete results are dropped while the tab is inactive, so a late
             // response cannot repopulate a hidden view.
             if (Parent.IsActive)
