@@ -115,8 +115,8 @@ namespace ElviLor.Presentation.ViewModels.Common
             
             // Dragging left or up moves the origin to the cursor so Width and Height stay
             // positive; e.g. start (50,50), current (30,80) gives X=30, Y=50, W=20, H=30.
-            var x = offset.X < 0 ? current.X : SelectRect.Left;
-            var y = offset.Y < 0 ? current.Y : SelectRect.Top;
+            var x = offset.X < 0 ? current.X : _startPoint.Value.X;
+            var y = offset.Y < 0 ? current.Y : _startPoint.Value.Y;
             var rect = SelectRect;
             rect.X = x;
             rect.Y = y;
