@@ -45,7 +45,10 @@ namespace ElviLor.Presentation.ViewModels.Common.SciChartCommon
             if (intervalCount == 1)
             {
                 var middleYValue = Math.Round(yTopValue - realUnit, decimalPlace);
-                ret.Add(middleYValue, middleYValue.ToString());
+                if (!ret.ContainsKey(middleYValue))
+                {
+                    ret.Add(middleYValue, middleYValue.ToString());
+                }
             }
             else
             {
@@ -99,7 +102,10 @@ namespace ElviLor.Presentation.ViewModels.Common.SciChartCommon
             if (intervalCount == 1)
             {
                 var middleYValue = Math.Round(yTopValue - realUnit , decimalPlace);
-                ret.Add(middleYValue, middleYValue.ToString());
+                if (!ret.ContainsKey(middleYValue))
+                {
+                    ret.Add(middleYValue, middleYValue.ToString());
+                }
             }
             else
             {
