@@ -59,7 +59,7 @@ namespace ElviLor.Presentation.ViewModels.Common.SciChartCommon
 
         /// <summary>
         /// The pulse runs forward and back, pauses half a second on a pool thread, then restarts on
-        /// the UI thread, looping forever.
+        /// the UI thread, looping until the marker is disposed.
         /// </summary>
         private void Storyboard_Completed(object sender, EventArgs e)
         {
@@ -68,12 +68,17 @@ namespace ElviLor.Presentation.ViewModels.Common.SciChartCommon
                 System.Threading.Thread.Sleep(500);
                 Dispatcher.Invoke(new Action(() =>
                 {
-                    BeginStoryboard(storyboard);
+                    if (!disposed)
+                    {
+                        BeginStoryboard(storyboard);
+                    }
                 }));
             });
         }
 
         readonly Storyboard storyboard = new Storyboard();
+
+        private bool disposed;
 
         protected override void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -119,6 +124,8 @@ namespace ElviLor.Presentation.ViewModels.Common.SciChartCommon
 
         public override void Dispose()
         {
+            disposed = true;
+            storyboard.Completed -= Storyboard_Completed;
             base.Dispose();
             lazyMergeExecutor.Dispose();
         }
