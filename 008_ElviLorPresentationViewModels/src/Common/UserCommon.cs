@@ -1296,7 +1296,12 @@ namespace ElviLor.Presentation.ViewModels.Common
                 // drawn on top of the labels that overlap it.
                 item1.MouseDoubleClick += (o, e) =>
                 {
-                    var label = (AnnotationLabel)o;
+                    var source = e.OriginalSource as DependencyObject;
+                    while (source != null && !(source is AnnotationLabel))
+                        source = VisualTreeHelper.GetParent(source);
+                    var label = source as AnnotationLabel;
+                    if (label == null)
+                        return;
                     var parent = Utility.FindVisualParent<Panel>(label); //找到annotation的父容器
                     if (parent == null)
                         return;
