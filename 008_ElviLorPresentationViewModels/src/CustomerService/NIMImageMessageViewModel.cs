@@ -135,11 +135,19 @@ namespace ElviLor.Presentation.ViewModels.CustomerService
                             }
                             else
                             {
-                                // Writing before decoding means a later call finds the file and
-                                // skips the network.
-                                File.WriteAllBytes(path, args.Result);
-                                MemoryStream ms = new MemoryStream(File.ReadAllBytes(path));
-                                this.Source = ImageConverter.ConvertFrom(ms) as ImageSource;
+                                try
+                                {
+                                    // Writing before decoding means a later call finds the file and
+                                    // skips the network.
+                                    File.WriteAllBytes(path, args.Result);
+                                    MemoryStream ms = new MemoryStream(File.ReadAllBytes(path));
+                                    this.Source = ImageConverter.ConvertFrom(ms) as ImageSource;
+                                }
+                                catch (Exception ex)
+                                {
+                                    Core.Logger.WriteLineError("NIMImageMessageViewModel.Download():" + ex.ToString());
+                                    error = "下载出错";
+                                }
                             }
 
                             // The callback runs before IsLoading, ErrorInfo and ShowError are
