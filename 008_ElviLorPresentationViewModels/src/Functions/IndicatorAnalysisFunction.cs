@@ -340,7 +340,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
                 for (int i = endIdx; i >= 0; i--)
                 {
                     double up = 0;
-                    for (int j = i; j >= i - optInTimeN; j--)
+                    for (int j = i; j > i - optInTimeN; j--)
                     {
                         if (j - 1 >= 0)
                         {
@@ -625,7 +625,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
 
             }
 
-            return false;
+            return true;
         }
         /// <summary>
         /// 计算多空线DKX和多空线的签率线MADKX
@@ -669,7 +669,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
                     {
                         // The weights run from 20 on the newest bar down to 1 on the oldest. Their
                         // total is 20*21/2 = 210, which is the divisor below.
-                        bTemp += (step - j) * closeData[i - j];
+                        bTemp += (step - j) * mData[i - j];
 
                     }
                 }
