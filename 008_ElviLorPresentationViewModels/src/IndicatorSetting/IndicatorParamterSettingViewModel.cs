@@ -164,6 +164,10 @@ namespace ElviLor.Presentation.ViewModels.IndicatorSetting
         {
             UnRegisterEvents();
             Parameters = new ObservableCollection<Parameter>(ParameterGenerator.GenerateDefault(IndicatorType));
+            if (IndicatorType == IndicatorType.MA || IndicatorType == IndicatorType.AMA)
+            {
+                RegisterEvents();
+            }
         }
 
         private void OnAddExcute(object obj)
