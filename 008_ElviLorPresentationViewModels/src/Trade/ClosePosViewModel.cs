@@ -293,8 +293,12 @@ namespace ElviLor.Presentation.ViewModels.Trade
 
             Application.Current.Dispatcher.BeginInvoke((Action)delegate ()
             {
-                // A null model would throw here. When the call succeeds the server list is
+                // A null model is ignored here. When the call succeeds the server list is
                 // appended, so this depends on the list being empty before this runs.
+                if (model == null)
+                {
+                    return;
+                }
                 if (model.ErrorNo == 0)
                 {
                     ObsOrderType.AddRange(model.Data);
