@@ -256,9 +256,12 @@ namespace ElviLor.Presentation.ViewModels.Trade.Position
  
         public void OnClosePosCommand(object obj)
         {
-            // This assumes a row is selected; with no selection CurrentSelctedPositionInfo is null
-            // at this point.
-            if (CurrentSelctedPositionInfo.CanCloseVol == 0)
+            // With no selection the user is asked to choose a row first.
+            if (CurrentSelctedPositionInfo == null)
+            {
+                TradeApi.uiService.ShowEx("请先选择一行持仓");
+            }
+            else if (CurrentSelctedPositionInfo.CanCloseVol == 0)
             {
                 TradeApi.uiService.ShowEx("可用数量为0，无法平仓");
             }
@@ -275,9 +278,13 @@ namespace ElviLor.Presentation.ViewModels.Trade.Position
         /// </summary>
         /// <param name="obj"></param>
         private void OnBackHandOrderCommand(object obj) {
-            // Reversing needs a closable volume just as closing does, and it also reads the
-            // selected row without a null check.
-            if (CurrentSelctedPositionInfo.CanCloseVol == 0)
+            // Reversing needs a closable volume just as closing does, and it also asks for a
+            // selected row first.
+            if (CurrentSelctedPositionInfo == null)
+            {
+                TradeApi.uiService.ShowEx("请先选择一行持仓");
+            }
+            else if (CurrentSelctedPositionInfo.CanCloseVol == 0)
             {
                 TradeApi.uiService.ShowEx("可用数量为0，无法下反手单");
             }
