@@ -221,9 +221,9 @@ namespace ElviLor.Presentation.ViewModels.Trade.StopOrder
         public double Price
         {
             get { return _price; }
-            // Changing the price recomputes the projection from the typed quantity, even when
-            // IsAll is set and the full position size would apply.
-            set { _price = value; PredictValue = Utility.CalcStopPredictValue(Order.StopType, (int)Order.PosSide, value, AvgPx, PriceStep, Lots, Quantity); AutoRaisePropertyChanged("Price"); }
+            // Changing the price recomputes the projection from the typed quantity, or from the
+            // full position size when IsAll is set.
+            set { _price = value; PredictValue = Utility.CalcStopPredictValue(Order.StopType, (int)Order.PosSide, value, AvgPx, PriceStep, Lots, IsAll ? _allHandQty : Quantity); AutoRaisePropertyChanged("Price"); }
         }
 
         private int _quantity;
