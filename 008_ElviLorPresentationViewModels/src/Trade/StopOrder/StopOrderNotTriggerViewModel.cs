@@ -293,10 +293,10 @@ namespace ElviLor.Presentation.ViewModels.Trade.StopOrder
                 {
                     foreach (var item in ObsNotTrigger)
                     {
-                        // The first item whose StopId or StopType matches the previous selection
-                        // becomes the new selection, so the highlighted row keeps pointing at an
-                        // object that is in the new list.
-                        if (item.StopId == CurrentSelcted.StopId || item.StopType == CurrentSelcted.StopType)
+                        // The item whose StopId matches the previous selection becomes the new
+                        // selection, so the highlighted row keeps pointing at an object that is in
+                        // the new list.
+                        if (item.StopId == CurrentSelcted.StopId)
                         {
                             CurrentSelcted = item;
                             break;
