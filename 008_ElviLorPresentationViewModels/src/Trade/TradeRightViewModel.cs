@@ -548,6 +548,11 @@ namespace ElviLor.Presentation.ViewModels.Trade
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
                 EntrustViewModel.IsShowLoading = false;
+                if (model == null)
+                {
+                    Logger.WriteLineError("OnTradeEntrustModelCallBack model is null");
+                    return;
+                }
                 if (model.ErrorNo == 0)
                 {
                     EntrustViewModel.IsShowEmptyTip = model.EntrustInfos.Count <= 0;
