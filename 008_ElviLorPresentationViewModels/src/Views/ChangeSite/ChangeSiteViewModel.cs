@@ -117,6 +117,10 @@ namespace ElviLor.Presentation.ViewModels.Views.ChangeSite
         /// <param name="obj"></param>
         private void OnOkCommand(object obj)
         {
+            if (SelectItem == null)
+            {
+                return;
+            }
             //判断选中项是否可以正常访问接口
             if (HttpUtility.GetWebStatusCode(SelectItem.BackupUrl, 3000))
             {
