@@ -1109,7 +1109,7 @@ namespace ElviLor.DataManager.Apis
             }
             catch (Exception ex)
             {
-                Logger.WriteLineError(ex.ToString());
+                return ThrowErrorModel<ContractWithPriceModel>(ex);
             }
             return null;
         }
