@@ -235,7 +235,7 @@ namespace ElviLor.DataManager
 
 		/// <summary>
 		/// Conditional orders are read only when error_no is 0. There's no per-item try, so one bad
-		/// order throws and ends the list at the orders already added.
+		/// order throws, ends the list at the orders already added and sets ErrorNo to -1.
 		/// </summary>
 		public static ConOrderModel ParseConditionOrderModel(IHttpResultInfo respJson)
 		{
@@ -285,6 +285,8 @@ namespace ElviLor.DataManager
 			}
 			catch (Exception ex)
 			{
+				conOrderModel.ErrorNo = -1;
+				conOrderModel.ErrorInfo = "解析条件单列表异常";
 				Logger.WriteLineError("ParseSettleMentModel" + ex);
 			}
 			return conOrderModel;
