@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using ElviLor.DataManager;
 using ElviLor.DataManager.Apis;
+using ElviLor.DataManager.Common;
 using ElviLor.Infrastructure.Models.WebResposeModels.Arbitrate;
+using ElviLor.Infrastructure.Utilities;
 using ElviLor.Presentation.ViewModels.CenterContentViews.Arbitrage;
 using Xunit;
 
@@ -50,6 +53,19 @@ namespace ElviLor.Tests
             Assert.Equal(new[] { -2.0, 5.0 }, points.Select(x => x.BasicNowV));
             Assert.Equal(4010.0, chart.MinPrice);
             Assert.Equal(4020.0, chart.MaxPrice);
+        }
+
+        [Fact]
+        public void J16_ACrossVarietyChartOfTwoPointsWithoutAxisLabelsIsLabelledFromItsPoints()
+        {
+            const string reply = "{\"code\":0,\"info\":\"\",\"data\":{\"contractID\":1301,\"symbol\":\"rb-hc\",\"contractName\":\"rb-hc\",\"place\":1,\"quoteShares\":["
+                + "{\"timeStamp\":\"20261211093100\",\"onePrice\":40200,\"twoPrice\":40150,\"priceDiff\":50},"
+                + "{\"timeStamp\":\"20261211093000\",\"onePrice\":40100,\"twoPrice\":40120,\"priceDiff\":-20}]}}";
+
+            var chart = ParseManager<KuapinzhongChartDataModel, IHttpResultInfo>.Parser(new HttpResultInfo { JsonResponse = new JsonString(reply) }).Data;
+
+            Assert.Equal(new[] { 4010.0, 4020.0 }, chart.FutureSpotData.Select(x => x.FutureNowV));
+            Assert.Equal(chart.FutureSpotData.Last().TimeStamp.ToString(), chart.AxisXCollection[1]);
         }
     }
 }
