@@ -67,5 +67,12 @@ namespace ElviLor.Tests
             Assert.Equal(new[] { 4010.0, 4020.0 }, chart.FutureSpotData.Select(x => x.FutureNowV));
             Assert.Equal(chart.FutureSpotData.Last().TimeStamp.ToString(), chart.AxisXCollection[1]);
         }
+
+        [Fact]
+        public void J16_AnErrorStatusFromTheQuoteServiceGivesTheSpotChartCallbackNull()
+        {
+            // No test answers the spot chart's path, so the local site sends 404.
+            Assert.Null(LocalSites.Call<XianhuoChartDataModel>(done => ArbitrateApi.GetXianhuoChart(done, "102", 1205)));
+        }
     }
 }
