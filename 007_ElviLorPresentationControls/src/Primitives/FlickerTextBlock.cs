@@ -44,7 +44,11 @@ namespace ElviLor.Presentation.Controls.Primitives
                 // Only true flashes. A bound value must go back to false before it can flash
                 // again, since an unchanged value raises no callback.
                 if (IsVisible && value)
+                {
+                    if (Foreground.IsFrozen)
+                        Foreground = Foreground.Clone();
                     Foreground.BeginAnimation(SolidColorBrush.ColorProperty, _animation, HandoffBehavior.SnapshotAndReplace);
+                }
             }
         }
 
