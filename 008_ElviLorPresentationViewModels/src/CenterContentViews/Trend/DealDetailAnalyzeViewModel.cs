@@ -72,6 +72,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
         private void OnQryCommand(object obj)
         {
+            if (BeginTime == null || EndTime == null)
+            {
+                return;
+            }
             IsShowLoading = true;
             ThreadPool.QueueUserWorkItem(GetDealDetailData);
         }
