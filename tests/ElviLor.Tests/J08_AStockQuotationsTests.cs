@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
+using System.Windows.Threading;
+using ElviLor.Core;
 using ElviLor.DataManager.Msg.AStock;
 using ElviLor.DataManager.TCP;
 using ElviLor.Infrastructure.Enums;
@@ -81,6 +84,28 @@ namespace ElviLor.Tests
                     AStockPushQuoteSubscriber.Close();
                 }
             }
+        }
+
+        [Fact]
+        public void J08_AListThatArrivesAfterTheBoardTabChangedIsKeptForItsOwnBoard()
+        {
+            LocalSites.Reply("hqstock/MktData/categoryList.ashx", (r, body) => r.QueryString["type"] == "1"
+                ? "{\"code\":0,\"info\":\"\",\"data\":[{\"innercode\":600000,\"stockcode\":\"600000\",\"stockname\":\"浦发银行\",\"nowv\":\"7.21\",\"updownrate\":\"0.84%\",\"market\":1}]}"
+                : "{\"code\":0,\"info\":\"\",\"data\":[{\"innercode\":1,\"stockcode\":\"000001\",\"stockname\":\"平安银行\",\"nowv\":\"10.50\",\"updownrate\":\"1.20%\",\"market\":2}]}");
+            MainDispatcher.Ensure();
+            // The UI thread is busy while the Shanghai list comes back, and the user picks the
+            // Shenzhen tab before that list is shown.
+            var busy = new ManualResetEventSlim();
+            ServiceManager.MainDispatcher.BeginInvoke(VDispatcherPriority.Normal, new Action(() => busy.Wait(10000)));
+            var viewModel = new AStockQuotationsViewModel(new ActivableViewModel());
+            viewModel.ShenzhenBoardCommand.Execute(null);
+            busy.Set();
+
+            Assert.True(MainDispatcher.WaitFor(() => viewModel.TabDatas.ContainsKey((int)AStockCategory.ShanghaiBoard)
+                                                     && viewModel.TabDatas.ContainsKey((int)AStockCategory.ShenzhenBoard)));
+            Assert.Equal(600000, viewModel.TabDatas[(int)AStockCategory.ShanghaiBoard].Single().ContractId);
+            Assert.Equal(1, viewModel.TabDatas[(int)AStockCategory.ShenzhenBoard].Single().ContractId);
+            Assert.Same(viewModel.TabDatas[(int)AStockCategory.ShenzhenBoard], viewModel.ObsAStock);
         }
     }
 }
