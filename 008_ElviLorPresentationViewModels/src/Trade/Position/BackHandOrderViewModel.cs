@@ -110,6 +110,10 @@ namespace ElviLor.Presentation.ViewModels.Trade.Position
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (model == null)
+                {
+                    return;
+                }
                 if (model.ErrorNo == 0)
                 {
                     ObsOrderType.AddRange(model.Data);
