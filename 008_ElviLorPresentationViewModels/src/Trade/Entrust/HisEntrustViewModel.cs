@@ -67,8 +67,12 @@ namespace ElviLor.Presentation.ViewModels.Trade.Entrust
                     IsShowLoading = false;
                 }
                 // Clearing before the error check means a failed query leaves the grid empty
-                // rather than showing stale rows. A null model throws here.
+                // rather than showing stale rows.
                 ObsEntrust.Clear();
+                if (model == null)
+                {
+                    return;
+                }
                 if (model.ErrorNo != 0)
                 {
                     TradeApi.uiService.ShowEx(model.ErrorInfo);
