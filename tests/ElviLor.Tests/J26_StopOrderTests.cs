@@ -49,5 +49,27 @@ namespace ElviLor.Tests
                 "{\"error_no\":0,\"error_info\":\"\",\"data\":[{\"stopID\":3,\"symbol\":\"cu2401\",\"lastUpdateTime\":\"2024-01-05 09:30:00\"}]}");
             Assert.Equal("2024-01-05 09:30:00", running.Data[0].LastUpdateTime);
         }
+
+        /// <summary>
+        /// Modify and delete act on the selected running order; a refresh of the list keeps that
+        /// order selected, also beside another order of the same type.
+        /// </summary>
+        [Fact]
+        public void J26_SelectedStopOrderStaysSelectedAcrossARefresh()
+        {
+            var vm = new StopOrderNotTriggerViewModel(null);
+            var first = new StopOrderNotTriggerModel { Total = 2 };
+            first.Data.Add(new StopOrderNotTrigger { StopId = 3, StopType = 1, Symbol = "cu2401" });
+            first.Data.Add(new StopOrderNotTrigger { StopId = 4, StopType = 1, Symbol = "cu2401" });
+            vm.ReSetObsData(first);
+            vm.CurrentSelcted = vm.ObsNotTrigger[1];
+
+            var refreshed = new StopOrderNotTriggerModel { Total = 2 };
+            refreshed.Data.Add(new StopOrderNotTrigger { StopId = 3, StopType = 1, Symbol = "cu2401" });
+            refreshed.Data.Add(new StopOrderNotTrigger { StopId = 4, StopType = 1, Symbol = "cu2401" });
+            vm.ReSetObsData(refreshed);
+
+            Assert.Same(vm.ObsNotTrigger[1], vm.CurrentSelcted);
+        }
     }
 }
