@@ -114,13 +114,13 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             var middleSolidColorBrush = (SolidColorBrush)Application.Current.TryFindResource("QSPDMiddleLineColor");
             var longSolidColorBrush = (SolidColorBrush)Application.Current.TryFindResource("QSPDLongLineColor");
             displayText = "";
-            double[] boop, baseLine, colorValue;
+            double[] maxYLine, baseLine, colorValue;
             int[] colorData;
             // These arrays are replaced by the out arguments of CalcQSPD. Their sizes only show
             // the length the caller expects, one value per bar.
             var shortPro = new double[priceSeries.Close.Count];
             var longPro = new double[priceSeries.Close.Count];
-            IndicatorAnalysisFunction.CalcQSPD(priceSeries.Close.ToArray(), priceSeries.High.ToArray(), priceSeries.Low.ToArray(), out boop, out baseLine, out colorData, out colorValue, out shortPro, out longPro);
+            IndicatorAnalysisFunction.CalcQSPD(priceSeries.Close.ToArray(), priceSeries.High.ToArray(), priceSeries.Low.ToArray(), out maxYLine, out baseLine, out colorData, out colorValue, out shortPro, out longPro);
 
             var result = new List<BaseRenderableSeriesViewModel>();
 
@@ -153,12 +153,12 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 Stroke = longSolidColorBrush.Color
             });
 
-            // The candles here are synthetic bars that run from baseLine to boop. Open and low are
-            // both baseLine, and high and close are both boop, so each candle spans the gap
+            // The candles here are synthetic bars that run from baseLine to maxYLine. Open and low are
+            // both baseLine, and high and close are both maxYLine, so each candle spans the gap
             // between the two values whatever their direction.
             var candleData = new OhlcDataSeries<DateTime, double>();
 
-            candleData.Append(Date, baseLine, boop, baseLine, boop);
+            candleData.Append(Date, baseLine, maxYLine, baseLine, maxYLine);
 
             // The palette reads colorData by bar index, so the array must line up with candleData.
             // This is added last so the candles draw above the three lines.
