@@ -116,10 +116,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
             displayText = "";
             double[] maxYLine, baseLine, colorValue;
             int[] colorData;
-            // These arrays are replaced by the out arguments of CalcQSPD. Their sizes only show
-            // the length the caller expects, one value per bar.
-            var shortPro = new double[priceSeries.Close.Count];
-            var longPro = new double[priceSeries.Close.Count];
+            double[] shortPro, longPro;
             IndicatorAnalysisFunction.CalcQSPD(priceSeries.Close.ToArray(), priceSeries.High.ToArray(), priceSeries.Low.ToArray(), out maxYLine, out baseLine, out colorData, out colorValue, out shortPro, out longPro);
 
             var result = new List<BaseRenderableSeriesViewModel>();
