@@ -74,8 +74,8 @@ namespace ElviLor.Presentation.ViewModels.Functions
             try
             {
                 //计算DIF
-                double[] sEMAList = CalcEMATest(sPeriod, inClose);
-                double[] lEMAList = CalcEMATest(lPeriod, inClose);
+                double[] sEMAList = CalcRecursiveEMA(sPeriod, inClose);
+                double[] lEMAList = CalcRecursiveEMA(lPeriod, inClose);
                 for (int i = 0; i < inClose.Length; i++)
                 {
                     // DIF is the short EMA minus the long EMA. Both are seeded at the first close,
@@ -84,7 +84,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
                 }
                 // DEA is the EMA of DIF, seeded by the same rule. The output arrays must be at
                 // least inClose.Length long.
-                double[] macdDemaData = CalcEMATest(mPeriod, outDIFF);
+                double[] macdDemaData = CalcRecursiveEMA(mPeriod, outDIFF);
                 for (int i = 0; i < macdDemaData.Length; i++)
                 {
                     outDEA[i] = macdDemaData[i];
@@ -505,7 +505,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
             return outEma;
         }
 
-        public static double[] CalcEMATest(int period,double[] data)
+        public static double[] CalcRecursiveEMA(int period,double[] data)
         {
             double[] emaData = new double[data.Length];
             for (int i=0;i<data.Length;i++)
