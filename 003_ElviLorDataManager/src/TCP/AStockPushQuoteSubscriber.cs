@@ -91,7 +91,7 @@ namespace ElviLor.DataManager.TCP
         /// Sends a fixed subscription for one symbol with page id 104 without recording it, so it
         /// is not restored after a reconnect.
         /// </summary>
-        public static bool Test2()
+        public static bool SendFixedSubscription()
         {
             if (_client == null)
             {
