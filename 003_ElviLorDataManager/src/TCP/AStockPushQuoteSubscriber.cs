@@ -104,9 +104,9 @@ namespace ElviLor.DataManager.TCP
             obj.Set("niuguToken", token);
             obj.Set("version",  ApiUrls.GetVersion());
             obj.Set("packType", ApiUrls.GetPackType());
-            obj.Set("packettype", (int)1);
+            obj.Set("packettype", 1);
             obj.Set("symbols", "600000.SH");
-            obj.Set("pageID", 104);
+            obj.Set("pageID", (int)AStockPushMsgType.RealTimePageEx);
             var msg = obj.ToString();
             return _client.Send(msg);
         }
@@ -184,7 +184,7 @@ namespace ElviLor.DataManager.TCP
                 obj.Set("niuguToken", token);
                 obj.Set("version", ApiUrls.GetVersion());
                 obj.Set("packType", ApiUrls.GetPackType());
-                obj.Set("packettype", (int) 1);
+                obj.Set("packettype", 1);
                 // Contract ids missing from the cache are skipped, so the symbol list can be
                 // shorter than the id list, or even empty.
                 var symbol = GetSymbolsFormIds(contracts);
@@ -235,7 +235,7 @@ namespace ElviLor.DataManager.TCP
                 obj.Set("niuguToken", token);
                 obj.Set("version", ApiUrls.GetVersion());
                 obj.Set("packType", ApiUrls.GetPackType());
-                obj.Set("packettype", (int)1);
+                obj.Set("packettype", 1);
                 obj.Set("symbols", GetSymbolsFormIds(contracts));
                 obj.Set("pageID", (int)pageID);
                 lock (subLock)
