@@ -78,8 +78,8 @@ namespace ElviLor.DataManager.Common
             {
                 des3.Key = Encoding.UTF8.GetBytes(desKey);
                 des3.IV = Encoding.UTF8.GetBytes("12312300");
-                ICryptoTransform desEncrypt = des3.CreateDecryptor();
-              var decryResult=  desEncrypt.TransformFinalBlock(bytes, 0, bytes.Length);
+                ICryptoTransform desDecrypt = des3.CreateDecryptor();
+              var decryResult=  desDecrypt.TransformFinalBlock(bytes, 0, bytes.Length);
                 
                 string str = Encoding.UTF8.GetString(decryResult);
                 return str;
