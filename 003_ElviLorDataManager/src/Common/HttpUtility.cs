@@ -61,8 +61,7 @@ namespace ElviLor.DataManager.Common
                     des3.IV = Encoding.UTF8.GetBytes("12312300");
                     ICryptoTransform desEncrypt = des3.CreateEncryptor();
                     byte[] bytTransformFinalBlock = desEncrypt.TransformFinalBlock(ClearBytes, 0, ClearBytes.Length);
-                    string base64Str = BytesToHexString(bytTransformFinalBlock);
-                    return  base64Str;
+                    return BytesToHexString(bytTransformFinalBlock);
                 }
         }
         /// <summary>
@@ -81,8 +80,7 @@ namespace ElviLor.DataManager.Common
                 ICryptoTransform desDecrypt = des3.CreateDecryptor();
               var decryResult=  desDecrypt.TransformFinalBlock(bytes, 0, bytes.Length);
                 
-                string str = Encoding.UTF8.GetString(decryResult);
-                return str;
+                return Encoding.UTF8.GetString(decryResult);
             }
         }
 
