@@ -252,7 +252,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         /// <summary>
         /// Each URL change builds a brand new ChromiumWebBrowser rather than navigating the
         /// existing one. Old browsers are removed either up front (hide mode) or after the new page
-        /// finishes loading (FrameLoadEnd2).
+        /// finishes loading (_cefSharpWebBrowser_FrameLoadEndClearOlder).
         /// </summary>
         private static void OnUriChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -288,8 +288,8 @@ namespace ElviLor.Presentation.Controls.CefSharp
             else
             {
                 // Without hide mode the old page stays visible until the new one finishes loading,
-                // then FrameLoadEnd2 removes the older browsers.
-                chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEnd2;
+                // then _cefSharpWebBrowser_FrameLoadEndClearOlder removes the older browsers.
+                chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEndClearOlder;
             }
             if (userControl.MaskLoadingView.Visibility != Visibility.Visible)
             {
@@ -377,7 +377,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                     }));
         }
 
-        private static void _cefSharpWebBrowser_FrameLoadEnd2(object sender, FrameLoadEndEventArgs e)
+        private static void _cefSharpWebBrowser_FrameLoadEndClearOlder(object sender, FrameLoadEndEventArgs e)
         {
             ServiceManager.MainDispatcher.BeginInvoke(
                 System.Windows.Threading.VDispatcherPriority.Normal,
@@ -517,7 +517,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
 
             browser.FrameLoadStart -= _cefSharpWebBrowser_FrameLoadStart;
             browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEnd;
-            browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEnd2;
+            browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEndClearOlder;
             ((UIElement)browser).PreviewTextInput -= _cefSharpWebBrowser_PreviewTextInput;
 
             browser.Dispose();
