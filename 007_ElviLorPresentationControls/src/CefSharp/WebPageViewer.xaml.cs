@@ -273,14 +273,14 @@ namespace ElviLor.Presentation.Controls.CefSharp
                 DownloadHandler = new MyDownLoadFile(),
                 MenuHandler = new CefMenuHandle()
             };
-            ((UIElement)chromium).PreviewTextInput += _cefSharpWebBrowser_PreviewTextInput;
+            chromium.PreviewTextInput += _cefSharpWebBrowser_PreviewTextInput;
 
             // In hide mode the old browsers are disposed before the new one loads, and the new one
             // stays collapsed until a frame finishes, so the mask shows instead of a blank page.
             if (userControl.IsHideBrowserBeforeUrlChange)
             {
                 userControl.ClearAllBrowser(null);
-                ((UIElement)chromium).Visibility = Visibility.Collapsed;
+                chromium.Visibility = Visibility.Collapsed;
                 chromium.FrameLoadStart += _cefSharpWebBrowser_FrameLoadStart;
 
                 chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEnd;
@@ -336,7 +336,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                         var browser = sender as ChromiumWebBrowser;
                         if (browser != null && !_isVisible)
                         {
-                            ((UIElement)browser).Visibility = Visibility.Collapsed;
+                            browser.Visibility = Visibility.Collapsed;
                             _isVisible = true;
                         }
                     }));
@@ -355,7 +355,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                             return;
                         }
 
-                        ((UIElement)browser).Visibility = Visibility.Visible;
+                        browser.Visibility = Visibility.Visible;
                         // A browser already removed from the grid has no parent, so the mask
                         // update is skipped for it.
                         if (browser.Parent == null)
@@ -390,7 +390,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                             return;
                         }
 
-                        ((UIElement)browser).Visibility = Visibility.Visible;
+                        browser.Visibility = Visibility.Visible;
                         if (browser.Parent == null)
                         {
                             return;
@@ -518,7 +518,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
             browser.FrameLoadStart -= _cefSharpWebBrowser_FrameLoadStart;
             browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEnd;
             browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEndClearOlder;
-            ((UIElement)browser).PreviewTextInput -= _cefSharpWebBrowser_PreviewTextInput;
+            browser.PreviewTextInput -= _cefSharpWebBrowser_PreviewTextInput;
 
             browser.Dispose();
         }
