@@ -843,9 +843,9 @@ namespace ElviLor.DataManager.Apis
             foreach (string str in paramDic.Keys)
             {
                 if (num > 0)
-                    loopValue.AppendFormat("&{0}={1}", (object)str, (object)paramDic[str]);
+                    loopValue.AppendFormat("&{0}={1}", str, paramDic[str]);
                 else
-                    loopValue.AppendFormat("{0}={1}", (object)str, (object)paramDic[str]);
+                    loopValue.AppendFormat("{0}={1}", str, paramDic[str]);
                 ++num;
             }
             string param = loopValue.ToString();
