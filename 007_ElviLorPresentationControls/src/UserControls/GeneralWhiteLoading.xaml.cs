@@ -91,7 +91,7 @@ namespace ElviLor.Presentation.Controls.UserControls
         {
             // π/5 is 36 degrees, matching the rotation step, so each tick moves every dot onto a
             // neighbouring slot; nine dots fill nine of ten slots.
-            double portion = Math.PI / (double)5;
+            double portion = Math.PI / 5;
 
             SetPosition(C0, Math.PI, 0, portion);
             SetPosition(C1, Math.PI, 1, portion);

@@ -163,11 +163,11 @@ namespace ElviLor.Presentation.Controls.Primitives.InfoWindow
                     // exactly 100,000,000 falls to the 万 branch as 10000万.
                     if (realtimeBar.Value > 100000000)
                     {
-                        _valueTb.Text = $"成交额: {Math.Round(realtimeBar.Value / (double)100000000, 2)}亿";
+                        _valueTb.Text = $"成交额: {Math.Round(realtimeBar.Value / 100000000, 2)}亿";
                     }
                     else if (realtimeBar.Value > 10000)
                     {
-                        _valueTb.Text = $"成交额: {Math.Round(realtimeBar.Value / (double)10000, 2)}万";
+                        _valueTb.Text = $"成交额: {Math.Round(realtimeBar.Value / 10000, 2)}万";
                     }
                     else
                     {
