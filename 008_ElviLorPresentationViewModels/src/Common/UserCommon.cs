@@ -759,7 +759,7 @@ namespace ElviLor.Presentation.ViewModels.Common
         /// <summary>
         /// 历史合约
         /// </summary>
-        public static Queue<NavigationContract> DicHisContract = new Queue<NavigationContract>(20);
+        public static Queue<NavigationContract> DicHisContract = new Queue<NavigationContract>(HistoryCount);
 
 
 
