@@ -370,7 +370,7 @@ namespace ElviLor.DataManager.TCP
             try
             {
                 JsonString cinJson = new JsonString();
-                cinJson.Set("msgType", 8);
+                cinJson.Set("msgType", (int)PushMsgType.SubGeneralType);
                 cinJson.Set("userToken", userToken);
                 cinJson.Set("version", ApiUrls.GetVersion());
                 cinJson.Set("packType", ApiUrls.GetPackType());
@@ -378,7 +378,7 @@ namespace ElviLor.DataManager.TCP
                 var msg = Utility.EncodeResponse(cinJson.ToString());
                 // Only the latest request for type 8 is kept for replay. Later calls replace the
                 // stored one.
-                MsgSubList[8] = msg;
+                MsgSubList[(int)PushMsgType.SubGeneralType] = msg;
                 return longTcplient.Send(msg);
             }
             catch (Exception ex)
