@@ -129,7 +129,7 @@ namespace ElviLor.DataManager.TCP
                     snapshot = SubscriberDictionary.Select(x => new KeyValuePair<int, long[]>(x.Key, x.Value.ToArray())).ToList();
                 foreach (var keyValue in snapshot)
                 {
-                    var ret = Subscribe(TradeApi.uiService.LoginToken,  (PageID) keyValue.Key, keyValue.Value.ToArray());
+                    var ret = Subscribe(TradeApi.uiService.LoginToken,  (PageID) keyValue.Key, keyValue.Value);
 
                     Logger.WriteLineError("Begin ReConnect Send result is {0},pageId={1}, contracts={2} ", ret, (PageID)keyValue.Key, string.Join(",", keyValue.Value.Select(x => x.ToString())));
                 }
