@@ -97,10 +97,6 @@ namespace ElviLor.DataManager.TCP
             Logger.WriteLineError(obj.ToString());
         }
 
-        private static void Test()
-        {
-        }
-
 
         private static void client_OnConnected(LongTcpClient client)
         {
