@@ -140,7 +140,7 @@ namespace ElviLor.Services.UIService
         /// <summary>
         /// Untyped counterpart of the Func overloads, returning the delegate's result as object.
         /// </summary>
-        public object Invoke2(VDispatcherPriority priority, Delegate method, params object[] args)
+        public object InvokeWithResult(VDispatcherPriority priority, Delegate method, params object[] args)
         {
             return _impl.Invoke(method, (DispatcherPriority)priority, args);
         }

@@ -123,7 +123,7 @@ namespace ElviLor.Tests
             public void Invoke(VDispatcherPriority priority, Delegate method, params object[] args) { Run(method, args); }
             public TResult Invoke<TResult>(VDispatcherPriority priority, Func<TResult> method) { return (TResult)Run(method, null); }
             public TResult Invoke<T, TResult>(VDispatcherPriority priority, Func<T, TResult> method, T arg) { return (TResult)Run(method, new object[] { arg }); }
-            public object Invoke2(VDispatcherPriority priority, Delegate method, params object[] args) { return Run(method, args); }
+            public object InvokeWithResult(VDispatcherPriority priority, Delegate method, params object[] args) { return Run(method, args); }
 
             // Timers, delayed actions and frame pumping belong to a window's dispatcher; the view
             // models under test use none of them.

@@ -45,7 +45,7 @@ namespace System.Windows.Threading
         /// Returns the delegate's result as object, unlike the void Invoke overload with the same
         /// parameters.
         /// </summary>
-        object Invoke2(VDispatcherPriority priority, Delegate method, params object[] args);
+        object InvokeWithResult(VDispatcherPriority priority, Delegate method, params object[] args);
  
         /// <summary>
         /// Creates an ActionDispatcherTimer. Caller should call BeginInvoke() to schedule the timeout action.
