@@ -439,7 +439,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         private bool isLMTPrice = true;
 
         /// <summary>
-        ///     需求编号:R0139　客户端界面上增加多头和空头的 持仓手数显示
+        ///     客户端界面上增加多头和空头的 持仓手数显示
         /// </summary>
         public int MorePosHand
         {
@@ -452,7 +452,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
 
         /// <summary>
-        ///     需求编号:R0139　客户端界面上增加多头和空头的 持仓手数显示
+        ///     客户端界面上增加多头和空头的 持仓手数显示
         /// </summary>
         public int EmptyPosHand
         {
@@ -465,7 +465,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
 
         /// <summary>
-        ///     需求编号:R0137 交易下单界面中显示今日可平手数
+        ///     交易下单界面中显示今日可平手数
         /// </summary>
         public int TodayMorePosHand
         {
@@ -478,7 +478,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
 
         /// <summary>
-        ///     需求编号:R0137 交易下单界面中显示今日可平手数
+        ///     交易下单界面中显示今日可平手数
         /// </summary>
         public int TodayEmptyPosHand
         {
@@ -1056,7 +1056,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
                 EventAggregator.Instance.GetEvent<TradeCommandChangedEvent>().Publish(null);
                 QueryOrderPage(ContractCode);
 
-                #region 需求编号:R0138　交易下单界面点击委托成功后返回消息提醒，比如提示“委托成功【委托编号：xxxxx】”
+                #region 交易下单界面点击委托成功后返回消息提醒，比如提示“委托成功【委托编号：xxxxx】”
                 // The message box is posted to the dispatcher, so it shows on the UI thread
                 // whatever thread delivers the reply. An empty ErrorInfo falls back to the default
                 // text.
@@ -1144,7 +1144,7 @@ namespace ElviLor.Presentation.ViewModels.Trade
         }
         #endregion
 
-        #region 需求编号:R0144　下单界面中新增加询价比价委托按钮
+        #region 下单界面中新增加询价比价委托按钮
 
         public void StopRefresh()
         {
