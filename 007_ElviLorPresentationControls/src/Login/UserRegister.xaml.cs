@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Threading;
 using ElviLor.Core;
 using ElviLor.DataManager;
 using ElviLor.Presentation.ViewModels.UserLogin;
