@@ -97,10 +97,6 @@ namespace ElviLor.DataManager.TCP
             Logger.WriteLineError(obj.ToString());
         }
 
-        private static void Test()
-        {
-        }
-
 
         private static void client_OnConnected(LongTcpClient client)
         {
@@ -129,7 +125,7 @@ namespace ElviLor.DataManager.TCP
                     snapshot = SubscriberDictionary.Select(x => new KeyValuePair<int, long[]>(x.Key, x.Value.ToArray())).ToList();
                 foreach (var keyValue in snapshot)
                 {
-                    var ret = Subscribe(TradeApi.uiService.LoginToken,  (PageID) keyValue.Key, keyValue.Value.ToArray());
+                    var ret = Subscribe(TradeApi.uiService.LoginToken,  (PageID) keyValue.Key, keyValue.Value);
 
                     Logger.WriteLineError("Begin ReConnect Send result is {0},pageId={1}, contracts={2} ", ret, (PageID)keyValue.Key, string.Join(",", keyValue.Value.Select(x => x.ToString())));
                 }
@@ -370,7 +366,7 @@ namespace ElviLor.DataManager.TCP
             try
             {
                 JsonString cinJson = new JsonString();
-                cinJson.Set("msgType", 8);
+                cinJson.Set("msgType", (int)PushMsgType.SubGeneralType);
                 cinJson.Set("userToken", userToken);
                 cinJson.Set("version", ApiUrls.GetVersion());
                 cinJson.Set("packType", ApiUrls.GetPackType());
@@ -378,7 +374,7 @@ namespace ElviLor.DataManager.TCP
                 var msg = Utility.EncodeResponse(cinJson.ToString());
                 // Only the latest request for type 8 is kept for replay. Later calls replace the
                 // stored one.
-                MsgSubList[8] = msg;
+                MsgSubList[(int)PushMsgType.SubGeneralType] = msg;
                 return longTcplient.Send(msg);
             }
             catch (Exception ex)

@@ -252,7 +252,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
         /// <summary>
         /// Each URL change builds a brand new ChromiumWebBrowser rather than navigating the
         /// existing one. Old browsers are removed either up front (hide mode) or after the new page
-        /// finishes loading (FrameLoadEnd2).
+        /// finishes loading (_cefSharpWebBrowser_FrameLoadEndClearOlder).
         /// </summary>
         private static void OnUriChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -273,14 +273,14 @@ namespace ElviLor.Presentation.Controls.CefSharp
                 DownloadHandler = new MyDownLoadFile(),
                 MenuHandler = new CefMenuHandle()
             };
-            ((UIElement)chromium).PreviewTextInput += _cefSharpWebBrowser_PreviewTextInput;
+            chromium.PreviewTextInput += _cefSharpWebBrowser_PreviewTextInput;
 
             // In hide mode the old browsers are disposed before the new one loads, and the new one
             // stays collapsed until a frame finishes, so the mask shows instead of a blank page.
             if (userControl.IsHideBrowserBeforeUrlChange)
             {
                 userControl.ClearAllBrowser(null);
-                ((UIElement)chromium).Visibility = Visibility.Collapsed;
+                chromium.Visibility = Visibility.Collapsed;
                 chromium.FrameLoadStart += _cefSharpWebBrowser_FrameLoadStart;
 
                 chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEnd;
@@ -288,8 +288,8 @@ namespace ElviLor.Presentation.Controls.CefSharp
             else
             {
                 // Without hide mode the old page stays visible until the new one finishes loading,
-                // then FrameLoadEnd2 removes the older browsers.
-                chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEnd2;
+                // then _cefSharpWebBrowser_FrameLoadEndClearOlder removes the older browsers.
+                chromium.FrameLoadEnd += _cefSharpWebBrowser_FrameLoadEndClearOlder;
             }
             if (userControl.MaskLoadingView.Visibility != Visibility.Visible)
             {
@@ -336,7 +336,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                         var browser = sender as ChromiumWebBrowser;
                         if (browser != null && !_isVisible)
                         {
-                            ((UIElement)browser).Visibility = Visibility.Collapsed;
+                            browser.Visibility = Visibility.Collapsed;
                             _isVisible = true;
                         }
                     }));
@@ -355,7 +355,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                             return;
                         }
 
-                        ((UIElement)browser).Visibility = Visibility.Visible;
+                        browser.Visibility = Visibility.Visible;
                         // A browser already removed from the grid has no parent, so the mask
                         // update is skipped for it.
                         if (browser.Parent == null)
@@ -377,7 +377,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                     }));
         }
 
-        private static void _cefSharpWebBrowser_FrameLoadEnd2(object sender, FrameLoadEndEventArgs e)
+        private static void _cefSharpWebBrowser_FrameLoadEndClearOlder(object sender, FrameLoadEndEventArgs e)
         {
             ServiceManager.MainDispatcher.BeginInvoke(
                 System.Windows.Threading.VDispatcherPriority.Normal,
@@ -390,7 +390,7 @@ namespace ElviLor.Presentation.Controls.CefSharp
                             return;
                         }
 
-                        ((UIElement)browser).Visibility = Visibility.Visible;
+                        browser.Visibility = Visibility.Visible;
                         if (browser.Parent == null)
                         {
                             return;
@@ -517,8 +517,8 @@ namespace ElviLor.Presentation.Controls.CefSharp
 
             browser.FrameLoadStart -= _cefSharpWebBrowser_FrameLoadStart;
             browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEnd;
-            browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEnd2;
-            ((UIElement)browser).PreviewTextInput -= _cefSharpWebBrowser_PreviewTextInput;
+            browser.FrameLoadEnd -= _cefSharpWebBrowser_FrameLoadEndClearOlder;
+            browser.PreviewTextInput -= _cefSharpWebBrowser_PreviewTextInput;
 
             browser.Dispose();
         }
