@@ -38,5 +38,22 @@ namespace ElviLor.Tests
             Assert.Equal("68100", book.HighPirce);
             Assert.Equal("67900", book.SettlementPrice);
         }
+
+        [Fact]
+        public void J13_AnEmptyDetailReplyGivesTheCallbackNull()
+        {
+            LocalSites.Reply("hqfut/MktData/transactionDetail.ashx", "");
+            Assert.Null(LocalSites.Call<TransactionDetailList>(done => CommunicationFactory.GetTransactionDetailList(5, 2, done)));
+        }
+
+        [Fact]
+        public void J13_APushedQuoteWithTheSameAskPriceKeepsTheBidSizeFlag()
+        {
+            // The pushed quote sets the bid size, then the ask price, on the shown snapshot.
+            var book = new TransactionPosition { AskPrice = "68020", BidSize = "3" };
+            book.BidSize = "5";
+            book.AskPrice = "68020";
+            Assert.True(book.BidSizeIsFlicker);
+        }
     }
 }

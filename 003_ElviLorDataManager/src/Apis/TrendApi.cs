@@ -263,9 +263,11 @@ namespace ElviLor.DataManager.Apis
             ContractAsyncResultData data = state as ContractAsyncResultData;
             if (null != data)
             {
-                // This runs on every reply and assumes Parse returned an object, so a failed parse
-                // with a null result stops here before the callback is reached.
-                onData.ContractID = data.ContractId;
+                // A reply that could not be parsed reaches the callback as null.
+                if (null != onData)
+                {
+                    onData.ContractID = data.ContractId;
+                }
                 Action<TransactionDetailList> action = data.Tag as Action<TransactionDetailList>;
                 if (null != action)
                 {

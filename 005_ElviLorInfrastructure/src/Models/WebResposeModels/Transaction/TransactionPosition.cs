@@ -297,16 +297,11 @@ namespace ElviLor.Infrastructure.Models.WebResposeModels.Transaction
       }
     }
 
-    /// <summary>
-    /// This setter compares the ask price but writes BidSizeIsFlicker, so any ask price change also
-    /// sets or clears the bid size flag.
-    /// </summary>
     public string AskPrice
     {
       get { return _askPrice; }
       set
       {
-        BidSizeIsFlicker = _askPrice != value;
         _askPrice = value;
         RaisePropertyChanged(() => AskPrice);
       }
