@@ -218,6 +218,7 @@ namespace ElviLor.DataManager.Apis
                 j.Set("mobile", mobile);
                 j.Set("verifyCode", verifyCode);
                 j.Set("password", password);
+                j.Set("invitationCode", invitationCode);
 
                 var prCnt = HttpUtility.EncodeParam(j.ToString(), dkey);
 
@@ -850,9 +851,8 @@ namespace ElviLor.DataManager.Apis
             }
             string param = loopValue.ToString();
             // This call is synchronous and blocks for up to 100000 ms, which is longer than any
-            // other call here because it uploads the screenshot and log streams. An empty site is
-            // passed even though GetRequestIpUrl returned one.
-            var content = HttpUtility.PostData(url, param, 100000, site1: "", isSyncPost: true);
+            // other call here because it uploads the screenshot and log streams.
+            var content = HttpUtility.PostData(url, param, 100000, site1: site, isSyncPost: true);
             var decodeParam = HttpUtility.DecodeParam(content, dkey);
             // Returns null when no parser is registered for WebResposeBaseModel. This method has
             // no try/catch, so network and decoding failures are thrown to the caller.
