@@ -39,6 +39,18 @@ namespace ElviLor.Tests
             Assert.Empty(ContractSearch.Search("zz", SerachEnum.All, 20));
         }
 
+        [Fact]
+        public void J10_ANewContractListReplacesTheOneSearchedBefore()
+        {
+            var near = DateTime.Now.AddMonths(1).ToString("yyMM");
+            DataCache.ContractList = new Dictionary<BoardCategory, List<ContractInfo>>();
+            ContractSearch.Init(new ConcurrentBag<ContractInfo> { Contract(1, "rb" + near, "螺纹钢" + near) });
+            Assert.Empty(ContractSearch.Search("ag", SerachEnum.All, 20));
+
+            ContractSearch.Init(new ConcurrentBag<ContractInfo> { Contract(5, "ag" + near, "白银" + near) });
+            Assert.Equal(5, ContractSearch.Search("ag", SerachEnum.All, 20).Single().ContractId);
+        }
+
         private static ContractInfo Contract(int id, string symbol, string name)
         {
             return new ContractInfo(BoardCategory.Future) { ContractId = id, Symbol = symbol, ContractName = name, ContractType = ContractTypeEnum.General };

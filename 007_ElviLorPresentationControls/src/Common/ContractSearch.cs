@@ -85,9 +85,12 @@ namespace ElviLor.Presentation.Controls.Common
                 }));
             }
 
-            // Fills the cache for both search types right after the contract lists are replaced.
-            // An entry that is still live is not rebuilt here, so it can keep the older lists
-            // until it expires.
+            // Drops every search type's cached list, then fills the cache for both search types
+            // from the new contract lists.
+            foreach (SerachEnum serachEnum in Enum.GetValues(typeof(SerachEnum)))
+            {
+                MemoryCache.Default.Remove(string.Format("{0}-{1}", prefixKey, (int)serachEnum));
+            }
             GetSearchDataSource(SerachEnum.SerachTrade);
             GetSearchDataSource(SerachEnum.SerarchQuote);
         }
