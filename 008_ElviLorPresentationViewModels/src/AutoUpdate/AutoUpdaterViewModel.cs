@@ -359,6 +359,9 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             }
 
             DeleteOldDirectory();
+            // The Error setter ignores empty text, so a retry after a failed check or download
+            // clears the earlier error here.
+            _error = null;
             try
             {
                 _starTime = DateTime.Now;
@@ -481,7 +484,7 @@ namespace ElviLor.Presentation.ViewModels.AutoUpdate
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                Logger.WriteLineError("AutoUpdater.DownLoaderOnDownloadDataCompleted:" + ex);
+                Error = "AutoUpdater.DownLoaderOnDownloadDataCompleted:" + ex;
             }
             e.Dispose();
         }
