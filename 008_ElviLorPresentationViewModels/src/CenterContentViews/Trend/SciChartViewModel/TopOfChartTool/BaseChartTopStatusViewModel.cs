@@ -11,6 +11,7 @@ using ElviLor.Infrastructure.Models.SciData;
 using ElviLor.Infrastructure.Models.WebResposeModels.Trend;
 using ElviLor.Infrastructure.ViewModels;
 using ElviLor.Presentation.ViewModels.Common;
+using ElviLor.Presentation.ViewModels.Functions;
 using ElviLor.Presentation.ViewModels.IndicatorSetting;
 using ElviLor.DataManager.Apis;
 using SciChart.Charting.Model.ChartSeries;
@@ -368,6 +369,21 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         /// <param name="bar"></param>
         public virtual void AppendData(BaseKLineBar bar)
         {
+        }
+
+        /// <summary>
+        /// Moving average over <paramref name="period"/> values that ends with the bar's value: the
+        /// values of the bars before it in PriceSeries come first.
+        /// </summary>
+        protected double MovingAverageAt(IList<double> values, BaseKLineBar bar, double value, int period)
+        {
+            var ma = new MovingAverage(period);
+            var earlier = PriceSeries == null ? 0 : PriceSeries.Time.Count(t => t < bar.Time);
+            for (var k = Math.Max(0, earlier - period + 1); k < earlier; k++)
+            {
+                ma.Push(values[k]);
+            }
+            return ma.Push(value).Current;
         }
 
         /// <summary>

@@ -238,14 +238,17 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                         var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MA);
                         if (ds != null && ma != null)
                         {
-                            // The MovingAverage is new and holds only this close, so the value
-                            // written is that close itself, whatever the period.
-                            var tempMa = new MovingAverage(Convert.ToInt32(ma.Parameters[i].Value));        //用来更新MA的变量，临时
                             // Update only replaces the Y value at a time that is already in the
                             // series.
-                            ds.Update(bar.Time, tempMa.Push(bar.Close).Current);       //更新现有K柱的数据                                       
+                            ds.Update(bar.Time, MovingAverageAt(PriceSeries.Close, bar, bar.Close, Convert.ToInt32(ma.Parameters[i].Value)));       //更新现有K柱的数据                                       
                         }
                     }
+                    // The stored bar takes the new prices, so the rebuild below uses them.
+                    PriceSeries.Close[index_lastbar] = bar.Close;
+                    PriceSeries.High[index_lastbar] = bar.High;
+                    PriceSeries.Low[index_lastbar] = bar.Low;
+                    PriceSeries.Open[index_lastbar] = bar.Open;
+                    PriceSeries.Volume[index_lastbar] = bar.Volume;
                     this.UpdateFromSettingChanged();
                 }
             }
@@ -259,8 +262,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MA);     //update the bar index accordingly
                     if (ds != null && ma != null)
                     {
-                        var tempMa = new MovingAverage(Convert.ToInt32(ma.Parameters[i].Value));        //用来更新MA的变量，临时
-                        ds.Append(bar.Time, tempMa.Push(bar.Close).Current);
+                        ds.Append(bar.Time, MovingAverageAt(PriceSeries.Close, bar, bar.Close, Convert.ToInt32(ma.Parameters[i].Value)));
                     }
                 }
                 PriceSeries.Add(bar);        //append the data

@@ -231,10 +231,8 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     //update the bar index accordingly
                     if (ds != null && this.SelectedIndicator != null)
                     {
-                        // Series i uses Parameters[i] as its period. The MovingAverage is fresh,
-                        // so the value appended is the close itself.
-                        var ma = new MovingAverage(Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value));        //用来更新MA的变量，临时
-                        ds.Append(price.Time, ma.Push(price.Close).Current);
+                        // Series i uses Parameters[i] as its period.
+                        ds.Append(price.Time, MovingAverageAt(PriceSeries.Close, price, price.Close, Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value)));
                     }
                 }
             }

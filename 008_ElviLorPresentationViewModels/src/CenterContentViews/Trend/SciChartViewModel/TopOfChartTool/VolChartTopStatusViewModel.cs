@@ -164,11 +164,9 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var setting = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
                 if (serie != null && setting != null)
                 {
-                    // A new MovingAverage is made per call and given only one value, so the result
-                    // reflects that single close, not a window over past bars. Parameter i must
-                    // exist for each series i, or this throws.
-                    var ma = new MovingAverage(Convert.ToInt32(setting.Parameters[i].Value));
-                    serie.Update(price.Time, ma.Push(price.Close).Current);
+                    // The window of volumes ends with this bar, as CreateVOLMA builds it. Parameter i
+                    // must exist for each series i, or this throws.
+                    serie.Update(price.Time, MovingAverageAt(PriceSeries.Volume, price, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
                 }
             }
         }
@@ -180,8 +178,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var setting = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
                 if (serie != null && setting != null)
                 {
-                    var ma = new MovingAverage(Convert.ToInt32(setting.Parameters[i].Value));
-                    serie.Append(price.Time, ma.Push(price.Close).Current);
+                    serie.Append(price.Time, MovingAverageAt(PriceSeries.Volume, price, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
                 }
             }
         }
