@@ -218,9 +218,7 @@ namespace ElviLor.Presentation.ViewModels.Functions
                     }
 
                     var index = IndicatorMergedSettings.FindIndex(x => x.Name == indicatorDefaultSetting.Name);
-                    // This stores the default instance itself, not a DeepCopy, so later edits to
-                    // this merged entry also change IndicatorDefaultSettings.
-                    IndicatorMergedSettings[index] = indicatorDefaultSetting;
+                    IndicatorMergedSettings[index] = indicatorDefaultSetting.DeepCopy();
                 }
             }
 

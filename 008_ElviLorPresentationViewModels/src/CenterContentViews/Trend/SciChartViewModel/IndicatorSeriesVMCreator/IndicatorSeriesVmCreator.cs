@@ -832,12 +832,10 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
 
             double[] output1, output2, output3;
             var result = new List<BaseRenderableSeriesViewModel>();
-            // The three KDJ periods are shown in the label but not passed to CalcKDJ, so editing
-            // them changes only the text.
             IndicatorAnalysisFunction.CalcKDJ(priceSeries.High.ToArray(),
                     priceSeries.Low.ToArray(),
                     priceSeries.Close.ToArray(),
-                    out output1, out output2, out output3);
+                    out output1, out output2, out output3, timePeriod1, timePeriod2, timePeriod3);
 
             SolidColorBrush brushOrange = (SolidColorBrush)Application.Current.TryFindResource("MA2LineColor");
 
