@@ -34,6 +34,8 @@ namespace ElviLor.Presentation.ViewModels.Functions
             // missing, so this type fails to initialise in that case.
             UpBoxAn = Application.Current.TryFindResource("UpBoxAnTemplate") as ControlTemplate;
             DownBoxAn = Application.Current.TryFindResource("DownBoxAnTemplate") as ControlTemplate;
+            ZJMDBBoxAn = Application.Current.TryFindResource("ZJMDBBoxAnTemplate") as ControlTemplate;
+            ZJMDSBoxAn = Application.Current.TryFindResource("ZJMDSBoxAnTemplate") as ControlTemplate;
             greenColor = (SolidColorBrush)Application.Current.FindResource("GreenColor");
         }
         /// <summary>
