@@ -142,20 +142,21 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
             { 
                 _isUserSelectionSelected = value;
                 // Turning on the watchlist picks futures or stock watchlists by the board of the
-                // shown contract; those setters start the fetch. It never sets the other flag to
-                // false, so both flags can stay true.
+                // shown contract; those setters start the fetch, and the other flag is turned off.
+                // With no contract shown yet, neither is picked.
                 if (value)
                 {
                     TrendViewModel vm = Parent as TrendViewModel;
-                    if (vm != null)
+                    if (vm != null && vm.CurrentContract != null)
                     {
-                        // CurrentContract is not null-checked here, unlike in the category path.
                         if (vm.CurrentContract.BoardCategory == BoardCategory.Future)
                         {
+                            NavigationUserSelectionAStock = false;
                             NavigationUserSelectionFutrue = true;
                         }
                         else if (vm.CurrentContract.BoardCategory == BoardCategory.AStock)
                         {
+                            NavigationUserSelectionFutrue = false;
                             NavigationUserSelectionAStock = true;
                         }
                     }
@@ -260,9 +261,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
                     }
                     else
                     {
-                        // trend may be null here, and AStockCategorySelected reads
-                        // content.BoardCategory inside its predicate, so this path needs a current
-                        // contract.
+                        // With no current contract, AStockCategorySelected lists the current category.
                         AStockCategorySelected(vm, trend.CurrentContract);
                     }
                 }
@@ -340,7 +339,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         {
             // Finds a stock tab whose cached data contains the shown contract, so the list matches
             // the tab the contract came from instead of the current tab.
-            Func<int, bool> predicateResult = x => vm.AStockQuotationViewModel.TabDatas.ContainsKey(x) && vm.AStockQuotationViewModel.TabDatas[x].Any(y => y.BoardCategory == content.BoardCategory && y.ContractId == content.ContractId);
+            Func<int, bool> predicateResult = x => content != null && vm.AStockQuotationViewModel.TabDatas.ContainsKey(x) && vm.AStockQuotationViewModel.TabDatas[x].Any(y => y.BoardCategory == content.BoardCategory && y.ContractId == content.ContractId);
             ObservableCollection<INavigationContract> collection = new ObservableCollection<INavigationContract>();
             // When no cached tab holds the contract, the current category and its live list are
             // used instead.

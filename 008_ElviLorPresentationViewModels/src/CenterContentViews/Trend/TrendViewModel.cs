@@ -65,6 +65,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
 
             _unDoTabMap.Add(RealTimeTabCommand,RealTimeViewModel);
             _unDoTabMap.Add(StockChartTabCommand,StockChartViewModel);
+            _unDoTabMap.Add(F10TabCommand,FTenViewModel);
 
             TransactionInfoViewModel = new TransactionInfoViewModel(this);
             AStockTransactionViewModel = new AStockTransactionViewModel(this);
@@ -631,8 +632,6 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend
         private Dictionary<UnDoRadioCommand, ActivableViewModel> _unDoTabMap = new Dictionary<UnDoRadioCommand, ActivableViewModel>();
         private void UpdateTabStatus(UnDoRadioCommand unDoRadio)
         {
-            // F10TabCommand has no entry in _unDoTabMap, so selectCommand.Value is null for it and
-            // the next line throws.
             var selectCommand = _unDoTabMap.FirstOrDefault(x => x.Key == unDoRadio);
             selectCommand.Value.IsActive = unDoRadio.IsChecked;
             foreach (var itvm in _unDoTabMap)

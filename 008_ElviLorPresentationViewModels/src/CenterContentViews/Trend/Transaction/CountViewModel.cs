@@ -223,11 +223,11 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.Transaction
                 // The total is counted from the rows now in the list, not taken from the server.
                 Total = ObsData.Count.ToString();
 
-                // The volume and average are added on to the values already shown. For example,
-                // 120 shown plus 30 on the new page gives 150. Convert.ToInt32 throws on text that
-                // is not numeric.
+                // The volume is added on to the value already shown. For example, 120 shown plus 30
+                // on the new page gives 150; the average is that volume over the rows now listed.
+                // Convert.ToInt32 throws on text that is not numeric.
                 TotalVol = (Convert.ToInt32(TotalVol) + Convert.ToInt32(model.Data6.Item2)).ToString();
-                AvgVol = (Convert.ToInt32(AvgVol) + Convert.ToInt32(model.Data6.Item3)).ToString();
+                AvgVol = (Convert.ToInt32(TotalVol) / Math.Max(1, ObsData.Count)).ToString();
                 LoadMoreIsVisible = model.Data6.Item6 == "1";
             }));
         }
