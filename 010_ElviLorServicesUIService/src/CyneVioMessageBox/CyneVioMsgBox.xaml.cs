@@ -146,7 +146,6 @@ namespace ElviLor.Services.UIService.CyneVioMessageBox
 
             if (Visibility != System.Windows.Visibility.Visible)
             {
-                Visibility = System.Windows.Visibility.Visible;
                 Result = new CyneVioMessageBoxResult(CyneVioMessageValue.Cancel, this.TipChecked.IsChecked.Value);
                 ShowDialog();
             }

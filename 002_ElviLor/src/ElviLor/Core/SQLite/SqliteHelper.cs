@@ -64,12 +64,20 @@ namespace ElviLor.Core.SQLite
                 FilePath, dataBasePwd);
 
             //判断数据库文件方法损坏,如果已损坏则删除损坏文件
-            if (!InitDatabase())
+            try
             {
-                // A missing file is created again, empty, by the next connection, so every table
-                // and row in the deleted file is lost. Any exception escaping this constructor
-                // makes each later use of SqliteHelper throw TypeInitializationException.
-                File.Delete(FilePath);
+                if (!InitDatabase())
+                {
+                    // A missing file is created again, empty, by the next connection, so every
+                    // table and row in the deleted file is lost.
+                    File.Delete(FilePath);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A check that cannot run (a busy file, an I/O error) keeps the file; escaping
+                // here would make each later use throw TypeInitializationException.
+                Logger.WriteLineError(ex.ToString());
             }
         }
         #endregion
