@@ -540,7 +540,8 @@ namespace ElviLor.DataManager.Apis
                 Action<PositionModel> action = asyncData.Tag as Action<PositionModel>;
                 if (action != null)
                 {
-                    foreach (PositionInfo positionInfo in model.PositionInfos)
+                    // A reply that could not be parsed reaches the caller as null.
+                    foreach (PositionInfo positionInfo in model == null ? Enumerable.Empty<PositionInfo>() : model.PositionInfos)
                     {
                         var positionModel = positionInfo;
                         var returnData = QryPosStopOrderTotal(positionInfo.Symbol, (int) positionInfo.PosSide);
