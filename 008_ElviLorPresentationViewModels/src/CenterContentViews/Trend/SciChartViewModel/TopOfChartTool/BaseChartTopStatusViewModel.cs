@@ -372,18 +372,18 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
         }
 
         /// <summary>
-        /// Moving average over <paramref name="period"/> values that ends with the bar's value: the
-        /// values of the bars before it in PriceSeries come first.
+        /// Moving average over <paramref name="period"/> closes (or volumes) that ends with the bar's
+        /// own: the bars before it in PriceSeries come first.
         /// </summary>
-        protected double MovingAverageAt(IList<double> values, BaseKLineBar bar, double value, int period)
+        protected double MovingAverageAt(BaseKLineBar bar, bool ofVolume, int period)
         {
             var ma = new MovingAverage(period);
             var earlier = PriceSeries == null ? 0 : PriceSeries.Time.Count(t => t < bar.Time);
             for (var k = Math.Max(0, earlier - period + 1); k < earlier; k++)
             {
-                ma.Push(values[k]);
+                ma.Push(ofVolume ? PriceSeries.Volume[k] : PriceSeries.Close[k]);
             }
-            return ma.Push(value).Current;
+            return ma.Push(ofVolume ? bar.Volume : bar.Close).Current;
         }
 
         /// <summary>

@@ -240,7 +240,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                         {
                             // Update only replaces the Y value at a time that is already in the
                             // series.
-                            ds.Update(bar.Time, MovingAverageAt(PriceSeries.Close, bar, bar.Close, Convert.ToInt32(ma.Parameters[i].Value)));       //更新现有K柱的数据                                       
+                            ds.Update(bar.Time, MovingAverageAt(bar, false, Convert.ToInt32(ma.Parameters[i].Value)));       //更新现有K柱的数据                                       
                         }
                     }
                     // The stored bar takes the new prices, so the rebuild below uses them.
@@ -262,7 +262,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     var ma = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.MA);     //update the bar index accordingly
                     if (ds != null && ma != null)
                     {
-                        ds.Append(bar.Time, MovingAverageAt(PriceSeries.Close, bar, bar.Close, Convert.ToInt32(ma.Parameters[i].Value)));
+                        ds.Append(bar.Time, MovingAverageAt(bar, false, Convert.ToInt32(ma.Parameters[i].Value)));
                     }
                 }
                 PriceSeries.Add(bar);        //append the data

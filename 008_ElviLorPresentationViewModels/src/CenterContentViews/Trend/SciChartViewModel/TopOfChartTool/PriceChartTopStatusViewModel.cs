@@ -232,7 +232,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                     if (ds != null && this.SelectedIndicator != null)
                     {
                         // Series i uses Parameters[i] as its period.
-                        ds.Append(price.Time, MovingAverageAt(PriceSeries.Close, price, price.Close, Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value)));
+                        ds.Append(price.Time, MovingAverageAt(price, false, Convert.ToInt32(this.SelectedIndicator.Parameters[i].Value)));
                     }
                 }
             }

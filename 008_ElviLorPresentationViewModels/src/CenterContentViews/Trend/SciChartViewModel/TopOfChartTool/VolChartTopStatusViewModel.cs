@@ -166,7 +166,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 {
                     // The window of volumes ends with this bar, as CreateVOLMA builds it. Parameter i
                     // must exist for each series i, or this throws.
-                    serie.Update(price.Time, MovingAverageAt(PriceSeries.Volume, price, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
+                    serie.Update(price.Time, MovingAverageAt(price, true, Convert.ToInt32(setting.Parameters[i].Value)));
                 }
             }
         }
@@ -178,7 +178,7 @@ namespace ElviLor.Presentation.ViewModels.CenterContentViews.Trend.SciChartViewM
                 var setting = SupportedIndicators.First(x => x.IndicatorType == IndicatorType.VOL);
                 if (serie != null && setting != null)
                 {
-                    serie.Append(price.Time, MovingAverageAt(PriceSeries.Volume, price, price.Volume, Convert.ToInt32(setting.Parameters[i].Value)));
+                    serie.Append(price.Time, MovingAverageAt(price, true, Convert.ToInt32(setting.Parameters[i].Value)));
                 }
             }
         }
